@@ -1,0 +1,15 @@
+using Elsavel.SyroVia;
+using SyroVia.Web.Classes;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using Elsavel.Data;
+
+namespace Elsavel
+{
+    public partial class compass_photopack : System.Web.UI.MasterPage
+    {
+
+
+    }
+}

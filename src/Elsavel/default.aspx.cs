@@ -1,0 +1,66 @@
+using System;
+using System.Data;
+using System.Configuration;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using Elsavel.Admin.Authentication;
+using Elsavel.Data;
+
+
+namespace Elsavel
+{
+    public class listing_page_related : compass_base_page
+    {
+        protected Repeater WebsiteListRepeater;
+        protected Literal WebsiteName;
+        protected Repeater ACTRepeater;
+
+        public int WebsiteId { get; set; }
+
+        public int ArticleContentId { get; set; }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            WebsiteId = Request.QueryString["website-id"].ToInt(0);
+            if (WebsiteId > 0)
+            {
+                WebsiteName.Text = " WebsiteID: " + WebsiteId;
+            }
+            if (!IsPostBack)
+            {
+                CompassMenuItemRepository cmi = new CompassMenuItemRepository();
+                DataTable dDataTable = cmi.GetWebsites();
+
+                WebsiteListRepeater.DataSource = dDataTable;
+                WebsiteListRepeater.DataBind();
+                if (WebsiteId > 0)
+                {
+                    DataTable dt = GetListingPagesByWebsite(WebsiteId);
+                    ACTRepeater.DataSource = dt;
+                    ACTRepeater.DataBind();
+                }
+            }
+
+        }
+
+        public DataTable GetListingPagesByWebsite(int WebsiteID)
+        {
+            Database sp = new Database(ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
+
+            string query = @"select distinct 
+                id ListingPageId,
+                linkline,
+                filename friendlyurl,
+                PhotoCaption listingtype,
+                StringData10 listingorder,
+                City listinglayout
+                from stories 
+                where category=300
+and intdata2=@WebsiteId";
+            return sp.Query(query).Parameter("@WebsiteId", WebsiteID).GetTable();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace SyroVia.Controls
+{
+
+
+    public partial class ArticleListingRecommendedControl
+    {
+
+        /// <summary>
+        /// ArticleListingRepeater control.
+        /// </summary>
+        /// <remarks>
+        /// Auto-generated field.
+        /// To modify move field declaration from designer file to code-behind file.
+        /// </remarks>
+        protected global::System.Web.UI.WebControls.Repeater ArticleListingRepeater;
+    }
+}

@@ -1,0 +1,7 @@
+using System.Web.UI.WebControls;
+
+namespace SyroVia.Controls {
+    public partial class LatestDealsControl {
+        protected Repeater LatestDealsRepeater;
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyroVia.Controls
+{
+    public partial class VideoListingAllSubGenre
+    {
+        protected global::System.Web.UI.WebControls.Literal SubGenreListHtml;
+    }
+}

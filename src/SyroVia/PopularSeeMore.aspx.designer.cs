@@ -1,0 +1,7 @@
+namespace SyroVia
+{
+    public partial class PopularSeeMore
+    {
+        protected global::System.Web.UI.WebControls.Literal PopularArticlesHTML;
+    }
+}

@@ -1,0 +1,17 @@
+namespace SyroVia {
+	public partial class Video_Search_Results {
+		protected global::SyroVia.Controls.AdControl headerscript;
+		protected global::SyroVia.Controls.AdControl rectangle1;
+		protected global::SyroVia.Controls.AdControl rectangle2;
+		protected global::SyroVia.Controls.AdControl rectangle3;
+		protected global::SyroVia.Controls.AdControl rectangle4;
+		protected global::SyroVia.Controls.MainNavigation MainNavigationControl;
+		protected global::SyroVia.Controls.AdControl adpos_top;
+		protected global::System.Web.UI.HtmlControls.HtmlGenericControl magazine_listing_layout;
+		protected global::SyroVia.Controls.SubMenuBreadcrumb SubMenuBreadcrumbControl;
+		protected global::SyroVia.Controls.TertiaryMenuControl TertiaryMenuControl;
+		protected global::System.Web.UI.WebControls.Panel magazineVideoListingPanel;
+		protected global::System.Web.UI.WebControls.Panel NoVideosPanel;
+		protected global::System.Web.UI.WebControls.Literal Message;
+	}
+}
