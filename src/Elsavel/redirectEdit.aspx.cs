@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Net;
 using Elsavel;
-using Elsavel.Web;
 using Elsavel.Data;
 using System.IO;
 using Newtonsoft.Json;

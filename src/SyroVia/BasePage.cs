@@ -12,7 +12,7 @@ using System.Web.UI.WebControls;
 using System.Xml.Serialization;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Helpers;
+using Menu = Elsavel.Data.Menu;
 using System.IO;
 
 namespace SyroVia

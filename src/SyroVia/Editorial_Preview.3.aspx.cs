@@ -25,7 +25,6 @@ using System.Web.Script.Serialization;
 using System.Xml.Serialization;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Web;
 using Newtonsoft.Json.Linq;
 using System.Security.Cryptography;
 using System.Drawing.Drawing2D;

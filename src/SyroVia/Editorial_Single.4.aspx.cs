@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.ServiceModel;
 using Elsavel;
-using Elsavel.BusinessLogic;
 using Elsavel.Data;
 using System.Text.RegularExpressions;
 using Elsavel.SSOService;

@@ -10,7 +10,6 @@ using SyroVia.Web;
 using Elsavel;
 using Elsavel.CMS.Data.Enum;
 using Elsavel.Data;
-using NewsTagType = SyroVia.Controls.NewsTagType;
 
 namespace SyroVia
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Menu = Elsavel.Data.Menu;
 using Elsavel;
 using Elsavel.Data;
 using SyroVia.Controls;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Web;
 using System.Web.UI.WebControls;
+using Menu = Elsavel.Data.Menu;
 using Elsavel;
 using Elsavel.Data;
 using System.Web.UI;

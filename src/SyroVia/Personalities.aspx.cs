@@ -7,13 +7,13 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
+using Menu = Elsavel.Data.Menu;
 using System.Web.UI.WebControls.WebParts;
 using SyroVia.Controls;
 using SyroVia.Web;
 using Elsavel;
 using Elsavel.Data;
 using System.Collections.Generic;
-using NewsTagType = SyroVia.Controls.NewsTagType;
 
 namespace SyroVia
 {

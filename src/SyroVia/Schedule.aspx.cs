@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Extensions;
 using SyroVia.Controls;
 using System.Web.UI.WebControls;
 using SyroVia.Web;

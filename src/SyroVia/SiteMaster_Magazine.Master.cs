@@ -8,7 +8,6 @@ using SyroVia.Controls;
 using System.Collections.Generic;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Extensions;
 
 namespace SyroVia
 {

@@ -11,6 +11,7 @@ using System.Configuration;
 using SyroVia.Web;
 using Newtonsoft.Json;
 using RestSharp;
+using HttpCookie = System.Web.HttpCookie;
 
 namespace SyroVia
 {

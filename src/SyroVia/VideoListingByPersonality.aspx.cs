@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Menu = Elsavel.Data.Menu;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Elsavel.Enums;

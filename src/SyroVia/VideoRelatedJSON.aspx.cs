@@ -1,4 +1,3 @@
-using ImageProcessor.Plugins.WebP.Formats;
 using Newtonsoft.Json;
 using SyroVia.Controls;
 using SyroVia.Subscriptions;

@@ -15,7 +15,6 @@ using System.Drawing.Imaging;
 using ImageProcessor.Imaging.Formats;
 using ImageProcessor;
 using ImageProcessor.Plugins;
-using ImageProcessor.Processors;
 
 using Google.Apis.Indexing.v3;
 using Google.Apis.Indexing.v3.Data;

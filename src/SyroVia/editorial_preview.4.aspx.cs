@@ -14,7 +14,6 @@ using SyroVia.Controls;
 using Elsavel.Compass.Client;
 using Elsavel.Compass.Client.Data;
 using Elsavel.Compass.Client.ServiceModel;
-using Elsavel.Data.Services;
 using ELRENORAuthenticationCore.Security;
 using System.ServiceModel;
 using System.Web.Optimization;

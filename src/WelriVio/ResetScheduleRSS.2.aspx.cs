@@ -11,6 +11,8 @@ using Elsavel;
 using Elsavel.Data;
 using SyroVia.Web;
 using SyroVia;
+using Schedule = Elsavel.Data.Schedule;
+using Show = Elsavel.Data.Show;
 
 namespace WelriVio
 {

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 
 namespace Elsavel.Data
 {
+#if false // repeats class Articles of Articles.cs, which builds; only the mapper below adds to it
     /// <summary>
     /// Article read from the generic content table. Its category is the Content member of
     /// ContentTypes rather than a fixed number.
@@ -52,6 +53,7 @@ namespace Elsavel.Data
         public DateTime createdate { get; set; }
         public DateTime modifydate { get; set; }
     }
+#endif
   
     public static class DataTableExtensionsArticles
     {

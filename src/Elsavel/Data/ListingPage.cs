@@ -63,6 +63,11 @@ namespace Elsavel.Data
         /// Fixed category number for listing pages.
         /// </summary>
         public static int Category { get { return 300; } }
+        /// <summary>Slots of the listing pages related to a listing page: Listen.aspx reads its page list from 26; the others are chosen
+        /// next to it, no code gives them.</summary>
+        public enum SubCategories { Items = 24, LiveStreamListing = 25, PageListing = 26, PageListingPodcast = 27 }
+        /// <summary>A magazine home page's genre listing page is in slot 23 (MagazineHomePageController).</summary>
+        public enum DynamicFields { heron_promo_genre_magazine = 23 }
         public int id { get; set; }
         public int website { get; set; }
         public string cms_name { get; set; }

@@ -14,6 +14,8 @@ namespace Elsavel.Data
         /// Fixed category number for live streams: 208.
         /// </summary>
         public static int Category { get { return 208; } }
+        /// <summary>Live streams related to a listing page; 16 is the slot a show keeps its live streams in (ShowsController).</summary>
+        public enum SubCategories { Items = 16 }
 
         public int ID { get; set; }
         public string Filename { get; set; }

@@ -14,6 +14,9 @@ namespace Elsavel.Data
         /// Fixed category number for menus. It is distinct from the 104 used by MenuItems.
         /// </summary>
         public static int Category { get { return 102; } }
+        /// <summary>Slots of a page's menus: a listing page's sub, tertiary and fourth menus are 8, 9 and 19 (watch_listing_creation, videodetailmagazine);
+        /// no code names the listing page's social media slot, 10 is the one a personality page uses for it.</summary>
+        public enum SubCategories { Sub = 8, Tertiary = 9, SocialMedia = 10, Forth = 19 }
         public MenuItems[] ArrayOfMenuItems { get; set; }
         public List<MenuItems> child_menu_items { get; set; }
 

@@ -15,6 +15,8 @@ namespace Elsavel.Data
         /// Fixed category number for promos.
         /// </summary>
         public static int Category { get { return 110; } }
+        /// <summary>Slots of a listing page's promos. No code gives their numbers: these are chosen, in the order ListingPageController reads them.</summary>
+        public enum SubCategories { Promo = 1, Specialty = 2, MagazineSales = 3, RelatedPersons = 4 }
         public int id { get; set; }
         public int website { get; set; }
         public string cms_name { get; set; }

@@ -14,6 +14,8 @@ namespace Elsavel.Data
         /// Fixed category number for regions.
         /// </summary>
         public static int Category { get { return 212; } }
+        /// <summary>Regions related to a listing page; 28 is the slot an article keeps its regions in (ArticleController).</summary>
+        public enum SubCategories { ListingPage = 28 }
         public int id { get; set; }
         public int website { get; set; }
         public string cms_name { get; set; }

@@ -14,6 +14,8 @@ namespace Elsavel.Data
         /// Fixed category number for states and provinces.
         /// </summary>
         public static int Category { get { return 124; } }
+        /// <summary>States related to a listing page: Listing.aspx reads the state of a region welcome page from 29; the venue slot 30 is chosen.</summary>
+        public enum SubCategories { SourceState = 29, Venue = 30 }
         public int id { get; set; }
         public int website { get; set; }
         public string cms_name { get; set; }

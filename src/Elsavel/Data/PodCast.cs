@@ -15,6 +15,8 @@ namespace Elsavel.Data
         /// Fixed category number for podcasts.
         /// </summary>
         public static int Category { get { return 204; } }
+        /// <summary>Podcasts related to a listing page; 8 is the slot a show keeps its podcasts in (ShowsController).</summary>
+        public enum SubCategories { Items = 8 }
 
         public int id { get; set; }
         public int website { get; set; }

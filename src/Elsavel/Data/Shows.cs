@@ -37,6 +37,8 @@ namespace Elsavel.Data
         /// these constants set each type apart when content is looked up by category.
         /// </summary>
         public static Int32 Category { get { return 306; } }
+        /// <summary>Shows related to a listing page; 10 is the slot a show keeps its related shows in (ShowsController).</summary>
+        public enum SubCategories { ShowItem = 10 }
         public Int32 ID { get; set; }
         public Int32 website { get; set; }
         public String Filename { get; set; }
@@ -114,6 +116,8 @@ namespace Elsavel.Data
         public List<Video> video_list { get; set; }
 
         public static Int32 Category { get { return 312; } }
+        /// <summary>Personalities related to a listing page; 3 is the slot a show keeps its personalities in (ShowsController).</summary>
+        public enum SubCategories { Items = 3 }
         public Int32 id { get; set; }
         public Int32 website { get; set; }
         public String cms_name { get; set; }

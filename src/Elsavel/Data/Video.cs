@@ -16,6 +16,8 @@ namespace Elsavel.Data
         /// Fixed category number for videos.
         /// </summary>
         public static int Category { get { return 202; } }
+        /// <summary>A listing page's videos are in slot 10 (Live.aspx counts them there).</summary>
+        public enum SubCategories { Items = 10 }
 
         public int id { get; set; }
         public int website { get; set; }

@@ -8,7 +8,6 @@ namespace SyroVia.Controls
 
     using Elsavel;
     using Elsavel.Data;
-    using Elsavel.Web;
 
     using SyroVia.Web;
 

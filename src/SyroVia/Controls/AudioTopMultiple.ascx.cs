@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elsavel.Data;
 using Elsavel;
-using Elsavel.BusinessLogic;
 
 
 namespace SyroVia.Controls

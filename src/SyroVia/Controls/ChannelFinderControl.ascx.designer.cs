@@ -4,7 +4,7 @@ namespace SyroVia.Controls
     {
         protected global::System.Web.UI.WebControls.Panel SuccessPanel;
         protected global::System.Web.UI.WebControls.Panel zipcode_find_country;
-        protected global::System.Web.UI.HtmlControls.HtmlIframe countryList;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl countryList;
         protected global::System.Web.UI.WebControls.Label lblMessage;
         protected global::System.Web.UI.WebControls.Panel ChannelResults;
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl ResultsForZip;

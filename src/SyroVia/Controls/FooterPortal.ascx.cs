@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elsavel.Data;
+using Menu = Elsavel.Data.Menu;
 using Elsavel;
 
 namespace SyroVia.Controls

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Elsavel.Data;
 using Elsavel;
-using Elsavel.BusinessLogic;
 using System.Data.SqlClient;
 
 

@@ -1,4 +1,3 @@
-using SyroVia.SideWaves;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -6,14 +6,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Elsavel.Data;
-using SyroVia.SideWaves;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using ImageProcessor;
 using ImageProcessor.Imaging;
 using ImageProcessor.Imaging.Formats;
 using SyroVia.Web;
-using SyroVia.Utility;
 using Elsavel;
 
 namespace SyroVia.Controls

@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using SyroVia.SideWaves;
 using SyroVia.Web;
 using System;
 using System.Configuration;

@@ -8,7 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Web;
 
 namespace SyroVia.Controls
 {

@@ -7,7 +7,6 @@ using System.Web;
 using System.Web.UI;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Helpers;
 
 namespace SyroVia.Controls
 {

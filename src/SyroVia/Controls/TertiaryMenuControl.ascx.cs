@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elsavel.Data;
-using Elsavel.Logging;
+using Elsavel;
 using SyroVia.Web;
 
 namespace SyroVia.Controls

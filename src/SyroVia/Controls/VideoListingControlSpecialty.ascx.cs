@@ -10,7 +10,6 @@ namespace SyroVia.Controls
 
     using Elsavel;
     using Elsavel.Data;
-	using Elsavel.Web;
 
 	using log4net;
 

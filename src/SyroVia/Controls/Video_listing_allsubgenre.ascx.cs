@@ -8,10 +8,8 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Web.Configuration;
 using Elsavel;
-using Elsavel.Base;
 using Elsavel.Data;
-using Elsavel.Extensions;
-using Elsavel.Services;
+using Menu = Elsavel.Data.Menu;
 using System.Web.UI.WebControls;
 namespace SyroVia.Controls
 {

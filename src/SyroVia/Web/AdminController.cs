@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Security;
 using Elsavel.Data;
-using Elsavel.Web;
 
 namespace SyroVia.Web
 {

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Web.Http;
 using Elsavel;
-using Elsavel.ArrayListExtensions;
 using Elsavel.Data;
-using Elsavel.DataReaderExtensions;
-using Elsavel.DataTableExtensions;
-using Elsavel.DateTimeExtensions;
-using Elsavel.EnumExtensions;
-using Elsavel.ObjectExtensions;
-using Elsavel.StringExtensions;
+using static Elsavel.DataTableExtensions;
+using static Elsavel.DateTimeExtensions;
+using static Elsavel.ObjectExtensions;
+using static Elsavel.StringExtensions;
 
 namespace SyroVia.Web
 {

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Net.Mail;
 using System.Web.Script.Serialization;
 using MySqlConnector;
+using Elsavel.Data;
 
 namespace SyroVia.Web
 {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Web.Http;
-using Elsavel.Data.BusinessObject;
-using Elsavel.Data.BusinessObject.Services;
+using Elsavel.Data;
 
 namespace SyroVia.Web
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Web.Http;
-using Elsavel.Data.BusinessObject;
-using Elsavel.Data.BusinessObject.Services;
 
 namespace SyroVia.Web
 {

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Web;
 using Elsavel.Data;
 
-using ELRENORArticle.Communication.Plugin;
-using ELRENORArticle.Data;
-using ELRENORArticle.Interface;
 
 namespace SyroVia.Web
 {

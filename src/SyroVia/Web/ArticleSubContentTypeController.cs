@@ -1,6 +1,3 @@
-using ELRENORArticle.Communication.Plugin;
-using ELRENORArticle.Data;
-using ELRENORArticle.Interface;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

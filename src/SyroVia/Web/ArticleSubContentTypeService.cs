@@ -4,9 +4,6 @@ using System.Linq;
 using System.Web;
 using Elsavel.Data;
 
-using ELRENORArticle.Communication.Plugin;
-using ELRENORArticle.Data;
-using ELRENORArticle.Interface;
 
 
 namespace SyroVia.Web

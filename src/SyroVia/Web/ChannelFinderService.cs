@@ -12,7 +12,7 @@ namespace SyroVia.Web
     /// </summary>
     public class ChannelFinderService
     {
-        readonly string url = "http://xmlapi.viewerlink.tv/collectXML.asp";
+        readonly string url = System.Configuration.ConfigurationManager.AppSettings["ViewerlinkXmlApi"] + "collectXML.asp";
 
         public K2DATA Get(string network, string zipCode)
         {

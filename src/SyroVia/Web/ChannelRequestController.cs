@@ -5,7 +5,6 @@ using System.Web.Http;
 using System.Xml.Serialization;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Services;
 
 namespace SyroVia.Web
 {

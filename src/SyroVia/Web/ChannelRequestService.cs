@@ -13,7 +13,7 @@ namespace SyroVia.Web
     /// </summary>
     public class ChannelRequestService
     {
-        readonly string url = "http://xmlapi.viewerlink.tv/UserXML.asp";
+        readonly string url = System.Configuration.ConfigurationManager.AppSettings["ViewerlinkXmlApi"] + "UserXML.asp";
 
         public K2DATARESPONSE Get(
             string network,

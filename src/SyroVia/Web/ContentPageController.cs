@@ -8,7 +8,6 @@ using System.Web;
 using System.Web.Hosting;
 using System.Web.Http;
 using Elsavel.Data;
-using Elsavel.Utilities;
 
 namespace SyroVia.Web
 {

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Http;
 using Elsavel.Data;
-using Elsavel.Utilities;
 
 namespace SyroVia.Web
 {

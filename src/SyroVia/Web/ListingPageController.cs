@@ -56,14 +56,14 @@ namespace SyroVia.Web
                 /****************
                 * GET AD TAG LIST
                 *****************/
-                Elsavel.Data.AdTagDisplayService adts = new AdTagDisplayService();
+                AdTagDisplayService adts = new AdTagDisplayService();
                 List<Elsavel.Data.AdTagsDisplay> tags = adts.GetAdTagsRelatedToContent(id);
                 if (tags != null)
                 {
                     p.ad_tag_list = tags;
                 }
 
-                Elsavel.Data.AdTagVideoService adtvs = new AdTagVideoService();
+                AdTagVideoService adtvs = new AdTagVideoService();
                 List<Elsavel.Data.AdTagsVideo> videotags = adtvs.GetAdTagsRelatedToContent(id);
                 if (videotags != null)
                 {
@@ -71,7 +71,7 @@ namespace SyroVia.Web
                 }
 
                 /*MENU */
-                Elsavel.Data.MenuService ms = new MenuService();
+                MenuService ms = new MenuService();
                 MenuItems m = ms.GetMenuItemsRelatedToContent(id);
                 if (m != null)
                 {
@@ -1568,7 +1568,7 @@ namespace SyroVia.Web
                 /****************
                 * GET AD TAG LIST
                 *****************/
-                Elsavel.Data.AdTagDisplayService adts = new AdTagDisplayService();
+                AdTagDisplayService adts = new AdTagDisplayService();
                 List<Elsavel.Data.AdTagsDisplay> tags = adts.GetAdTagsRelatedToContent(listing_id);
                 if (tags != null)
                 {
@@ -1576,7 +1576,7 @@ namespace SyroVia.Web
                 }
 
                 /*MENU */
-                Elsavel.Data.MenuService ms = new MenuService();
+                MenuService ms = new MenuService();
                 List<Menu> mis = ms.GetMenuAndChildrenRelatedToContent(listing_id, (int)Menu.SubCategories.Sub);
                 Menu sub_m = mis.FirstOrDefault();
                 if (sub_m != null)

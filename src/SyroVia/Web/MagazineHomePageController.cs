@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Http;
 using Elsavel.Data;
-using Elsavel.Utilities;
 
 namespace SyroVia.Web
 {

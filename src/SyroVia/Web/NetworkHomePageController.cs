@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Http;
 using Elsavel.Data;
-using Elsavel.Utilities;
 
 namespace SyroVia.Web
 {

@@ -6,8 +6,8 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Http;
 using System.Xml;
+using Elsavel;
 using Elsavel.Data;
-using Elsavel.Utilities;
 
 namespace SyroVia.Web
 {

@@ -5,14 +5,11 @@ using Elsavel;
 using System.Net;
 using System.IO;
 using Newtonsoft.Json;
-using Elsavel.StringExtensions;
-using Elsavel.DateTimeExtensions;
+using static Elsavel.StringExtensions;
+using static Elsavel.DateTimeExtensions;
 using Elsavel.Data;
-using Elsavel.ArrayListExtensions;
-using Elsavel.EnumExtensions;
-using Elsavel.ObjectExtensions;
-using Elsavel.DataReaderExtensions;
-using Elsavel.DataTableExtensions;
+using static Elsavel.ObjectExtensions;
+using static Elsavel.DataTableExtensions;
 
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Elsavel;
 using Elsavel.Data;
 using Newtonsoft.Json;
-using Elsavel.Web;
 
 namespace SyroVia.Web
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Web;
 
 namespace SyroVia.compass_database
 {

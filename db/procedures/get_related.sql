@@ -1,0 +1,6 @@
+-- Database.GetRelated: the published items of type @category related to the item @id in the slot @subcontentType
+-- (-1: any slot), in their related order.
+SELECT s.* FROM RelatedContent rc JOIN stories s ON s.ID = rc.RelatedID
+WHERE rc.ContentID = @id AND rc.ContentType = @category AND (IFNULL(@subcontentType, -1) = -1 OR rc.SubContentType = @subcontentType)
+  AND s.Archived = 1 AND IFNULL(s.StartPublishDate, '') <= GETDATE() AND IFNULL(s.EndPublishDate, '9999') >= GETDATE()
+ORDER BY rc.Sequence, rc.ID;

@@ -1,0 +1,4 @@
+-- Database.GetRelatedCount: how many items get_related returns, in the first column.
+SELECT COUNT(*) AS total FROM RelatedContent rc JOIN stories s ON s.ID = rc.RelatedID
+WHERE rc.ContentID = @id AND rc.ContentType = @category AND (IFNULL(@subcontentType, -1) = -1 OR rc.SubContentType = @subcontentType)
+  AND s.Archived = 1 AND IFNULL(s.StartPublishDate, '') <= GETDATE() AND IFNULL(s.EndPublishDate, '9999') >= GETDATE();

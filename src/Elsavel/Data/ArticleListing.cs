@@ -1,0 +1,47 @@
+using System;
+
+namespace Elsavel.Data
+{
+    /// <summary>
+    /// One article as it appears in a listing; filled by DataTableExtensionsArticleListings.
+    /// </summary>
+    public class ArticleListing
+    {
+        public int id { get; set; }
+        public string friendly_url { get; set; }
+        public string link_headline { get; set; }
+        public string subheadline { get; set; }
+        public string teaser { get; set; }
+        public DateTime posted_date_ { get; set; }
+        public int display_posted_date { get; set; }
+        public int article_media_type { get; set; }
+        public int article_content_type { get; set; }
+        public int article_sub_content_type { get; set; }
+        public int add_image_overlay { get; set; }
+        public string hero_image_url { get; set; }
+        public string thumbnail_image_url { get; set; }
+        public string large_thumbnail_image_url { get; set; }
+        public string small_thumbnail_image_url { get; set; }
+        public string alt1_thumbnail_image_url { get; set; }
+        public string alt2_thumbnail_image_url { get; set; }
+        public string fullWidth_promo_image_url { get; set; }
+        public int total_row_count { get; set; }
+        public string byline { get; set; }
+        public string story { get; set; }
+        public int photo_id { get; set; }
+        public int hide_sponsor_text { get; set; }
+        public int is_premium_article { get; set; }
+        public int exclude_from_rss_feed { get; set; }
+        public int person_id { get; set; }
+        public int region_id { get; set; }
+        public string parent_website { get; set; }
+        public string parent_website_url { get; set; }
+        public string sponsor_name { get; set; }
+        public int sponsor_id { get; set; }
+        public int video_id { get; set; }
+        public DateTime modifydate { get; set; }
+        public int genre_id { get; set; }
+        public int website_id { get; set; }
+        public string qr_code_image_url { get; set; }
+    }
+}

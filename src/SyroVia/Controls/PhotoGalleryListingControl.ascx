@@ -1,0 +1,9 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="SyroVia.Controls.PhotoGalleryListingControl" %>
+<asp:Panel ID="PhotoControlPanel" runat="server">
+  <asp:Repeater ID="PhotoRepeater" runat="server"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
+  <asp:Repeater ID="PhotoPagerRepeater" runat="server"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
+</asp:Panel>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="SyroVia.Controls.ShowVideoPlayerControl" %>
+<% if (videoToPlay != null) { %><% if (showVideoIframe) { %><iframe src="/video_iframe.aspx?vid=<%= videoId %>&amp;ad-tag-video-id=<%= videoAdTagID %>"></iframe><% } else { %><%= videoToPlay.display_name_headline %><% } %><%= PremiumSeasonEpisodeInfo %><% if (showWatchNow && show != null) { %> <a href="/show/<%= show.FriendlyUrl %>/<%= show.ID %>">Watch Now</a><% } %><% } else { %><%= message %><% } %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="EvleTra.Web.admin.AkamaiVideoToCompass" %>

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace SyroVia.Tests
+{
+    /// <summary>
+    /// Starts what the README's start command starts: the SQL Server stand-in on a new database laid out from db/,
+    /// and the site in the web host on the address that web.config's BaseAddress names.
+    /// </summary>
+    public sealed class Site : IDisposable
+    {
+        public const string Address = "http://127.0.0.1:8080";
+        public const string ConnectionString = "Data Source=127.0.0.1,14330;Initial Catalog=SyroVia;User ID=sa;Password=sa;";
+        public static readonly string Root = FindRoot();
+        public readonly CookieContainer Cookies = new CookieContainer();
+        public readonly HttpClient Http;
+        readonly List<Process> processes = new List<Process>();
+
+        public Site()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
+            Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
+            WaitForPort(14330);
+            Directory.CreateDirectory("/tmp/syrovia/mail");
+            Start("mono", "stubs/WebHost/bin/WebHost.exe --port 8080 --root src/SyroVia");
+            WaitForPort(8080);
+            Http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Address), Timeout = TimeSpan.FromMinutes(3) };
+        }
+
+        /// <summary>Runs SQL against the site's database through the stand-in, as the site does.</summary>
+        public DataTable Sql(string sql, params object[] nameValuePairs)
+        {
+            using (var conn = new SqlConnection(ConnectionString))
+            using (var cmd = new SqlCommand(sql, conn))
+            {
+                for (int i = 0; i < nameValuePairs.Length; i += 2)
+                    cmd.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1] ?? DBNull.Value);
+                var table = new DataTable();
+                new SqlDataAdapter(cmd).Fill(table);
+                return table;
+            }
+        }
+
+        public HttpResponseMessage Get(string path) => Http.GetAsync(path).Result;
+
+        public string GetText(string path)
+        {
+            var response = Get(path);
+            string body = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, path + " answered " + (int)response.StatusCode + ": " + body);
+            return body;
+        }
+
+        void Start(string file, string args)
+        {
+            var info = new ProcessStartInfo(file, args) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var p = Process.Start(info);
+            p.OutputDataReceived += (s, e) => { };
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            processes.Add(p);
+        }
+
+        static void WaitForPort(int port)
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return; } }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            throw new TimeoutException("nothing listens on port " + port);
+        }
+
+        static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "src", "SyroVia.csproj"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            Http?.Dispose();
+            foreach (var p in processes) { try { p.Kill(); p.WaitForExit(5000); } catch (InvalidOperationException) { } }
+        }
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<Site> { }
+}
