@@ -88,3 +88,17 @@ CREATE TABLE IF NOT EXISTS infotypes (id integer PRIMARY KEY AUTOINCREMENT, sequ
   data5 nvarchar(max), int1 int, int2 int, int3 int, int4 int, int5 int);
 CREATE TABLE IF NOT EXISTS permissions (id integer PRIMARY KEY AUTOINCREMENT, Userid int, pagedata int, CanDelete int, CanAdd int,
   transdate datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')));
+
+-- Premium (ViewLift) series and their episodes, read by the Web API's PremiumSeries/PremiumEpisode services.
+CREATE TABLE IF NOT EXISTS PremiumSeries (Id integer PRIMARY KEY AUTOINCREMENT, Title nvarchar(500), Description nvarchar(max),
+  LastUpdate datetime, DateInserted datetime, DateUpdated datetime);
+CREATE TABLE IF NOT EXISTS PremiumEpisode (Id integer PRIMARY KEY AUTOINCREMENT, SeriesId int, Title nvarchar(500),
+  Description nvarchar(max), SeasonNumber int, EpisodeNumber int, ViewLiftGuid nvarchar(100), ThumbnailUrl nvarchar(1000), IsFree bit,
+  LastUpdate datetime, DateInserted datetime, DateUpdated datetime);
+-- vw_active_videos_related_to_shows (VideoController's video count): the published videos (category 202) that some show (306) has
+-- related to it; intData2 is the video's website.
+CREATE VIEW IF NOT EXISTS vw_active_videos_related_to_shows AS
+SELECT v.* FROM stories v WHERE v.Category = 202 AND v.Archived = 1 AND IFNULL(v.StartPublishDate, '') <= GETDATE()
+  AND IFNULL(v.EndPublishDate, '9999') >= GETDATE()
+  AND EXISTS (SELECT 1 FROM RelatedContent r JOIN stories s ON s.ID = r.ContentID WHERE r.RelatedID = v.ID AND r.ContentType = 202
+    AND s.Category = 306);

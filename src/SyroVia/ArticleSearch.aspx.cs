@@ -110,9 +110,9 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
      int itmNo = 1;
      foreach(ArticleListing itm in aritcleListing)
      {
-      DataRow article_data = db.Get(itm.id);
+      DataTable article_data = db.Get(itm.id);
       Articles article = article_data.ToArticles();
-      DataRow website_data = db.Get(article.website);
+      DataTable website_data = db.Get(article.website);
       Website website = website_data.ToWebsite();
 
       string url = website.url;

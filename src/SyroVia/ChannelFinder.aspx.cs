@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Json.Win;
 
 namespace SyroVia
 {

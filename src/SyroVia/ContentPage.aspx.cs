@@ -12,7 +12,7 @@ using SyroVia.Controls;
 using SyroVia.Web;
 using System.Diagnostics;
 
-namespace SyroVia
+namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage would hide Elsavel.Data.ContentPage from every file of SyroVia
 {
     public partial class ContentPage : BasePage
     {

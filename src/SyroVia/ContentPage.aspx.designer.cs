@@ -1,4 +1,4 @@
-namespace SyroVia
+namespace SyroVia.ContentPages
 {
     public partial class ContentPage
     {

@@ -1,5 +1,4 @@
 using System;
-using ZalnoRen;
 using Elsavel;
 
 namespace SyroVia

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI.WebControls;
 using Elsavel;
-using Elsavel.CommLayer;
 using Elsavel.Data;
 
 namespace SyroVia

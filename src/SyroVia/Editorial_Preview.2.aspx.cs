@@ -1,21 +1,10 @@
 using Newtonsoft.Json;
-using SyroVia.Actions;
-using SyroVia.Entities;
-using SyroVia.Services;
-using SyroVia.ViewModels;
-using SkinnyWeb;
-using SkinnyXML;
 using System;
 using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.DataMap;
-using Elsavel.Entities;
-using Elsavel.Fun;
-using static Elsavel.Data.Story;
-using static Elsavel.MyDataTable;
 
 namespace SyroVia
 {

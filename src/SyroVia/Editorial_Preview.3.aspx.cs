@@ -30,7 +30,6 @@ using System.Security.Cryptography;
 using System.Drawing.Drawing2D;
 using MySqlConnector;
 using System.Security.Authentication;
-using SyroVia.Security.Cryptography;
 using ImageProcessor;
 using ImageProcessor.Imaging;
 using ImageProcessor.Imaging.Formats;
@@ -39,7 +38,6 @@ using System.Web.UI.WebControls.Expressions;
 using System.Collections.Concurrent;
 using Color = System.Drawing.Color;
 using log4net.Layout;
-using SyroVia.Models;
 using System.Runtime.CompilerServices;
 
 namespace SyroVia

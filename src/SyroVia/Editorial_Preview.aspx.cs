@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Text.RegularExpressions;
 using Elsavel;
 using Elsavel.Data;
+using Menu = Elsavel.Data.Menu;
 using SyroVia.Web;
 using SyroVia.Controls;
 

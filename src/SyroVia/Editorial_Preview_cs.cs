@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Newtonsoft.Json;
 using Elsavel;
-using Elsavel.CommLayer;
+using Elsavel.Data;
 using Newtonsoft.Json.Linq;
 
 namespace SyroVia

@@ -9,10 +9,8 @@ using System.ServiceModel;
 using Elsavel;
 using Elsavel.Data;
 using System.Text.RegularExpressions;
-using Elsavel.SSOService;
 using SyroVia.Web;
 using SyroVia.Controls;
-using ClientTracking;
 using System.Net.NetworkInformation;
 using RestSharp;
 

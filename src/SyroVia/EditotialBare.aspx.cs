@@ -166,7 +166,7 @@ namespace SyroVia
 
 
 
-                string articleContType = articleItem.article_content_type;
+                int articleContType = articleItem.article_content_type;
 
                 SyroVia.Web.ArticleContentTypeController act = new SyroVia.Web.ArticleContentTypeController();
                 var articleContentTypeList = act.GetRelatedList(articleItem.website, articleItem.article_content_type, null, 0, 0);
@@ -177,7 +177,7 @@ namespace SyroVia
                     articleContentTypeListingID = articleContentTypeList[0].id;
 
 
-                string artScType = articleItem.article_sub_content_type;
+                int artScType = articleItem.article_sub_content_type;
 
                 SyroVia.Web.ArticleSubContentTypeController ast = new SyroVia.Web.ArticleSubContentTypeController();
                 var artSubContTypeList = ast.GetRelatedList(articleItem.website, articleItem.article_sub_content_type, null, 0, 0);

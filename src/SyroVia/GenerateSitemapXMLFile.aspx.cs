@@ -10,7 +10,6 @@ using RestSharp;
 using Newtonsoft.Json;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.SocialMediaData;
 using System.Data.SqlClient;
 
 namespace SyroVia

@@ -5,7 +5,6 @@ using System.Web;
 using Elsavel;
 using SyroVia.Web;
 using Elsavel.Data;
-using SyroVia.Helper;
 using SyroVia.Controls;
 
 namespace SyroVia

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using SyroVia.Controls;
 using SyroVia.Web;
 using Elsavel;
-using Elsavel.CMS.Data.Enum;
 using Elsavel.Data;
 
 namespace SyroVia

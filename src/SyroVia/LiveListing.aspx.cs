@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Elsavel;
+using Elsavel.Data;
 
 namespace SyroVia
 {

@@ -11,6 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Elsavel;
 using Elsavel.Data;
+using Menu = Elsavel.Data.Menu;
 
 namespace SyroVia
 {

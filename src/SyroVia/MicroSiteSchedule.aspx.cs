@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using System.Security;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Events;
 using SyroVia.Controls;
 using System.Collections.Generic;
 using System.ServiceModel.Syndication;

@@ -2,7 +2,6 @@ using Elsavel;
 using Elsavel.Data;
 using Microsoft.CSharp.RuntimeBinder;
 using SyroVia.Controls;
-using SyroVia.helpers;
 using SyroVia.Web;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
-using Extensions = Elsavel.Extensions;
 namespace SyroVia
 {
     /// <summary>

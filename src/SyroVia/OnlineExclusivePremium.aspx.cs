@@ -5,12 +5,9 @@ using System.Web;
 using System.Web.UI.WebControls;
 using Newtonsoft.Json;
 using Elsavel;
-using Elsavel.Data.Interface;
 using Elsavel.Data;
 using SyroVia.Web;
-using SyroVia.Common.CMS;
 using Newtonsoft.Json.Linq;
-using Elsavel.Data.CMS;
 using System.Linq;
 using SyroVia.Controls;
 #endregion

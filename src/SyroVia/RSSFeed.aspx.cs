@@ -8,13 +8,10 @@ using System.Web.Configuration;
 using System.Xml;
 using System.Xml.Xsl;
 using System.Linq;
-using Elsavel.Data.CMS;
 using SyroVia.Web;
-using SyroVia.Common.CMS;
 using static SyroVia.Global;
 using Elsavel;
 using Elsavel.Data;
-using CMSService.Web;
 
 #endregion
 

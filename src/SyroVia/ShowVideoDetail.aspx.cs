@@ -8,7 +8,6 @@ using System.Web;
 using System.Linq;
 using System.IO;
 using System.Net.Http;
-using Elsavel.Data.Extensions;
 using System.Data;
 
 namespace SyroVia

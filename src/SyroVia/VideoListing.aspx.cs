@@ -1,6 +1,4 @@
 using Elsavel.Data;
-using ZalnoRen;
-using ZalnoRen.Controls;
 using SyroVia.Controls;
 using SyroVia.Web;
 using System;

@@ -6,12 +6,10 @@ using System.Web.UI.WebControls;
 using Menu = Elsavel.Data.Menu;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Elsavel.Enums;
 using SyroVia.Controls;
 using System.Collections.Generic;
 using Elsavel.Data;
 using System.Linq;
-using static Elsavel.Constants;
 using Newtonsoft.Json;
 using Elsavel;
 

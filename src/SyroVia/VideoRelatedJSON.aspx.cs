@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using SyroVia.Controls;
-using SyroVia.Subscriptions;
 using SyroVia.Web;
 using System;
 using System.Collections.Generic;

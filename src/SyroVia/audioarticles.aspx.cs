@@ -85,7 +85,7 @@ namespace SyroVia
                 SyndicationFeed feed = SyndicationFeed.Load(xmlReader);
                 xmlReader.Close();
 
-                List<AudioArticle> ListingAudioList = new List<AudioArticle>();
+                List<AudioArticle> FeedAudioList = new List<AudioArticle>();
 
                 foreach (SyndicationItem item in feed.Items)
                 {
@@ -96,7 +96,7 @@ namespace SyroVia
                     SyndicationLink audioLink = item.Links[0]; //Pull the link element
                     newitem.link = audioLink.Uri.ToString();    //Pull the link
 
-                    ListingAudioList.Add(newitem);
+                    FeedAudioList.Add(newitem);
                 }
             }
 

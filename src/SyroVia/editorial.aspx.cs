@@ -198,7 +198,7 @@ namespace SyroVia
 
 
                     take = listingPageTake;
-                    page = Request.QueryString["page"].ToInt(1);
+                    this.page = Request.QueryString["page"].ToInt(1);
                     // The page is publicly cacheable for cacheSecondsLong. SetValidUntilExpires
                     // keeps a client's cache-control headers from invalidating the output cache
                     // early.

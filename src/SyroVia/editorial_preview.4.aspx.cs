@@ -8,13 +8,9 @@ using Elsavel;
 using Elsavel.Data;
 using System.Linq;
 using System.Web.UI.WebControls;
-using SyroVia.ServiceModel;
 using System.Security;
 using SyroVia.Controls;
-using Elsavel.Compass.Client;
 using Elsavel.Compass.Client.Data;
-using Elsavel.Compass.Client.ServiceModel;
-using ELRENORAuthenticationCore.Security;
 using System.ServiceModel;
 using System.Web.Optimization;
 

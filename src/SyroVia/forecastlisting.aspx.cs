@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Elsavel;
+using Elsavel.Data;
 
 namespace SyroVia
 {

@@ -7,16 +7,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Linq;
-using Elsavel.Dapper;
-using ElsaVel.Generic;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Emailer;
 using SyroVia;
 using SyroVia.Controls;
 using SyroVia.Web;
 using System.Web.Routing;
-using Elsavel.CareersService;
 
 namespace SyroVia
 {

@@ -12,7 +12,6 @@ using Elsavel;
 using Elsavel.Data;
 using log4net;
 using log4net.Config;
-using SyroVia.Web.Functions;
 using Google.Apis.Json;
 using SyroVia.Web;
 using SyroVia.Controls;

@@ -1,5 +1,4 @@
 using Elsavel;
-using ZalnoRen;
 using System;
 
 namespace SyroVia

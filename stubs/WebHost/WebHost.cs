@@ -101,7 +101,7 @@ namespace WebHost
                 if (body.Length > 0) headers.Add(new[] { "Content-Length", body.Length.ToString() });
                 var req = new Req
                 {
-                    Method = q.HttpMethod, Path = Uri.UnescapeDataString(q.Url.AbsolutePath), Query = q.Url.Query.TrimStart('?'),
+                    Method = q.HttpMethod, Path = Uri.UnescapeDataString(q.Url.AbsolutePath), Query = q.RawUrl.Contains("?") ? q.RawUrl.Substring(q.RawUrl.IndexOf('?') + 1) : "",
                     RawUrl = q.RawUrl, Version = "HTTP/" + q.ProtocolVersion, Host = q.Url.Host,
                     Remote = q.RemoteEndPoint.Address.ToString(), RemotePort = q.RemoteEndPoint.Port,
                     Local = q.LocalEndPoint.Address.ToString(), LocalPort = q.LocalEndPoint.Port,

@@ -1,0 +1,9 @@
+-- ListingPageController (Videos listing): the published videos (category 202) of website @websiteid that have the genre
+-- @genreid (112) related to them (0: any genre), in the order @orderby (Alpha: headline, Publish_Date_Asc: oldest first, else newest first), page @page of @take (0: all).
+SELECT v.*, COUNT(*) OVER () AS TotalRowCount FROM stories v
+WHERE v.Category = 202 AND v.Archived = 1 AND IFNULL(v.StartPublishDate, '') <= GETDATE() AND IFNULL(v.EndPublishDate, '9999') >= GETDATE() AND v.intData2 = @websiteid
+  AND (IFNULL(@genreid, 0) = 0 OR EXISTS (SELECT 1 FROM RelatedContent r WHERE r.ContentID = v.ID AND r.ContentType = 112
+    AND r.RelatedID = @genreid))
+ORDER BY CASE WHEN lower(IFNULL(@orderby, '')) = 'alpha' THEN v.Headline END,
+  CASE WHEN lower(IFNULL(@orderby, '')) = 'publish_date_asc' THEN v.StartPublishDate END, v.StartPublishDate DESC, v.ID DESC
+LIMIT CASE WHEN IFNULL(@take, 0) > 0 THEN @take ELSE -1 END OFFSET (max(IFNULL(@page, 1), 1) - 1) * max(IFNULL(@take, 0), 0);
