@@ -21,6 +21,8 @@ namespace SyroVia.Tests
         public const string Address = "http://127.0.0.1:8080";
         public const string ConnectionString = "Data Source=127.0.0.1,14330;Initial Catalog=SyroVia;User ID=sa;Password=sa;";
         public static readonly string Root = FindRoot();
+        /// <summary>The K2 stand-in's providers file: zip, name, status, channel, hd channel, website, tab-separated.</summary>
+        public readonly string K2Providers = Path.Combine(Path.GetTempPath(), "syrovia-test-k2-" + Guid.NewGuid().ToString("N") + ".tsv");
         public readonly CookieContainer Cookies = new CookieContainer();
         public readonly HttpClient Http;
         readonly List<Process> processes = new List<Process>();
@@ -30,6 +32,7 @@ namespace SyroVia.Tests
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
             Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
             WaitForPort(14330);
+            Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
             Directory.CreateDirectory("/tmp/syrovia/mail");
             Start("mono", "stubs/WebHost/bin/WebHost.exe --port 8080 --root src/SyroVia");
             WaitForPort(8080);
