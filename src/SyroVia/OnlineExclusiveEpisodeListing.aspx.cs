@@ -20,6 +20,7 @@ namespace SyroVia
 {
 public class OnlineExclusiveEpisodeListing : BasePage
 {
+    public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
     #region page vars
     /// <summary>
     /// Each entry names one inline ad slot; nine entries means at most nine inline ads per listing,

@@ -15,6 +15,7 @@ namespace SyroVia
 	/// </summary>
 	public class ResetSchedule : BasePage
 	{
+		public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
 		protected string PageTitle;
 		protected string subnavStr;
 		protected string tertnavStr;

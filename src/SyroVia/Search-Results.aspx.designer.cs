@@ -2,6 +2,7 @@ namespace SyroVia
 {
     public partial class Search_Results
     {
+        public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected SyroVia.Controls.AdControl headerscript;
         protected SyroVia.Controls.AdControl leaderboard;
         protected SyroVia.Controls.AdControl rectangle1;

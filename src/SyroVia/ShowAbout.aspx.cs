@@ -10,6 +10,7 @@ using System.Web.UI.WebControls;
 using System.Xml.Linq;
 using Elsavel;
 using Elsavel.Data;
+using Menu = Elsavel.Data.Menu;
 
 namespace SyroVia
 {

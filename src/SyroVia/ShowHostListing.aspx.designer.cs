@@ -2,6 +2,7 @@ namespace SyroVia
 {
     public partial class ShowHostListing
     {
+        public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected global::SyroVia.Controls.AdControl headerscript;
         protected global::SyroVia.Controls.MainNavigation MainNavigationControl;
         protected global::SyroVia.Controls.AdControl leaderboard;

@@ -17,6 +17,7 @@ namespace SyroVia
 {
 	public class VideoListingByPersonality : BasePage
 	{
+	  public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
 	  public string SectionHeadline = "";
 	  public ListingPage listingPage = new ListingPage();
 	  protected string PageTitle;

@@ -2,6 +2,7 @@ namespace SyroVia
 {
     public partial class WatchListing
     {
+        public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected global::SyroVia.Controls.AdControl headerscript;
 
         protected global::SyroVia.Controls.VideoPlayerTop VideoPlayerTop;

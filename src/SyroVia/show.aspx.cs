@@ -20,6 +20,7 @@ namespace SyroVia
     /// </summary>
     public class Show : BasePage
     {
+        public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected int showID { get; set; }
         public Elsavel.Data.Show showItem { get; set; }
         public string extra_content_css { get; set; }

@@ -15,6 +15,7 @@ namespace SyroVia
 {
     public class ShowVideoListing : BasePage
     {
+        public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         #region Controls
         protected AdControl headerscript;
         protected AdControl rectangle1;

@@ -2,6 +2,7 @@ namespace SyroVia
 {
 	public partial class VideoListingMagazine
 	{
+		public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
 		protected global::SyroVia.Controls.AdControl headerscript;
 		protected global::SyroVia.Controls.AdControl rectangle1;
 		protected global::SyroVia.Controls.AdControl rectangle2;

@@ -17,6 +17,7 @@ namespace Elsavel.Data
         /// <summary>Slots of a page's menus: a listing page's sub, tertiary and fourth menus are 8, 9 and 19 (watch_listing_creation, videodetailmagazine);
         /// no code names the listing page's social media slot, 10 is the one a personality page uses for it.</summary>
         public enum SubCategories { Sub = 8, Tertiary = 9, SocialMedia = 10, Forth = 19 }
+        public enum Type { Personality = 6 } // the personality sub menu, as PersonalityController reads it
         public MenuItems[] ArrayOfMenuItems { get; set; }
         public List<MenuItems> child_menu_items { get; set; }
 

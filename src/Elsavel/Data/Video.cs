@@ -98,6 +98,7 @@ namespace Elsavel.Data
         public DateTime endpublishdate { get; set; }
         public DateTime createdate { get; set; }
         public DateTime modifydate { get; set; }
+        public bool IsSet(object value) => Elsavel.ObjectExtensions.IsSet(value);
     }
 
     /// <summary>

@@ -224,6 +224,7 @@ namespace SyroVia.Web
             shows = db.Sproc("get_shows_with_website_v3").Parameter("@website", website).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@page", page).Parameter("@take", take).GetTable().ToShows();
             return shows;
         }
+        public List<Show> GetShows(int website, int id, int page, int take, int level) => GetShows(website, id, page, take, 0, "");
         public int GetShowsFilterCount(int website, int listingID, int page, int take, int filterSubGenre = 0, string filterLetter = "")
         {
             //Get the full count
