@@ -102,3 +102,13 @@ SELECT v.* FROM stories v WHERE v.Category = 202 AND v.Archived = 1 AND IFNULL(v
   AND IFNULL(v.EndPublishDate, '9999') >= GETDATE()
   AND EXISTS (SELECT 1 FROM RelatedContent r JOIN stories s ON s.ID = r.ContentID WHERE r.RelatedID = v.ID AND r.ContentType = 202
     AND s.Category = 306);
+
+-- Site settings by group (Elsavel.GroupSettingRepository; BasePage and the master pages read the website's settings_key group).
+CREATE TABLE IF NOT EXISTS GroupSettings ([Key] nvarchar(255), [Value] nvarchar(max), [Group] nvarchar(255), [Description] nvarchar(max),
+  DateCreated datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')), DateModified datetime, LastModifiedBy int);
+
+-- Redirects of old URLs (read by Article, ContentRedirect and BasePage.CheckForRedirect, written by Compass's redirects page, whose
+-- INSERT ... SELECT gives the columns in this order).
+CREATE TABLE IF NOT EXISTS redirects_new (active int, oldurl nvarchar(1000), newtemplate nvarchar(255), newcompassid int, newcompasscategory int,
+  orig_id int, friendlyurl nvarchar(1000), newurl nvarchar(1000), websiteid int, redirect_type nvarchar(255), redirect_source nvarchar(255),
+  date_created datetime, date_modified datetime);

@@ -14,6 +14,7 @@ namespace SyroVia
 {
     public class AccordianListing : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         public string extra_content_css;
         public string _Title;
         public string Story;

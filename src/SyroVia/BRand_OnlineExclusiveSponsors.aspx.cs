@@ -9,6 +9,7 @@ namespace SyroVia
 {
     public partial class OnlineExclusiveSponsors : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected AdControl headerscript;
         protected MainNavigation MainNavigationControl;
         protected AdControl leaderboard;

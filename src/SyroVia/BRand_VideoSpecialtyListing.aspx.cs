@@ -9,6 +9,7 @@ namespace SyroVia
 {
     public partial class VideoSpecialtyListing : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected AdControl headerscript;
         protected AdControl adpos_righta;
         protected MainNavigation MainNavigationControl;

@@ -12,6 +12,7 @@ namespace SyroVia
 {
     public class ChannelFinder : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected Controls.AdControl headerscript;
         protected Controls.MainNavigation MainNavigationControl;
         protected Controls.AdControl adpos_top;

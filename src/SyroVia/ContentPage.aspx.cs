@@ -16,6 +16,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
 {
     public partial class ContentPage : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         public DB.Menu tertiary_menu { get; set; }
         protected int contentId { get; set; }
         public string cover;

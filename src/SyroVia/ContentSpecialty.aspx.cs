@@ -25,6 +25,7 @@ namespace SyroVia
     /// </summary>
     public partial class ContentSpecialty : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         public int contentID;
         public ContentPage contentPage;
         protected Helper helper = new Helper();

@@ -19,6 +19,7 @@ namespace SyroVia
 {
     public partial class Editorial_Preview : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         #region " Declarations "
         protected int articleId { get; set; }
       

@@ -13,6 +13,7 @@ namespace SyroVia
     /// </summary>
     public class ErrorPage404 : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected SyroVia.Controls.MainNavigation MainNavigationControl;
         protected SyroVia.Controls.AdControl headerscript;
         protected SyroVia.Controls.AdControl adpos_top;

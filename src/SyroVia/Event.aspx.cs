@@ -14,6 +14,7 @@ namespace SyroVia
 {
     public partial class Event : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
       
 
         protected int listingID, start, take, page, photoID, cnt, totalcnt;

@@ -11,6 +11,7 @@ namespace SyroVia
 {
     public partial class Listing : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected string PageTitle;
 
         protected string subnavStr;

@@ -9,6 +9,7 @@ namespace SyroVia
 {
     public partial class LiveListing : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
 
         /// <summary>
         /// Page listing live camera streams related to a listing page, with menus, ads and meta

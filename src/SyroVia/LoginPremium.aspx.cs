@@ -23,6 +23,7 @@ namespace SyroVia
 {
     public partial class LoginPremium : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected string cookieName;
         public string referralUrl;
         public string errormsg;

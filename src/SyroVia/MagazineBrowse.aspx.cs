@@ -19,6 +19,7 @@ namespace SyroVia
 {
 public class MagazineBrowse : BasePage
 {
+    public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
     protected int issueId { get; set; }
     public MagazineIssue issueItem;
     public string linkHeadline;

@@ -128,7 +128,7 @@ namespace SyroVia
                         ShowsController showsController = new ShowsController();
                         // Only the first show linked to the listing page drives the micro-site.
                         // Any others are ignored.
-                        MicroShow = showsController.GetByID(sl[0].ID);
+                        MicroShow = showsController.GetByID(sl[0].ID, 0);
                         // The redirect ends the response, so the else branch runs only with a
                         // loaded show.
                         if (MicroShow == null) Response.Redirect("default.aspx?lper");

@@ -24,6 +24,7 @@ namespace SyroVia
     /// </summary>
     public partial class MicroSiteSchedule : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         #region ----- Public Member Variables  -----  
         public ListingPage listingPage = new ListingPage();
         public ListingPage schedule_listingPage = new ListingPage();

@@ -18,6 +18,7 @@ namespace SyroVia
     /// </summary>
     public class OnlineExclusiveDetail : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         protected string PageTitle;
 
         protected int showID;

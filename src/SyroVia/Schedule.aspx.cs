@@ -11,7 +11,7 @@ using System.Web.Services;
 
 namespace SyroVia
 {
-    public partial class Schedule : BasePage
+    public partial class SchedulePage : BasePage // not "Schedule": that is Elsavel.Data.Schedule, which the code in namespace SyroVia names (one assembly)
     {
         protected static string strSavedSearch = "";
         protected static int intSavedPage = 0;

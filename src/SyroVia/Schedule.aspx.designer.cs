@@ -1,6 +1,6 @@
 namespace SyroVia
 {
-    public partial class Schedule
+    public partial class SchedulePage
     {
         public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected global::SyroVia.Controls.AdControl headerscript;

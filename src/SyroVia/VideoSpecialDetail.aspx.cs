@@ -11,6 +11,7 @@ using SyroVia.Controls;
 using SyroVia.Web;
 using Elsavel;
 using Elsavel.Data;
+using Menu = Elsavel.Data.Menu;
 
 #endregion
 

@@ -9,6 +9,7 @@ using SyroVia.Controls;
 using Elsavel;
 
 using Elsavel.Data;
+using AudioArticleListing = Elsavel.Data.AudioArticleListing;
 using System.Xml;
 using System.ServiceModel.Syndication;
 
@@ -16,6 +17,7 @@ namespace SyroVia
 {
     public partial class AudioArticles : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
         public string ListingTitle;
         public string StoryOutput;
         public Elsavel.Data.Photo heroPhoto { get; set; }
@@ -42,10 +44,10 @@ namespace SyroVia
         protected System.Web.UI.HtmlControls.HtmlGenericControl MagNetAudioArticlesLayout;
         protected AdControl adpos_righta;
         protected TertiaryMenuControl TertiaryMenuControl;
-        protected AudioArticleListing AudioArticleListingControl;
+        protected SyroVia.Controls.AudioArticleListing AudioArticleListingControl;
         protected System.Web.UI.HtmlControls.HtmlGenericControl PortalArticlesLayout;
         protected System.Web.UI.WebControls.Literal FilterSelectHTML;
-        protected AudioArticleListing PortalAudioArticleListing;
+        protected SyroVia.Controls.AudioArticleListing PortalAudioArticleListing;
         protected AdControl adpos_rightA_portal;
         protected AdControl adpos_bottom;
         protected System.Web.UI.WebControls.Panel panel_not_found;

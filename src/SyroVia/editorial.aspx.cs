@@ -20,6 +20,7 @@ namespace SyroVia
 {
     public class Editorial : BasePage
     {
+        public new dynamic Master => base.Master; // what <%@ MasterType %> gives the page: the master that the website names
 
         #region Properties
 

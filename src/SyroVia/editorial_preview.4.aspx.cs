@@ -10,7 +10,6 @@ using System.Linq;
 using System.Web.UI.WebControls;
 using System.Security;
 using SyroVia.Controls;
-using Elsavel.Compass.Client.Data;
 using System.ServiceModel;
 using System.Web.Optimization;
 

@@ -18,7 +18,7 @@ namespace SyroVia
     /// Landing page for one show. It resolves the show for this website, redirects stale or invalid
     /// links, and fills meta tags, menus, ads, the player, listings, hosts, photos and promos.
     /// </summary>
-    public class Show : BasePage
+    public class ShowPage : BasePage // not "Show": that is Elsavel.Data.Show, which the code in namespace SyroVia names (one assembly)
     {
         public new dynamic Master => base.Master; // MasterType: whichever master BasePage picked
         protected int showID { get; set; }

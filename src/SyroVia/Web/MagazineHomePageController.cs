@@ -225,6 +225,7 @@ namespace SyroVia.Web
 			catch (Exception ex)
 			{
 				log.Exception(ex, "Content Page Error");
+				returnValue = returnValue ?? new Elsavel.Data.MagazineHomePage();
 				returnValue.cms_name = "FAILED";
 				returnValue.cms_description = "Exception: " + ex.Message;
 			}

@@ -116,6 +116,7 @@ namespace SyroVia.Web
 			catch (Exception ex)
 			{
 				log.Exception(ex, "Content Page Error");
+				returnValue = returnValue ?? new Elsavel.Data.NetworkHomePage();
 				returnValue.cms_name = "FAILED";
 				returnValue.cms_description = "Exception: " + ex.Message;
 			}

@@ -363,6 +363,7 @@ namespace SyroVia.Web
                 log.Exception(e, "Content Page Error");
                 // A failure partway through keeps every section filled before the exception, so
                 // the client can receive a mix of real data and the failure marker.
+                portalHomePage = portalHomePage ?? new PortalHomePage();
                 portalHomePage.cms_name = "FAILED";
                 portalHomePage.cms_description = "Exception: " + e.Message;
             }

@@ -94,10 +94,6 @@ namespace SyroVia.Web
             }
         }
 
-        /// <summary>
-        /// The failure path sets fields on the object from the try block. If the service returned
-        /// null, that object is null, and the assignment throws out of the catch block itself.
-        /// </summary>
         public PremiumEpisode GetLatestFreePremiumEpisode(int seriesId)
         {
             PremiumEpisode premiumEpisode = new PremiumEpisode();
@@ -115,6 +111,7 @@ namespace SyroVia.Web
             catch (Exception e)
             {
                 log.Exception(e, "PremiumEpisode List Error");
+                premiumEpisode = premiumEpisode ?? new PremiumEpisode();
                 premiumEpisode.Title = "FAILED";
                 premiumEpisode.Description = "Exception: " + e.Message;
                 return premiumEpisode;

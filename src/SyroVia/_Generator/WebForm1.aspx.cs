@@ -10,7 +10,6 @@ using System.Web.Security;
 using System.Web.UI;
 using Elsavel;
 using Elsavel.Data;
-using Elsavel.Web.Services.OrbTV;
 
 namespace SyroVia._Generator
 {

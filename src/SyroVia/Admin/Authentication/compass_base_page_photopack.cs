@@ -10,10 +10,6 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using Elsavel.Data;
 using Elsavel;
-using Elsavel.Html;
-using Elsavel.Models;
-using SyroVia.Models;
-using Elsavel.ValueSift;
 using SyroVia.Web;
 
 namespace SyroVia.Admin.Authentication

@@ -11,9 +11,7 @@ using System.Data.Odbc;
 using Elsavel;
 using Elsavel.Admin;
 
-using Elsavel.Media;
 using System.IO;
-using Elsavel.Transactions;
 using Elsavel.Data;
 using System.IO.Compression;
 using Elsavel.Admin.Authentication;

@@ -3,7 +3,6 @@ namespace SyroVia.Admin.PhotoPack.controls
     using System;
     using Elsavel;
     using Elsavel.Data;
-    using NewsSpider;
     using Newtonsoft.Json;
     using SyroVia.Admin.PhotoPack.controls;
     using SyroVia.Web;

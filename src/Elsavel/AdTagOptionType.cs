@@ -1,4 +1,4 @@
-namespace Elsavel.Compass.Client.Data
+namespace Elsavel
 {
     /// <summary>The ad tag kinds that Helper.getAdTagUrl and getVideoAdTagID take: the content category of the ad tag items.</summary>
     public static class AdTagOptionType

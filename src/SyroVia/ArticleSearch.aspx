@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.ArticleSearch" %>
+<asp:Literal ID="feed" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.audio_iframe" %>
+<%= mediaAnalyticsBeacon %>

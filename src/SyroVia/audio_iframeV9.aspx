@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.audio_iframeV9" %>
+<%= audioSrc %>
