@@ -112,3 +112,7 @@ CREATE TABLE IF NOT EXISTS GroupSettings ([Key] nvarchar(255), [Value] nvarchar(
 CREATE TABLE IF NOT EXISTS redirects_new (active int, oldurl nvarchar(1000), newtemplate nvarchar(255), newcompassid int, newcompasscategory int,
   orig_id int, friendlyurl nvarchar(1000), newurl nvarchar(1000), websiteid int, redirect_type nvarchar(255), redirect_source nvarchar(255),
   date_created datetime, date_modified datetime);
+-- Redirects written by createRedirects (through insert_redirect) for the imported TORRIRIA shows.
+CREATE TABLE IF NOT EXISTS redirects_for_torriria (id integer PRIMARY KEY AUTOINCREMENT, active int, oldurl nvarchar(1000), newtemplate nvarchar(255),
+  newcompassid int, newcompasscategory int, orig_id int, newurl nvarchar(1000), websiteid int, friendlyurl nvarchar(1000),
+  date_created datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')));

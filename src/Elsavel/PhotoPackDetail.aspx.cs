@@ -21,7 +21,6 @@ namespace Elsavel {
     using ImageProcessor.Imaging.Formats;
     using log4net;
     using Newtonsoft.Json;
-    using Elsavel.SharpCloud;
 
     public partial class PhotoPackDetail : System.Web.UI.Page {
         public int WebsiteId { get; set; }

@@ -1,4 +1,3 @@
-using SyroVia.Elsavel;
 using SyroVia.Web;
 using System;
 using System.Data;
@@ -7,9 +6,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Web.UI.WebControls;
 using Elsavel.Data;
-using Elsavel.ELRENORLibrary;
 using Elsavel.Admin.Authentication;
-using Elsavel.Imaging;
 
 namespace Elsavel
 {

@@ -1,5 +1,3 @@
-using Elsavel.SyroVia;
-using SyroVia.Web.Classes;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;

@@ -45,6 +45,7 @@ namespace WelriVio
 
         private string getScheduleFeed(int websiteID)
         {
+            log = LogFactory.Create();
             _jsonDoc = "";
             string results = "";
             try
@@ -117,8 +118,6 @@ namespace WelriVio
             List<ScheduleWeekdays> listschedule = new List<ScheduleWeekdays>();
             Show show = new Show();
             ShowsController sc = new ShowsController();
-            // This page sets up its own logger here; elsewhere in the class log is used before it
-            // is assigned.
             log = LogFactory.Create();
             foreach (Schedule episode in schedule)
             {

@@ -91,7 +91,7 @@ namespace Elsavel.Admin.Authentication
             try
             {
                 var responseObj = (HttpWebResponse)requestObj.GetResponse();
-                var sr = new StreamReader(responseObj.GetResponseStream());
+                using (var sr = new StreamReader(responseObj.GetResponseStream())) // closed, else Mono keeps the connection and the 3rd check hangs
                 return sr.ReadToEnd();
             }
             catch (WebException ex)

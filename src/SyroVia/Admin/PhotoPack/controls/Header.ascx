@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="SyroVia.Admin.PhotoPack.controls.Header" %>

@@ -1,0 +1,4 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.SearchAll" %>
+<form id="form1" runat="server">
+<asp:Button ID="SubmitBtn" runat="server" />
+</form>

@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.RegionReportListing" MasterPageFile="~/SiteMaster_Magazine.Master" %>
+<%@ Register TagPrefix="uc" TagName="AdControl" Src="~/Controls/AdControl.ascx" %>
+<%@ Register TagPrefix="uc" TagName="MainNavigation" Src="~/Controls/MainNavigation.ascx" %>
+<%@ Register TagPrefix="uc" TagName="SubMenuBreadcrumb" Src="~/Controls/SubMenuBreadcrumb.ascx" %>
+<%@ Register TagPrefix="uc" TagName="TertiaryMenuControl" Src="~/Controls/TertiaryMenuControl.ascx" %>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+<uc:AdControl ID="headerscript" runat="server" />
+<uc:MainNavigation ID="MainNavigationControl" runat="server" />
+<uc:AdControl ID="adpos_top" runat="server" />
+<div id="magazine_listing_layout" runat="server">
+</div>
+<uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
+<uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
+<div id="forecast" runat="server">
+</div>
+<asp:Repeater ID="reportsRepeater" runat="server"><ItemTemplate>
+  <%# Eval("link_headline") %>
+</ItemTemplate></asp:Repeater>
+<asp:Repeater ID="newsrepeater" runat="server" OnItemDataBound="newsrepeater_ItemDataBound"><ItemTemplate>
+  <%# Eval("link_headline") %>
+  <asp:Literal ID="isVideo" runat="server" />
+</ItemTemplate></asp:Repeater>
+<asp:Literal ID="listingpageURL" runat="server" />
+</asp:Content>

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.ShowListingSeeMore" %>
+<asp:Literal ID="showlistingLiteral" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.ShowVideoListingSeeMore" %>
+<asp:Literal ID="ScenesLiteral" runat="server" />

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.sitemap_home" %>
+<form id="form1" runat="server">
+</form>
