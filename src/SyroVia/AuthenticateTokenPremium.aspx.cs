@@ -78,7 +78,7 @@ namespace SyroVia
                 premiumUserCookieorSessionInfo.subAcct = cookie.Values["subAcct"];
                 try
                 {
-                    string urlVerifyToken = "https://subs.magazine-publisher.example/api/acct/verifyt/{0}/gudp/{1} ".Plug(Uri.EscapeDataString(premiumUserCookieorSessionInfo.email ?? ""), Uri.EscapeDataString(premiumUserCookieorSessionInfo.token ?? ""));
+                    string urlVerifyToken = System.Configuration.ConfigurationManager.AppSettings["SubsPublisherAddress"] + "/api/acct/verifyt/{0}/gudp/{1} ".Plug(Uri.EscapeDataString(premiumUserCookieorSessionInfo.email ?? ""), Uri.EscapeDataString(premiumUserCookieorSessionInfo.token ?? ""));
 
                     var requestToVerifyToken = WebRequest.Create(urlVerifyToken);
                     requestToVerifyToken.Method = "POST";

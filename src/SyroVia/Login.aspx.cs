@@ -113,7 +113,7 @@ namespace SyroVia
 
             try
             {
-                string verify_url = "https://subscriptions.example/api/acct/verify/{0}/{1}".Plug(email, password);
+                string verify_url = System.Configuration.ConfigurationManager.AppSettings["SubscriptionsAddress"] + "/api/acct/verify/{0}/{1}".Plug(email, password);
                 WebRequest request = WebRequest.Create(verify_url);
                 request.Method = "POST";
                 request.ContentType = "text/json";

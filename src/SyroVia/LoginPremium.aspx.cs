@@ -111,7 +111,7 @@ namespace SyroVia
 
             try
             {
-                string url = "https://subscriptions.example/api/acct/verify/{0}/{1}".Plug(Uri.EscapeDataString(email ?? ""), Uri.EscapeDataString(password ?? ""));
+                string url = System.Configuration.ConfigurationManager.AppSettings["SubscriptionsAddress"] + "/api/acct/verify/{0}/{1}".Plug(Uri.EscapeDataString(email ?? ""), Uri.EscapeDataString(password ?? ""));
                 WebRequest request = WebRequest.Create(url);
 
                 request.Method = "POST";

@@ -9,4 +9,6 @@
 <div id="PastIssueListingSection" runat="server"></div>
 <asp:Literal ID="PastIssueListingHtml" runat="server" />
 <asp:Panel ID="panel_not_found" runat="server"></asp:Panel>
+<h1><%= linkHeadline %></h1>
+<%= story %>
 </asp:Content>

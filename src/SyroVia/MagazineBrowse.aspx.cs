@@ -122,7 +122,7 @@ public class MagazineBrowse : BasePage
                 TertiaryMenuControl.TertActive = issueItem.tertiary_menu.display_name_headline;
             }
 
-            List<PremiumMagazineFeed> result = GetPremiumMagazinesListingFeed("https://securesubs.example/api/production/listActive/gudp");
+            List<PremiumMagazineFeed> result = GetPremiumMagazinesListingFeed(System.Configuration.ConfigurationManager.AppSettings["SecureSubsAddress"] + "/api/production/listActive/gudp");
 
             List<string> year = new List<string>();
             foreach (var x in result)

@@ -4,10 +4,11 @@
 <%@ Register TagPrefix="uc" TagName="VideoPlayerTop" Src="~/Controls/VideoPlayerTop.ascx" %>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <uc:AdControl ID="headerscript" runat="server" />
-<uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" />
-<div id="VideoPlayerSection" runat="server">
+<div id="VideoPlayerSection" runat="server" Visible="false">
+  <uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" />
 </div>
-<div id="ShowPromoSection" runat="server">
+<div id="ShowPromoSection" runat="server" Visible="false">
+  <%= promoPageTitle %> <%= promoLinkText %>
 </div>
 <asp:Repeater ID="videoRepeater" runat="server" OnItemDataBound="videoRepeater_ItemDataBound"><ItemTemplate>
   <asp:Literal ID="VideoHTML" runat="server" />
@@ -15,5 +16,5 @@
 <asp:Repeater ID="OtherYouMayLikeRepeater" runat="server"><ItemTemplate>
   <%# Eval("Title") %>
 </ItemTemplate></asp:Repeater>
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

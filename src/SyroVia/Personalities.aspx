@@ -7,14 +7,14 @@
 <uc:AdControl ID="adpos_top" runat="server" />
 <uc:AdControl ID="adpos_rightb" runat="server" />
 <asp:Panel ID="ProsPanel" runat="server">
+  <asp:Repeater ID="ProsRepeater" runat="server" OnItemCreated="ProsRepeater_ItemCreated"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
 </asp:Panel>
-<asp:Repeater ID="ProsRepeater" runat="server" OnItemCreated="ProsRepeater_ItemCreated"><ItemTemplate>
-  <%# Eval("display_name_headline") %>
-</ItemTemplate></asp:Repeater>
 <asp:Panel ID="PersonalitiesPanel" runat="server">
+  <asp:Repeater ID="OtherRepeater" runat="server" OnItemCreated="OtherRepeater_ItemCreated"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
 </asp:Panel>
-<asp:Repeater ID="OtherRepeater" runat="server" OnItemCreated="OtherRepeater_ItemCreated"><ItemTemplate>
-  <%# Eval("display_name_headline") %>
-</ItemTemplate></asp:Repeater>
 <uc:AdControl ID="adpos_bottom" runat="server" />
 </asp:Content>

@@ -11,5 +11,5 @@
 <asp:Literal ID="scheduletabs" runat="server" />
 <asp:Literal ID="scheduleHTML" runat="server" />
 <uc:AdControl ID="adpos_bottomA" runat="server" />
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

@@ -17,4 +17,6 @@
 </div>
 <asp:Panel ID="panel_not_found" runat="server">
 </asp:Panel>
+<%= teaser %>
+<%= showItem.Story %>
 </asp:Content>

@@ -16,6 +16,6 @@
 <asp:Repeater ID="videoRepeater" runat="server" OnItemDataBound="videoRepeater_ItemDataBound"><ItemTemplate>
   <asp:Literal ID="VideoHTML" runat="server" />
 </ItemTemplate></asp:Repeater>
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
 </asp:Content>

@@ -9,7 +9,7 @@
 <uc:AdControl ID="headerscript" runat="server" />
 <uc:MainNavigation ID="MainNavigationControl" runat="server" />
 <uc:AdControl ID="leaderboard" runat="server" />
-<div id="PageHeaderMicroSiteShow" runat="server">
+<div id="PageHeaderMicroSiteShow" runat="server" Visible="false">
 </div>
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
@@ -31,7 +31,7 @@
 <asp:Repeater ID="MagazineHostDetailRepeater" runat="server"><ItemTemplate>
   <%# Eval("display_name_headline") %>
 </ItemTemplate></asp:Repeater>
-<div id="MicroShowMain" runat="server">
+<div id="MicroShowMain" runat="server" Visible="false">
 </div>
 <asp:Repeater ID="MicroShowPersonRepeater" runat="server"><ItemTemplate>
   <%# Eval("display_name_headline") %>

@@ -24,7 +24,7 @@
 <uc:VideoListingControl ID="VideoListingControl1" runat="server" />
 <uc:AdControl ID="adpos_bottomB" runat="server" />
 <uc:VideoListingControl ID="VideoListingControl" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
 <uc:AdControl ID="adpos_bottomA" runat="server" />
 </asp:Content>

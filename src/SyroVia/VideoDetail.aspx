@@ -13,7 +13,7 @@
 <asp:Panel ID="NetworkAdPanel" runat="server">
 </asp:Panel>
 <uc:AdControl ID="adpos_bottom" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

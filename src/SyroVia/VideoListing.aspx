@@ -18,8 +18,8 @@
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <asp:Panel ID="magazineVideoListingPanel" runat="server">
 </asp:Panel>
-<uc:VideoListingOneSubGenreorSubTopic ID="VideoListingOneSubGenreorSubTopic" runat="server" />
-<asp:Panel ID="NoVideosPanel" runat="server">
+<uc:VideoListingOneSubGenreorSubTopic ID="VideoListingOneSubGenreorSubTopic" runat="server" Visible="false" />
+<asp:Panel ID="NoVideosPanel" runat="server" Visible="false">
 </asp:Panel>
 <asp:Literal ID="Message" runat="server" />
 </asp:Content>

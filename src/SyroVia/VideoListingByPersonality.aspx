@@ -21,7 +21,7 @@
   <asp:Literal ID="watchUrl" runat="server" />
   <asp:Literal ID="watchUrl2" runat="server" />
 </ItemTemplate></asp:Repeater>
-<asp:Panel ID="NoVideosPanel" runat="server">
+<asp:Panel ID="NoVideosPanel" runat="server" Visible="false">
 </asp:Panel>
 <asp:Literal ID="Message" runat="server" />
 </asp:Content>

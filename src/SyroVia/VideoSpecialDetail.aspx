@@ -16,7 +16,7 @@
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <uc:VideoListingControlSpecialty ID="VideoListingControl" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

@@ -4,4 +4,4 @@
 <%@ Register TagPrefix="uc" TagName="VideoPlayerTopV9" Src="~/Controls/VideoPlayerTopV9.ascx" %>
 <uc:VideoPlayerTopV9 ID="VideoPlayerTop" runat="server" />
 <uc:VideoPlayerControlV9 ID="VideoPlayerControl" runat="server" />
-<uc:VideoPlayerJSControlV9 ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControlV9 ID="VideoPlayerJSControl" runat="server" Visible="false" />

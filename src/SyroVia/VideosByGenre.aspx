@@ -17,7 +17,7 @@
 </div>
 <asp:Literal ID="seasonLiteral" runat="server" />
 <uc:VideosByGenreControl ID="VideosByGenreControl" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
 <uc:AdControl ID="leaderboard2" runat="server" />
 </asp:Content>

@@ -12,14 +12,14 @@
 <uc:AdControl ID="headerscript" runat="server" />
 <uc:MainNavigation ID="MainNavigationControl" runat="server" />
 <uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" />
-<div id="MagazineTopSection" runat="server">
+<div id="MagazineTopSection" runat="server" Visible="false">
 </div>
 <uc:AdControl ID="adpos_top" runat="server" />
 <uc:PremiumDropDownMenuBreadcrumb ID="PremiumBreadcrumb" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <uc:WarMode ID="WarMode" runat="server" />
 <uc:PromoCarouselControl ID="PromoCarouselControl" runat="server" />
-<div id="NoVideos" runat="server">
+<div id="NoVideos" runat="server" Visible="false">
 </div>
 <asp:Repeater ID="MagazinePremiumVideoRepeater" runat="server" OnItemDataBound="MagazinePremiumVideoRepeater_ItemDataBound"><ItemTemplate>
   <asp:Literal ID="MagazinePremiumVideoRepeaterHTML" runat="server" />

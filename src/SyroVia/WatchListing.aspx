@@ -13,7 +13,7 @@
 <%@ Register TagPrefix="uc" TagName="WarMode" Src="~/Controls/WarMode.ascx" %>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <uc:AdControl ID="headerscript" runat="server" />
-<uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" />
+<uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" Visible="false" />
 <uc:MainNavigation ID="MainNavigationControl" runat="server" />
 <uc:AdControl ID="adpos_top" runat="server" />
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
@@ -39,5 +39,5 @@
 <div id="getmagazineSection" runat="server">
 </div>
 <uc:PortalMagazineSubscribe ID="SubscribeMagazineControl" runat="server" />
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

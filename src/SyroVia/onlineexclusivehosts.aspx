@@ -5,19 +5,20 @@
 <%@ Register TagPrefix="uc" TagName="TertiaryMenuControl" Src="~/Controls/TertiaryMenuControl.ascx" %>
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <uc:AdControl ID="headerscript" runat="server" />
+<%= ShowTitle %>
 <uc:MainNavigation ID="MainNavigationControl" runat="server" />
 <uc:AdControl ID="adpos_top" runat="server" />
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <div id="HostList_Mag" runat="server">
+  <asp:Repeater ID="MagazineHostDetailRepeater" runat="server"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
 </div>
-<asp:Repeater ID="MagazineHostDetailRepeater" runat="server"><ItemTemplate>
-  <%# Eval("display_name_headline") %>
-</ItemTemplate></asp:Repeater>
 <div id="mp_article01" runat="server">
+  <asp:Repeater ID="PremiumHostRepeater" runat="server"><ItemTemplate>
+    <%# Eval("display_name_headline") %>
+  </ItemTemplate></asp:Repeater>
 </div>
-<asp:Repeater ID="PremiumHostRepeater" runat="server"><ItemTemplate>
-  <%# Eval("display_name_headline") %>
-</ItemTemplate></asp:Repeater>
 <uc:AdControl ID="adpos_mid" runat="server" />
 </asp:Content>

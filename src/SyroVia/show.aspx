@@ -35,7 +35,7 @@
 <uc:ScheduleBannerShowControl ID="ScheduleBannerShowControl" runat="server" />
 <uc:ShowVideoPlayerControl ID="ShowVideoPlayerControl" runat="server" />
 <uc:VideoListingControl ID="VideoListingControl" runat="server" />
-<uc:AdControl ID="adpos_mid" runat="server" />
+<uc:AdControl ID="adpos_mid" runat="server" Visible="false" />
 <uc:ShowAboutControl ID="ShowAboutControl" runat="server" />
 <uc:PhotoListingControl ID="PhotoListingControl" runat="server" />
 <uc:AdControl ID="adpos_bottomA" runat="server" />

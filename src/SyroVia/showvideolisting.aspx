@@ -21,7 +21,7 @@
 </div>
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
 <uc:ShowVideoPlayerControl ID="ShowVideoPlayerControl" runat="server" />
 <uc:VideoListingControl ID="VideoListingControl" runat="server" />

@@ -11,7 +11,7 @@
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <asp:Literal ID="FilterSelectHTMLMagazine" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
 </asp:Panel>
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumb1" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl1" runat="server" />
@@ -23,6 +23,6 @@
 <div id="recommendedVideoSection2" runat="server">
 </div>
 <uc:VideoListingControlMagazine ID="VideoListingControlMagazineRecommended2" runat="server" />
-<asp:Panel ID="panel_not_found_portal" runat="server">
+<asp:Panel ID="panel_not_found_portal" runat="server" Visible="false">
 </asp:Panel>
 </asp:Content>

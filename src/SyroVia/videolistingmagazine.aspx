@@ -32,7 +32,7 @@
 <uc:VideoListingLanding ID="VideoListingLanding" runat="server" />
 <uc:VideoListingControl ID="VideoListingControl" runat="server" />
 <asp:Repeater ID="VideoLandingMagRepeater" runat="server" OnItemDataBound="VideoLandingMagRepeater_ItemDataBound"><ItemTemplate>
-  <uc:VideoListingLanding ID="VideoListingLandingMag" runat="server" />
+  <uc:VideoListingLanding ID="VideoListingLandingMag" runat="server" Visible="false" />
 </ItemTemplate></asp:Repeater>
 <div id="moreToWatchFromGenre" runat="server">
 </div>

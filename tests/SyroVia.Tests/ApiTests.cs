@@ -249,5 +249,213 @@ namespace SyroVia.Tests
             request.Headers.Add("X-Forwarded-For", "203.0.113.7, 10.0.0.1");
             Assert.Equal("203.0.113.7", (string)JToken.Parse(site.Http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["ip"]);
         }
+
+        [Fact]
+        public void ListingPage_answers_the_page_with_a_page_of_its_content_types_articles()
+        {
+            int website = Add(Website.Category, "listing-site");
+            int page = Add(ListingPage.Category, "bass-listing", "intData2, PhotoCaption, City", website, "ContentType", "articleall");
+            int type = Add(ArticleContentType.Category, "bass-type");
+            Relate(page, type, ArticleContentType.Category);
+            for (int i = 1; i <= 3; i++) Add(Articles.Category, "bass-news-" + i, "LargeSubhead, intData8, StartPublishDate", "Bass News " + i, type, "2024-02-0" + i);
+            var json = Json("/api/listingpage/getfull?id=" + page + "&page=1&take=2");
+            Assert.Equal("bass-type", (string)json["contenttypes_list"].Single()["cms_name"]);
+            Assert.Equal(3, (int)json["listing_set"]["list_details"]["row_count"]);
+            Assert.Equal(new[] { "Bass News 3", "Bass News 2" }, json["listing_set"]["article_listing"].Select(a => (string)a["link_headline"]));
+        }
+
+        [Fact]
+        public void LiveStream_answers_the_stream_of_its_id()
+        {
+            int id = Add(LiveStream.Category, "live-now", "Title, StringData1", "Live Now", "pre-slate.jpg");
+            var json = Json("/api/livestream/getbyid?id=" + id);
+            Assert.Equal("live-now", (string)json["LinkLine"]);
+            Assert.Equal("Live Now", (string)json["Title"]);
+            Assert.Equal("pre-slate.jpg", (string)json["PreSlate"]);
+        }
+
+        [Fact]
+        public void MagazineHomePage_answers_the_page_with_its_promos_and_carousel()
+        {
+            int home = Add(MagazineHomePage.Category, "mag-home", "Headline", "Magazine Home");
+            Relate(home, Add(Promo.Category, "preview-promo"), Promo.Category, 3);
+            Relate(home, Add(Articles.Category, "carousel-article", "LargeSubhead", "Carousel Article"), Articles.Category, 1);
+            var json = Json("/api/magazinehomepage/getfull?id=" + home + "&website_id=1&page=1&take=5");
+            Assert.Equal("Magazine Home", (string)json["display_name_headline"]);
+            Assert.Equal("preview-promo", (string)json["Preview_Promo"]["cms_name"]);
+            Assert.Equal("Carousel Article", (string)json["Top_Articles_Carousel"].Single()["link_headline"]);
+        }
+
+        [Fact]
+        public void MagazineIssue_search_answers_the_published_issues_holding_every_word()
+        {
+            string word = "issue" + Unique();
+            Add(MagazineIssue.Category, "spring-issue", "Keywords, StringData8, StartPublishDate, EndPublishDate", word + " Bass Spring", "Spring", "2020-01-01", "2099-01-01");
+            Add(MagazineIssue.Category, "fall-issue", "Keywords, StartPublishDate, EndPublishDate", word + " Bass Fall", "2020-01-01", "2099-01-01");
+            Add(MagazineIssue.Category, "old-issue", "Keywords, StartPublishDate, EndPublishDate", word + " Bass Spring", "2020-01-01", "2021-01-01");
+            var json = Json("/api/magazineissue/getbysearch?query=" + word + "%20spring");
+            Assert.Equal(1, (int)json["total"]);
+            Assert.Equal("spring-issue", (string)json["_magIssueList"].Single()["cms_name"]);
+            Assert.Equal("Spring", (string)json["_magIssueList"].Single()["issue_title"]);
+        }
+
+        [Fact]
+        public void NetworkHomePage_answers_the_page_with_its_promos_by_day()
+        {
+            int home = Add(NetworkHomePage.Category, "network-home");
+            Relate(home, Add(Promo.Category, "monday-promo"), Promo.Category, 12);
+            Relate(home, Add(Promo.Category, "podcast-promo"), Promo.Category, 4);
+            var json = Json("/api/networkhomepage/getfull?id=" + home + "&website_id=1&page=1&take=5");
+            Assert.Equal("network-home", (string)json["cms_name"]);
+            Assert.Equal("monday-promo", (string)json["popular_show_promo_mon_list"].Single()["cms_name"]);
+            Assert.Empty(json["popular_show_promo_tue_list"]);
+            Assert.Equal("podcast-promo", (string)json["podcast_promo_list"].Single()["cms_name"]);
+        }
+
+        [Fact]
+        public void PortalHomePage_answers_the_page_with_its_top_and_latest_articles()
+        {
+            int home = Add(PortalHomePage.Category, "portal-home", "StringData10", "Related_Sequence");
+            Relate(home, Add(Articles.Category, "top-b", "LargeSubhead", "Top B"), Articles.Category, 3, 2);
+            Relate(home, Add(Articles.Category, "top-a", "LargeSubhead", "Top A"), Articles.Category, 3, 1);
+            Relate(home, Add(Articles.Category, "latest", "LargeSubhead", "Latest"), Articles.Category, 4);
+            var json = Json("/api/portalhomepage/getfull?id=" + home + "&website_id=1&page=1&take=5");
+            Assert.Equal("portal-home", (string)json["cms_name"]);
+            Assert.Equal(new[] { "Top A", "Top B" }, json["Top_Articles"].Select(a => (string)a["link_headline"]));
+            Assert.Equal("Latest", (string)json["Latest_Articles"].Single()["link_headline"]);
+        }
+
+        [Fact]
+        public void Menu_answers_a_websites_menus_two_levels_deep()
+        {
+            int website = Add(Website.Category, "menu-site");
+            int menu = Add(Menu.Category, "main-menu");
+            int item = Add(MenuItems.Category, "fishing-item");
+            int sub = Add(Menu.Category, "fishing-sub-menu");
+            Relate(website, menu, Menu.Category);
+            Relate(menu, item, MenuItems.Category);
+            Relate(item, sub, Menu.Category);
+            Relate(sub, Add(MenuItems.Category, "bass-item"), MenuItems.Category);
+            var json = Json("/api/menu/getmenusforwebsite?website_id=" + website + "&start=0&take=0").Single();
+            Assert.Equal("main-menu", (string)json["cms_name"]);
+            var first = json["ArrayOfMenuItems"].Single();
+            Assert.Equal("fishing-item", (string)first["cms_name"]);
+            Assert.Equal("fishing-sub-menu", (string)first["menu"]["cms_name"]);
+            Assert.Equal("bass-item", (string)first["menu"]["ArrayOfMenuItems"].Single()["cms_name"]);
+        }
+
+        [Fact]
+        public void Personality_answers_the_host_of_the_website_with_photos_shows_and_videos()
+        {
+            int website = Unique();
+            int host = Add(Personality_Host.Category, "host-jane", "Headline, intData2", "Jane", website);
+            Relate(host, Add(Photo.Category, "jane-photo"), Photo.Category, 3);
+            Relate(Add(Show.Category, "jane-show", "Title", "Jane's Show"), host, Personality_Host.Category, 3);
+            Relate(host, Add(Video.Category, "jane-video"), Video.Category);
+            var json = Json("/api/personality/getbyid?personality_id=" + host + "&website_id=" + website);
+            Assert.Equal("host-jane", (string)json["cms_name"]);
+            Assert.Equal("jane-photo", (string)json["photos"].Single()["cms_name"]);
+            Assert.Equal("Jane's Show", (string)json["show_list"].Single()["Title"]);
+            Assert.Equal("jane-video", (string)json["video_list"].Single()["cms_name"]);
+            Assert.Equal("FAILED", (string)Json("/api/personality/getbyid?personality_id=" + host + "&website_id=" + (website + 1))["cms_name"]);
+        }
+
+        [Fact]
+        public void Photo_search_answers_the_published_photos_holding_every_word()
+        {
+            string word = "photo" + Unique();
+            Add(Photo.Category, "red-boat", "Headline, Keywords, PhotoUrl, PhotoUrl1, StartPublishDate, EndPublishDate", "Red Boat", word + " boat red", "/thumb.jpg", "/hero.jpg", "2020-01-01", "2099-01-01");
+            Add(Photo.Category, "red-car", "Keywords, StartPublishDate, EndPublishDate", word + " car red", "2020-01-01", "2099-01-01");
+            var json = Json("/api/photo/getbysearch?query=" + word + "%20boat");
+            var photo = json["photo"].Single();
+            Assert.Equal("Red Boat", (string)photo["title"]);
+            Assert.Equal("/thumb.jpg", (string)photo["thumbnail"]);
+            Assert.Equal("/hero.jpg", (string)photo["hero"]);
+        }
+
+        [Fact]
+        public void PodCast_answers_the_podcast_with_its_show_hosts_and_video()
+        {
+            int show = Add(Show.Category, "pod-show", "Title", "Pod Show");
+            int podcast = Add(PodCast.Category, "pod-episode", "URL, intData1, intData4", "http://127.0.0.1/a.mp3", show, 7);
+            Relate(podcast, Add(Personality_Host.Category, "pod-host"), Personality_Host.Category, 1);
+            Relate(podcast, Add(Video.Category, "pod-video"), Video.Category, 2);
+            var json = Json("/api/podcast/get?id=" + podcast);
+            Assert.Equal("http://127.0.0.1/a.mp3", (string)json["media_url"]);
+            Assert.Equal(7, (int)json["episode_number"]);
+            Assert.Equal("Pod Show", (string)json["podcast_show"]["Title"]);
+            Assert.Equal("pod-host", (string)json["personality_list"].Single()["cms_name"]);
+            Assert.Equal("pod-video", (string)json["podcast_video"]["cms_name"]);
+        }
+
+        int PremiumSeries(out int id)
+        {
+            id = Convert.ToInt32(site.Sql("INSERT INTO PremiumSeries (Title, Description) VALUES ('Bass Pro', 'All seasons'); SELECT SCOPE_IDENTITY()").Rows[0][0]);
+            site.Sql("INSERT INTO PremiumEpisode (SeriesId, Title, SeasonNumber, EpisodeNumber, IsFree) VALUES (@s, 'S2E9', 2, 9, 1), (@s, 'S3E2', 3, 2, 1), (@s, 'S3E5', 3, 5, 0)", "@s", id);
+            return id;
+        }
+
+        [Fact]
+        public void PremiumEpisode_answers_the_latest_free_episode_of_a_series()
+        {
+            PremiumSeries(out int series);
+            var json = Json("/api/premiumepisode/getlatestfreepremiumepisode?seriesId=" + series);
+            Assert.Equal("S3E2", (string)json["Title"]);
+            Assert.True((bool)json["IsFree"]);
+        }
+
+        [Fact]
+        public void PremiumSeries_answers_the_series_and_its_seasons()
+        {
+            PremiumSeries(out int series);
+            Assert.Equal("Bass Pro", (string)Json("/api/premiumseries/get?id=" + series)["Title"]);
+            Assert.Equal(new[] { 2, 3 }, Json("/api/premiumseries/getpremiumseriesseasons?seriesid=" + series).Select(s => (int)s).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void Product_search_answers_the_published_products_holding_every_word()
+        {
+            string word = "gear" + Unique();
+            Add(Product.Category, "rod-x", "Title, Keywords, StringData4, StartPublishDate, EndPublishDate", "Rod X", word + " rod carbon", "RX-1", "2020-01-01", "2099-01-01");
+            Add(Product.Category, "reel-y", "Keywords, StartPublishDate, EndPublishDate", word + " reel carbon", "2020-01-01", "2099-01-01");
+            var json = Json("/api/product/getbysearch?query=" + word + "%20rod");
+            Assert.Equal(1, (int)json["total"]);
+            Assert.Equal("Rod X", (string)json["productList"].Single()["product_name"]);
+            Assert.Equal("RX-1", (string)json["productList"].Single()["model_number"]);
+        }
+
+        [Fact]
+        public void ProgramBlock_answers_a_websites_blocks_of_a_weekday_with_their_sponsors()
+        {
+            int website = Unique();
+            Add(ProgrammingInfo.Category, "monday-info", "intData2, StringData9, Date1, Date2", website, "Mondays", "2024-01-01 20:00", "2024-01-01 23:00");
+            int block = Add(ProgramBlock.Category, "monday-block", "Title, intData2, StringData4", "Monday Night", website, "Mondays");
+            Add(ProgramBlock.Category, "tuesday-block", "intData2, StringData4", website, "Tuesdays");
+            Relate(block, Add(Sponsor.Category, "block-sponsor"), Sponsor.Category, 1);
+            var json = Json("/api/programblock/getbywebsiteiddayofweek?websiteID=" + website + "&dow=Monday").Single();
+            Assert.Equal("Monday Night", (string)json["Title"]);
+            Assert.Equal("block-sponsor", (string)json["sponsor_list"].Single()["LinkLine"]);
+        }
+
+        [Fact]
+        public void Promo_search_answers_the_published_promos_oldest_first()
+        {
+            string word = "promo" + Unique();
+            Add(Promo.Category, "later-promo", "Headline, Keywords, StartPublishDate, EndPublishDate", "Later", word, "2021-01-01", "2099-01-01");
+            Add(Promo.Category, "earlier-promo", "Headline, Keywords, StartPublishDate, EndPublishDate", "Earlier", word, "2020-01-01", "2099-01-01");
+            Add(Promo.Category, "future-promo", "Headline, Keywords, StartPublishDate, EndPublishDate", "Future", word, "2098-01-01", "2099-01-01");
+            var json = Json("/api/promo/getbysearch?query=" + word);
+            Assert.Equal(new[] { "Earlier", "Later" }, json["promo"].Select(p => (string)p["display_name_headline"]));
+        }
+
+        [Fact]
+        public void Vendor_answers_the_vendor_with_its_products()
+        {
+            int vendor = Add(Vendor.Category, "vendor-a", "Headline", "Vendor A");
+            Relate(vendor, Add(Product.Category, "rod-z", "Title", "Rod Z"), Product.Category);
+            var json = Json("/api/vendor/get?id=" + vendor);
+            Assert.Equal("vendor-a", (string)json["cms_name"]);
+            Assert.Equal("Rod Z", (string)json["product_list"].Single()["product_name"]);
+        }
     }
 }
