@@ -116,3 +116,39 @@ CREATE TABLE IF NOT EXISTS redirects_new (active int, oldurl nvarchar(1000), new
 CREATE TABLE IF NOT EXISTS redirects_for_torriria (id integer PRIMARY KEY AUTOINCREMENT, active int, oldurl nvarchar(1000), newtemplate nvarchar(255),
   newcompassid int, newcompasscategory int, orig_id int, newurl nvarchar(1000), websiteid int, friendlyurl nvarchar(1000),
   date_created datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')));
+
+-- Compass's history of changes (Helper.Insert_Compass_History copies the stories row with the user, the action and the revision;
+-- HistoryReport and HistoryReportCompare read it) and the fields of each Compass type's edit form (info: Type = the type's number + 1,
+-- read by HistoryReportCompare for the field titles, written by Compass_Info_Entry_Builder).
+CREATE TABLE IF NOT EXISTS compass_transaction_history (ID integer PRIMARY KEY AUTOINCREMENT, userid int, action nvarchar(50), revision float,
+  transdate datetime, sentForIndexing int, compassID int, Category int, Filename nvarchar(500), LinkLine nvarchar(500), Headline nvarchar(1000), Byline nvarchar(1000),
+  ColumnistPhoto nvarchar(1000), PhotoUrl nvarchar(1000), PhotoCaption nvarchar(1000), PhotoHeight int, PhotoWidth int,
+  Largesubhead1 nvarchar(max), LargeSubhead nvarchar(max), PhotoUrl1 nvarchar(1000), SmallSubhead1 nvarchar(max),
+  SmallSubhead nvarchar(max), PhotoCaption1 nvarchar(1000), PhotoHeight1 int, PhotoWidth1 int, PhotoUrl2 nvarchar(1000),
+  PhotoCaption2 nvarchar(1000), PhotoHeight2 int, PhotoWidth2 int, PhotoUrl3 nvarchar(1000), PhotoCaption3 nvarchar(1000),
+  PhotoHeight3 int, PhotoWidth3 int, Title nvarchar(1000), SubTitle nvarchar(1000), Keywords nvarchar(max),
+  StringData1 nvarchar(max), Date1 datetime, Date2 datetime, Date3 datetime, Date4 datetime, Date5 datetime,
+  Date6 datetime, Date7 datetime, Date8 datetime, StringData2 nvarchar(max), StringData3 nvarchar(max),
+  StringData4 nvarchar(max), StringData5 nvarchar(max), StringData6 nvarchar(max), StringData7 nvarchar(max),
+  Author nvarchar(500), Owner nvarchar(500), Address1 nvarchar(1000), Address2 nvarchar(1000), City nvarchar(255),
+  State nvarchar(255), Zipcode nvarchar(255), Country nvarchar(255), Phone nvarchar(255), URL nvarchar(1000), intData1 int,
+  StringData8 nvarchar(max), StringData9 nvarchar(max), RealData1 float, StringData10 nvarchar(max),
+  StringData11 nvarchar(max), StringData12 nvarchar(max), StringData13 nvarchar(max), StringData14 nvarchar(max),
+  StringData15 nvarchar(max), StringData16 nvarchar(max), StringData17 nvarchar(max), intData2 int, intData3 int,
+  intData4 int, intData5 int, intData6 int, intData7 int, intData8 int, RealData2 float, intData9 int,
+  StringData18 nvarchar(max), intData10 int, Story nvarchar(max), Sequence int, Association nvarchar(500),
+  CreateDate datetime, ModifyDate datetime, ExpireDate datetime, Active int, Archived int, Locked int,
+  LockedBy nvarchar(255), LastLockDate datetime, StartPublishDate datetime, EndPublishDate datetime, RealData3 float,
+  reaDaat4 float, RealData5 float, RealData6 float, RealData7 float, orig_id int);
+CREATE INDEX IF NOT EXISTS compass_transaction_history_item ON compass_transaction_history (compassID);
+CREATE TABLE IF NOT EXISTS info (IDKey integer PRIMARY KEY AUTOINCREMENT, Type int, Grouping int, Title nvarchar(1000), Data nvarchar(max),
+  Application_Field_Name nvarchar(255), Graphic nvarchar(255), Unique_Name nvarchar(255), EditType nvarchar(255), NumberRows int,
+  NumberColumns int, FormType int, ColSpanTitle int, ColSpanData int, EditField int, convertreturns int, ConversionMethod nvarchar(255),
+  DatabaseType nvarchar(255));
+
+-- TV schedule rows imported but not committed yet (Admin/ScheduleImportWebService; Compass's ScheduleEpisodeEdit edits them with
+-- isTemp=1): the columns of Schedule.
+CREATE TABLE IF NOT EXISTS Schedule_temp (sch_ID nvarchar(50), websiteID int, sch_Channel nvarchar(50), sch_Date nvarchar(10),
+  sch_DayOfWeek nvarchar(10), sch_StartTime nvarchar(8), sch_ShowTitle nvarchar(500), sch_EpisodeTitle nvarchar(500), sch_Description nvarchar(max),
+  sch_IsFirstAiring bit, sch_SeasonNumber nvarchar(10), sch_EpisodeNumber nvarchar(10), sch_BroadcastYear nvarchar(10), sch_Duration nvarchar(10),
+  sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10));

@@ -1,9 +1,6 @@
--- get_sitemap_urls (sitemap pages): the site's page URLs, the published menu items of the menus related to the website
--- @websiteID and of the menus under those items; columns id, title, alt text, url (the callers read the url, column 3).
-WITH menus(id) AS (SELECT RelatedID FROM RelatedContent WHERE ContentID = @websiteID AND ContentType = 102),
-items(id) AS (SELECT rc.RelatedID FROM RelatedContent rc JOIN menus m ON rc.ContentID = m.id WHERE rc.ContentType = 104),
-submenus(id) AS (SELECT rc.RelatedID FROM RelatedContent rc JOIN items i ON rc.ContentID = i.id WHERE rc.ContentType = 102)
-SELECT DISTINCT s.ID AS id, s.Headline AS title, s.Title AS alt_text, s.URL AS url FROM stories s
-WHERE s.Category = 104 AND s.Archived = 1 AND IFNULL(s.URL, '') <> ''
-  AND (s.ID IN (SELECT id FROM items) OR s.ID IN (SELECT rc.RelatedID FROM RelatedContent rc JOIN submenus m ON rc.ContentID = m.id WHERE rc.ContentType = 104))
-ORDER BY s.ID;
+-- sitemap.aspx (magazine sites): the site's page addresses, one a row, the address in the fourth column: the URLs of the
+-- published menu items (category 104) of website @websiteID (intData2); {showname}/{id} templates are expanded by the page.
+SELECT MIN(ID) AS id, MIN(Headline) AS headline, MAX(ModifyDate) AS modifydate, URL AS url FROM stories
+WHERE Category = 104 AND intData2 = @websiteID AND IFNULL(URL, '') <> '' AND Archived = 1
+  AND IFNULL(StartPublishDate, '') <= GETDATE() AND IFNULL(EndPublishDate, '9999') >= GETDATE()
+GROUP BY URL ORDER BY MIN(ID);

@@ -50,6 +50,7 @@ namespace SyroVia
             routes.MapPageRoute("event", "event/{id}", "~/Event.aspx");
             routes.MapPageRoute("watchlisting", "watchlisting/{name}/{id}", "~/WatchListing.aspx");
             routes.MapPageRoute("showlisting", "showlisting/{id}", "~/ShowListing.aspx");
+            routes.MapPageRoute("programblock", "programblock/{id}", "~/ProgramBlockDetail.aspx");
             routes.MapPageRoute("ampeditorial", "ampeditorial/{name}/{id}", "~/Editorial_Single.aspx");
             routes.MapPageRoute("article", "article/{id}", "~/Article.aspx");
             routes.MapPageRoute("magazine-listing", "magazine-listing/{id}", "~/magazinesubscribelisting.aspx");

@@ -32,4 +32,5 @@
 <asp:Panel ID="photogalleryPanel2" runat="server"></asp:Panel>
 <uc:PhotoGalleryListingControl ID="PhotoGalleryListingControl1" runat="server" />
 <uc:LivePlayerJSControlV9 ID="LivePlayerJS" runat="server" />
+<%= camHTML %>
 </asp:Content>

@@ -10,6 +10,7 @@
 <uc:MainNavigation ID="MainNavigationControl" runat="server" />
 <uc:AdControl ID="leaderboard" runat="server" />
 <uc:AdControl ID="rectangle1" runat="server" />
+<%= PageTitle %> <%= Teaser %> <%= Story %>
 <asp:Literal ID="AllProgramBlocks" runat="server" />
 <uc:VideoPlayerControl ID="VideoPlayerControl" runat="server" />
 <asp:Panel ID="theshowspanel" runat="server">

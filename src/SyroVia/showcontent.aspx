@@ -19,5 +19,6 @@
 </div>
 <div id="ContentArea_Mag" runat="server">
 </div>
+<%= ContentTitle %> <%= Teaser %> <%= Story %>
 <uc:AdControl ID="adpos_bottomA" runat="server" />
 </asp:Content>

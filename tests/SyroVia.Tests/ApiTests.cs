@@ -457,5 +457,144 @@ namespace SyroVia.Tests
             Assert.Equal("vendor-a", (string)json["cms_name"]);
             Assert.Equal("Rod Z", (string)json["product_list"].Single()["product_name"]);
         }
+
+        /// <summary>A loopback HTTP server standing in for an outside feed: answers GET path with body, anything else 404; returns its address.</summary>
+        static string Feed(string path, string body)
+        {
+            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    var bytes = Encoding.UTF8.GetBytes(body);
+                    context.Response.StatusCode = context.Request.Url.AbsolutePath == path ? 200 : 404;
+                    if (context.Response.StatusCode == 200) context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return address;
+        }
+
+        const string ScheduleJson = "[{\"SeriesTitle\":\"Bass Show\",\"EpisodeTitle\":\"Lake Day\",\"DOW\":\"MON\",\"rdate\":\"2024-01-01\",\"rtime\":\"20:00\",\"showID\":7}]";
+
+        /// <summary>A website whose settings group holds the given schedule settings (and the cache settings every group has).</summary>
+        int ScheduleWebsite(params string[] keyValues)
+        {
+            string group = "schedule-" + Unique();
+            int website = Add(Website.Category, "schedule-site", "Association", group);
+            var all = keyValues.Concat(new[] { "Query_Data_Cache_In_Seconds", "1", "Page_Output_Cache_In_Seconds", "1", "Long_Page_Output_Cache_In_Seconds", "1" }).ToArray();
+            for (int i = 0; i < all.Length; i += 2)
+                site.Sql("INSERT INTO GroupSettings ([Key], [Value], [Group]) VALUES (@k, @v, @g)", "@k", all[i], "@v", all[i + 1], "@g", group);
+            return website;
+        }
+
+        [Fact]
+        public void Schedule_answers_the_days_schedule_from_the_websites_schedule_file()
+        {
+            string feed = Feed("/schedule.json", ScheduleJson);
+            int website = ScheduleWebsite("schedule_file_path", System.IO.Path.GetTempPath(), "schedule_url", feed + "schedule.json");
+            var json = Json("/api/schedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=" + feed + "none&page=1&take=10&day=MON").Single();
+            Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
+            Assert.Equal(7, (int)json["showID"]);
+        }
+
+        [Fact]
+        public void ResetSchedule_reads_the_days_feed_keeps_a_copy_and_sets_the_air_time()
+        {
+            string copy = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "syrovia-schedule-" + Unique() + ".json");
+            string feed = Feed("/MON", ScheduleJson);
+            int website = ScheduleWebsite("schedule_file_path", copy, "resetschedule_url", feed, "resetschedule_feed_baseURL", feed);
+            var json = Json("/api/resetschedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=none&page=1&take=10&day=MON").Single();
+            Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
+            Assert.Equal(new DateTime(2024, 1, 1, 20, 0, 0), (DateTime)json["airdatestarttime"]);
+            Assert.Contains("Lake Day", System.IO.File.ReadAllText(copy));
+        }
+
+        [Fact]
+        public void Shows_answers_the_show_of_the_website_with_its_related_content()
+        {
+            int website = Add(Website.Category, "show-site");
+            int show = Add(Show.Category, "bass-show", "Title, intData2", "Bass Show", website);
+            Relate(show, Add(Genre.Category, "fishing-genre"), Genre.Category, 0);
+            Relate(show, Add(Personality_Host.Category, "show-host"), Personality_Host.Category, 3);
+            Relate(show, Add(Episode.Category, "show-episode"), Episode.Category, 7);
+            var json = Json("/api/shows/getbyid?showid=" + show + "&websiteid=" + website);
+            Assert.Equal("Bass Show", (string)json["Title"]);
+            Assert.Equal("fishing-genre", (string)json["genre_list"].Single()["cms_name"]);
+            Assert.Equal("show-host", (string)json["personality_list"].Single()["cms_name"]);
+            Assert.Equal("show-episode", (string)json["episode_list"].Single()["cms_name"]);
+        }
+
+        [Fact]
+        public void Video_answers_the_video_with_its_genres_and_article()
+        {
+            int video = Add(Video.Category, "video-one", "Headline", "Video One");
+            Relate(video, Add(Genre.Category, "video-genre"), Genre.Category, 2);
+            Relate(video, Add(Articles.Category, "video-article"), Articles.Category, 8);
+            var json = Json("/api/video/getbyid?id=" + video);
+            Assert.Equal("Video One", (string)json["display_name_headline"]);
+            Assert.Equal("video-genre", (string)json["genre_list"].Single()["cms_name"]);
+            Assert.Equal("video-article", (string)json["related_article"]["cms_name"]);
+            Assert.Null((string)json["subgenre_list"]);
+        }
+
+        [Theory]
+        [InlineData("/api/nosuch/get?id=1", 404)]                          // no such controller
+        [InlineData("/api/article/nosuch?article_id=1", 404)]              // no such action
+        [InlineData("/api/article/getbyid", 404)]                          // the id left out
+        [InlineData("/api/livestream/get?id=1", 404)]                      // the action answers only to its ActionName, GetById
+        [InlineData("/api/article/getbyid?article_id=abc", 400)]           // an id that is no number
+        [InlineData("/api/menu/related/abc/1/local-api-token", 400)]       // the same through an attribute route
+        [InlineData("/api/AdminController/copytoproduction", 405)]         // a POST action asked by GET
+        public void Requests_the_api_cannot_serve_answer_their_status(string path, int status)
+        {
+            Assert.Equal((HttpStatusCode)status, site.Get(path).StatusCode);
+        }
+
+        [Theory]
+        [InlineData("/api/article/getbyid?article_id={0}", "cms_name", "An article was not returned.")]
+        [InlineData("/api/gallery/getbyid?gallery_id={0}", "cms_name", "Object reference not set to an instance of an object")]
+        [InlineData("/api/listingpage/getfull?page=1&take=1&id={0}", "cms_name", "Content was not returned for listingID={0}.")]
+        [InlineData("/api/premiumseries/get?id={0}", "Title", "A PremiumSeries was not returned.")]
+        [InlineData("/api/programblock/get?id={0}", "LinkLine", "A program block was not returned.")]
+        public void A_missing_id_answers_the_FAILED_placeholder_with_the_reason(string path, string field, string reason)
+        {
+            int missing = int.MaxValue - Unique();
+            var json = Json(string.Format(path, missing));
+            Assert.Equal("FAILED", (string)json[field]);
+            Assert.Equal("Exception: " + string.Format(reason, missing), (string)(json["cms_description"] ?? json["Description"] ?? json["CmsDescription"]));
+        }
+
+        [Theory]
+        [InlineData("/api/photo/getrelated?category=200&id={0}", "No related photos were returned.")]
+        [InlineData("/api/episode/getrelated?id={0}", "No related articles were returned.")]
+        [InlineData("/api/video/getrelated?category=202&id={0}", "No related videos were returned.")]
+        [InlineData("/api/menu/getmenusforwebsite?start=0&take=0&website_id={0}", "No related menu items were returned.")]
+        public void An_item_with_nothing_related_answers_a_single_FAILED_entry(string path, string reason)
+        {
+            int item = Add(Website.Category, "lonely-item");
+            var json = Json(string.Format(path, item)).Single();
+            Assert.Equal("FAILED", (string)json["cms_name"]);
+            Assert.Equal("Exception: " + reason, (string)json["cms_description"]);
+        }
+
+        [Fact]
+        public void Menu_related_answers_only_to_the_api_token()
+        {
+            int menu = Add(Menu.Category, "token-menu");
+            Relate(menu, Add(MenuItems.Category, "token-item"), MenuItems.Category);
+            string path = "/api/menu/related/" + MenuItems.Category + "/" + menu;
+            Assert.Equal("token-item", (string)Json(path + "/local-api-token").Single()["cms_name"]);
+            // no token, a wrong one, the right one in other case, and the Galtario token while GaltarioActive is 0
+            foreach (string token in new[] { "", "/wrong-token", "/LOCAL-API-TOKEN", "/local-galtario-token" })
+                Assert.Equal("Exception: Token mismatch or token not present.", (string)Json(path + token).Single()["cms_description"]);
+        }
     }
 }

@@ -6,7 +6,7 @@
 <asp:Literal ID="Message" runat="server" />
 <asp:Panel ID="HistoryResults" runat="server" Visible="false"><table>
 <asp:Repeater ID="historyResultsRepeater" runat="server" OnItemDataBound="historyResultsRepeater_ItemDataBound"><ItemTemplate>
-<tr id="htrow" runat="server"><td><%# Eval("ID") %></td><td><%# Eval("transdate") %></td><td><%#: Eval("action") %></td><td><%#: Eval("revision") %></td><td><%#: Eval("editedBy") %></td><td><%#: Eval("websiteName") %></td><td><%#: Eval("infotypeName") %></td><td><%#: Eval("LinkLine") %></td>
+<tr id="htrow" runat="server"><td><%# Eval("ID") %></td><td><%# Eval("transdate") %></td><td><%# HttpUtility.HtmlEncode(Eval("action") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("revision") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("editedBy") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("websiteName") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("infotypeName") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("LinkLine") + "") %></td>
 <td><asp:LinkButton ID="compareBtn" runat="server" Text="Compare" PostBackUrl='<%# "HistoryReportCompare.aspx?action=compare&compassid=" + Eval("compassID") + "&fromID=" + Eval("ID") %>' /></td></tr>
 </ItemTemplate></asp:Repeater></table></asp:Panel>
 </form>

@@ -3,6 +3,6 @@
 <h1><asp:Literal ID="RecordLinkline" runat="server" /></h1>
 <asp:Literal ID="Message" runat="server" />
 <asp:Panel ID="ComparePanel" runat="server" Visible="false"><table>
-<asp:Repeater ID="fieldCompareRepeater" runat="server" OnItemCreated="fieldCompareRepeater_ItemCreated"><ItemTemplate><tr><td><%#: Eval("fieldName") %></td><td><%#: Eval("fromString") %></td><td><%#: Eval("toString") %></td></tr></ItemTemplate></asp:Repeater>
+<asp:Repeater ID="fieldCompareRepeater" runat="server" OnItemCreated="fieldCompareRepeater_ItemCreated"><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("fieldName") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("fromString") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("toString") + "") %></td></tr></ItemTemplate></asp:Repeater>
 </table></asp:Panel>
 </body></html>

@@ -21,8 +21,8 @@ Search <input type="text" id="search_keywords" runat="server" />
 <asp:CheckBoxList ID="checkboxlist_editor" runat="server" AutoPostBack="true" OnSelectedIndexChanged="dropdownlist_filter_by_SelectedIndexChanged" />
 <table><asp:Repeater ID="RepeaterPhotoPackList" runat="server" OnItemDataBound="RepeaterPhotoPackList_ItemDataBound" OnItemCommand="RepeaterPhotoPackList_OnItemCommand"><ItemTemplate><tr>
 <td><asp:Literal ID="BackgroundImageURL" runat="server" /></td>
-<td><a href="photopackdetail.aspx?gallery-id=<%# Eval("id") %>&amp;websiteID=<%# Eval("website") %>&amp;compass-user-id=<%# compass_userid %>"><%#: Eval("display_name_headline") %></a></td>
-<td><%#: Eval("keywords") %></td>
+<td><a href="photopackdetail.aspx?gallery-id=<%# Eval("id") %>&amp;websiteID=<%# Eval("website") %>&amp;compass-user-id=<%# compass_userid %>"><%# HttpUtility.HtmlEncode(Eval("display_name_headline") + "") %></a></td>
+<td><%# HttpUtility.HtmlEncode(Eval("keywords") + "") %></td>
 <td><asp:LinkButton ID="PhotoPackEditor" runat="server" Text='<%# Eval("created_by") %>' CommandName="FilterByUser" CommandArgument='<%# Eval("created_by") %>' /></td>
 <td><asp:Button ID="ButtonDelete" runat="server" Text="Delete" CommandName="Delete" CommandArgument='<%# Eval("id") %>' /></td>
 </tr></ItemTemplate></asp:Repeater></table>

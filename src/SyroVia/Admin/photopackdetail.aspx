@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Elsavel.PhotoPackDetail" %>
+<%@ Page Language="C#" AutoEventWireup="true" EnableEventValidation="false" Inherits="Elsavel.PhotoPackDetail" %>
 <%@ Register TagPrefix="pp" TagName="Header" Src="~/Admin/PhotoPack/controls/Header.ascx" %>
 <%@ Register TagPrefix="pp" TagName="MainNav" Src="~/Admin/PhotoPack/controls/MainNav.ascx" %>
 <%@ Register TagPrefix="pp" TagName="Footer" Src="~/Admin/PhotoPack/controls/Footer.ascx" %>

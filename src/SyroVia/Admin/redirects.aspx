@@ -6,7 +6,7 @@
 <asp:ImageButton ID="RefreshSearch" runat="server" AlternateText="Refresh" />
 <asp:Literal ID="NotFound" runat="server" Visible="false" Text="No redirects found." />
 <asp:Panel ID="SearchResultsPanel" runat="server" Visible="false"><table>
-<asp:Repeater ID="searchResultsRepeater" runat="server"><ItemTemplate><tr><td><a href="redirectEdit.aspx?id=<%# Eval("id") %>"><%# Eval("id") %></a></td><td><%#: Eval("oldurl") %></td><td><%#: Eval("newurl") %></td><td><%# Eval("newcompassid") %></td><td><%#: Eval("newcompasscategory") %></td><td><%# Eval("oldcompassid") %></td><td><%#: Eval("friendlyurl") %></td><td><%#: Eval("websitename") %></td><td><%#: Eval("redirecttype") %></td><td><%#: Eval("redirectsource") %></td><td><%# Eval("createdate") %></td></tr></ItemTemplate></asp:Repeater>
+<asp:Repeater ID="searchResultsRepeater" runat="server"><ItemTemplate><tr><td><a href="redirectEdit.aspx?id=<%# Eval("id") %>"><%# Eval("id") %></a></td><td><%# HttpUtility.HtmlEncode(Eval("oldurl") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("newurl") + "") %></td><td><%# Eval("newcompassid") %></td><td><%# HttpUtility.HtmlEncode(Eval("newcompasscategory") + "") %></td><td><%# Eval("oldcompassid") %></td><td><%# HttpUtility.HtmlEncode(Eval("friendlyurl") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("websitename") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("redirecttype") + "") %></td><td><%# HttpUtility.HtmlEncode(Eval("redirectsource") + "") %></td><td><%# Eval("createdate") %></td></tr></ItemTemplate></asp:Repeater>
 </table></asp:Panel>
 <asp:Literal ID="Message" runat="server" />
 Old URL <asp:TextBox ID="oldurl" runat="server" />
