@@ -152,3 +152,7 @@ CREATE TABLE IF NOT EXISTS Schedule_temp (sch_ID nvarchar(50), websiteID int, sc
   sch_DayOfWeek nvarchar(10), sch_StartTime nvarchar(8), sch_ShowTitle nvarchar(500), sch_EpisodeTitle nvarchar(500), sch_Description nvarchar(max),
   sch_IsFirstAiring bit, sch_SeasonNumber nvarchar(10), sch_EpisodeNumber nvarchar(10), sch_BroadcastYear nvarchar(10), sch_Duration nvarchar(10),
   sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10));
+
+-- The WordPress gallery export that Compass's relate_contenttypes page turns into photos related to the imported galleries.
+CREATE TABLE IF NOT EXISTS flsgalleries_import (gid int, slug nvarchar(255), pid int, sortorder nvarchar(10), friendlyurl nvarchar(500),
+  img_url nvarchar(1000), thumbnail nvarchar(1000), alttext nvarchar(1000), photo_desc nvarchar(max));

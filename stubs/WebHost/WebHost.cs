@@ -54,6 +54,7 @@ namespace WebHost
                 File.Copy(self, copy, true);
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Prefixes.Add($"http://localhost:{port}/");
             listener.Start();
             GetHost();
             Console.WriteLine($"http://127.0.0.1:{port}/");

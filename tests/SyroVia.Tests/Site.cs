@@ -18,7 +18,7 @@ namespace SyroVia.Tests
     /// </summary>
     public sealed class Site : IDisposable
     {
-        public const string Address = "http://127.0.0.1:8080";
+        public const string Address = "http://localhost:8080";
         public const string ConnectionString = "Data Source=127.0.0.1,14330;Initial Catalog=SyroVia;User ID=sa;Password=sa;";
         public static readonly string Root = FindRoot();
         /// <summary>The K2 stand-in's providers file: zip, name, status, channel, hd channel, website, tab-separated.</summary>
@@ -34,7 +34,11 @@ namespace SyroVia.Tests
             WaitForPort(14330);
             Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
             Directory.CreateDirectory("/tmp/syrovia/mail");
-            Start("mono", "stubs/WebHost/bin/WebHost.exe --port 8080 --root src/SyroVia");
+            Directory.CreateDirectory("/tmp/syrovia/thumbnails/video-thumbnails/" + DateTime.Now.ToString("yyyy/MM"));
+            // The host works in a folder of its own: the site writes some folders relative to its working directory.
+            string work = Path.Combine(Path.GetTempPath(), "syrovia-test-host-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(work);
+            Start("mono", Path.Combine(Root, "stubs/WebHost/bin/WebHost.exe") + " --port 8080 --root " + Path.Combine(Root, "src/SyroVia"), work);
             WaitForPort(8080);
             Http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Address), Timeout = TimeSpan.FromMinutes(3) };
         }
@@ -63,9 +67,9 @@ namespace SyroVia.Tests
             return body;
         }
 
-        void Start(string file, string args)
+        void Start(string file, string args, string workingDirectory = null)
         {
-            var info = new ProcessStartInfo(file, args) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            var info = new ProcessStartInfo(file, args) { WorkingDirectory = workingDirectory ?? Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             var p = Process.Start(info);
             p.OutputDataReceived += (s, e) => { };

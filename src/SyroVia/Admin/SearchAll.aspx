@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.SearchAll" %>
 <form id="form1" runat="server">
 <asp:Button ID="SubmitBtn" runat="server" />
+<%= websiteName %>
 </form>
