@@ -108,8 +108,8 @@ CREATE TABLE IF NOT EXISTS GroupSettings ([Key] nvarchar(255), [Value] nvarchar(
   DateCreated datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')), DateModified datetime, LastModifiedBy int);
 
 -- Redirects of old URLs (read by Article, ContentRedirect and BasePage.CheckForRedirect, written by Compass's redirects page, whose
--- INSERT ... SELECT gives the columns in this order).
-CREATE TABLE IF NOT EXISTS redirects_new (active int, oldurl nvarchar(1000), newtemplate nvarchar(255), newcompassid int, newcompasscategory int,
+-- INSERT ... SELECT gives the columns after the identity id in this order).
+CREATE TABLE IF NOT EXISTS redirects_new (id integer PRIMARY KEY AUTOINCREMENT, active int, oldurl nvarchar(1000), newtemplate nvarchar(255), newcompassid int, newcompasscategory int,
   orig_id int, friendlyurl nvarchar(1000), newurl nvarchar(1000), websiteid int, redirect_type nvarchar(255), redirect_source nvarchar(255),
   date_created datetime, date_modified datetime);
 -- Redirects written by createRedirects (through insert_redirect) for the imported TORRIRIA shows.

@@ -3,8 +3,9 @@
 // sp_executesql, attention. All SQL runs on a SQLite file through Microsoft.Data.Sqlite; it keeps no answers of its own.
 // A call of procedure NAME runs <procedures>/NAME.sql (SQLite dialect) with the call's parameters (missing ones NULL); a
 // result whose columns are all named like the call's output parameters (with or without @) sets those instead of being sent.
-// T-SQL that the site's SQL uses and SQLite lacks (GETDATE, ISNULL, TOP n, OFFSET/FETCH, N'..', dbo., + on strings ...)
-// is rewritten or supplied as SQLite functions. Column types come from the declared (T-SQL) types, else from the values.
+// T-SQL that the site's SQL uses and SQLite lacks (GETDATE, ISNULL, TOP n, OFFSET/FETCH, N'..', db.dbo., @@ROWCOUNT, + on strings,
+// INSERT INTO t SELECT past t's identity column ...) is rewritten or supplied as SQLite functions.
+// Column types come from the declared (T-SQL) types, else from the values.
 // Usage: dotnet SqlServer.dll --port 14330 --db <file.db> --schema db/schema.sql --procedures db/procedures
 using System.Globalization;
 using System.Net;
@@ -66,14 +67,15 @@ static class Server {
 
 	static string Sub(string s, string pattern, string by) => Regex.Replace(s, pattern, by, RegexOptions.IgnoreCase);
 	// T-SQL to SQLite. String literals are set aside first (\u0001n\u0002) so that only the SQL around them is rewritten.
-	public static string Rewrite(string sql) {
+	public static string Rewrite(string sql, SqliteConnection db = null) {
 		var lits = new List<string>();
 		var s = Regex.Replace(sql, @"'(?:[^']|'')*'|--[^\n]*", m => { if (m.Value[0] == '-') return ""; lits.Add(m.Value); return "\u0001" + (lits.Count - 1) + "\u0002"; });
-		s = Sub(s, @"(\[dbo\]|\bdbo)\.", "");
+		s = Sub(s, @"((\[[^\]]+\]|\b\w+)\.)?(\[dbo\]|\bdbo)\.", "");
 		s = Sub(s, @"\(\s*max\s*\)", "(-1)");
 		s = Sub(s, @"\bISNULL\s*\(", "IFNULL(");
 		s = Sub(s, @"\bLEN\s*\(", "LENGTH(");
 		s = Sub(s, @"@@IDENTITY|\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()");
+		s = Sub(s, @"@@ROWCOUNT\b", "changes()");
 		s = Sub(s, @"\bN(?=\u0001)", "");
 		s = Sub(s, @"\bWITH\s*\(\s*NOLOCK\s*\)", "");
 		s = Sub(s, @"\bSET\s+NOCOUNT\s+(ON|OFF)\s*;?", "");
@@ -95,6 +97,16 @@ static class Server {
 			items = items.Select(x => Regex.Replace(x, @"^(\s*)(\[\w+\]|[A-Za-z_]\w*)\s*=(?!=)\s*([\s\S]+?)(\s*)$", "$1$3 AS $2$4")).ToList();
 			s = s[..(i + 6)] + string.Join(",", items) + s[end..];
 		}
+		// INSERT INTO t SELECT ... without a column list, one value short of t's columns: SQL Server skips t's identity column.
+		if (db != null) s = Regex.Replace(s, @"\bINSERT\s+INTO\s*(\[[^\]]+\]|\w+)\s*(?=SELECT\b)", m => {
+			int at = m.Index + m.Length + 6, end = Close(s, at, false, @"^from\b"), n = 1;
+			for (int c; (c = Close(s, at, true)) < end; at = c + 1) n++;
+			using var cmd = db.CreateCommand(); cmd.CommandText = "SELECT name, pk > 0 AND lower(type) = 'integer' FROM pragma_table_info(@t)";
+			cmd.Parameters.AddWithValue("@t", m.Groups[1].Value.Trim('[', ']'));
+			var cols = new List<(string, bool)>();
+			using (var rd = cmd.ExecuteReader()) while (rd.Read()) cols.Add((rd.GetString(0), rd.GetBoolean(1)));
+			return cols.Count != n + 1 || !cols.Any(c => c.Item2) ? m.Value : $"{m.Value.TrimEnd()} ({string.Join(", ", cols.Where(c => !c.Item2).Select(c => $"[{c.Item1}]"))}) ";
+		}, RegexOptions.IgnoreCase);
 		while ((m = Regex.Match(s, @"\bSELECT\s+(DISTINCT\s+)?TOP\s*(\(\s*(\S+?)\s*\)|(\S+))\s+(PERCENT\s+)?", RegexOptions.IgnoreCase)).Success) {
 			int i = Close(s, m.Index + m.Length, false, @"^(union|except|intersect)\b");
 			var sel = "SELECT " + m.Groups[1].Value + s[(m.Index + m.Length)..i] + " LIMIT " + (m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value) + " ";
@@ -210,7 +222,7 @@ class Session {
 	}
 
 	(List<Result>, int) Exec(string sql, Dictionary<string, object> ps) {
-		sql = Server.Rewrite(sql);
+		sql = Server.Rewrite(sql, db);
 		using var cmd = db.CreateCommand(); cmd.CommandText = sql;
 		var bare = Regex.Replace(sql, @"'(?:[^']|'')*'", "''");
 		foreach (var n in Regex.Matches(bare, @"(?<![@\w])@\w+").Select(m => m.Value).Distinct(StringComparer.OrdinalIgnoreCase)) {

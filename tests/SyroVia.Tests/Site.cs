@@ -32,6 +32,7 @@ namespace SyroVia.Tests
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
             Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
             WaitForPort(14330);
+            SeedWebsite();
             Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
             Directory.CreateDirectory("/tmp/syrovia/mail");
             Directory.CreateDirectory("/tmp/syrovia/thumbnails/video-thumbnails/" + DateTime.Now.ToString("yyyy/MM"));
@@ -56,6 +57,21 @@ namespace SyroVia.Tests
                 return table;
             }
         }
+
+        /// <summary>
+        /// The site's own website, web.config's WebsiteId 1 (the first row of the new database): a network site on SiteMaster_Network
+        /// with its settings group (the keys that BasePage and the master read; its data cached for the whole run, as pages keep it in
+        /// the shared cache), a main menu with a Shows item, a footer menu with a Schedule item and a sub genre (the shows listing reads one).
+        /// </summary>
+        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3)
+              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia');
+            INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'searchurl', '/Search-Results.aspx'), ('syrovia', 'cookieID', '0'),
+              ('syrovia', 'termsID', '0'), ('syrovia', 'privacyID', '0'), ('syrovia', 'http_status', 'http'), ('syrovia', 'schedule_feed_baseURL', ''),
+              ('syrovia', 'Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Long_Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Query_Data_Cache_In_Seconds', '86400');
+            INSERT INTO stories (ID, Category, LinkLine, Headline, URL) VALUES (2, 102, 'main-menu', 'Main', NULL), (3, 104, 'shows-item', 'Shows', '/shows'),
+              (4, 102, 'footer-menu', 'Watch', NULL), (5, 104, 'schedule-item', 'Schedule', '/schedule'), (6, 114, 'bass-fishing', 'Bass Fishing', NULL);
+            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 2, 102, 0, 0), (2, 3, 104, 0, 0),
+              (1, 4, 102, 1, 0), (4, 5, 104, 0, 0), (1, 6, 114, 0, 0)");
 
         public HttpResponseMessage Get(string path) => Http.GetAsync(path).Result;
 

@@ -55,7 +55,7 @@
 <div id="Z" runat="server">
 </div>
 <asp:Literal ID="videoHtml" runat="server" />
-<asp:Panel ID="panel_not_found" runat="server">
+<asp:Panel ID="panel_not_found" runat="server" Visible="false">
   <%= message %>
 </asp:Panel>
 <asp:Panel ID="LoadMorePanel" runat="server">
