@@ -151,8 +151,41 @@ CREATE TABLE IF NOT EXISTS info (IDKey integer PRIMARY KEY AUTOINCREMENT, Type i
 CREATE TABLE IF NOT EXISTS Schedule_temp (sch_ID nvarchar(50), websiteID int, sch_Channel nvarchar(50), sch_Date nvarchar(10),
   sch_DayOfWeek nvarchar(10), sch_StartTime nvarchar(8), sch_ShowTitle nvarchar(500), sch_EpisodeTitle nvarchar(500), sch_Description nvarchar(max),
   sch_IsFirstAiring bit, sch_SeasonNumber nvarchar(10), sch_EpisodeNumber nvarchar(10), sch_BroadcastYear nvarchar(10), sch_Duration nvarchar(10),
-  sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10));
+  sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10), sch_TypeCD int);
 
 -- The WordPress gallery export that Compass's relate_contenttypes page turns into photos related to the imported galleries.
 CREATE TABLE IF NOT EXISTS flsgalleries_import (gid int, slug nvarchar(255), pid int, sortorder nvarchar(10), friendlyurl nvarchar(500),
   img_url nvarchar(1000), thumbnail nvarchar(1000), alttext nvarchar(1000), photo_desc nvarchar(max));
+-- The Academy product import that AcadamyHTML lists (its SQL names it [elrenor_magazine_test].[dbo].[DW_Academy_Import_v5$]).
+CREATE TABLE IF NOT EXISTS [DW_Academy_Import_v5$] (OrderBy int, BRAND nvarchar(255), STYLE_DESCRIPTION nvarchar(1000), EDLP decimal,
+  Links nvarchar(1000), Image nvarchar(1000), Rating float, NumberofRatings int);
+
+-- Admin tools. Image files of the content (File) and which Compass item uses which file for what (CompassFile; FilePurposeId 1 hero,
+-- 2 thumbnail), written by Admin/PhotoPack/GetImageInfo.
+CREATE TABLE IF NOT EXISTS [File] (Id integer PRIMARY KEY AUTOINCREMENT, Name nvarchar(500), Size bigint, Extension nvarchar(50),
+  AspectRatio nvarchar(50), Height int, Width int, StorageProvider nvarchar(255), FilePath nvarchar(1000), DateModified datetime,
+  DateCreated datetime, Checksum nvarchar(255), [Exists] bit, FileDateCreated datetime, FileDateLastAccessed datetime);
+CREATE TABLE IF NOT EXISTS CompassFile (Id integer PRIMARY KEY AUTOINCREMENT, FileId int, CompassId int, FilePurposeId int, Chosen bit,
+  DateCreated datetime);
+-- WordPress exports staged for import (_Generator): galleries and their pictures (ImportWordpressGalleryXML, one batch id a run), the
+-- posts of the TORRIRIA magazine (ImportWordpressXML_TORRIRIA reads [elrenor_magazine_test].[dbo].[import-wordpress_torriria]), the
+-- photos of the posts (import_wordpress_photo_oc, WordpressParent = the post's WordPress id) and the posts that repeat an imported
+-- post's WordPress id (import_article_temp, written by insert_article_temp).
+CREATE TABLE IF NOT EXISTS [import-wordpress-gallery] (website_id int, importbatch nvarchar(100), gid int, name nvarchar(500),
+  slug nvarchar(500), path nvarchar(1000), title nvarchar(1000), galdesc nvarchar(max), pageid int, previewpic int, author int,
+  extras_post_id int);
+CREATE TABLE IF NOT EXISTS [import-wordpress-gallery-photo] (website_id int, importbatch nvarchar(100), pid int, post_id int, galleryid int,
+  image_slug nvarchar(500), filename nvarchar(1000), description nvarchar(max), alttext nvarchar(1000), imagedate datetime, exclude int,
+  sortorder int, meta_data nvarchar(max), extras_post_id int);
+CREATE TABLE IF NOT EXISTS [import-wordpress_torriria] (CMSName nvarchar(500), CMSDescription nvarchar(max), MetaDescription nvarchar(max),
+  LinkHeadline nvarchar(1000), DisplayNameHeadline nvarchar(1000), PageTitle nvarchar(1000), SubTitle nvarchar(1000),
+  [Friendly Url String] nvarchar(1000), Teaser nvarchar(max), assignedarticlecontenttype int, assignedarticlesubcontenttype int,
+  Keywords nvarchar(max), WebsiteID int, Website nvarchar(500), Byline nvarchar(1000), Category nvarchar(500), ParentWebsite nvarchar(500),
+  ParentWebsiteURL nvarchar(1000), TemplateFilename nvarchar(500), Content nvarchar(max), CreateDate datetime, DisplayPostedDate int,
+  PostedDatetoDisplay datetime, locked int, lockedby nvarchar(255), ModifyDate datetime, StartPublishDate datetime,
+  CanonicalURL nvarchar(1000), WordpressPostID int);
+CREATE TABLE IF NOT EXISTS import_wordpress_photo_oc (photoname nvarchar(500), importBatch nvarchar(100), listthumb nvarchar(1000),
+  fullpath nvarchar(1000), caption nvarchar(max), keywords nvarchar(max), websiteID int, WordpressParent int, WordpressID int);
+CREATE TABLE IF NOT EXISTS import_article_temp (id integer PRIMARY KEY AUTOINCREMENT, cms_name nvarchar(500), display_name_headline nvarchar(1000),
+  friendly_url nvarchar(1000), website int, story nvarchar(max), orig_id int, website_content_source nvarchar(500),
+  date_created datetime DEFAULT (strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')));

@@ -110,12 +110,12 @@ and intdata2=@WebsiteId";
                 CompassDatabase.Query(@"UPDATE stories Set 
                 [filename] = @friendlyurl,
                 [title] = @title,
-                [headline] = @listingorder
+                [headline] = @listingorder,
                 [ModifyDate] = GetDate()
                             Where [id] = @ListingPageId ")
                             .Parameter("@ListingPageId", ASCTID.Value.ToInt())
-                            .Parameter("@listingtype", title.Text)
-                            
+                            .Parameter("@title", title.Text)
+                            .Parameter("@listingorder", friendlyurl.Text)
                             .Parameter("@friendlyurl", friendlyurl.Text)
                             .Execute(); 
 

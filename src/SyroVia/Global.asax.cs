@@ -51,6 +51,7 @@ namespace SyroVia
             routes.MapPageRoute("watchlisting", "watchlisting/{name}/{id}", "~/WatchListing.aspx");
             routes.MapPageRoute("showlisting", "showlisting/{id}", "~/ShowListing.aspx");
             routes.MapPageRoute("programblock", "programblock/{id}", "~/ProgramBlockDetail.aspx");
+            routes.MapPageRoute("schedule", "schedule/{id}", "~/Schedule.aspx");
             routes.MapPageRoute("ampeditorial", "ampeditorial/{name}/{id}", "~/Editorial_Single.aspx");
             routes.MapPageRoute("article", "article/{id}", "~/Article.aspx");
             routes.MapPageRoute("magazine-listing", "magazine-listing/{id}", "~/magazinesubscribelisting.aspx");

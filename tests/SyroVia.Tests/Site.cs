@@ -23,21 +23,26 @@ namespace SyroVia.Tests
         public static readonly string Root = FindRoot();
         /// <summary>The K2 stand-in's providers file: zip, name, status, channel, hd channel, website, tab-separated.</summary>
         public readonly string K2Providers = Path.Combine(Path.GetTempPath(), "syrovia-test-k2-" + Guid.NewGuid().ToString("N") + ".tsv");
+        /// <summary>The host's working folder: the site reads and writes some files relative to it.</summary>
+        public readonly string HostFolder;
         public readonly CookieContainer Cookies = new CookieContainer();
         public readonly HttpClient Http;
         readonly List<Process> processes = new List<Process>();
 
         public Site()
         {
+            foreach (int port in new[] { 14330, 8091, 8093, 8080 })
+                if (Listening(port)) throw new InvalidOperationException("port " + port + " is taken: stop the running site (./run start) first");
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
             Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
             WaitForPort(14330);
             SeedWebsite();
             Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
+            Start("mono", "stubs/Subscriptions/bin/Subscriptions.exe --port 8093");
             Directory.CreateDirectory("/tmp/syrovia/mail");
             Directory.CreateDirectory("/tmp/syrovia/thumbnails/video-thumbnails/" + DateTime.Now.ToString("yyyy/MM"));
             // The host works in a folder of its own: the site writes some folders relative to its working directory.
-            string work = Path.Combine(Path.GetTempPath(), "syrovia-test-host-" + Guid.NewGuid().ToString("N"));
+            string work = HostFolder = Path.Combine(Path.GetTempPath(), "syrovia-test-host-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(work);
             Start("mono", Path.Combine(Root, "stubs/WebHost/bin/WebHost.exe") + " --port 8080 --root " + Path.Combine(Root, "src/SyroVia"), work);
             WaitForPort(8080);
@@ -95,14 +100,16 @@ namespace SyroVia.Tests
             processes.Add(p);
         }
 
+        static bool Listening(int port)
+        {
+            try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return true; } }
+            catch (SocketException) { return false; }
+        }
+
         static void WaitForPort(int port)
         {
-            for (int i = 0; i < 600; i++)
-            {
-                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return; } }
-                catch (SocketException) { Thread.Sleep(100); }
-            }
-            throw new TimeoutException("nothing listens on port " + port);
+            for (int i = 0; i < 600 && !Listening(port); i++) Thread.Sleep(100);
+            if (!Listening(port)) throw new TimeoutException("nothing listens on port " + port);
         }
 
         static string FindRoot()

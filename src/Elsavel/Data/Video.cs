@@ -124,8 +124,8 @@ namespace Elsavel.Data
             if (w == null || w.cms_name == "FAILED")
             {
                 var wc = new SyroVia.Web.WebsiteController();
-                // Takes the first result. An empty result makes this throw.
-                w = wc.Get(websiteID)[0];
+                // Takes the first result (the pages read this key as the full website); an unknown site gives the FAILED record.
+                w = wc.GetFull(websiteID)[0];
                 // Caches the site for 3200 seconds, about 53 minutes.
                 cache.Set(key, w, DateTime.Now.AddSeconds(3200));
             }

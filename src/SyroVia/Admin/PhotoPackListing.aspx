@@ -12,7 +12,7 @@
 Name <input type="text" id="photoPackName" runat="server" />
 Keywords <input type="text" id="keywords" runat="server" />
 Website <asp:DropDownList ID="websiteSelect" runat="server" />
-Editor <asp:DropDownList ID="editorSelect" runat="server" />
+Editor <asp:DropDownList ID="editorSelect" runat="server" AppendDataBoundItems="true"><asp:ListItem Value="0" Text="Please select your name" /></asp:DropDownList>
 <asp:Button ID="Next" runat="server" Text="Next" OnClick="Next_Click" />
 <asp:Button ID="Cancel" runat="server" Text="Cancel" OnClick="Reset_Click" />
 Search <input type="text" id="search_keywords" runat="server" />

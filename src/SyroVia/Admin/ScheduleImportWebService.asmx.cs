@@ -22,13 +22,13 @@ namespace SyroVia.Admin
         private static string connString = ConfigurationManager.AppSettings["ConnectionString"];
 
         [WebMethod]
-        public static string HelloWorld(string websitID)
+        public string HelloWorld(string websitID)
         {
             return "Hello World : " + websitID;
         }
 
         [WebMethod]
-        public static string setType(Elsavel.epData myData)
+        public string setType(Elsavel.epData myData)
         {
             string retData = "0";
 
@@ -60,7 +60,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static string Commit(string _websiteID)
+        public string Commit(string _websiteID)
         {
             string retData = "0";
             int errors = 0;
@@ -253,7 +253,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static string ClearTemp(string websiteID)
+        public string ClearTemp(string websiteID)
         {
             websiteID = "1262";
             string retData = "0";
@@ -283,7 +283,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static string Save(Elsavel.EpisodeUpdateData myData)
+        public string Save(Elsavel.EpisodeUpdateData myData)
         {
             SqlConnection con = new SqlConnection(connString);
             SqlCommand dCom = new SqlCommand();
@@ -314,7 +314,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static string searchShows(Elsavel.searchData myData)
+        public string searchShows(Elsavel.searchData myData)
         {
             StringBuilder sb = new StringBuilder();
             SqlConnection con = new SqlConnection(connString);
@@ -352,7 +352,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static string DeleteEpisode(string episodeID)
+        public string DeleteEpisode(string episodeID)
         {
             episodeID = "1";
             string retData = "0";
@@ -381,7 +381,7 @@ namespace SyroVia.Admin
         }
 
         [WebMethod]
-        public static Elsavel.EpisodeEditUpdateData EditEpisode(string episodeID)
+        public Elsavel.EpisodeEditUpdateData EditEpisode(string episodeID)
         {
             episodeID = "1";
             string retData = "0";

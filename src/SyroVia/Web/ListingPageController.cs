@@ -47,9 +47,10 @@ namespace SyroVia.Web
                 if (w == null || w.cms_name == "FAILED")
                 {
                     WebsiteController wg = new WebsiteController();
-                    // Only the first website that Get returns is used. The later video branches
-                    // read w.website_type, so w must be loaded before the listing switch.
-                    w = wg.Get(p.website)[0];
+                    // Only the first website that GetFull returns is used (the pages read this key as the
+                    // full website). The later video branches read w.website_type, so w must be loaded
+                    // before the listing switch.
+                    w = wg.GetFull(p.website)[0];
                     ws_cache.Set(ws_cacheName, w, DateTime.Now.AddSeconds(3200));
                 }
 

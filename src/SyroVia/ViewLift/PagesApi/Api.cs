@@ -11,7 +11,7 @@ namespace SyroVia.ViewLift.PagesApi
         /// </summary>
         public Response Get(string moduleId)
         {
-            string siteUrl = "https://prod-api-cached-2.viewlift.com/content/pages?site=valnotix&path=/&includeContent=true&languageCode=en&countryCode=IN&modules=";
+            string siteUrl = System.Configuration.ConfigurationManager.AppSettings["ViewLiftPagesApi"];
             string httpUrl = string.Format("{0}{1}", siteUrl,moduleId);
             var response = Http.Get(httpUrl)
                 .ReadResponse(false)
