@@ -151,7 +151,7 @@ CREATE TABLE IF NOT EXISTS info (IDKey integer PRIMARY KEY AUTOINCREMENT, Type i
 CREATE TABLE IF NOT EXISTS Schedule_temp (sch_ID nvarchar(50), websiteID int, sch_Channel nvarchar(50), sch_Date nvarchar(10),
   sch_DayOfWeek nvarchar(10), sch_StartTime nvarchar(8), sch_ShowTitle nvarchar(500), sch_EpisodeTitle nvarchar(500), sch_Description nvarchar(max),
   sch_IsFirstAiring bit, sch_SeasonNumber nvarchar(10), sch_EpisodeNumber nvarchar(10), sch_BroadcastYear nvarchar(10), sch_Duration nvarchar(10),
-  sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10), sch_TypeCD int);
+  sch_ShowKey int, sch_Timezone nvarchar(10), sch_EndTime nvarchar(8), sch_ImportDate nvarchar(10));
 
 -- The WordPress gallery export that Compass's relate_contenttypes page turns into photos related to the imported galleries.
 CREATE TABLE IF NOT EXISTS flsgalleries_import (gid int, slug nvarchar(255), pid int, sortorder nvarchar(10), friendlyurl nvarchar(500),
@@ -167,6 +167,8 @@ CREATE TABLE IF NOT EXISTS [File] (Id integer PRIMARY KEY AUTOINCREMENT, Name nv
   DateCreated datetime, Checksum nvarchar(255), [Exists] bit, FileDateCreated datetime, FileDateLastAccessed datetime);
 CREATE TABLE IF NOT EXISTS CompassFile (Id integer PRIMARY KEY AUTOINCREMENT, FileId int, CompassId int, FilePurposeId int, Chosen bit,
   DateCreated datetime);
+-- The type code that the schedule import sets on an imported schedule row (Admin/ScheduleImportWebService.setType).
+CREATE TABLE IF NOT EXISTS Schedule_temp_type (sch_ID nvarchar(50) PRIMARY KEY, sch_TypeCD int);
 -- WordPress exports staged for import (_Generator): galleries and their pictures (ImportWordpressGalleryXML, one batch id a run), the
 -- posts of the TORRIRIA magazine (ImportWordpressXML_TORRIRIA reads [elrenor_magazine_test].[dbo].[import-wordpress_torriria]), the
 -- photos of the posts (import_wordpress_photo_oc, WordpressParent = the post's WordPress id) and the posts that repeat an imported

@@ -1,2 +1,2 @@
 -- sp_Schedule_Type_Update (Admin/ScheduleImportWebService.setType): the type code of the imported schedule row @schedID.
-UPDATE Schedule_temp SET sch_TypeCD = @typeCD WHERE sch_ID = @schedID;
+INSERT OR REPLACE INTO Schedule_temp_type (sch_ID, sch_TypeCD) VALUES (@schedID, @typeCD);

@@ -97,6 +97,12 @@ static class Server {
 			items = items.Select(x => Regex.Replace(x, @"^(\s*)(\[\w+\]|[A-Za-z_]\w*)\s*=(?!=)\s*([\s\S]+?)(\s*)$", "$1$3 AS $2$4")).ToList();
 			s = s[..(i + 6)] + string.Join(",", items) + s[end..];
 		}
+		// INSERT ... VALUES (...) SELECT ...: T-SQL needs no separator between the two statements.
+		for (int i = 0; (m = Regex.Match(s[i..], @"\bVALUES\s*\(", RegexOptions.IgnoreCase)).Success;) {
+			int end = Close(s, i + m.Index + m.Length);
+			if (end < s.Length && Regex.IsMatch(s[(end + 1)..], @"^\s*SELECT\b", RegexOptions.IgnoreCase)) s = s[..(end + 1)] + ";" + s[(end + 1)..];
+			i = Math.Min(end + 1, s.Length);
+		}
 		// INSERT INTO t SELECT ... without a column list, one value short of t's columns: SQL Server skips t's identity column.
 		if (db != null) s = Regex.Replace(s, @"\bINSERT\s+INTO\s*(\[[^\]]+\]|\w+)\s*(?=SELECT\b)", m => {
 			int at = m.Index + m.Length + 6, end = Close(s, at, false, @"^from\b"), n = 1;

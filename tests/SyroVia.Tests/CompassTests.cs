@@ -82,7 +82,7 @@ namespace SyroVia.Tests
                     if (chosen != null) form[name] = Attr(chosen.Value, "value");
                 }
                 else if (!Regex.IsMatch(type, "submit|image|button") && (!Regex.IsMatch(type, "checkbox|radio") || m.Value.Contains("checked")))
-                    form[name] = Attr(m.Value, "value") ?? "";
+                    form[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
             }
             for (int i = 0; i < fields.Length; i += 2)
             {
@@ -111,7 +111,7 @@ namespace SyroVia.Tests
             site.Sql("INSERT INTO infotypes (pageData, Type) VALUES (@p, @t)", "@p", type, "@t", "Type " + type);
             string page = site.GetText("/Admin/compass_user_manager.aspx");
             string box = Regex.Match(page, "name=\"(InfoTypesCheckBoxList\\$\\d+)\"[^>]*value=\"" + type + "\"").Groups[1].Value;
-            var fields = new object[] { "UserID", user, "Password", "pw" + type, "FirstName", "Mia", "LastName", "Maker", box, "on", "submit", "Create user" };
+            var fields = new object[] { "UserID", user, "Password", "pw" + type, "FirstName", "Mia", "LastName", "Maker", box, type, "submit", "Create user" };
             Assert.Contains("Compass User Created Successfully.", Body(PostBack("/Admin/compass_user_manager.aspx", page, fields)));
             string id = Value("SELECT ID FROM users WHERE userid = @u AND password = @p AND firstname = 'Mia'", "@u", user, "@p", "pw" + type);
             Assert.Equal("1", Value("SELECT CanAdd FROM permissions WHERE Userid = @i AND pagedata = @t", "@i", id, "@t", type));

@@ -25,13 +25,15 @@ namespace SyroVia.Tests
         public readonly string K2Providers = Path.Combine(Path.GetTempPath(), "syrovia-test-k2-" + Guid.NewGuid().ToString("N") + ".tsv");
         /// <summary>The host's working folder: the site reads and writes some files relative to it.</summary>
         public readonly string HostFolder;
+        /// <summary>The ViewLift stand-in's shows file: module id, module title, show id, title, description, image url, permalink.</summary>
+        public readonly string ViewLiftShows = Path.Combine(Path.GetTempPath(), "syrovia-test-viewlift-" + Guid.NewGuid().ToString("N") + ".tsv");
         public readonly CookieContainer Cookies = new CookieContainer();
         public readonly HttpClient Http;
         readonly List<Process> processes = new List<Process>();
 
         public Site()
         {
-            foreach (int port in new[] { 14330, 8091, 8093, 8080 })
+            foreach (int port in new[] { 14330, 8091, 8093, 8094, 8080 })
                 if (Listening(port)) throw new InvalidOperationException("port " + port + " is taken: stop the running site (./run start) first");
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
             Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
@@ -39,6 +41,7 @@ namespace SyroVia.Tests
             SeedWebsite();
             Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
             Start("mono", "stubs/Subscriptions/bin/Subscriptions.exe --port 8093");
+            Start("mono", "stubs/ViewLift/bin/ViewLift.exe --port 8094 --shows " + ViewLiftShows);
             Directory.CreateDirectory("/tmp/syrovia/mail");
             Directory.CreateDirectory("/tmp/syrovia/thumbnails/video-thumbnails/" + DateTime.Now.ToString("yyyy/MM"));
             // The host works in a folder of its own: the site writes some folders relative to its working directory.
