@@ -735,7 +735,7 @@ namespace Elsavel
             if (action == "update_from" || action == "update_to" || action == "delete")
             {
                 sql = "select max(revision) as rev from compass_transaction_history where compassid=" + compassID.ToString();
-                rev = db.Query(sql).Execute().ToDouble();
+                rev = db.Query(sql).GetTable().Rows[0]["rev"].ToDouble();
                 // Each new revision adds 0.001 to the highest existing one, e.g. 1.004 becomes
                 // 1.005. When no revision above 0 exists, it stays 0.
                 if (rev > 0) rev = rev + .001;

@@ -301,7 +301,7 @@ where videos.id = @id
                 double orig_compass_revision = 0;
                 string strsql = "";
                 strsql = "select max(revision) as rev from compass_transaction_history where compassid=" + video_item.id.ToString();
-                orig_compass_revision = ObjectExtensions.ToDouble(database.Query(strsql).Execute(),0);
+                orig_compass_revision = ObjectExtensions.ToDouble(database.Query(strsql).GetTable().Rows[0]["rev"],0);
                 if (orig_compass_revision > 0) orig_compass_revision += .001;
                 msgOnPage += "revision " + orig_compass_revision + " <br />";
                 int userCompassId = ObjectExtensions.ToInt(compassuserIdHidden.Value, 0);
