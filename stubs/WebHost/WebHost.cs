@@ -117,8 +117,10 @@ namespace WebHost
                         case "content-type": p.ContentType = h[1]; break;
                         default: p.Headers.Add(h[0], h[1]); break;
                     }
-                p.ContentLength64 = r.Body.Length;
-                if (q.HttpMethod != "HEAD") p.OutputStream.Write(r.Body, 0, r.Body.Length);
+                // A page that flushes early (Response.Flush) gets its body chunk-encoded by the runtime; it goes out whole here.
+                var data = r.Headers.Any(h => h[0].ToLowerInvariant() == "transfer-encoding" && h[1].Contains("chunked")) ? Dechunk(r.Body) : r.Body;
+                p.ContentLength64 = data.Length;
+                if (q.HttpMethod != "HEAD") p.OutputStream.Write(data, 0, data.Length);
             }
             catch (Exception e)
             {
@@ -126,6 +128,18 @@ namespace WebHost
                 try { p.StatusCode = 500; } catch { }
             }
             try { p.Close(); } catch { }
+        }
+
+        static byte[] Dechunk(byte[] b)
+        {
+            var o = new MemoryStream();
+            for (int i = 0, e, n; (e = Array.IndexOf(b, (byte)'\n', i)) >= 0; i = e + 1 + n)
+            {
+                string size = System.Text.Encoding.ASCII.GetString(b, i, e - i).Split(';')[0].Trim();   // the size line, after the CRLF that ends a chunk
+                if ((n = size == "" ? 0 : Convert.ToInt32(size, 16)) == 0 && size != "") break;
+                o.Write(b, e + 1, n);
+            }
+            return o.ToArray();
         }
     }
 
