@@ -55,7 +55,7 @@ public class MagazineBrowse : BasePage
 			string newpath = CheckForRedirect(Request.Url.PathAndQuery, 0, 0, "", websiteID);
 			// With no id and no redirect, Server.Transfer keeps the requested URL while serving
 			// the not-found page; a redirect path instead sends the visitor to the new address.
-			if (newpath == null || newpath == "")
+			if (newpath == null || newpath == "" || newpath == Request.Url.PathAndQuery)
 				Server.Transfer(page_not_found); // this facilitates the preservation of tbe original aspx output for indexing
 			else
 				Response.Redirect(newpath); // tells the visitor(user/bot) that the page is gone. 

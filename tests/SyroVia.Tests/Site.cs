@@ -69,17 +69,22 @@ namespace SyroVia.Tests
         /// <summary>
         /// The site's own website, web.config's WebsiteId 1 (the first row of the new database): a network site on SiteMaster_Network
         /// with its settings group (the keys that BasePage and the master read; its data cached for the whole run, as pages keep it in
-        /// the shared cache), a main menu with a Shows item, a footer menu with a Schedule item and a sub genre (the shows listing reads one).
+        /// the shared cache), a main menu with a Shows item, a footer menu with a Schedule item, a sub genre (the shows listing reads one),
+        /// its network home page, its image folder (the AMP master reads it) and the content page of its channel finder.
         /// </summary>
-        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3)
-              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia');
+        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3, StringData16)
+              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia', '/img');
             INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'searchurl', '/Search-Results.aspx'), ('syrovia', 'cookieID', '0'),
               ('syrovia', 'termsID', '0'), ('syrovia', 'privacyID', '0'), ('syrovia', 'http_status', 'http'), ('syrovia', 'schedule_feed_baseURL', ''),
               ('syrovia', 'Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Long_Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Query_Data_Cache_In_Seconds', '86400');
             INSERT INTO stories (ID, Category, LinkLine, Headline, URL) VALUES (2, 102, 'main-menu', 'Main', NULL), (3, 104, 'shows-item', 'Shows', '/shows'),
               (4, 102, 'footer-menu', 'Watch', NULL), (5, 104, 'schedule-item', 'Schedule', '/schedule'), (6, 114, 'bass-fishing', 'Bass Fishing', NULL);
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 2, 102, 0, 0), (2, 3, 104, 0, 0),
-              (1, 4, 102, 1, 0), (4, 5, 104, 0, 0), (1, 6, 114, 0, 0)");
+              (1, 4, 102, 1, 0), (4, 5, 104, 0, 0), (1, 6, 114, 0, 0);
+            INSERT INTO stories (ID, Category, LinkLine, Headline, Title) VALUES (7, 328, 'network-home', 'SyroVia Home', NULL),
+              (8, 304, 'channel-finder', 'Find Our Channel', 'Channel Finder');
+            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 7, 328, 0, 0);
+            INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'Channel_Finder_Content_ID', '8')");
 
         public HttpResponseMessage Get(string path) => Http.GetAsync(path).Result;
 

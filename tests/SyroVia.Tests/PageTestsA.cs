@@ -1,0 +1,430 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SyroVia.Tests
+{
+    /// <summary>
+    /// The public pages of src/SyroVia from About to OnlineExclusiveDetail, opened as a visitor opens them on the site's own network
+    /// website (Site.SeedWebsite); pages that take a website id get a magazine website of their own.
+    /// </summary>
+    [Collection("site")]
+    public class PageTestsA
+    {
+        readonly Site site;
+        public PageTestsA(Site site) { this.site = site; }
+
+        static int unique = new Random().Next(100000, 900000);
+        static int Unique() => System.Threading.Interlocked.Increment(ref unique);
+
+        /// <summary>A stories row of the given type; cols names further columns, given in values.</summary>
+        int Add(int category, string name, string cols = null, params object[] values)
+        {
+            var names = string.IsNullOrEmpty(cols) ? new string[0] : cols.Split(',').Select(c => c.Trim()).ToArray();
+            var args = new object[] { "@c", category, "@n", name }.Concat(names.SelectMany((c, i) => new[] { "@p" + i, values[i] })).ToArray();
+            return Convert.ToInt32(site.Sql("INSERT INTO stories (Category, LinkLine" + string.Concat(names.Select(c => ", " + c)) + ") VALUES (@c, @n"
+                + string.Concat(names.Select((c, i) => ", @p" + i)) + "); SELECT SCOPE_IDENTITY()", args).Rows[0][0]);
+        }
+
+        void Relate(int content, int related, int category, int sub = 0, int sequence = 0) =>
+            site.Sql("INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (@c, @r, @t, @s, @q)",
+                "@c", content, "@r", related, "@t", category, "@s", sub, "@q", sequence);
+
+        /// <summary>An article of the site's website (or of website); its listing headline (LargeSubhead) is its headline.</summary>
+        int Article(string headline, string story = "x", int website = 1, string cols = null, params object[] values) =>
+            Add(302, headline.ToLowerInvariant().Replace(' ', '-'), "Headline, LargeSubhead, Story, intData2, StartPublishDate" + (cols == null ? "" : ", " + cols),
+                new object[] { headline, headline, story, website, "2024-01-01" }.Concat(values).ToArray());
+
+        /// <summary>A magazine website of its own, with its magazine home page.</summary>
+        int Magazine(out int home)
+        {
+            int n = Unique(), site = Add(100, "mag" + n, "Headline, SubTitle, URL, Association", "Mag " + n, "magazine", "mag" + n + ".test", "mag" + n);
+            Relate(site, home = Add(326, "mag-home" + n, "Headline", "Mag Home"), 326, 10);
+            return site;
+        }
+
+        string Column(int id, string column) => site.Sql("SELECT " + column + " FROM stories WHERE ID = @i", "@i", id).Rows[0][0].ToString();
+
+        int Listing(string title, string cols = null, params object[] values) =>
+            Add(300, title.ToLowerInvariant().Replace(' ', '-'), "Headline, Title, intData2" + (cols == null ? "" : ", " + cols),
+                new object[] { title, title, 1 }.Concat(values).ToArray());
+
+        HttpResponseMessage Get(string path, string cookie = null)
+        {
+            using (var client = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri(Site.Address) })
+            {
+                var request = new HttpRequestMessage(HttpMethod.Get, path);
+                if (cookie != null) request.Headers.Add("Cookie", cookie);
+                var response = client.SendAsync(request).Result;
+                response.Content.LoadIntoBufferAsync().Wait();
+                return response;
+            }
+        }
+
+        static string Location(HttpResponseMessage r) => r.Headers.Location?.OriginalString;
+
+        [Fact]
+        public void Editorial_shows_the_article()
+        {
+            int n = Unique(), id = Article("Pike Tips " + n, "<p>Use wire leaders " + n + ".</p>");
+            string body = site.GetText("/editorial/pike-tips/" + id);
+            Assert.Contains("Pike Tips " + n, body);
+            Assert.Contains("<p>Use wire leaders " + n + ".</p>", body);
+        }
+
+        [Theory]
+        [InlineData("/editorial_single.aspx?article-id=")]
+        [InlineData("/ampeditorial/muskie-tips/")]
+        public void Editorial_Single_shows_the_article_also_on_its_amp_route(string path)
+        {
+            int n = Unique(), id = Article("Muskie Tips " + n, "<p>Figure eight " + n + ".</p>");
+            string body = site.GetText(path + id);
+            Assert.Contains("Muskie Tips " + n, body);
+            Assert.Contains("<p>Figure eight " + n + ".</p>", body);
+        }
+
+        [Fact]
+        public void Editorial_Preview_shows_the_article()
+        {
+            int n = Unique(), id = Article("Carp Tips " + n, "<p>Hair rigs " + n + ".</p>");
+            string body = site.GetText("/editorial_preview.aspx?article-id=" + id);
+            Assert.Contains("Carp Tips " + n, body);
+            Assert.Contains("<p>Hair rigs " + n + ".</p>", body);
+        }
+
+        [Fact]
+        public void EditotialBare_shows_the_article_of_its_magazine()
+        {
+            int n = Unique(), id = Article("Walleye Night " + n, "<p>Troll slow " + n + ".</p>", Magazine(out _));
+            string body = site.GetText("/EditotialBare.aspx?article-id=" + id);
+            Assert.Contains("Walleye Night " + n, body);
+            Assert.Contains("<p>Troll slow " + n + ".", body);
+        }
+
+        [Theory]
+        [InlineData("/ContentPage.aspx", HttpStatusCode.OK)]
+        [InlineData("/ContentSpecialty.aspx", HttpStatusCode.OK)]
+        [InlineData("/AccordianListing.aspx", HttpStatusCode.OK)]
+        [InlineData("/ErrorPage404.aspx", HttpStatusCode.NotFound)]
+        public void Content_pages_show_the_content_page(string page, HttpStatusCode status)
+        {
+            int n = Unique(), id = Add(304, "about-us", "Headline, Story", "About Our Crew " + n, "<p>We fish every day " + n + ".</p>");
+            Relate(id, Add(106, "ad-tags"), 106);
+            var response = Get(page + "?content-id=" + id);
+            string body = response.Content.ReadAsStringAsync().Result;
+            Assert.Equal(status, response.StatusCode);
+            Assert.Contains("<p>We fish every day " + n + ".</p>", body);
+            if (page != "/ContentSpecialty.aspx") Assert.Contains("About Our Crew " + n, body);
+        }
+
+        [Fact]
+        public void ChannelFinder_shows_the_content_page_its_setting_names()
+        {
+            string body = site.GetText("/ChannelFinder.aspx");
+            Assert.Contains("<h1>Find Our Channel</h1>", body);
+            Assert.Contains("<title>Channel Finder</title>", body);
+        }
+
+        [Theory]
+        [InlineData("/onlineexclusive/reel-time/{0}")]
+        [InlineData("/onlineexclusive/reel-time/videos/{0}")]
+        [InlineData("/onlineexclusive/reel-time/videos/{0}/1/{1}")]
+        public void OnlineExclusive_pages_show_the_shows_videos(string path)
+        {
+            int n = Unique(), show = Add(306, "reel-time", "Headline, Title, intData2", "Reel Time " + n, "Reel Time " + n, 1);
+            int video = Add(202, "reel-clip", "Headline, LargeSubhead", "Reel Clip " + n, "Reel Clip " + n);
+            Relate(show, video, 202, 6);
+            Assert.Contains("Reel Clip " + n, site.GetText(string.Format(path, show, video)));
+        }
+
+        [Fact]
+        public void OnlineExclusiveSponsors_shows_the_sponsors_content_page()
+        {
+            int n = Unique(), show = Add(306, "sponsored-show", "Title, intData2", "Sponsored " + n, 1);
+            int content = Add(304, "sponsor", "Headline, Story", "Sponsor " + n, "<p>Brought to you by " + n + ".</p>");
+            Assert.Contains("<p>Brought to you by " + n + ".</p>", site.GetText("/onlineexclusivesponsors/sponsored/" + show + "/" + content));
+        }
+
+        [Fact]
+        public void MagazineBrowse_shows_the_issue()
+        {
+            int n = Unique(), issue = Add(412, "spring-issue", "Headline, LargeSubhead, Story", "Spring " + n, "Spring Subhead " + n, "<p>Spawning bass " + n + ".</p>");
+            string body = site.GetText("/MagazineBrowse.aspx?issue-id=" + issue);
+            Assert.Contains("<h1>Spring Subhead " + n + "</h1>", body);
+            Assert.Contains("<p>Spawning bass " + n + ".</p>", body);
+        }
+
+        [Fact]
+        public void MagazineBrowse_without_an_issue_follows_a_redirect_or_leaves_for_the_not_found_page()
+        {
+            int n = Unique();
+            site.Sql("INSERT INTO redirects_new (oldurl, newurl, websiteid) VALUES (@o, @n, 1)", "@o", "MagazineBrowse.aspx?from=" + n, "@n", "/magazine-issue/old/" + n);
+            Assert.Equal("/magazine-issue/old/" + n, Location(Get("/MagazineBrowse.aspx?from=" + n)));
+            var gone = Get("/MagazineBrowse.aspx?from=nothing" + n);
+            Assert.Equal(HttpStatusCode.Found, gone.StatusCode);
+            Assert.Equal("/default.aspx", Location(gone));
+        }
+
+        [Fact]
+        public void Live_shows_the_listings_live_streams()
+        {
+            int n = Unique(), listing = Listing("Live Cams " + n, "PhotoCaption", "RelatedLiveStream");
+            int dock = Add(208, "dock-cam", "Headline, Title", "Dock", "Dock Cam " + n), lake = Add(208, "lake-cam", "Headline, Title", "Lake", "Lake Cam " + n);
+            Relate(listing, dock, 208, 16, 0);
+            Relate(listing, lake, 208, 16, 1);
+            string body = site.GetText("/live/live-cams/" + listing + "/" + lake);
+            Assert.Contains("<a href='/live/live-cams-" + n + "/" + listing + "/" + dock + "'>", body);
+            Assert.Matches("cam-item active'>\\s*<a href='/live/live-cams-" + n + "/" + listing + "/" + lake + "'>", body);
+            Assert.Contains(">Dock Cam " + n, body);
+        }
+
+        [Fact]
+        public void LiveListing_shows_its_live_stream_listings()
+        {
+            int n = Unique(), listing = Listing("All Cams " + n, "PhotoCaption", "RelatedLiveStreamListing");
+            Relate(listing, Add(104, "watch-item", "Headline", "Watch"), 104);
+            Relate(listing, Listing("Lake Cams " + n, "PhotoCaption", "RelatedLiveStream"), 300, 25);
+            Assert.Contains("Lake Cams " + n, site.GetText("/LiveListing.aspx?listing-id=" + listing));
+        }
+
+        [Fact]
+        public void MicroSiteSchedule_shows_the_episodes_of_the_schedule()
+        {
+            int n = Unique(), micro = Listing("Micro " + n), schedule = Listing("Micro Schedule " + n);
+            Relate(schedule, Add(308, "episode", "Headline, Date1", "Tuesday Bass " + n, "2024-06-04 20:00"), 308);
+            Assert.Contains("Tuesday Bass " + n, site.GetText("/micro/syrovia/schedule/" + micro + "/" + schedule));
+        }
+
+        [Fact]
+        public void MicroSiteLanding_shows_the_listing_of_its_show()
+        {
+            int n = Unique(), listing = Listing("Micro Landing " + n);
+            Relate(listing, Add(306, "micro-show", "Title, intData2", "Micro Show " + n, 1), 306, 10);
+            Assert.Contains("<title>Micro Landing " + n + "</title>", site.GetText("/MicroSiteLanding.aspx?listing-id=" + listing));
+        }
+
+        [Fact]
+        public void Listing_shows_the_listing_page()
+        {
+            int n = Unique(), listing = Listing("How To " + n, "City, PhotoCaption", "ArticleAll", "ContentType");
+            Assert.Contains("<title>How To " + n + "</title>", site.GetText("/listing/how-to/" + listing));
+        }
+
+        [Fact]
+        public void AudioArticles_lists_the_audio_articles_of_the_listing()
+        {
+            int n = Unique(), listing = Listing("Audio " + n), empty = Listing("No Audio " + n), article = Article("Crappie Secrets " + n);
+            Relate(listing, article, 302);
+            Relate(article, Add(204, "podcast", "Headline, URL", "Podcast " + n, "/pod/" + n + ".mp3"), 204, 20);
+            Assert.Contains("See All Audio Articles", site.GetText("/audioarticles.aspx?listing-id=" + listing));
+            Assert.DoesNotContain("See All Audio Articles", site.GetText("/audioarticles.aspx?listing-id=" + empty));
+        }
+
+        [Fact]
+        public void ForecastListing_shows_the_newest_article_of_each_sub_content_type()
+        {
+            int n = Unique(), type = Add(138, "forecast-type"), listing = Listing("Forecasts " + n, "City, PhotoCaption", "ArticleAll", "ContentType");
+            Relate(listing, type, 138);
+            Article("Old Forecast " + n, "x", 1, "Largesubhead1, intData8, StartPublishDate", "Teaser old " + n, type, "2024-02-01");
+            Article("New Forecast " + n, "x", 1, "Largesubhead1, intData8, StartPublishDate", "Teaser new " + n, type, "2024-02-02");
+            string body = site.GetText("/forecastlisting.aspx?listing-id=" + listing);
+            Assert.Contains("Teaser new " + n, body);
+            Assert.DoesNotContain("Teaser old " + n, body);
+        }
+
+        [Fact]
+        public void VideoSpecialtyListing_shows_the_videos_of_the_listings_website()
+        {
+            int n = Unique(), mag = Magazine(out _), listing = Add(300, "specialty", "Headline, PhotoCaption, intData2", "Specialty " + n, "Videos", mag);
+            Add(202, "clip", "Headline, intData2", "Specialty Clip " + n, mag);
+            string body = site.GetText("/VideoSpecialtyListing.aspx?listing-id=" + listing);
+            Assert.Contains("Specialty Clip " + n, body);
+            Assert.Contains(Column(mag, "Headline").ToLowerInvariant().Replace(' ', '-'), body);
+        }
+
+        [Fact]
+        public void EditorialSeeMore_lists_the_latest_articles_of_the_website_by_page_and_as_json()
+        {
+            int mag = Magazine(out _), n = Unique();
+            Article("Older Walleye " + n, "x", mag, "StartPublishDate", "2024-01-01");
+            int newer = Article("Newer Perch " + n, "x", mag, "StartPublishDate", "2024-03-01");
+            string html = site.GetText("/EditorialSeeMore.aspx?websiteid=" + mag);
+            Assert.True(html.IndexOf("Newer Perch " + n) >= 0 && html.IndexOf("Newer Perch " + n) < html.IndexOf("Older Walleye " + n), html);
+            string second = site.GetText("/EditorialSeeMore.aspx?websiteid=" + mag + "&take=1&page=2");
+            Assert.Contains("Older Walleye " + n, second);
+            Assert.DoesNotContain("Newer Perch " + n, second);
+            var items = JObject.Parse(site.GetText("/EditorialSeeMore.aspx?websiteid=" + mag + "&format=json"))["items"];
+            Assert.Equal(new[] { "Newer Perch " + n, "Older Walleye " + n }, items.Select(i => (string)i["title"]));
+            Assert.Equal("/editorial/newer-perch-" + n + "/" + newer, (string)items[0]["url"]);
+        }
+
+        [Fact]
+        public void EditorialAjax_lists_the_latest_articles_of_the_website()
+        {
+            int mag = Magazine(out _), n = Unique();
+            Article("Ajax Bass " + n, "x", mag);
+            Assert.Contains("Ajax Bass " + n, site.GetText("/EditorialAjax.aspx?websiteid=" + mag));
+        }
+
+        [Fact]
+        public void LatestArticlesGenreSeeMore_lists_the_latest_articles_with_their_genre()
+        {
+            int mag = Magazine(out _), n = Unique(), type = Add(138, "genre-type"), genre = Add(112, "genre", "Headline", "Genre " + n);
+            Relate(genre, type, 138, 3);
+            Article("Genre Bass " + n, "x", mag, "intData8, intData7", type, Add(136, "media", "Headline", "Story"));
+            string body = site.GetText("/LatestArticlesGenreSeeMore.aspx?websiteid=" + mag);
+            Assert.Contains("Genre Bass " + n, body);
+            Assert.Contains("Genre " + n, body);
+        }
+
+        [Fact]
+        public void HomepageVideoRecommendation_lists_the_watch_next_videos_of_the_magazine_home_page()
+        {
+            int n = Unique(), mag = Magazine(out int home);
+            Relate(home, Add(202, "rec-video", "Headline, LargeSubhead", "Recommended " + n, "Recommended " + n), 202, 14);
+            Assert.Contains("Recommended " + n, site.GetText("/HomepageVideoRecommendation.aspx?websiteid=" + mag));
+        }
+
+        [Fact]
+        public void GenerateSitemapXMLFile_lists_the_article_urls_of_the_website()
+        {
+            int mag = Magazine(out _), n = Unique(), id = Article("Sitemap Bass " + n, "x", mag);
+            string xml = site.GetText("/Admin/GenerateSitemapXMLFile.aspx?websiteid=" + mag);
+            Assert.Contains("<url><loc>http://" + Column(mag, "URL") + "/editorial/sitemap-bass-" + n + "/" + id + "</loc></url>", xml);
+        }
+
+        [Fact]
+        public void createRedirects_writes_redirects_for_the_imported_shows()
+        {
+            int n = Unique(), show = Add(306, "old-show", "Title, intData2, orig_id", "Old Show " + n, 1263, n);
+            site.GetText("/createRedirects.aspx");
+            var rows = site.Sql("SELECT oldurl, newurl FROM redirects_for_torriria WHERE newcompassid = @s ORDER BY id", "@s", show).Rows.Cast<System.Data.DataRow>()
+                .Select(r => r[0] + " " + r[1]).Distinct().ToArray();
+            Assert.Equal(new[] { "/show.aspx?show-id=" + n + " /show/old-show-" + n + "/" + show, "/showabout.aspx?show-id=" + n + " /show/old-show-" + n + "/about/" + show }, rows);
+        }
+
+        [Theory]
+        [InlineData("oldurl")]
+        [InlineData("orig_id")]
+        [InlineData(null)]
+        public void Article_redirects_an_old_address_by_its_url_or_its_old_id_else_home(string by)
+        {
+            int n = Unique();
+            if (by == "oldurl") site.Sql("INSERT INTO redirects_new (oldurl, newurl, websiteid) VALUES (@o, @n, 0)", "@o", "article/" + n, "@n", "/editorial/moved/" + n);
+            if (by == "orig_id") site.Sql("INSERT INTO redirects_new (oldurl, orig_id, newurl, websiteid) VALUES ('elsewhere', @o, @n, 1)", "@o", n, "@n", "/editorial/moved/" + n);
+            var response = Get("/article/" + n + (by == "orig_id" ? "?websiteid=1" : ""));
+            Assert.Equal(HttpStatusCode.MovedPermanently, response.StatusCode);
+            Assert.Equal(by == null ? "/default.aspx" : "/editorial/moved/" + n, Location(response));
+        }
+
+        [Fact]
+        public void ContentRedirect_redirects_its_address_to_the_new_one()
+        {
+            int n = Unique();
+            site.Sql("INSERT INTO redirects_new (oldurl, newurl, websiteid) VALUES ('ContentRedirect.aspx', @n, 1)", "@n", "/content/moved/" + n);
+            var response = Get("/ContentRedirect.aspx?content-id=" + n);
+            Assert.Equal(HttpStatusCode.MovedPermanently, response.StatusCode);
+            Assert.Equal("/content/moved/" + n, Location(response));
+        }
+
+        [Fact]
+        public void ArticleSearch_answers_only_its_token()
+        {
+            Assert.Equal("Token is invalid.  Please try again.", site.GetText("/ArticleSearch.aspx?ast=wrong").Trim());
+            Assert.StartsWith("No articles found.", site.GetText("/ArticleSearch.aspx?ast=local-search-token").Trim());
+            Assert.Equal("", site.GetText("/ArticleSearch.aspx?ast=local-search-token&pid=NO-SUCH-SKU-" + Unique()).Trim());
+        }
+
+        [Fact]
+        public void AuthenticatePremium_answers_active_only_for_a_live_cookie_with_an_unexpired_issue()
+        {
+            string Cookie(string expireIssue, string cookieExpire) => "PremiumUser1=Name=Ann&Email=ann@example.test&Token=t1&expireIssue=" + expireIssue
+                + "&authenticated=true&cookieExpireDate=" + cookieExpire;
+            string future = DateTime.UtcNow.AddDays(30).ToString("MM/dd/yyyy"), past = DateTime.UtcNow.AddDays(-30).ToString("MM/dd/yyyy");
+            Assert.Equal("fail", (string)JObject.Parse(Get("/AuthenticatePremium.aspx").Content.ReadAsStringAsync().Result)["status"]);
+            Assert.Equal("fail", (string)JObject.Parse(Get("/AuthenticatePremium.aspx", Cookie(past, future)).Content.ReadAsStringAsync().Result)["status"]);
+            Assert.Equal("fail", (string)JObject.Parse(Get("/AuthenticatePremium.aspx", Cookie(future, past)).Content.ReadAsStringAsync().Result)["status"]);
+            var active = JObject.Parse(Get("/AuthenticatePremium.aspx", Cookie(future, future)).Content.ReadAsStringAsync().Result);
+            Assert.Equal("active", (string)active["status"]);
+            Assert.Equal("Ann", (string)active["name"]);
+        }
+
+        [Fact]
+        public void AuthenticateTokenPremium_refuses_a_token_the_subscription_service_does_not_confirm_and_clears_the_cookie()
+        {
+            var response = Get("/AuthenticateTokenPremium.aspx", "PremiumUser1=Name=Ann&Email=ann@example.test&Token=t1&expireIssue=01/01/2099&authenticated=true&cookieExpireDate="
+                + DateTime.UtcNow.AddDays(30).ToString("MM/dd/yyyy"));
+            var json = JObject.Parse(response.Content.ReadAsStringAsync().Result);
+            Assert.Equal("fail", (string)json["status"]);
+            Assert.Equal("", (string)json["token"]);
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.StartsWith("PremiumUser1=") && c.Contains("authenticated=false"));
+        }
+
+        [Fact]
+        public void Login_refused_by_the_subscription_service_sends_the_visitor_back_with_the_message()
+        {
+            string form = Get("/Login.aspx").Content.ReadAsStringAsync().Result;
+            var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
+                .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            fields["__EVENTTARGET"] = "LogInButton";
+            fields["email"] = "ann@example.test";
+            fields["pass"] = "secret";
+            using (var client = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri(Site.Address) })
+            {
+                var response = client.PostAsync("/Login.aspx", new FormUrlEncodedContent(fields)).Result;
+                Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+                Assert.Equal("/LoginPremium.aspx?err=" + WebUtility.UrlEncode("Email or Password is Invalid.  Please try again."), Location(response));
+                Assert.False(response.Headers.TryGetValues("Set-Cookie", out var cookies) && cookies.Any(c => c.StartsWith("PremiumUser1=")));
+            }
+        }
+
+        [Fact]
+        public void LogoutPremium_clears_the_premium_cookie_and_goes_home()
+        {
+            var response = Get("/LogoutPremium.aspx", "PremiumUser1=Name=Ann&authenticated=true");
+            Assert.Equal("/?auth=0", Location(response));
+            Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.StartsWith("PremiumUser1=") && !c.Contains("authenticated=true"));
+        }
+
+        [Fact]
+        public void Event_shows_the_event()
+        {
+            int n = Unique(), id = Add(400, "bass-classic", "Headline, Title", "Bass Classic " + n, "Bass Classic Event " + n);
+            Assert.Contains("<title>Bass Classic Event " + n + "</title>", site.GetText("/event/" + id));
+        }
+
+        [Fact]
+        public void Audio_iframes_show_the_beacon_of_their_website_and_the_audio_source()
+        {
+            int n = Unique(), mag = Magazine(out _);
+            site.Sql("UPDATE stories SET SmallSubhead1 = @b WHERE ID = @i", "@b", "beacon-" + n + ".xml", "@i", mag);
+            Assert.Equal("beacon-" + n + ".xml", site.GetText("/audio_iframe.aspx?wid=" + mag).Trim());
+            Assert.Equal("/pod/" + n + ".mp3", site.GetText("/audio_iframeV9.aspx?wid=" + mag + "&audioSrc=/pod/" + n + ".mp3").Trim());
+        }
+
+        [Theory]
+        [InlineData("/About.aspx")]
+        [InlineData("/http.aspx")]
+        public void Static_pages_answer(string path) => site.GetText(path);
+
+        [Theory]
+        [InlineData("/editorial/gone/2000000001", "default.aspx")]
+        [InlineData("/editorial_preview.aspx?article-id=2000000001", "/admin/admin_compass.asp")]
+        [InlineData("/ContentPage.aspx?content-id=2000000001", "/default")]
+        [InlineData("/forecastlisting.aspx?listing-id=2000000001", "/default.aspx")]
+        [InlineData("/LiveListing.aspx?listing-id=2000000001", "/default.aspx")]
+        [InlineData("/Live.aspx", "/default.aspx")]
+        [InlineData("/magazine-issue/gone/2000000001", "default.aspx")]
+        [InlineData("/event/2000000001", "default.aspx")]
+        public void A_missing_or_absent_id_leads_away_from_the_page(string path, string to)
+        {
+            var response = Get(path);
+            Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            Assert.EndsWith(to, Location(response));
+        }
+    }
+}
