@@ -20,7 +20,7 @@ namespace SyroVia
             String spTitle = CheckForRedirect(Request.Url.PathAndQuery, contentId, 0, "", this.websiteID);
             // A found target gets a permanent 301; with none the request goes to the home page
             // with a temporary 302.
-            if (spTitle != null && spTitle != "") Response.RedirectPermanent(spTitle); else Response.Redirect(@"/default.aspx");
+            if (spTitle != null && spTitle != "" && spTitle != Request.Url.PathAndQuery) Response.RedirectPermanent(spTitle); else Response.Redirect(@"/default.aspx");
         }
     }
 }

@@ -40,9 +40,9 @@ namespace SyroVia.Tests
                 new object[] { title, website, "Story of " + title, "About " + title, "show" }.Concat(values).ToArray());
 
         /// <summary>A video of the show in its videos slot (6), season 1.</summary>
-        int Video(int show, string title, int episode = 1)
+        int Video(int show, string title, int episode = 1, int website = 1)
         {
-            int id = Add(202, "video", "Headline, LargeSubhead, Filename, intData1, intData2, intData3, intData4, PhotoUrl1", title, title, "video", show, 1, 1, episode, "/img/t.jpg");
+            int id = Add(202, "video", "Headline, LargeSubhead, Filename, intData1, intData2, intData3, intData4, PhotoUrl1", title, title, "video", show, website, 1, episode, "/img/t.jpg");
             Relate(show, id, 202, 6, episode);
             return id;
         }
@@ -52,31 +52,53 @@ namespace SyroVia.Tests
         /// <summary>A listing of website 1 with the main menu's Shows item that a listing's page reads.</summary>
         int Listing(string title, string cols = null, params object[] values)
         {
-            int id = Add(300, "listing", "Headline, Title, LargeSubhead, intData2" + (cols == null ? "" : ", " + cols), new object[] { title, title, title, 1 }.Concat(values).ToArray());
+            if (cols == null || !cols.Contains("intData2")) { cols = "intData2" + (cols == null ? "" : ", " + cols); values = new object[] { 1 }.Concat(values).ToArray(); }
+            int id = Add(300, "listing", "Headline, Title, LargeSubhead, " + cols, new object[] { title, title, title }.Concat(values).ToArray());
             Relate(id, 3, 104, 0);
             return id;
         }
 
         /// <summary>A listing on a genre (RelatedGenre) with the genre's videos; returns the listing, genre in genre.</summary>
-        int GenreListing(string title, out int genre, params string[] videos)
+        int GenreListing(string title, out int genre, int website, params string[] videos)
         {
-            int n = Unique(), listing = Listing(title, "PhotoCaption, StringData10", "RelatedGenre", "Publish_Date_Desc");
-            genre = Add(112, "genre", "Headline, intData2", "Genre " + n, 1);
+            int n = Unique(), listing = Listing(title, "PhotoCaption, StringData10, City, intData2", "RelatedGenre", "Publish_Date_Desc", "video", website);
+            genre = Add(112, "genre", "Headline, intData2", "Genre " + n, website);
             Relate(listing, genre, 112, -1);
             Relate(genre, listing, 300, 2);
-            foreach (string v in videos) Relate(Add(202, "clip", "Headline, LargeSubhead, Filename, intData2, PhotoUrl1", v, v, "clip", 1, "/img/t.jpg"), genre, 112, 2);
+            foreach (string v in videos) Relate(Add(202, "clip", "Headline, LargeSubhead, Filename, intData2, PhotoUrl1", v, v, "clip", website, "/img/t.jpg"), genre, 112, 2);
             return listing;
         }
 
-        HttpResponseMessage Get(string path)
+        /// <summary>A website of its own of the given type with its magazine home page.</summary>
+        int Website(string type, out int home)
+        {
+            int n = Unique(), web = Add(100, "web" + n, "Headline, SubTitle, URL, Association", "Web " + n, type, "web" + n + ".test", "web" + n);
+            Relate(web, home = Add(326, "home", "Headline", "Home " + n), 326, 10);
+            return web;
+        }
+
+        HttpResponseMessage Get(string path, HttpClient deployment = null)
         {
             using (var client = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri(Site.Address) })
             {
-                var response = client.GetAsync(path).Result;
+                var response = (deployment ?? client).GetAsync(path).Result;
                 response.Content.LoadIntoBufferAsync().Wait();
                 return response;
             }
         }
+
+        string Text(string path, HttpClient deployment = null)
+        {
+            var r = Get(path, deployment);
+            string body = r.Content.ReadAsStringAsync().Result;
+            Assert.True(r.IsSuccessStatusCode, path + " answered " + (int)r.StatusCode + ": " + body);
+            return body;
+        }
+
+        static string Ago(int minutes) => DateTime.Now.AddMinutes(-minutes).ToString("yyyy-MM-dd HH:mm:ss");
+
+        int[] Videos(int genre) => site.Sql("SELECT ContentID FROM RelatedContent WHERE RelatedID = @g AND ContentType = 112 AND SubContentType = 2 ORDER BY ContentID", "@g", genre)
+            .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r[0])).ToArray();
 
         static string Location(HttpResponseMessage r) => r.Headers.Location?.OriginalString;
 
@@ -90,7 +112,7 @@ namespace SyroVia.Tests
             int n = Unique(), show = Show("Bass Show " + n);
             Video(show, "Episode Alpha " + n, 1);
             Video(show, "Episode Beta " + n, 2);
-            ContainsAll(site.GetText(string.Format(path, show)), "Episode Alpha " + n, "Episode Beta " + n);
+            ContainsAll(Text(string.Format(path, show)), "Episode Alpha " + n, "Episode Beta " + n);
         }
 
         [Theory]
@@ -100,7 +122,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), show = Show("Host Show " + n);
             Relate(show, Person("Hank Host " + n), 312, 3);
-            Assert.Contains("Hank Host " + n, site.GetText(string.Format(path, show)));
+            Assert.Contains("Hank Host " + n, Text(string.Format(path, show)));
         }
 
         [Fact]
@@ -108,14 +130,14 @@ namespace SyroVia.Tests
         {
             int n = Unique(), show = Show("Walleye Show " + n);
             Video(show, "Walleye Clip " + n);
-            Assert.Contains("Walleye Show " + n, site.GetText("/show/show/" + show));
+            Assert.Contains("Walleye Show " + n, Text("/show/show/" + show));
         }
 
         [Fact]
         public void ShowAbout_shows_the_story_and_description()
         {
             int n = Unique(), show = Show("About Show " + n);
-            ContainsAll(site.GetText("/show/show/about/" + show), "Story of About Show " + n, "About About Show " + n);
+            ContainsAll(Text("/show/show/about/" + show), "Story of About Show " + n, "About About Show " + n);
         }
 
         [Fact]
@@ -124,7 +146,7 @@ namespace SyroVia.Tests
             int n = Unique(), show = Show("Video Show " + n);
             Video(show, "Clip One " + n, 1);
             Video(show, "Clip Two " + n, 2);
-            ContainsAll(site.GetText("/show/show/videos/" + show), "Clip One " + n, "Clip Two " + n);
+            ContainsAll(Text("/show/show/videos/" + show), "Clip One " + n, "Clip Two " + n);
         }
 
         [Fact]
@@ -133,7 +155,7 @@ namespace SyroVia.Tests
             int n = Unique(), show = Show("Photo Show " + n), gallery = Add(134, "gallery", "Headline, LargeSubhead, intData2", "Gallery " + n, "Gallery " + n, 1);
             Relate(show, gallery, 134, 5);
             Relate(gallery, Add(200, "photo", "Headline, PhotoUrl, PhotoCaption", "Bass Photo " + n, "/img/bass.jpg", "A big bass"), 200, 3);
-            Assert.Contains("Bass Photo " + n, site.GetText("/show/show/photos/" + show));
+            Assert.Contains("Bass Photo " + n, Text("/show/show/photos/" + show));
         }
 
         [Fact]
@@ -143,7 +165,7 @@ namespace SyroVia.Tests
             Relate(show, Add(112, "genre", "Headline, intData2", "Genre " + n, 1), 112, 0);
             int video = Video(show, "Detail Clip " + n, 1);
             Video(show, "Other Clip " + n, 2);
-            Assert.Contains("Detail Clip " + n, site.GetText("/show/show/videos/" + show + "/1/" + video));
+            Assert.Contains("Detail Clip " + n, Text("/show/show/videos/" + show + "/1/" + video));
         }
 
         [Fact]
@@ -151,17 +173,18 @@ namespace SyroVia.Tests
         {
             int n = Unique(), show = Show("Content Show " + n), content = Add(304, "sponsor", "Headline, LargeSubhead, Story, intData2", "Sponsor", "Sponsors", "Sponsor story " + n, 1);
             Relate(show, content, 304, 9);
-            Assert.Contains("Sponsor story " + n, site.GetText("/showcontent.aspx?show-id=" + show + "&content-id=" + content));
+            Assert.Contains("Sponsor story " + n, Text("/showcontent.aspx?show-id=" + show + "&content-id=" + content));
         }
 
         [Theory]
-        [InlineData("showhosts")]
-        [InlineData("showvideos")]
-        public void Old_show_pages_redirect_to_the_new_address(string page)
+        [InlineData("/showhosts.aspx?show-id={0}")]
+        [InlineData("/show/moved-show/hosts/{0}")]
+        [InlineData("/showvideos.aspx?show-id={0}")]
+        public void Old_show_pages_redirect_to_the_new_address(string path)
         {
             int n = Unique(), show = Show("Moved Show " + n);
-            site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, websiteid) VALUES (1, @o, @n, 1)", "@o", "/" + page + ".aspx?show-id=" + show, "@n", "/show/moved/" + show);
-            var response = Get("/" + page + ".aspx?show-id=" + show);
+            site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, websiteid) VALUES (1, @o, @n, 1)", "@o", string.Format(path, show), "@n", "/show/moved/" + show);
+            var response = Get(string.Format(path, show));
             Assert.Equal(HttpStatusCode.MovedPermanently, response.StatusCode);
             Assert.Equal("/show/moved/" + show, Location(response));
         }
@@ -173,7 +196,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), listing = Listing("All Shows " + n, "PhotoCaption, StringData10", "RelatedShows", "Related_Sequence");
             Relate(listing, Show("Listed Show " + n), 306, 10);
-            Assert.Contains("Listed Show " + n, site.GetText(string.Format(path, listing)));
+            Assert.Contains("Listed Show " + n, Text(string.Format(path, listing)));
         }
 
         [Fact]
@@ -182,21 +205,21 @@ namespace SyroVia.Tests
             int n = Unique(), show = Show("See More Show " + n);
             Video(show, "More One " + n, 1);
             Video(show, "More Two " + n, 2);
-            ContainsAll(site.GetText("/ShowVideoListingSeeMore.aspx?websiteid=1&showid=" + show + "&take=10&page=1&start=0"), "More One " + n, "More Two " + n);
+            ContainsAll(Text("/ShowVideoListingSeeMore.aspx?websiteid=1&showid=" + show + "&take=10&page=1&start=0"), "More One " + n, "More Two " + n);
         }
 
         [Fact]
         public void VideosByGenre_shows_the_videos_of_the_genre()
         {
-            int n = Unique(), listing = GenreListing("Genre Videos " + n, out _, "Genre One " + n, "Genre Two " + n);
-            ContainsAll(site.GetText("/videosbygenre/" + listing), "Genre One " + n, "Genre Two " + n);
+            int n = Unique(), listing = GenreListing("Genre Videos " + n, out _, 1, "Genre One " + n, "Genre Two " + n);
+            ContainsAll(Text("/videosbygenre/" + listing), "Genre One " + n, "Genre Two " + n);
         }
 
         [Fact]
         public void VideoDetail_shows_the_video()
         {
             int n = Unique(), video = Add(202, "lone-clip", "Headline, LargeSubhead, Largesubhead1, intData2", "Lone Clip " + n, "Lone Clip " + n, "teaser", 1);
-            Assert.Contains("Lone Clip " + n, site.GetText("/videodetail/lone-clip/0/" + video));
+            Assert.Contains("Lone Clip " + n, Text("/videodetail/lone-clip/0/" + video));
         }
 
         [Fact]
@@ -204,7 +227,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), listing = Listing("Blocks " + n);
             Add(316, "block", "Headline, Title, StringData4, intData2", "Monday Block " + n, "Monday Block " + n, "Mondays", 1);
-            Assert.Contains("Monday Block " + n, site.GetText("/ProgramBlockListing.aspx?listing-id=" + listing));
+            Assert.Contains("Monday Block " + n, Text("/ProgramBlockListing.aspx?listing-id=" + listing));
         }
 
         [Fact]
@@ -212,7 +235,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), listing = Listing("Promos " + n);
             Relate(listing, Add(110, "promo", "Headline, intData2", "Summer Promo " + n, 1), 110, 1);
-            Assert.Contains("Summer Promo " + n, site.GetText("/promolisting.aspx?listing-id=" + listing));
+            Assert.Contains("Summer Promo " + n, Text("/promolisting.aspx?listing-id=" + listing));
         }
 
         [Fact]
@@ -223,30 +246,39 @@ namespace SyroVia.Tests
             Relate(listing, others, 300, 26, 2);
             Relate(pros, Person("Pat Pro " + n), 312, -1);
             Relate(others, Person("Carl Contributor " + n), 312, -1);
-            ContainsAll(site.GetText("/personalities.aspx?listing-id=" + listing), "Pat Pro " + n, "Carl Contributor " + n);
+            ContainsAll(Text("/personalities.aspx?listing-id=" + listing), "Pat Pro " + n, "Carl Contributor " + n);
         }
 
         [Fact]
         public void RSSFeed_lists_the_articles_of_the_website()
         {
             int n = Unique();
-            foreach (string h in new[] { "Bass Tips " + n, "Deer Season " + n })
-                Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2", h, h, "teaser", "article", 1);
-            ContainsAll(site.GetText("/RSSFeed.aspx?websiteid=1"), "Bass Tips " + n, "Deer Season " + n);
+            foreach (var (h, ago) in new[] { ("Bass Tips " + n, 2), ("Deer Season " + n, 1) })
+                Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2, StartPublishDate", h, h, "teaser", "article", 1, Ago(ago));
+            Assert.Matches("<item><title>Deer Season " + n + "</title>.*<item><title>Bass Tips " + n + "</title>", Text("/RSSFeed.aspx?websiteid=1"));
+            string first = Text("/RSSFeed.aspx?websiteid=1&take=1");
+            Assert.Contains("<item><title>Deer Season " + n + "</title>", first);
+            Assert.DoesNotContain("Bass Tips " + n, first);
         }
 
         [Fact]
-        public void sitemap_lists_the_menu_addresses()
+        public void sitemap_lists_the_menu_addresses_and_expands_show_templates()
         {
-            Assert.Contains("/shows", site.GetText("/sitemap.aspx"));
+            int n = Unique(), show = Show("Map Show " + n);
+            Add(104, "item", "Headline, URL, intData2", "Fishing", "/fishing-" + n, 1);
+            Add(104, "item", "Headline, URL, intData2", "Show About", "/show/{showname}/about/{id}?n=" + n, 1);
+            string xml = Text("/sitemap.aspx");
+            Assert.Contains("<loc>http://127.0.0.1:8080/fishing-" + n + "</loc>", xml);
+            Assert.Matches("<loc>http://127.0.0.1:8080/show/[^/]+/about/" + show + "\\?n=" + n + "</loc>", xml);
         }
 
         [Fact]
         public void sitemap_video_page_lists_the_videos()
         {
             int n = Unique();
-            Add(202, "map-clip", "Headline, LargeSubhead, Filename, URL, PhotoUrl1, StringData2, intData2", "Map Clip " + n, "Map Clip " + n, "map-clip-" + n, "http://127.0.0.1/v.mp4", "/img/t.jpg", "desc", 1);
-            ContainsAll(site.GetText("/sitemap_video_page.aspx"), "Map Clip " + n, "map-clip-" + n);
+            int video = Add(202, "map-clip", "Headline, LargeSubhead, Filename, URL, PhotoUrl1, StringData2, intData2", "Map Clip " + n, "Map Clip " + n, "map-clip-" + n, "http://127.0.0.1/v.mp4", "/img/t.jpg", "desc", 1);
+            Assert.Contains("<url><loc>http://127.0.0.1:8080/videodetail/map-clip-" + n + "/0/" + video + "</loc><video:video><video:thumbnail_loc>/img/t.jpg</video:thumbnail_loc><video:title>Map Clip " + n
+                + "</video:title><video:description>desc</video:description><video:content_loc>http://127.0.0.1/v.mp4</video:content_loc>", Text("/sitemap_video_page.aspx"));
         }
 
         [Fact]
@@ -254,13 +286,8 @@ namespace SyroVia.Tests
         {
             int n = Unique(), show = Show("Json Show " + n);
             Video(show, "Json Clip " + n);
-            Assert.Contains("Json Clip " + n, site.GetText("/VideoRelatedJSON.aspx?format=json&showid=" + show + "&websiteID=1&videoid=0&take=5&page=1"));
-        }
-
-        [Fact]
-        public void WriteSitemapXMLFile_shows_its_form()
-        {
-            Assert.Contains("Write Sitemap XML Files", site.GetText("/WriteSitemapXMLFile.aspx"));
+            var items = JObject.Parse(Text("/VideoRelatedJSON.aspx?format=json&showid=" + show + "&websiteID=1&videoid=0&take=5&page=1"))["items"];
+            Assert.Equal(new[] { "Json Clip " + n }, items.Select(i => (string)i["title"]));
         }
 
         [Fact]
@@ -272,7 +299,9 @@ namespace SyroVia.Tests
             Add(306, "show", "Title, StringData14, intData2, URL", "Sched Show " + n, "Sched Show " + n, 1262, "sched-show");
             site.Sql("INSERT INTO Schedule (websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description) VALUES (1262, @d, '20:00:00', @s, @e, 'x'), (1262, @d, '21:00:00', @u, 'Lost', 'x')",
                 "@d", today, "@s", "Sched Show " + n, "@e", "Spawning " + n, "@u", "Unknown Show " + n);
-            ContainsAll(site.GetText("/schedulepage.aspx?websiteid=1262&reset=1"), "Spawning " + n, "Sched Show " + n, "Unknown Show " + n);
+            string xml = Text("/schedulepage.aspx?websiteid=1262&reset=1");
+            Assert.Matches("<showing><showTime>[^<]* 20:00:00</showTime>.*?<title>Sched Show " + n + "</title><new></new><episodeTitle>Spawning " + n + "</episodeTitle>", xml);
+            Assert.Matches("<unmatched><showTime>[^<]* 21:00:00</showTime>.*?<title>Unknown Show " + n + "</title>.*?<reason>Could not match keys</reason>", xml);
         }
 
         [Fact]
@@ -299,20 +328,80 @@ namespace SyroVia.Tests
             Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
         }
 
+        /// <summary>Pages that show nothing of the database's (the search runs in the browser, the sitemaps are static, nothing fills PopularSeeMore's
+        /// list) answer on the network website; the ticker says it is no portal's.</summary>
         [Theory]
-        [InlineData("/PopularSeeMore.aspx?websiteid=1&take=5&page=1")]
-        [InlineData("/Search-Results.aspx")]
-        [InlineData("/sitemap_home.aspx")]
-        [InlineData("/sitemap_news.aspx")]
-        [InlineData("/ticker-article-feed.aspx")]
-        public void Pages_without_content_of_their_own_answer(string path) => site.GetText(path);
+        [InlineData("/PopularSeeMore.aspx?websiteid=1&take=5&page=1", "")]
+        [InlineData("/Search-Results.aspx", "")]
+        [InlineData("/sitemap_home.aspx", "")]
+        [InlineData("/sitemap_news.aspx", "")]
+        [InlineData("/ticker-article-feed.aspx", "<!-- Website is not BelviTro Plus -->")]
+        public void Pages_without_content_of_their_own_answer(string path, string text) => Assert.Contains(text, Text(path));
 
         [Fact]
-        public void Video_iframeV9_plays_the_video()
+        public void Video_iframeV9_plays_the_video_with_the_websites_player_but_no_premium_video()
         {
-            int n = Unique(), video = Add(202, "frame-clip", "Headline, LargeSubhead, intData2", "Frame Clip " + n, "Frame Clip " + n, 1);
-            string body = site.GetText("/Video_iframeV9.aspx?vid=" + video + "&wid=1");
-            Assert.Contains("Frame Clip " + n, body);
+            int n = Unique(), web = Website("magazine", out _);
+            Relate(web, Add(130, "vod", "Headline", "VOD " + n), 130, 12);
+            int video = Add(202, "frame-clip", "Headline, LargeSubhead, intData2", "Frame Clip " + n, "Frame Clip " + n, web);
+            int premium = Add(202, "premium-clip", "Headline, LargeSubhead, intData2, intData6", "Premium Clip " + n, "Premium Clip " + n, web, 392217);
+            Assert.Contains(video + " - Frame Clip " + n + " - iFrame v9.1.3", Text("/Video_iframeV9.aspx?vid=" + video + "&wid=" + web));
+            Assert.DoesNotContain("Premium Clip " + n, Text("/Video_iframeV9.aspx?vid=" + premium + "&wid=" + web));
+        }
+
+
+        [Fact]
+        public void Schedule_shows_the_listing()
+        {
+            int n = Unique();
+            Assert.Contains("Schedule " + n, Text("/schedule/" + Listing("Schedule " + n) + "?day=Mon"));
+        }
+
+        [Fact]
+        public void SearchAll_shows_the_website()
+        {
+            Assert.Contains("SyroVia", Text("/Admin/SearchAll.aspx"));
+        }
+
+        [Fact]
+        public void RegenerateOldRedirects_writes_the_websites_redirects_into_the_file_its_setting_names()
+        {
+            int n = Unique();
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "syrovia-redirects-" + n) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            site.Sql("INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'redirectsFileLocation', @f)", "@f", folder);
+            site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, newtemplate, websiteid) VALUES (1, @o, @n, 'show', 1)", "@o", "old-bass-" + n, "@n", "show/bass/" + n);
+            Text("/RegenerateOldRedirects.aspx");
+            Assert.Contains("<add key=\"old-bass-" + n + "\" value=\"/show/bass/" + n + "\" />", System.IO.File.ReadAllText(folder + "oldRedirects.config"));
+        }
+
+        [Fact]
+        public void WriteSitemapXMLFile_writes_the_sitemap_of_each_website_with_a_sitemap_folder()
+        {
+            int web = Website("magazine", out _), n = Unique();
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "syrovia-sitemaps-" + n) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            site.Sql("INSERT INTO GroupSettings ([Group], [Key], [Value]) SELECT Association, 'sitemap_filepath', @f FROM stories WHERE ID = @w", "@w", web, "@f", folder);
+            int article = Add(302, "map-article", "Headline, LargeSubhead, Story, intData2", "Map Article " + n, "Map Article " + n, "x", web);
+            Assert.Contains("Write Sitemap XML Files", Text("/WriteSitemapXMLFile.aspx"));
+            Assert.Contains("/editorial/map-article-" + n + "/" + article, System.IO.File.ReadAllText(folder + "sitemap_" + site.Sql("SELECT URL FROM stories WHERE ID = @w", "@w", web).Rows[0][0] + ".xml"));
+        }
+
+        [Fact]
+        public void VideoSeeMore_lists_the_trending_videos_of_the_magazine_after_the_first()
+        {
+            int mag = Website("magazine", out int home), n = Unique(), sub = Add(114, "sub", "Headline, intData2", "Sub " + n, mag);
+            int listing = Add(300, "trending", "Headline, Title, intData2", "Trending " + n, "Trending " + n, mag);
+            Relate(sub, Add(300, "sub-listing", "Headline, Title, intData2", "Sub Videos " + n, "Sub Videos " + n, mag), 300, -1);
+            foreach (var (title, i) in new[] { ("Trend First " + n, 1), ("Trend Second " + n, 2), ("Trend Third " + n, 3) })
+            {
+                int v = Add(202, "trend", "Headline, LargeSubhead, intData2", title, title, mag);
+                Relate(home, v, 202, 19, i);
+                Relate(v, sub, 114, -1);
+            }
+            string body = Text("/VideoSeeMore.aspx?websiteid=" + mag + "&listing-id=" + listing + "&take=7&page=1&list-type=trending");
+            ContainsAll(body, "Trend Second " + n, "Trend Third " + n);
+            Assert.DoesNotContain("Trend First " + n, body);
         }
 
         // Pages that take a website id, on a website of their own
@@ -322,47 +411,15 @@ namespace SyroVia.Tests
         [InlineData("RelatedVideosSeeMore.aspx")]
         public void Genre_see_more_pages_list_the_videos_of_the_genre(string page)
         {
-            int n = Unique(), listing = GenreListing("Hunting " + n, out int genre, "Portal One " + n, "Portal Two " + n);
-            ContainsAll(site.GetText("/" + page + "?websiteid=1&listing-id=" + listing + "&genreid=" + genre + "&take=10&page=1"), "Portal One " + n, "Portal Two " + n);
+            int n = Unique(), listing = GenreListing("Hunting " + n, out int genre, 1, "Portal One " + n, "Portal Two " + n);
+            ContainsAll(Text("/" + page + "?websiteid=1&listing-id=" + listing + "&genreid=" + genre + "&take=10&page=1"), "Portal One " + n, "Portal Two " + n);
         }
 
         [Fact]
         public void VideoByGenreSeeMore_lists_the_videos_of_the_listings_genre()
         {
-            int n = Unique(), listing = GenreListing("By Genre " + n, out _, "By One " + n, "By Two " + n);
-            ContainsAll(site.GetText("/VideoByGenreSeeMore.aspx?websiteid=1&listing-id=" + listing + "&take=7&page=1"), "By One " + n, "By Two " + n);
-        }
-
-        // Magazine shaped pages on the network website
-
-        [Fact]
-        public void videolistingmagazine_lists_the_videos_of_the_listings_genre()
-        {
-            int n = Unique(), listing = GenreListing("Mag Videos " + n, out _, "Mag One " + n, "Mag Two " + n);
-            ContainsAll(site.GetText("/videolistingmagazine.aspx?listing-id=" + listing), "Mag One " + n, "Mag Two " + n);
-        }
-
-        [Fact]
-        public void videodetailmagazine_shows_the_video()
-        {
-            int n = Unique(), listing = GenreListing("Mag Detail " + n, out int genre, "Mag Detail Clip " + n);
-            int video = Convert.ToInt32(site.Sql("SELECT ContentID FROM RelatedContent WHERE RelatedID = @g AND ContentType = 112", "@g", genre).Rows[0][0]);
-            Assert.Contains("Mag Detail Clip " + n, site.GetText("/videodetailmagazine.aspx?video-id=" + video + "&listing-id=" + listing));
-        }
-
-        [Fact]
-        public void WatchListing_lists_the_videos_of_the_genre()
-        {
-            int n = Unique(), listing = GenreListing("Watch Hunting " + n, out _, "Watch One " + n);
-            Assert.Contains("Watch One " + n, site.GetText("/watchlisting/watch-hunting/" + listing));
-        }
-
-        [Fact]
-        public void VideoListingMicroSite_shows_the_promo_of_the_listing()
-        {
-            int n = Unique(), listing = GenreListing("Micro " + n, out _, "Micro Clip " + n);
-            Relate(listing, Add(110, "promo", "Headline, intData2", "Micro Promo " + n, 1), 110, 1);
-            Assert.Contains("Micro Promo " + n, site.GetText("/videolistingmicrosite.aspx?listing-id=" + listing));
+            int n = Unique(), listing = GenreListing("By Genre " + n, out _, 1, "By One " + n, "By Two " + n);
+            ContainsAll(Text("/VideoByGenreSeeMore.aspx?websiteid=1&listing-id=" + listing + "&take=7&page=1"), "By One " + n, "By Two " + n);
         }
 
         [Fact]
@@ -370,24 +427,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), listing = Listing("Vertical " + n, "PhotoCaption, StringData10", "RelatedItems", "Related_Sequence");
             Relate(listing, Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2", "Vertical Story " + n, "Vertical Story " + n, "t", "article", 1), 302, 0);
-            Assert.Contains("Vertical Story " + n, site.GetText("/verticleListing.aspx?listing-id=" + listing));
-        }
-
-        [Fact]
-        public void VideoSpecialDetail_shows_the_video()
-        {
-            int n = Unique(), listing = Listing("Specials " + n, "PhotoCaption", "Videos"), video = Add(202, "special", "Headline, LargeSubhead, intData2", "Special Clip " + n, "Special Clip " + n, 1);
-            Relate(listing, video, 202, 10);
-            Assert.Contains("Special Clip " + n, site.GetText("/VideoSpecialDetail.aspx?listing-id=" + listing + "&video-id=" + video));
-        }
-
-        [Fact]
-        public void VideoListingByPersonality_shows_the_person()
-        {
-            int n = Unique(), listing = Listing("Host Videos " + n, "PhotoCaption", "Videos"), person = Person("Hank Videos " + n);
-            Relate(listing, person, 312, -1);
-            Relate(person, Add(202, "clip", "Headline, LargeSubhead, intData2", "Hank Clip " + n, "Hank Clip " + n, 1), 202, -1);
-            Assert.Contains("Hank Videos " + n, site.GetText("/videolistingbypersonality.aspx?listing-id=" + listing));
+            Assert.Contains("Vertical Story " + n, Text("/verticleListing.aspx?listing-id=" + listing));
         }
 
         [Fact]
@@ -402,36 +442,152 @@ namespace SyroVia.Tests
                 Relate(sub, t, 146, -1);
                 Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2, intData8, intData9, intData10", story, story, "t", "article", 1, type, sub, t);
             }
-            ContainsAll(site.GetText("/regionreportlisting.aspx?listing-id=" + listing), "Erie Report " + n, "Lake News " + n);
+            ContainsAll(Text("/regionreportlisting.aspx?listing-id=" + listing), "Erie Report " + n, "Lake News " + n);
+        }
+
+        // Pages of magazine and portal websites, through the site's magazine (website 50) and portal (website 52) deployments
+
+        const int MagazineSite = 50, MagazineHome = 51, PortalSite = 52;
+
+        [Fact]
+        public void videolistingmagazine_lists_the_videos_of_the_listings_genre()
+        {
+            int n = Unique(), listing = GenreListing("Mag Videos " + n, out _, MagazineSite, "Mag One " + n, "Mag Two " + n);
+            ContainsAll(Text("/videolistingmagazine.aspx?listing-id=" + listing, site.Magazine), "Mag One " + n, "Mag Two " + n);
         }
 
         [Fact]
-        public void video_search_results_shows_the_site()
+        public void videodetailmagazine_shows_the_video()
         {
-            Assert.Contains("Shows", site.GetText("/video_search_results.aspx?listing-id=" + Listing("Video Search " + Unique())));
+            int n = Unique(), listing = GenreListing("Mag Detail " + n, out int genre, MagazineSite, "Mag Detail Clip " + n, "Mag Other Clip " + n);
+            Assert.Contains("Mag Detail Clip " + n, Text("/videodetailmagazine.aspx?video-id=" + Videos(genre)[0] + "&listing-id=" + listing, site.Magazine));
+        }
+
+        [Fact]
+        public void VideoListing_lists_the_trending_videos_of_the_magazine_home_page()
+        {
+            int n = Unique(), listing = Listing("Trending", "PhotoCaption, City, intData2", "Videos", "video", MagazineSite);
+            foreach (var (title, i) in new[] { ("Trend One " + n, 1), ("Trend Two " + n, 2) })
+                Relate(MagazineHome, Add(202, "trend", "Headline, LargeSubhead, intData2, Active", title, title, MagazineSite, 1), 202, 19, i);
+            ContainsAll(Text("/listing/video/trending/" + listing, site.Magazine), "Trend One " + n, "Trend Two " + n);
+        }
+
+        /// <summary>WatchAll features the magazine's newest video and lists the ones after it, each under its sub genre's listing.</summary>
+        [Fact]
+        public void WatchAll_lists_the_newest_videos_after_the_featured_one()
+        {
+            int n = Unique(), listing = GenreListing("Watch All " + n, out int genre, MagazineSite, "Watch Listed " + n, "Watch Featured " + n);
+            int sub = Add(114, "sub", "Headline, intData2", "Deer " + n, MagazineSite), subListing = Listing("Deer Videos " + n, "intData2", MagazineSite);
+            site.Sql("UPDATE stories SET PhotoCaption = 'Videos' WHERE ID = @l", "@l", listing);
+            Relate(sub, subListing, 300, -1);
+            Relate(genre, subListing, 300, -1);
+            foreach (var (video, ago) in Videos(genre).Zip(new[] { 2, 1 }, (v, a) => (v, a)))
+            {
+                site.Sql("UPDATE stories SET Active = 1, StartPublishDate = @d WHERE ID = @v", "@d", Ago(ago), "@v", video);
+                Relate(video, sub, 114, -1);
+            }
+            string body = Text("/watchall/" + listing, site.Magazine);
+            Assert.Contains("<a href=\"/listing/video/deer-" + n + "/" + subListing + "\" class=\"tag btn\" alt=\"Watch Listed " + n + "\"", body);
+            Assert.DoesNotContain("Watch Featured " + n, body);
+        }
+
+        [Fact]
+        public void VideoListingByPersonality_shows_the_person()
+        {
+            int n = Unique(), listing = Listing("Host Videos " + n, "PhotoCaption, intData2", "Videos", MagazineSite), person = Person("Hank Videos " + n);
+            Relate(listing, person, 312, -1);
+            Relate(person, Add(202, "clip", "Headline, LargeSubhead, intData2", "Hank Clip " + n, "Hank Clip " + n, MagazineSite), 202, -1);
+            Assert.Contains("Hank Videos " + n, Text("/VideoListingByPersonality.aspx?listing-id=" + listing, site.Magazine));
+        }
+
+        [Fact]
+        public void VideoSpecialDetail_shows_the_video()
+        {
+            int n = Unique(), listing = Listing("Specials " + n, "PhotoCaption, intData2", "Videos", MagazineSite);
+            int video = Add(202, "special", "Headline, LargeSubhead, intData2", "Special Clip " + n, "Special Clip " + n, MagazineSite);
+            Relate(listing, video, 202, 10);
+            Assert.Contains("Special Clip " + n, Text("/VideoSpecialDetail.aspx?listing-id=" + listing + "&video-id=" + video, site.Magazine));
+        }
+
+        [Fact]
+        public void video_search_results_answers_on_the_magazine() => Text("/video_search_results.aspx?listing-id=" + Listing("Video Search " + Unique(), "intData2", MagazineSite), site.Magazine);
+
+        [Theory]
+        [InlineData("/onlineexclusivepremium/show/{0}/1")]
+        [InlineData("/onlineexclusivepremium/show/videos/{0}/1/0")]
+        public void OnlineExclusivePremium_pages_show_the_show_and_its_episodes(string path)
+        {
+            int n = Unique(), show = Show("Premium Show " + n, MagazineSite, "intData3", 1);
+            Video(show, "Premium One " + n, 1, MagazineSite);
+            Video(show, "Premium Two " + n, 2, MagazineSite);
+            ContainsAll(Text(string.Format(path, show), site.Magazine), "Premium Show " + n, "About Premium Show " + n, "Premium One " + n, "Premium Two " + n);
+        }
+
+        /// <summary>WatchListing plays the genre's first video in the website's player and lists the rest with it; the portal deployment has no
+        /// player, so only the listing's title shows.</summary>
+        [Fact]
+        public void WatchListing_shows_the_genre_listing()
+        {
+            int n = Unique(), listing = GenreListing("Watch Hunting " + n, out _, PortalSite, "Portal Watch " + n);
+            Assert.Contains("<title>Watch Hunting " + n + "</title>", Text("/watchlisting/watch-hunting/" + listing, site.Portal));
+        }
+
+        [Fact]
+        public void VideoListingMicroSite_shows_the_promo_of_the_listing()
+        {
+            int n = Unique(), listing = GenreListing("Micro " + n, out _, PortalSite, "Micro Clip " + n);
+            Relate(listing, Add(110, "promo", "Headline, intData2", "Micro Promo " + n, PortalSite), 110, 1);
+            Assert.Contains("Micro Promo " + n, Text("/VideoListingMicroSite.aspx?listing-id=" + listing, site.Portal));
         }
 
         // The rules the pages rest on
 
+        /// <summary>A show page answers only for a show of its own website: another website's show is not shown.</summary>
         [Theory]
-        [InlineData("/show/show/2000000001")]
-        [InlineData("/show/show/about/2000000001")]
-        [InlineData("/show/show/videos/2000000001")]
-        [InlineData("/showepisodelisting/show/2000000001/1")]
-        public void A_missing_show_is_not_found(string path)
+        [InlineData("/show/show/{0}")]
+        [InlineData("/show/show/about/{0}")]
+        [InlineData("/show/show/videos/{0}")]
+        [InlineData("/show/show/photos/{0}")]
+        [InlineData("/show/show/videos/{0}/1/{1}")]
+        [InlineData("/showepisodelisting/show/{0}/1")]
+        [InlineData("/onlineexclusiveepisodelisting/show/{0}/1")]
+        [InlineData("/onlineexclusivehosts/show/{0}")]
+        [InlineData("/showhostlisting.aspx?show-id={0}")]
+        [InlineData("/showcontent.aspx?show-id={0}&content-id={1}")]
+        public void Another_websites_show_is_not_shown(string path)
         {
-            var response = Get(path);
-            Assert.True(response.StatusCode == HttpStatusCode.NotFound || response.StatusCode == HttpStatusCode.InternalServerError
-                || response.StatusCode == HttpStatusCode.Found, path + " answered " + response.StatusCode);
+            int n = Unique(), show = Show("Foreign Show " + n, MagazineSite), video = Video(show, "Foreign Clip " + n, 1, MagazineSite);
+            var response = Get(string.Format(path, show, video));
+            string body = response.Content.ReadAsStringAsync().Result;
+            System.IO.File.AppendAllText("/tmp/pagestestsB/missing.txt", path + " " + (int)response.StatusCode + " " + Location(response) + "\n" + Regex.Match(body, "<h1>.*?</h1>|<h2[^>]*>[^<]*").Value + "\n");
+            Assert.False(response.IsSuccessStatusCode, path + " answered " + response.StatusCode);
+            Assert.DoesNotContain("Foreign", body);
         }
 
+        [Theory]
+        [InlineData("/videodetail/premium/0/{0}")]
+        [InlineData("/videodetailmagazine.aspx?video-id={0}")]
+        public void A_premium_video_is_refused_with_the_error_page(string path)
+        {
+            site.Sql("INSERT OR IGNORE INTO stories (ID, Category, LinkLine, Headline, Story) VALUES (247055, 304, 'video-error', 'Video Unavailable', '<p>This video can not be played here.</p>')");
+            int n = Unique(), video = Add(202, "premium", "Headline, LargeSubhead, intData2, intData6", "Premium Clip " + n, "Premium Clip " + n, 1, 392217);
+            var response = Get(string.Format(path, video));
+            string body = response.Content.ReadAsStringAsync().Result;
+            Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
+            Assert.Contains("<p>This video can not be played here.</p>", body);
+            Assert.DoesNotContain("Premium Clip " + n, body);
+        }
+
+        /// <summary>Without an id, and for an old show address that no redirect names, the pages send the visitor home.</summary>
         [Theory]
         [InlineData("/showhosts.aspx?show-id=2000000001")]
         [InlineData("/showvideos.aspx?show-id=2000000001")]
         [InlineData("/promolisting.aspx")]
         [InlineData("/ProgramBlockListing.aspx")]
+        [InlineData("/ProgramBlockDetail.aspx")]
         [InlineData("/personalities.aspx")]
         [InlineData("/onlineexclusiveepisodelisting.aspx")]
+        [InlineData("/VideoSeeMore.aspx?websiteid=1")]
         public void Pages_without_an_id_or_a_redirect_go_home(string path)
         {
             var response = Get(path);

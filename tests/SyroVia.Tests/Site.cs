@@ -29,16 +29,22 @@ namespace SyroVia.Tests
         public readonly string ViewLiftShows = Path.Combine(Path.GetTempPath(), "syrovia-test-viewlift-" + Guid.NewGuid().ToString("N") + ".tsv");
         public readonly CookieContainer Cookies = new CookieContainer();
         public readonly HttpClient Http;
+        /// <summary>The site as a magazine's and a portal's deployments run it (SeedDeployments): on 8081 and 8082, no cookies kept, no auto redirect.</summary>
+        public readonly HttpClient Magazine, Portal;
+        /// <summary>The magazine copy's web root: files put there are served on 8081 (the portal home page's magazine feeds).</summary>
+        public readonly string MagazineRoot;
         readonly List<Process> processes = new List<Process>();
+        readonly List<string> copies = new List<string>();
 
         public Site()
         {
-            foreach (int port in new[] { 14330, 8091, 8093, 8094, 8080 })
+            foreach (int port in new[] { 14330, 8091, 8093, 8094, 8080, 8081, 8082 })
                 if (Listening(port)) throw new InvalidOperationException("port " + port + " is taken: stop the running site (./run start) first");
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
             Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
             WaitForPort(14330);
             SeedWebsite();
+            SeedDeployments();
             Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
             Start("mono", "stubs/Subscriptions/bin/Subscriptions.exe --port 8093");
             Start("mono", "stubs/ViewLift/bin/ViewLift.exe --port 8094 --shows " + ViewLiftShows);
@@ -50,6 +56,27 @@ namespace SyroVia.Tests
             Start("mono", Path.Combine(Root, "stubs/WebHost/bin/WebHost.exe") + " --port 8080 --root " + Path.Combine(Root, "src/SyroVia"), work);
             WaitForPort(8080);
             Http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Address), Timeout = TimeSpan.FromMinutes(3) };
+            Magazine = Deploy(8081, 50, out MagazineRoot);
+            Portal = Deploy(8082, 52, out _);
+        }
+
+        /// <summary>Starts a copy of the web root whose web.config names website as its own and port as its address.</summary>
+        HttpClient Deploy(int port, int website, out string root)
+        {
+            string from = Path.Combine(Root, "src/SyroVia"), work = Path.Combine(Path.GetTempPath(), "syrovia-test-site" + website + "-" + Guid.NewGuid().ToString("N"));
+            root = Path.Combine(work, "SyroVia");
+            copies.Add(work);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(root, file.Substring(from.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            string config = Path.Combine(root, "web.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("Id\" value=\"1\"", "Id\" value=\"" + website + "\"").Replace("127.0.0.1:8080", "127.0.0.1:" + port));
+            Start("mono", Path.Combine(Root, "stubs/WebHost/bin/WebHost.exe") + " --port " + port + " --root " + root, work);
+            WaitForPort(port);
+            return new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri("http://localhost:" + port), Timeout = TimeSpan.FromMinutes(3) };
         }
 
         /// <summary>Runs SQL against the site's database through the stand-in, as the site does.</summary>
@@ -85,6 +112,25 @@ namespace SyroVia.Tests
               (8, 304, 'channel-finder', 'Find Our Channel', 'Channel Finder');
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 7, 328, 0, 0);
             INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'Channel_Finder_Content_ID', '8')");
+
+        /// <summary>
+        /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels),
+        /// portal 52 on Site_Portal with its portal home page 53, whose feed_url names two magazine feeds that the magazine copy serves
+        /// from its web root; each with its (empty) main menu and its settings group (the keys that BasePage and the masters read).
+        /// </summary>
+        void SeedDeployments() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData16) VALUES
+              (50, 100, 'syrovia-magazine', 'SyroVia Magazine', 'SyroVia Magazine', 'Magazine', '/SiteMaster_Magazine.Master', 'syrovia-magazine', '127.0.0.1:8081', '/img'),
+              (52, 100, 'syrovia-portal', 'SyroVia Portal', 'SyroVia Portal', 'Portal', '/Site_Portal.Master', 'syrovia-portal', '127.0.0.1:8082', '/img');
+            INSERT INTO stories (ID, Category, LinkLine, Headline, Author, Owner, StringData3) VALUES
+              (51, 326, 'magazine-home', 'SyroVia Magazine Home', 'Our Other Magazines', 'Special Interest Magazines', NULL),
+              (53, 330, 'portal-home', 'SyroVia Portal Home', NULL, NULL, 'http://127.0.0.1:8081/magazines.json;http://127.0.0.1:8081/special-magazines.json'),
+              (54, 102, 'magazine-menu', 'Main', NULL, NULL, NULL), (55, 102, 'portal-menu', 'Main', NULL, NULL, NULL);
+            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (50, 51, 326, 10, 0), (52, 53, 330, 10, 0),
+              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0);
+            INSERT INTO GroupSettings ([Group], [Key], [Value]) SELECT g.name, k.[Key], k.[Value] FROM (SELECT 'syrovia-magazine' AS name UNION SELECT 'syrovia-portal') g,
+              (SELECT 'searchurl' AS [Key], '/Search-Results.aspx' AS [Value] UNION SELECT 'cookieID', '0' UNION SELECT 'termsID', '0' UNION SELECT 'privacyID', '0'
+               UNION SELECT 'http_status', 'http' UNION SELECT 'Page_Output_Cache_In_Seconds', '1' UNION SELECT 'Long_Page_Output_Cache_In_Seconds', '1'
+               UNION SELECT 'Query_Data_Cache_In_Seconds', '86400') k");
 
         public HttpResponseMessage Get(string path) => Http.GetAsync(path).Result;
 
@@ -130,7 +176,10 @@ namespace SyroVia.Tests
         public void Dispose()
         {
             Http?.Dispose();
+            Magazine?.Dispose();
+            Portal?.Dispose();
             foreach (var p in processes) { try { p.Kill(); p.WaitForExit(5000); } catch (InvalidOperationException) { } }
+            foreach (string dir in copies) { try { Directory.Delete(dir, true); } catch (IOException) { } }
         }
     }
 
