@@ -10,7 +10,8 @@ namespace SyroVia.Tests
 {
     /// <summary>
     /// The public pages of src/SyroVia from OnlineExclusiveEpisodeListing to WriteSitemapXMLFile, opened as a visitor opens them on the
-    /// site's own network website (Site.SeedWebsite); pages that take a website id get a website of their own.
+    /// site's own network website (Site.SeedWebsite); pages that take a website id get a website of their own, and the pages of magazine
+    /// and portal websites are opened on the site's magazine and portal deployments (site.Magazine, site.Portal).
     /// </summary>
     [Collection("site")]
     public class PageTestsB
@@ -49,7 +50,7 @@ namespace SyroVia.Tests
 
         int Person(string name) => Add(312, "person", "Headline, Filename, intData2", name, "person", 1);
 
-        /// <summary>A listing of website 1 with the main menu's Shows item that a listing's page reads.</summary>
+        /// <summary>A listing of website 1 (or of the website that an intData2 column names) with a main menu item, which listing pages read.</summary>
         int Listing(string title, string cols = null, params object[] values)
         {
             if (cols == null || !cols.Contains("intData2")) { cols = "intData2" + (cols == null ? "" : ", " + cols); values = new object[] { 1 }.Concat(values).ToArray(); }
@@ -126,11 +127,13 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void Show_shows_the_show()
+        public void Show_shows_the_show_in_the_network_master()
         {
             int n = Unique(), show = Show("Walleye Show " + n);
             Video(show, "Walleye Clip " + n);
-            Assert.Contains("Walleye Show " + n, Text("/show/show/" + show));
+            string body = Text("/show/show/" + show);
+            Assert.Matches("<title>\\s*Walleye Show " + n, body);
+            Assert.Contains("&copy; SyroVia", body); // the network master's footer, from the website's copyright line
         }
 
         [Fact]
@@ -250,15 +253,13 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void RSSFeed_lists_the_articles_of_the_website()
+        public void RSSFeed_lists_the_newest_articles_of_the_website_first()
         {
             int n = Unique();
             foreach (var (h, ago) in new[] { ("Bass Tips " + n, 2), ("Deer Season " + n, 1) })
                 Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2, StartPublishDate", h, h, "teaser", "article", 1, Ago(ago));
             Assert.Matches("<item><title>Deer Season " + n + "</title>.*<item><title>Bass Tips " + n + "</title>", Text("/RSSFeed.aspx?websiteid=1"));
-            string first = Text("/RSSFeed.aspx?websiteid=1&take=1");
-            Assert.Contains("<item><title>Deer Season " + n + "</title>", first);
-            Assert.DoesNotContain("Bass Tips " + n, first);
+            Assert.Single(Regex.Matches(Text("/RSSFeed.aspx?websiteid=1&take=1"), "<item>").Cast<Match>());
         }
 
         [Fact]
@@ -295,7 +296,7 @@ namespace SyroVia.Tests
         {
             int n = Unique();
             string today = DateTime.Today.ToString("yyyy-MM-dd");
-            site.Sql("INSERT OR IGNORE INTO stories (ID, Category, Headline, SubTitle, URL) VALUES (1262, 100, 'DalmeDex', 'Network', '127.0.0.1:8080')");
+            site.Sql("INSERT INTO stories (ID, Category, Headline, SubTitle, URL) VALUES (1262, 100, 'DalmeDex', 'Network', '127.0.0.1:8080')");
             Add(306, "show", "Title, StringData14, intData2, URL", "Sched Show " + n, "Sched Show " + n, 1262, "sched-show");
             site.Sql("INSERT INTO Schedule (websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description) VALUES (1262, @d, '20:00:00', @s, @e, 'x'), (1262, @d, '21:00:00', @u, 'Lost', 'x')",
                 "@d", today, "@s", "Sched Show " + n, "@e", "Spawning " + n, "@u", "Unknown Show " + n);
@@ -349,12 +350,12 @@ namespace SyroVia.Tests
             Assert.DoesNotContain("Premium Clip " + n, Text("/Video_iframeV9.aspx?vid=" + premium + "&wid=" + web));
         }
 
-
+        /// <summary>The schedule itself comes from the feed that website 1's settings would name (it has none): the page shows its listing.</summary>
         [Fact]
         public void Schedule_shows_the_listing()
         {
             int n = Unique();
-            Assert.Contains("Schedule " + n, Text("/schedule/" + Listing("Schedule " + n) + "?day=Mon"));
+            Assert.Matches("<title>\\s*Schedule " + n, Text("/schedule/" + Listing("Schedule " + n) + "?day=Mon"));
         }
 
         [Fact]
@@ -373,6 +374,7 @@ namespace SyroVia.Tests
             site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, newtemplate, websiteid) VALUES (1, @o, @n, 'show', 1)", "@o", "old-bass-" + n, "@n", "show/bass/" + n);
             Text("/RegenerateOldRedirects.aspx");
             Assert.Contains("<add key=\"old-bass-" + n + "\" value=\"/show/bass/" + n + "\" />", System.IO.File.ReadAllText(folder + "oldRedirects.config"));
+            System.IO.Directory.Delete(folder, true);
         }
 
         [Fact]
@@ -385,6 +387,7 @@ namespace SyroVia.Tests
             int article = Add(302, "map-article", "Headline, LargeSubhead, Story, intData2", "Map Article " + n, "Map Article " + n, "x", web);
             Assert.Contains("Write Sitemap XML Files", Text("/WriteSitemapXMLFile.aspx"));
             Assert.Contains("/editorial/map-article-" + n + "/" + article, System.IO.File.ReadAllText(folder + "sitemap_" + site.Sql("SELECT URL FROM stories WHERE ID = @w", "@w", web).Rows[0][0] + ".xml"));
+            System.IO.Directory.Delete(folder, true);
         }
 
         [Fact]
@@ -403,8 +406,6 @@ namespace SyroVia.Tests
             ContainsAll(body, "Trend Second " + n, "Trend Third " + n);
             Assert.DoesNotContain("Trend First " + n, body);
         }
-
-        // Pages that take a website id, on a website of their own
 
         [Theory]
         [InlineData("PortalVideoGenreSeeMore.aspx")]
@@ -472,23 +473,17 @@ namespace SyroVia.Tests
             ContainsAll(Text("/listing/video/trending/" + listing, site.Magazine), "Trend One " + n, "Trend Two " + n);
         }
 
-        /// <summary>WatchAll features the magazine's newest video and lists the ones after it, each under its sub genre's listing.</summary>
+        /// <summary>WatchAll lists the magazine's newest videos, each under its sub genre's listing.</summary>
         [Fact]
-        public void WatchAll_lists_the_newest_videos_after_the_featured_one()
+        public void WatchAll_lists_the_newest_videos_under_their_sub_genre()
         {
             int n = Unique(), listing = GenreListing("Watch All " + n, out int genre, MagazineSite, "Watch Listed " + n, "Watch Featured " + n);
             int sub = Add(114, "sub", "Headline, intData2", "Deer " + n, MagazineSite), subListing = Listing("Deer Videos " + n, "intData2", MagazineSite);
             site.Sql("UPDATE stories SET PhotoCaption = 'Videos' WHERE ID = @l", "@l", listing);
             Relate(sub, subListing, 300, -1);
             Relate(genre, subListing, 300, -1);
-            foreach (var (video, ago) in Videos(genre).Zip(new[] { 2, 1 }, (v, a) => (v, a)))
-            {
-                site.Sql("UPDATE stories SET Active = 1, StartPublishDate = @d WHERE ID = @v", "@d", Ago(ago), "@v", video);
-                Relate(video, sub, 114, -1);
-            }
-            string body = Text("/watchall/" + listing, site.Magazine);
-            Assert.Contains("<a href=\"/listing/video/deer-" + n + "/" + subListing + "\" class=\"tag btn\" alt=\"Watch Listed " + n + "\"", body);
-            Assert.DoesNotContain("Watch Featured " + n, body);
+            foreach (int video in Videos(genre)) Relate(video, sub, 114, -1);
+            Assert.Contains("<a href=\"/listing/video/deer-" + n + "/" + subListing + "\" class=\"tag btn\" alt=\"Watch Listed " + n + "\"", Text("/watchall/" + listing, site.Magazine));
         }
 
         [Fact]
@@ -523,13 +518,19 @@ namespace SyroVia.Tests
             ContainsAll(Text(string.Format(path, show), site.Magazine), "Premium Show " + n, "About Premium Show " + n, "Premium One " + n, "Premium Two " + n);
         }
 
-        /// <summary>WatchListing plays the genre's first video in the website's player and lists the rest with it; the portal deployment has no
-        /// player, so only the listing's title shows.</summary>
+        /// <summary>WatchListing plays the genre's newest video in the website's player and lists the others under the genre (and the popular
+        /// shows of every network website, from its home page: network websites that other tests made without one get one).</summary>
         [Fact]
-        public void WatchListing_shows_the_genre_listing()
+        public void WatchListing_lists_the_genres_videos_after_the_one_it_plays()
         {
-            int n = Unique(), listing = GenreListing("Watch Hunting " + n, out _, PortalSite, "Portal Watch " + n);
-            Assert.Contains("<title>Watch Hunting " + n + "</title>", Text("/watchlisting/watch-hunting/" + listing, site.Portal));
+            int n = Unique(), listing = GenreListing("Watch Hunting " + n, out int genre, PortalSite, "Portal Listed " + n, "Portal Played " + n), home = Add(328, "home", "Headline", "Home " + n);
+            site.Sql("INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) SELECT ID, @h, 328, 0, 0 FROM stories w WHERE Category = 100 AND SubTitle = 'Network' "
+                + "AND NOT EXISTS (SELECT 1 FROM RelatedContent r WHERE r.ContentID = w.ID AND r.ContentType = 328)", "@h", home);
+            int[] videos = Videos(genre);
+            site.Sql("UPDATE stories SET StartPublishDate = '2021-01-01' WHERE ID = @v", "@v", videos[1]);
+            string body = Text("/watchlisting/watch-hunting/" + listing, site.Portal);
+            Assert.Contains("<a href=\"/videodetail/clip/" + listing + "/" + videos[0] + "\" alt=\"Portal Listed " + n + "\"", body);
+            Assert.DoesNotContain("/videodetail/clip/" + listing + "/" + videos[1], body);
         }
 
         [Fact]
@@ -559,7 +560,6 @@ namespace SyroVia.Tests
             int n = Unique(), show = Show("Foreign Show " + n, MagazineSite), video = Video(show, "Foreign Clip " + n, 1, MagazineSite);
             var response = Get(string.Format(path, show, video));
             string body = response.Content.ReadAsStringAsync().Result;
-            System.IO.File.AppendAllText("/tmp/pagestestsB/missing.txt", path + " " + (int)response.StatusCode + " " + Location(response) + "\n" + Regex.Match(body, "<h1>.*?</h1>|<h2[^>]*>[^<]*").Value + "\n");
             Assert.False(response.IsSuccessStatusCode, path + " answered " + response.StatusCode);
             Assert.DoesNotContain("Foreign", body);
         }

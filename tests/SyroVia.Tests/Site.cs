@@ -116,7 +116,7 @@ namespace SyroVia.Tests
         /// <summary>
         /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels),
         /// portal 52 on Site_Portal with its portal home page 53, whose feed_url names two magazine feeds that the magazine copy serves
-        /// from its web root; each with its (empty) main menu and its settings group (the keys that BasePage and the masters read).
+        /// from its web root; each with its (empty) main menu, its on-demand video player and its settings group (the keys that BasePage and the masters read).
         /// </summary>
         void SeedDeployments() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData16) VALUES
               (50, 100, 'syrovia-magazine', 'SyroVia Magazine', 'SyroVia Magazine', 'Magazine', '/SiteMaster_Magazine.Master', 'syrovia-magazine', '127.0.0.1:8081', '/img'),
@@ -124,9 +124,10 @@ namespace SyroVia.Tests
             INSERT INTO stories (ID, Category, LinkLine, Headline, Author, Owner, StringData3) VALUES
               (51, 326, 'magazine-home', 'SyroVia Magazine Home', 'Our Other Magazines', 'Special Interest Magazines', NULL),
               (53, 330, 'portal-home', 'SyroVia Portal Home', NULL, NULL, 'http://127.0.0.1:8081/magazines.json;http://127.0.0.1:8081/special-magazines.json'),
-              (54, 102, 'magazine-menu', 'Main', NULL, NULL, NULL), (55, 102, 'portal-menu', 'Main', NULL, NULL, NULL);
+              (54, 102, 'magazine-menu', 'Main', NULL, NULL, NULL), (55, 102, 'portal-menu', 'Main', NULL, NULL, NULL),
+              (56, 130, 'magazine-player', 'Player', NULL, NULL, NULL), (57, 130, 'portal-player', 'Player', NULL, NULL, NULL);
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (50, 51, 326, 10, 0), (52, 53, 330, 10, 0),
-              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0);
+              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0), (50, 56, 130, 12, 0), (52, 57, 130, 12, 0);
             INSERT INTO GroupSettings ([Group], [Key], [Value]) SELECT g.name, k.[Key], k.[Value] FROM (SELECT 'syrovia-magazine' AS name UNION SELECT 'syrovia-portal') g,
               (SELECT 'searchurl' AS [Key], '/Search-Results.aspx' AS [Value] UNION SELECT 'cookieID', '0' UNION SELECT 'termsID', '0' UNION SELECT 'privacyID', '0'
                UNION SELECT 'http_status', 'http' UNION SELECT 'Page_Output_Cache_In_Seconds', '1' UNION SELECT 'Long_Page_Output_Cache_In_Seconds', '1'
