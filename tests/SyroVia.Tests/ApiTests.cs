@@ -21,14 +21,7 @@ namespace SyroVia.Tests
         static int Unique() => System.Threading.Interlocked.Increment(ref unique);
 
         /// <summary>A stories row of the given type with LinkLine (cms_name) name; cols names further columns, given in values.</summary>
-        int Add(int category, string name, string cols = null, params object[] values)
-        {
-            var names = string.IsNullOrEmpty(cols) ? new string[0] : cols.Split(',').Select(c => c.Trim()).ToArray();
-            var args = new object[] { "@c", category, "@n", name }.Concat(names.SelectMany((c, i) => new[] { "@p" + i, values[i] })).ToArray();
-            string sql = "INSERT INTO stories (Category, LinkLine" + string.Concat(names.Select(c => ", " + c)) + ") VALUES (@c, @n"
-                + string.Concat(names.Select((c, i) => ", @p" + i)) + "); SELECT SCOPE_IDENTITY()";
-            return Convert.ToInt32(site.Sql(sql, args).Rows[0][0]);
-        }
+        int Add(int category, string name, string cols = null, params object[] values) => site.AddStory(category, name, cols, values);
 
         /// <summary>Relates the item related (of type category) to the item content, in the slot sub.</summary>
         void Relate(int content, int related, int category, int sub = 0, int sequence = 0) =>

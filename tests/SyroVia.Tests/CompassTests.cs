@@ -28,13 +28,7 @@ namespace SyroVia.Tests
         const string Png = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAgAAAAGCAIAAABxZ0isAAAAEUlEQVR4nGM4YWSEFTEMpAQAmGY4Qb/QtQgAAAAASUVORK5CYII=";
 
         /// <summary>A stories row of the category with LinkLine name; cols names further columns, given in values. Answers its id.</summary>
-        int Add(int category, string name, string cols = null, params object[] values)
-        {
-            var names = string.IsNullOrEmpty(cols) ? new string[0] : cols.Split(',').Select(c => c.Trim()).ToArray();
-            var args = new object[] { "@c", category, "@n", name }.Concat(names.SelectMany((c, i) => new[] { "@p" + i, values[i] })).ToArray();
-            return Id(site.Sql("INSERT INTO stories (Category, LinkLine" + string.Concat(names.Select(c => ", " + c)) + ") VALUES (@c, @n"
-                + string.Concat(names.Select((c, i) => ", @p" + i)) + "); SELECT SCOPE_IDENTITY()", args));
-        }
+        int Add(int category, string name, string cols = null, params object[] values) => site.AddStory(category, name, cols, values);
 
         static int Id(DataTable t) => Convert.ToInt32(t.Rows[0][0]);
         /// <summary>The one row that sql selects, its values as text.</summary>
