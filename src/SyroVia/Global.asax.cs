@@ -56,6 +56,7 @@ namespace SyroVia
             routes.MapPageRoute("article", "article/{id}", "~/Article.aspx");
             routes.MapPageRoute("magazine-listing", "magazine-listing/{id}", "~/magazinesubscribelisting.aspx");
             routes.MapPageRoute("micro-schedule", "micro/{name}/schedule/{id}/{schedule-id}", "~/MicroSiteSchedule.aspx");
+            routes.MapPageRoute("channelfinder", "channelfinder/{id}", "~/ChannelFinder.aspx");
         }
     }
 }

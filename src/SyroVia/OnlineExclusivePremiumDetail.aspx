@@ -16,5 +16,5 @@
 <asp:Repeater ID="OtherYouMayLikeRepeater" runat="server"><ItemTemplate>
   <%# Eval("Title") %>
 </ItemTemplate></asp:Repeater>
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
+<% if (videoIsFree) { %><uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" /><% } %>
 </asp:Content>

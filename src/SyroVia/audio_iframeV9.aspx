@@ -1,2 +1,3 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SyroVia.audio_iframeV9" %>
+<%= mediaAnalyticsBeacon %>
 <%= audioSrc %>

@@ -5,5 +5,5 @@
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
 <uc:VideoPlayerTop ID="VideoPlayerTop" runat="server" />
 <uc:VideoPlayerControl ID="VideoPlayerControl" runat="server" />
-<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" />
+<uc:VideoPlayerJSControl ID="VideoPlayerJSControl" runat="server" Visible="false" />
 </asp:Content>

@@ -171,9 +171,26 @@ namespace WebHost
 
         public Worker(Req q, Sink sink)
         {
-            this.q = q; this.sink = sink; file = q.Path;
+            this.q = q; this.sink = sink; file = q.Path = Cased(q.Path);
             for (int i = q.Path.IndexOf('/', 1); i > 0; i = q.Path.IndexOf('/', i + 1)) // /Service.asmx/Method: path info after a file
                 if (File.Exists(MapPath(q.Path.Substring(0, i)))) { file = q.Path.Substring(0, i); info = q.Path.Substring(i); break; }
+        }
+
+        /// <summary>IIS finds a file whatever the case of its path, Linux does not: each part of the path that names a file or folder
+        /// of the web root in another case gets the file's own (the first part that names none ends the walk).</summary>
+        static string Cased(string path)
+        {
+            string dir = HttpRuntime.AppDomainAppPath;
+            string[] parts = path.Split('/');
+            for (int i = 1; i < parts.Length && Directory.Exists(dir); i++)
+            {
+                string[] names = Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).ToArray();
+                string name = names.Contains(parts[i]) ? parts[i] : names.FirstOrDefault(n => string.Equals(n, parts[i], StringComparison.OrdinalIgnoreCase));
+                if (name == null) break;
+                parts[i] = name;
+                dir = Path.Combine(dir, name);
+            }
+            return string.Join("/", parts);
         }
 
         string Header(string name) => q.Headers.FirstOrDefault(h => string.Equals(h[0], name, StringComparison.OrdinalIgnoreCase))?[1];

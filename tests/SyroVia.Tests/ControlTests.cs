@@ -7,7 +7,7 @@ namespace SyroVia.Tests
 {
     /// <summary>
     /// The master page and the user controls, through the shows listing (/showlisting/{id}) of the site's network website
-    /// (Site.SeedWebsite): SiteMaster_Network with its Footer, MainNavigation and ShowListingControl.
+    /// (Site.SeedWebsite): SiteMaster_Network with its Footer, MainNavigation and ShowListingControl; the video player controls through video_iframe.
     /// </summary>
     [Collection("site")]
     public class ControlTests
@@ -90,6 +90,20 @@ namespace SyroVia.Tests
                 Assert.Contains("ShowListingControl_panel_not_found", body);
                 Assert.DoesNotContain("LoadMorePanel", body);
             }
+        }
+
+        /// <summary>video_iframe hands the video's HLS (StringData3) and MP4 (StringData5) addresses to the player of the website it is
+        /// asked for (the magazine's, Site.SeedDeployments); a premium video (intData6 392217) gets no player.</summary>
+        [Fact]
+        public void Video_iframe_hands_the_videos_sources_to_the_player_but_not_a_premium_videos()
+        {
+            string tag = Guid.NewGuid().ToString("N"), hls = "http://127.0.0.1/vod/" + tag + ".m3u8", mp4 = "http://127.0.0.1/vod/" + tag + ".mp4";
+            int video = site.AddStory(202, "iframe-clip", "Headline, intData2, StringData3, StringData5", "Iframe Clip", 50, hls, mp4);
+            int premium = site.AddStory(202, "iframe-premium", "Headline, intData2, StringData3, StringData5, intData6", "Iframe Premium", 50, hls, mp4, 392217);
+            string body = site.GetText("/video_iframe.aspx?vid=" + video + "&wid=50");
+            Assert.Contains("src: \"" + hls + "\"", body);
+            Assert.Contains("src: \"" + mp4 + "\"", body);
+            Assert.DoesNotContain(tag, site.GetText("/video_iframe.aspx?vid=" + premium + "&wid=50"));
         }
     }
 }

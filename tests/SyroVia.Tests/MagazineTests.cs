@@ -140,6 +140,24 @@ namespace SyroVia.Tests
                 + "<span class=\"icon-star-empty\"></span><!-- starsprinted: 5 -->\\s*<span class=\"price\"><sup>\\$</sup>" + n + "<sup>25</sup></span>", body);
         }
 
+        /// <summary>On the magazine's premium layout a show's episode page plays the episode of the show's premium series, with its
+        /// season's episodes: a free one to play, a locked one behind the magazine's subscription.</summary>
+        [Fact]
+        public void ShowEpisodeDetail_shows_the_episode_and_its_seasons_free_and_locked_episodes()
+        {
+            int n = Unique(), series = Convert.ToInt32(site.Sql("INSERT INTO PremiumSeries (Title) VALUES (@t); SELECT SCOPE_IDENTITY()", "@t", "Bass Camp " + n).Rows[0][0]);
+            int show = Add(306, "bass-camp", "Title, URL, intData2, intData1", "Bass Camp " + n, "bass-camp", MagazineSite, series);
+            int Episode(string title, int number, bool free) => Convert.ToInt32(site.Sql("INSERT INTO PremiumEpisode (SeriesId, Title, Description, SeasonNumber, EpisodeNumber, IsFree) "
+                + "VALUES (@s, @t, @d, 1, @e, @f); SELECT SCOPE_IDENTITY()", "@s", series, "@t", title, "@d", "About " + title, "@e", number, "@f", free).Rows[0][0]);
+            int first = Episode("First Light " + n, 1, true), second = Episode("Night Bite " + n, 2, false);
+            string body = Text(site.Magazine, "/showepisode/bass-camp/videos/" + show + "/1/" + first);
+            Assert.Contains("<div class='trim' data-lines='3'><p>About First Light " + n + "</p></div>", body);
+            Assert.Contains("<option value='/showepisode/bass-camp/videos/" + show + "/1' selected >Season 1</option>", body);
+            Assert.Matches("<a href='/showepisode/bass-camp/videos/" + show + "/first-light-" + n + "/" + first + "' class='article-link video is-premium is-free' >\\s*<span class='free-label'>Free</span>", body);
+            Assert.Matches("<a href='/showepisode/bass-camp/videos/" + show + "/night-bite-" + n + "/" + second + "' class='article-link video is-premium' >"
+                + "(?s:(?!grid-item).)*To watch this episode and every other episode of Bass Camp " + n + "</div>\\s*<a href='/website-top-right' class='btn'>Subscribe to the Magazine</a>", body);
+        }
+
         /// <summary>A loopback HTTP server standing in for the schedule feed: answers every GET with body; returns its address.</summary>
         static string Feed(string body)
         {

@@ -10,7 +10,8 @@ namespace SyroVia.Tests
 {
     /// <summary>
     /// The public pages of src/SyroVia from About to OnlineExclusiveDetail, opened as a visitor opens them on the site's own network
-    /// website (Site.SeedWebsite); pages that take a website id get a magazine website of their own.
+    /// website (Site.SeedWebsite); pages that take a website id get a magazine website of their own, and pages whose article layouts only
+    /// a magazine shows are opened on the magazine deployment (site.Magazine).
     /// </summary>
     [Collection("site")]
     public class PageTestsA
@@ -61,6 +62,18 @@ namespace SyroVia.Tests
 
         static string Location(HttpResponseMessage r) => r.Headers.Location?.OriginalString;
 
+        /// <summary>The website of the magazine deployment (Site.SeedDeployments), whose layouts list articles.</summary>
+        const int Deployment = 50;
+
+        /// <summary>A page as the magazine deployment serves it (a success).</summary>
+        string OnMagazine(string path)
+        {
+            var response = site.Magazine.GetAsync(path).Result;
+            string body = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, path + " answered " + (int)response.StatusCode + ": " + body);
+            return body;
+        }
+
         [Fact]
         public void Editorial_shows_the_article()
         {
@@ -90,6 +103,31 @@ namespace SyroVia.Tests
             Assert.Contains("<p>Hair rigs " + n + ".</p>", body);
         }
 
+        /// <summary>
+        /// The shortcodes that both article pages expand in a story between two paragraphs: a caption, a slideshow of the gallery whose old id
+        /// it names, an Akamai player of a video, [[gallery]] with a gallery related to the article; a story without one has the video related
+        /// to it (slot 8), which the page plays. Each article has an ad tag: the pages take their ad section from it before they play a video.
+        /// </summary>
+        [Theory]
+        [InlineData("[caption id=\"a{0}\" align=\"alignnone\" width=\"300\"]<img class=\"size-full\" src=\"/img/bass-{0}.jpg\" title=\"Bass\" width=\"300\" />Big bass {0}[/caption]",
+            "<p>Intro {0}.</p>\\s*<figure class=\"story-image no-margin-top no-margin-bottom\">\\s*<div style=\"text-align: center;\"><img src=\"/img/bass-{0}.jpg\" /></div>\\s*<figcaption>Big bass {0}</figcaption>\\s*</figure>")]
+        [InlineData("[imo-slideshow gallery={0}]", "<p>Intro {0}.</p><!-- Gallery: {1} --><div class='slick-slider caro in-read'><div><h4>Photo {0}</h4><div><img class='lazy' data-src=\"/img/photo-{0}.jpg\" title=\"Photo {0}\"></div><div>Dawn bite {0}</div></div></div><p>After.</p>")]
+        [InlineData("[akamaiplayer video-id=\"{2}\"]", "<p>Intro {0}.</p><!-- video containter sc -->\\s*<div class='video-container margin-bottom'>\\s*<div class='full-video'>\\s*<div id='akamai-media-player'></div>")]
+        [InlineData("[[gallery]]", "<p>Intro {0}.</p><!-- Gallery: {1} --><div class='slick-slider caro in-read'><div><h4>Photo {0}</h4><div><img class='lazy' data-src=\"/img/photo-{0}.jpg\" title=\"Photo {0}\"></div><div>Dawn bite {0}</div></div></div><p>After.</p>")]
+        [InlineData("", "src: \"https://127.0.0.1/videos/clip-{0}.mp4\"")]
+        public void Article_pages_expand_the_shortcodes_of_the_story(string shortcode, string expected)
+        {
+            int n = Unique(), gallery = Add(134, "gallery", "Headline, orig_id, intData2", "Gallery " + n, n, 1);
+            Relate(gallery, Add(200, "photo", "LargeSubhead, PhotoUrl, Story", "Photo " + n, "/img/photo-" + n + ".jpg", "Dawn bite " + n), 200);
+            int video = Add(202, "clip", "Headline, LargeSubhead, StringData5", "Clip " + n, "Clip " + n, "https://127.0.0.1/videos/clip-" + n + ".mp4");
+            int id = Article("Shortcodes " + n, string.Format("<p>Intro {0}.</p>" + shortcode + "<p>After.</p>", n, gallery, video));
+            Relate(id, Add(106, "ad-tags"), 106);
+            if (shortcode == "[[gallery]]") Relate(id, gallery, 134);
+            if (shortcode == "") Relate(id, video, 202, 8);
+            foreach (string page in new[] { "/Editorial_Single.aspx", "/Editorial_Preview.aspx" })
+                Assert.Matches(string.Format(expected, n, gallery, video), site.GetText(page + "?article-id=" + id));
+        }
+
         [Fact]
         public void EditotialBare_shows_the_article_of_its_magazine()
         {
@@ -115,12 +153,21 @@ namespace SyroVia.Tests
             if (page != "/ContentSpecialty.aspx") Assert.Contains("About Our Crew " + n, body);
         }
 
-        [Fact]
-        public void ChannelFinder_shows_the_content_page_its_setting_names()
+        [Theory]
+        [InlineData("/ChannelFinder.aspx?zip={0}")]
+        [InlineData("/channelfinder/{0}")]
+        public void ChannelFinder_shows_the_content_page_its_setting_names_and_the_providers_of_the_zip_code(string path)
         {
-            string body = site.GetText("/ChannelFinder.aspx");
+            string zip = Unique().ToString();
+            System.IO.File.AppendAllText(site.K2Providers, zip + "\tLake Cable\t1\t151\t951\twww.lake.test\n" + zip + "\tRiver TV\t0\t\t\t\n");
+            string body = site.GetText(string.Format(path, zip));
             Assert.Contains("<h1>Find Our Channel</h1>", body);
             Assert.Contains("<title>Channel Finder</title>", body);
+            Assert.Matches("Lake Cable\\s*Yes\\s*151, 951 HD\\s*<a href='http://www.lake.test' target='_blank'>Order Now or Upgrade</a>", body);
+            string request = "/channelfinder/" + zip + "?channel=requestform&provider=River+TV";
+            Assert.DoesNotContain("first_name", body);
+            Assert.Matches("River TV\\s*No\\s*<a href='" + Regex.Escape(request) + "'>Request syrovia</a>", body);
+            Assert.Contains("first_name", site.GetText(request));
         }
 
         [Theory]
@@ -196,24 +243,35 @@ namespace SyroVia.Tests
         [Fact]
         public void MicroSiteLanding_shows_the_listing_of_its_show()
         {
-            int n = Unique(), listing = Listing("Micro Landing " + n);
-            Relate(listing, Add(306, "micro-show", "Title, intData2", "Micro Show " + n, 1), 306, 10);
-            Assert.Contains("<title>Micro Landing " + n + "</title>", site.GetText("/MicroSiteLanding.aspx?listing-id=" + listing));
+            int n = Unique(), listing = Listing("Micro Landing " + n), show = Add(306, "micro-show", "Title, intData2", "Micro Show " + n, 1);
+            Relate(listing, show, 306, 10);
+            Relate(show, Add(110, "promo", "Headline", "Micro Promo " + n), 110, 12);
+            string body = site.GetText("/MicroSiteLanding.aspx?listing-id=" + listing);
+            Assert.Contains("<title>Micro Landing " + n + "</title>", body);
+            Assert.Contains("<h3>Micro Promo " + n + "</h3>", body);
         }
 
         [Fact]
-        public void Listing_shows_the_listing_page()
+        public void Listing_shows_the_articles_of_its_content_type_on_the_magazine()
         {
-            int n = Unique(), listing = Listing("How To " + n, "City, PhotoCaption", "ArticleAll", "ContentType");
-            Assert.Contains("<title>How To " + n + "</title>", site.GetText("/listing/how-to/" + listing));
+            int n = Unique(), type = Add(138, "how-to-type");
+            int listing = Add(300, "how-to", "Headline, Title, intData2, City, PhotoCaption", "How To " + n, "How To " + n, Deployment, "ArticleNoSub", "ContentType");
+            Relate(listing, type, 138);
+            Article("Jig Tricks " + n, "x", Deployment, "intData8", type);
+            string body = OnMagazine("/listing/how-to/" + listing);
+            Assert.Contains("<title>How To " + n + "</title>", body);
+            Assert.Contains("Jig Tricks " + n, body);
         }
 
         [Fact]
         public void AudioArticles_lists_the_audio_articles_of_the_listing()
         {
-            int n = Unique(), listing = Listing("Audio " + n), empty = Listing("No Audio " + n), article = Article("Crappie Secrets " + n);
+            int n = Unique(), listing = Listing("Audio " + n), empty = Listing("No Audio " + n), article = Article("Crappie Secrets " + n, "x", Deployment);
             Relate(listing, article, 302);
             Relate(article, Add(204, "podcast", "Headline, URL", "Podcast " + n, "/pod/" + n + ".mp3"), 204, 20);
+            string body = OnMagazine("/audioarticles.aspx?listing-id=" + listing);
+            Assert.Contains("<h3>Crappie Secrets " + n + "</h3>", body);
+            Assert.Contains("data-audio-src='/pod/" + n + ".mp3'", body);
             Assert.Contains("See All Audio Articles", site.GetText("/audioarticles.aspx?listing-id=" + listing));
             Assert.DoesNotContain("See All Audio Articles", site.GetText("/audioarticles.aspx?listing-id=" + empty));
         }
@@ -397,7 +455,8 @@ namespace SyroVia.Tests
             int n = Unique(), mag = Magazine(out _);
             site.Sql("UPDATE stories SET SmallSubhead1 = @b WHERE ID = @i", "@b", "beacon-" + n + ".xml", "@i", mag);
             Assert.Equal("beacon-" + n + ".xml", site.GetText("/audio_iframe.aspx?wid=" + mag).Trim());
-            Assert.Equal("/pod/" + n + ".mp3", site.GetText("/audio_iframeV9.aspx?wid=" + mag + "&audioSrc=/pod/" + n + ".mp3").Trim());
+            Assert.Equal(new[] { "beacon-" + n + ".xml", "/pod/" + n + ".mp3" },
+                site.GetText("/audio_iframeV9.aspx?wid=" + mag + "&audioSrc=/pod/" + n + ".mp3").Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Theory]

@@ -133,6 +133,7 @@ namespace SyroVia.Tests
             Video(show, "Walleye Clip " + n);
             string body = Text("/show/show/" + show);
             Assert.Matches("<title>\\s*Walleye Show " + n, body);
+            Assert.Contains("Walleye Clip " + n, body);
             Assert.Contains("&copy; SyroVia", body); // the network master's footer, from the website's copyright line
         }
 
@@ -257,7 +258,8 @@ namespace SyroVia.Tests
         {
             int n = Unique();
             foreach (var (h, ago) in new[] { ("Bass Tips " + n, 2), ("Deer Season " + n, 1) })
-                Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2, StartPublishDate", h, h, "teaser", "article", 1, Ago(ago));
+                site.Sql("UPDATE stories SET StartPublishDate = @d WHERE ID = @id", "@d", Ago(ago),
+                    "@id", Add(302, "article", "Headline, LargeSubhead, Largesubhead1, Filename, intData2", h, h, "teaser", "article", 1));
             Assert.Matches("<item><title>Deer Season " + n + "</title>.*<item><title>Bass Tips " + n + "</title>", Text("/RSSFeed.aspx?websiteid=1"));
             Assert.Single(Regex.Matches(Text("/RSSFeed.aspx?websiteid=1&take=1"), "<item>").Cast<Match>());
         }
@@ -329,15 +331,18 @@ namespace SyroVia.Tests
             Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
         }
 
-        /// <summary>Pages that show nothing of the database's (the search runs in the browser, the sitemaps are static, nothing fills PopularSeeMore's
-        /// list) answer on the network website; the ticker says it is no portal's.</summary>
+        /// <summary>Pages that show nothing of the database's (the sitemaps are static, nothing fills PopularSeeMore's list) answer on the
+        /// network website; the ticker says it is no portal's.</summary>
         [Theory]
         [InlineData("/PopularSeeMore.aspx?websiteid=1&take=5&page=1", "")]
-        [InlineData("/Search-Results.aspx", "")]
         [InlineData("/sitemap_home.aspx", "")]
         [InlineData("/sitemap_news.aspx", "")]
         [InlineData("/ticker-article-feed.aspx", "<!-- Website is not BelviTro Plus -->")]
         public void Pages_without_content_of_their_own_answer(string path, string text) => Assert.Contains(text, Text(path));
+
+        /// <summary>The search runs in the browser: Search-Results carries the title of the website's home page (Site.SeedWebsite).</summary>
+        [Fact]
+        public void Search_Results_has_the_home_pages_title() => Assert.Contains("<title>SyroVia Outdoor Television</title>", Text("/Search-Results.aspx"));
 
         [Fact]
         public void Video_iframeV9_plays_the_video_with_the_websites_player_but_no_premium_video()
@@ -350,12 +355,56 @@ namespace SyroVia.Tests
             Assert.DoesNotContain("Premium Clip " + n, Text("/Video_iframeV9.aspx?vid=" + premium + "&wid=" + web));
         }
 
-        /// <summary>The schedule itself comes from the feed that website 1's settings would name (it has none): the page shows its listing.</summary>
+        /// <summary>A file of the magazine copy's web root, where website 1's settings name its schedule feeds (Site.SeedWebsite): the airings as a JSON array.</summary>
+        void Feed(string file, params object[] airings) =>
+            System.IO.File.WriteAllText(System.IO.Path.Combine(site.MagazineRoot, file), Newtonsoft.Json.JsonConvert.SerializeObject(airings));
+
+        /// <summary>Schedule shows the asked day's episodes of website 1's schedule feed, each with a link to the show it names, under tabs
+        /// for the coming week with the day's tab marked. The feed is kept a day at a time for the run: no other test asks for this day.</summary>
         [Fact]
-        public void Schedule_shows_the_listing()
+        public void Schedule_shows_the_days_episodes_of_the_feed()
+        {
+            int n = Unique(), show = Show("Feed Show " + n), listing = Listing("Schedule " + n);
+            DateTime day = DateTime.Today.AddDays(2);
+            Feed("schedule.json", new { SeriesTitle = "Feed Show " + n, EpisodeTitle = "Big Bass " + n, airdatestarttime = day.AddHours(20), showID = show },
+                new { SeriesTitle = "Next Day Show " + n, EpisodeTitle = "Small Bass", airdatestarttime = day.AddDays(1).AddHours(20), showID = show });
+            string ddd = day.ToString("ddd"), body = Text("/schedule/" + listing + "?day=" + ddd);
+            Assert.Contains("<li><a href='/schedule/" + listing + "?day=" + ddd + "' class='active' aria-current='true'><strong>" + ddd.ToUpper() + "</strong>" + day.ToString("MMM d") + "</a></li>", body);
+            Assert.Matches("(?s)<h2>8:00 <span><strong>PM</strong> ET</span></h2>.*?<h3>Feed Show " + n + "</h3>\\s*Big Bass " + n
+                + ".*?<a href='/show/[^/']+/" + show + "' class='btn transparent blue' aria-label='View Show - Feed Show " + n + "'>View Show</a>", body);
+            Assert.DoesNotContain("Next Day Show " + n, body);
+        }
+
+        /// <summary>ResetSchedule reads the feed of each of the coming seven days (one file answers every day here) and counts the episodes
+        /// that air on that day.</summary>
+        [Fact]
+        public void ResetSchedule_counts_each_days_episodes_of_the_feed()
+        {
+            DateTime today = DateTime.Today, second = today.AddDays(1), fourth = today.AddDays(3);
+            Feed("reset-schedule.json", new[] { second.AddHours(20), second.AddHours(21), fourth.AddHours(20) }
+                .Select(d => (object)new { SeriesTitle = "Reset Show", rdate = d.ToString("yyyy-MM-dd"), rtime = d.ToString("HH:mm") }).ToArray());
+            string Count(int episodes, DateTime day) => episodes + " Episodes Updated for " + day.ToString("ddd").ToUpper();
+            ContainsAll(Text("/ResetSchedule.aspx?listing-id=" + Listing("Reset " + Unique())), Count(0, today), Count(2, second), Count(1, fourth));
+        }
+
+        /// <summary>ProgramBlockDetail shows the block, the sidebar of the website's blocks from Monday to Sunday and the feed's shows of the
+        /// block's day inside its window shifted an hour later (stored 19:00-21:00 lists 20:00-21:59), from today's block start onward.</summary>
+        [Fact]
+        public void ProgramBlockDetail_shows_the_block_and_the_feeds_shows_in_its_window()
         {
             int n = Unique();
-            Assert.Matches("<title>\\s*Schedule " + n, Text("/schedule/" + Listing("Schedule " + n) + "?day=Mon"));
+            DateTime day = DateTime.Today.AddDays(DateTime.Today.AddDays(4).DayOfWeek == DayOfWeek.Sunday ? 5 : 4); // not the Schedule test's day, not Sunday
+            string days = day.DayOfWeek + "s";
+            int block = Add(316, "block", "Title, StringData3, Story, intData2, StringData4, StringData5, Date1, Date2",
+                "Prime Block " + n, "Prime Teaser " + n, "Prime Story " + n, 1, days, days, "2020-01-01 19:00", "2020-01-01 21:00");
+            int sunday = Add(316, "block", "Title, intData2, StringData4, StringData5", "Sunday Block " + n, 1, "Sundays", "Sundays");
+            Feed("schedule.json", new[] { ("Late Show " + n, day.AddHours(21.5)), ("Early Show " + n, day.AddHours(19.5)), ("Last Week Show " + n, day.AddDays(-7).AddHours(20.5)) }
+                .Select(a => (object)new { SeriesTitle = a.Item1, DOW = days, airdatestarttime = a.Item2 }).ToArray());
+            string body = Text("/programblock/" + block);
+            ContainsAll(body, "Prime Block " + n, "Prime Teaser " + n, "Prime Story " + n, "Late Show " + n);
+            Assert.Matches("<li><a href='/programblock/" + block + "'>Prime Block " + n + "</a></li>.*<li><a href='/programblock/" + sunday + "'>Sunday Block " + n + "</a></li>", body);
+            Assert.DoesNotContain("Early Show " + n, body);
+            Assert.DoesNotContain("Last Week Show " + n, body);
         }
 
         [Fact]
@@ -487,12 +536,14 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void VideoListingByPersonality_shows_the_person()
+        public void VideoListingByPersonality_shows_the_person_with_a_link_to_watch_their_video()
         {
             int n = Unique(), listing = Listing("Host Videos " + n, "PhotoCaption, intData2", "Videos", MagazineSite), person = Person("Hank Videos " + n);
+            int video = Add(202, "clip", "Headline, LargeSubhead, intData2", "Hank Clip " + n, "Hank Clip " + n, MagazineSite);
             Relate(listing, person, 312, -1);
-            Relate(person, Add(202, "clip", "Headline, LargeSubhead, intData2", "Hank Clip " + n, "Hank Clip " + n, MagazineSite), 202, -1);
-            Assert.Contains("Hank Videos " + n, Text("/VideoListingByPersonality.aspx?listing-id=" + listing, site.Magazine));
+            Relate(person, video, 202, 14);
+            ContainsAll(Text("/VideoListingByPersonality.aspx?listing-id=" + listing, site.Magazine),
+                "Hank Videos " + n, "/VideoPersonalityDetail.aspx?listing-id=" + listing + "&video-id=" + video);
         }
 
         [Fact]
@@ -504,8 +555,15 @@ namespace SyroVia.Tests
             Assert.Contains("Special Clip " + n, Text("/VideoSpecialDetail.aspx?listing-id=" + listing + "&video-id=" + video, site.Magazine));
         }
 
+        /// <summary>The search runs in the browser: video_search_results shows the listing's sub menu as its breadcrumb.</summary>
         [Fact]
-        public void video_search_results_answers_on_the_magazine() => Text("/video_search_results.aspx?listing-id=" + Listing("Video Search " + Unique(), "intData2", MagazineSite), site.Magazine);
+        public void video_search_results_shows_the_listings_sub_menu()
+        {
+            int n = Unique(), listing = Listing("Video Search " + n, "intData2", MagazineSite), menu = Add(102, "sub-menu", "Headline", "Sub Menu " + n);
+            Relate(listing, menu, 102, 8);
+            Relate(menu, Add(104, "item", "Headline, URL", "Sub Item " + n, "/sub-" + n), 104, 0);
+            Assert.Contains("<a href='/sub-" + n + "' title='Sub Item " + n + "' class='active'>Sub Item " + n + "</a>", Text("/video_search_results.aspx?listing-id=" + listing, site.Magazine));
+        }
 
         [Theory]
         [InlineData("/onlineexclusivepremium/show/{0}/1")]
@@ -516,6 +574,20 @@ namespace SyroVia.Tests
             Video(show, "Premium One " + n, 1, MagazineSite);
             Video(show, "Premium Two " + n, 2, MagazineSite);
             ContainsAll(Text(string.Format(path, show), site.Magazine), "Premium Show " + n, "About Premium Show " + n, "Premium One " + n, "Premium Two " + n);
+        }
+
+        /// <summary>With a video chosen, OnlineExclusivePremiumDetail plays it in the website's player above the show's other episodes; a premium
+        /// video is not played (no visitor is a subscriber).</summary>
+        [Fact]
+        public void OnlineExclusivePremiumDetail_plays_the_chosen_video_but_no_premium_video()
+        {
+            int n = Unique(), show = Show("Chosen Show " + n, MagazineSite, "intData3", 1);
+            int chosen = Video(show, "Chosen One " + n, 1, MagazineSite), premium = Video(show, "Chosen Premium " + n, 2, MagazineSite);
+            Video(show, "Chosen Two " + n, 3, MagazineSite);
+            site.Sql("UPDATE stories SET StringData5 = @f WHERE ID = @v", "@f", "http://127.0.0.1/chosen-" + n + ".mp4", "@v", chosen);
+            site.Sql("UPDATE stories SET StringData5 = @f, intData6 = 392217 WHERE ID = @v", "@f", "http://127.0.0.1/premium-" + n + ".mp4", "@v", premium);
+            ContainsAll(Text("/onlineexclusivepremium/show/videos/" + show + "/1/" + chosen, site.Magazine), "http://127.0.0.1/chosen-" + n + ".mp4", "Chosen Two " + n);
+            Assert.DoesNotContain("premium-" + n + ".mp4", Text("/onlineexclusivepremium/show/videos/" + show + "/1/" + premium, site.Magazine));
         }
 
         /// <summary>WatchListing plays the genre's newest video in the website's player and lists the others under the genre (and the popular
@@ -533,12 +605,30 @@ namespace SyroVia.Tests
             Assert.DoesNotContain("/videodetail/clip/" + listing + "/" + videos[1], body);
         }
 
+        /// <summary>On the portal the ticker lists the articles of the portal home page's ticker, today's slot else the default one, each under
+        /// its website's name: Site.SeedDeployments relates one, as the portal's pages cache the home page as the first of them finds it.</summary>
         [Fact]
-        public void VideoListingMicroSite_shows_the_promo_of_the_listing()
+        public void ticker_article_feed_lists_the_portal_home_pages_ticker_articles() =>
+            Assert.Contains("SyroVia Portal Portal Ticker Story", Text("/ticker-article-feed.aspx", site.Portal));
+
+        /// <summary>VideoListingMicroSite shows the listing's promo and, for each sub genre of the listing that has a listing of its own, the
+        /// videos of that sub genre and of a genre related to it.</summary>
+        [Fact]
+        public void VideoListingMicroSite_shows_the_promo_and_the_videos_of_each_sub_genre()
         {
-            int n = Unique(), listing = GenreListing("Micro " + n, out _, PortalSite, "Micro Clip " + n);
+            int n = Unique(), listing = Listing("Micro " + n, "PhotoCaption, intData2", "RelatedGenreAndSubGenre", PortalSite);
+            int sub = Add(114, "sub", "Headline, intData2", "Micro Sub " + n, PortalSite), genre = Add(112, "genre", "Headline, intData2", "Micro Genre " + n, PortalSite);
+            Relate(listing, sub, 114, -1);
+            Relate(genre, sub, 114, 0);
+            Relate(sub, Listing("Micro Sub Videos " + n, "intData2", PortalSite), 300, -1);
+            foreach (string title in new[] { "Micro Deer " + n, "Micro Elk " + n })
+            {
+                int video = Add(202, "clip", "Headline, LargeSubhead, intData2", title, title, PortalSite);
+                Relate(video, genre, 112, 2);
+                Relate(video, sub, 114, 3);
+            }
             Relate(listing, Add(110, "promo", "Headline, intData2", "Micro Promo " + n, PortalSite), 110, 1);
-            Assert.Contains("Micro Promo " + n, Text("/VideoListingMicroSite.aspx?listing-id=" + listing, site.Portal));
+            ContainsAll(Text("/VideoListingMicroSite.aspx?listing-id=" + listing, site.Portal), "Micro Promo " + n, "Micro Deer " + n, "Micro Elk " + n);
         }
 
         // The rules the pages rest on

@@ -96,20 +96,23 @@ namespace SyroVia.Tests
 
         /// <summary>
         /// The site's own website, web.config's WebsiteId 1 (the first row of the new database): a network site on SiteMaster_Network
-        /// with its settings group (the keys that BasePage and the master read; its data cached for the whole run, as pages keep it in
-        /// the shared cache), a main menu with a Shows item, a footer menu with a Schedule item, a sub genre (the shows listing reads one),
+        /// with its settings group (the keys that BasePage and the master read, and its schedule feeds: files of the magazine copy's web
+        /// root, their disk copy in the host's folder; its data cached for the whole run, as pages keep it in the shared cache), a main
+        /// menu with a Shows item, a footer menu with a Schedule item, a sub genre (the shows listing reads one),
         /// its network home page, its image folder (the AMP master reads it) and the content page of its channel finder.
         /// </summary>
-        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3, StringData16)
-              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia', '/img');
+        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3, StringData16, StringData7)
+              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia', '/img', 'belvitro');
             INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'searchurl', '/Search-Results.aspx'), ('syrovia', 'cookieID', '0'),
               ('syrovia', 'termsID', '0'), ('syrovia', 'privacyID', '0'), ('syrovia', 'http_status', 'http'), ('syrovia', 'schedule_feed_baseURL', ''),
-              ('syrovia', 'Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Long_Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Query_Data_Cache_In_Seconds', '86400');
+              ('syrovia', 'Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Long_Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Query_Data_Cache_In_Seconds', '86400'),
+              ('syrovia', 'schedule_file_path', 'schedule-copy.json'), ('syrovia', 'schedule_url', 'http://127.0.0.1:8081/schedule.json'),
+              ('syrovia', 'resetschedule_url', 'http://127.0.0.1:8081/'), ('syrovia', 'resetschedule_feed_baseURL', 'http://127.0.0.1:8081/reset-schedule.json?day=');
             INSERT INTO stories (ID, Category, LinkLine, Headline, URL) VALUES (2, 102, 'main-menu', 'Main', NULL), (3, 104, 'shows-item', 'Shows', '/shows'),
               (4, 102, 'footer-menu', 'Watch', NULL), (5, 104, 'schedule-item', 'Schedule', '/schedule'), (6, 114, 'bass-fishing', 'Bass Fishing', NULL);
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 2, 102, 0, 0), (2, 3, 104, 0, 0),
               (1, 4, 102, 1, 0), (4, 5, 104, 0, 0), (1, 6, 114, 0, 0);
-            INSERT INTO stories (ID, Category, LinkLine, Headline, Title) VALUES (7, 328, 'network-home', 'SyroVia Home', NULL),
+            INSERT INTO stories (ID, Category, LinkLine, Headline, Title) VALUES (7, 328, 'network-home', 'SyroVia Home', 'SyroVia Outdoor Television'),
               (8, 304, 'channel-finder', 'Find Our Channel', 'Channel Finder');
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 7, 328, 0, 0);
             INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'Channel_Finder_Content_ID', '8')");
@@ -117,7 +120,9 @@ namespace SyroVia.Tests
         /// <summary>
         /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels),
         /// portal 52 on Site_Portal with its portal home page 53, whose feed_url names two magazine feeds that the magazine copy serves
-        /// from its web root; each with its (empty) main menu, its on-demand video player and its settings group (the keys that BasePage and the masters read).
+        /// from its web root, and whose default ticker slot holds an article (the portal's pages cache the home page as they first find it);
+        /// each with its (empty) main menu, its on-demand video player and its settings group (the keys that BasePage and the masters read;
+        /// the magazine's also its premium layout and its network website, which its show pages read).
         /// </summary>
         void SeedDeployments() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData16) VALUES
               (50, 100, 'syrovia-magazine', 'SyroVia Magazine', 'SyroVia Magazine', 'Magazine', '/SiteMaster_Magazine.Master', 'syrovia-magazine', '127.0.0.1:8081', '/img'),
@@ -127,12 +132,14 @@ namespace SyroVia.Tests
               (53, 330, 'portal-home', 'SyroVia Portal Home', NULL, NULL, 'http://127.0.0.1:8081/magazines.json;http://127.0.0.1:8081/special-magazines.json'),
               (54, 102, 'magazine-menu', 'Main', NULL, NULL, NULL), (55, 102, 'portal-menu', 'Main', NULL, NULL, NULL),
               (56, 130, 'magazine-player', 'Player', NULL, NULL, NULL), (57, 130, 'portal-player', 'Player', NULL, NULL, NULL);
+            INSERT INTO stories (ID, Category, LinkLine, LargeSubhead, intData2, Archived) VALUES (58, 302, 'portal-ticker', 'Portal Ticker Story', 52, 1);
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (50, 51, 326, 10, 0), (52, 53, 330, 10, 0),
-              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0), (50, 56, 130, 12, 0), (52, 57, 130, 12, 0);
+              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0), (50, 56, 130, 12, 0), (52, 57, 130, 12, 0), (53, 58, 302, 26, 0);
             INSERT INTO GroupSettings ([Group], [Key], [Value]) SELECT g.name, k.[Key], k.[Value] FROM (SELECT 'syrovia-magazine' AS name UNION SELECT 'syrovia-portal') g,
               (SELECT 'searchurl' AS [Key], '/Search-Results.aspx' AS [Value] UNION SELECT 'cookieID', '0' UNION SELECT 'termsID', '0' UNION SELECT 'privacyID', '0'
                UNION SELECT 'http_status', 'http' UNION SELECT 'Page_Output_Cache_In_Seconds', '1' UNION SELECT 'Long_Page_Output_Cache_In_Seconds', '1'
-               UNION SELECT 'Query_Data_Cache_In_Seconds', '86400') k");
+               UNION SELECT 'Query_Data_Cache_In_Seconds', '86400') k;
+            INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia-magazine', 'MagazinePremium-2nd-layout', 'on'), ('syrovia-magazine', 'network_website_id', '1')");
 
         /// <summary>A stories row of the category with LinkLine name; cols (a comma list) names further columns, given in values. Answers its id.</summary>
         public int AddStory(int category, string name, string cols = null, params object[] values)
