@@ -128,6 +128,44 @@ namespace SyroVia.Tests
                 Assert.Matches(string.Format(expected, n, gallery, video), site.GetText(page + "?article-id=" + id));
         }
 
+        /// <summary>
+        /// On a magazine (the deployment's website 50) both article pages put the in-article ads that the article's header ad tag names
+        /// (teads, reveal, adpos_rightC, adpos_rightD) after the 4th, 5th, 9th and 12th paragraphs; with no video of the article's own, the
+        /// C slot holds the pop-out player, which plays the video of the magazine home page's article video playlist (Site.SeedDeployments).
+        /// The editorial route's page puts its two ads after the 4th and 5th paragraphs and lists the playlist's video.
+        /// </summary>
+        [Fact]
+        public void Article_pages_on_a_magazine_insert_the_in_article_ads_and_play_the_playlist_video()
+        {
+            int n = Unique(), id = Article("Mag Story " + n, string.Concat(Enumerable.Range(1, 12).Select(i => "<p>Para " + i + " " + n + ".</p>")), Deployment);
+            Relate(id, Add(106, "ad-tags", "Byline, Story", "headerscript_editorial", "<script>/* teads reveal adpos_rightC adpos_rightD */</script>"), 106);
+            foreach (string page in new[] { "/Editorial_Single.aspx", "/Editorial_Preview.aspx" })
+            {
+                string body = OnMagazine(page + "?article-id=" + id);
+                Assert.Matches(new Regex(string.Format("<p>Para 4 {0}.</p><div id='div-gpt-ad-1633457242956-0'>.*</div><br><p>Para 5 {0}.</p><div id='reveal'>.*</div><br>"
+                    + "<p>Para 6 {0}.</p><p>Para 7 {0}.</p><p>Para 8 {0}.</p><p>Para 9 {0}.</p><hr /><div id=\"videowrapper\".*<div class=\"full-video popout\">.*"
+                    + "<p>Para 10 {0}.</p><p>Para 11 {0}.</p><p>Para 12 {0}.</p><div class='center adpos_rightD'>", n), RegexOptions.Singleline), body);
+                Assert.Contains("src: \"http://127.0.0.1/videos/magazine-playlist.mp4\"", body);
+            }
+            string route = OnMagazine("/editorial/mag-story/" + id);
+            Assert.Matches(new Regex(string.Format("<p>Para 4 {0}.</p><div id='teads'>.*</div><br><p>Para 5 {0}.</p><div id='reveal'>.*</div><br><p>Para 6 {0}.</p>", n), RegexOptions.Singleline), route);
+            Assert.Contains("<a href='/video/59'", route);
+        }
+
+        /// <summary>A podcast related to an article takes the top player of each article page: the audio player gets its source and poster.</summary>
+        [Fact]
+        public void Article_pages_play_the_articles_podcast()
+        {
+            int n = Unique(), id = Article("Podcast Story " + n);
+            Relate(id, Add(204, "podcast", "Headline, URL, PhotoUrl", "Podcast " + n, "/pod/" + n + ".mp3", "/img/pod-" + n + ".jpg"), 204);
+            foreach (string page in new[] { "/editorial/podcast-story/" + id, "/Editorial_Single.aspx?article-id=" + id, "/Editorial_Preview.aspx?article-id=" + id })
+            {
+                string body = site.GetText(page);
+                Assert.Matches("<audio id=\"[^\"]*\" src=\"/pod/" + n + ".mp3\" controls></audio>", body);
+                Assert.Contains("poster: \"/img/pod-" + n + ".jpg\"", body);
+            }
+        }
+
         [Fact]
         public void EditotialBare_shows_the_article_of_its_magazine()
         {

@@ -118,7 +118,8 @@ namespace SyroVia.Tests
             INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'Channel_Finder_Content_ID', '8')");
 
         /// <summary>
-        /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels),
+        /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels,
+        /// and a video of the magazine's in its article video playlist, slot 13, which its article pages play),
         /// portal 52 on Site_Portal with its portal home page 53, whose feed_url names two magazine feeds that the magazine copy serves
         /// from its web root, and whose default ticker slot holds an article (the portal's pages cache the home page as they first find it);
         /// each with its (empty) main menu, its on-demand video player and its settings group (the keys that BasePage and the masters read;
@@ -133,8 +134,10 @@ namespace SyroVia.Tests
               (54, 102, 'magazine-menu', 'Main', NULL, NULL, NULL), (55, 102, 'portal-menu', 'Main', NULL, NULL, NULL),
               (56, 130, 'magazine-player', 'Player', NULL, NULL, NULL), (57, 130, 'portal-player', 'Player', NULL, NULL, NULL);
             INSERT INTO stories (ID, Category, LinkLine, LargeSubhead, intData2, Archived) VALUES (58, 302, 'portal-ticker', 'Portal Ticker Story', 52, 1);
+            INSERT INTO stories (ID, Category, LinkLine, Headline, LargeSubhead, intData2, StringData5) VALUES
+              (59, 202, 'magazine-playlist-video', 'Magazine Playlist Video', 'Magazine Playlist Video', 50, 'http://127.0.0.1/videos/magazine-playlist.mp4');
             INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (50, 51, 326, 10, 0), (52, 53, 330, 10, 0),
-              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0), (50, 56, 130, 12, 0), (52, 57, 130, 12, 0), (53, 58, 302, 26, 0);
+              (50, 54, 102, 0, 0), (52, 55, 102, 0, 0), (50, 56, 130, 12, 0), (52, 57, 130, 12, 0), (53, 58, 302, 26, 0), (51, 59, 202, 13, 0);
             INSERT INTO GroupSettings ([Group], [Key], [Value]) SELECT g.name, k.[Key], k.[Value] FROM (SELECT 'syrovia-magazine' AS name UNION SELECT 'syrovia-portal') g,
               (SELECT 'searchurl' AS [Key], '/Search-Results.aspx' AS [Value] UNION SELECT 'cookieID', '0' UNION SELECT 'termsID', '0' UNION SELECT 'privacyID', '0'
                UNION SELECT 'http_status', 'http' UNION SELECT 'Page_Output_Cache_In_Seconds', '1' UNION SELECT 'Long_Page_Output_Cache_In_Seconds', '1'
