@@ -184,8 +184,9 @@ namespace WebHost
             string[] parts = path.Split('/');
             for (int i = 1; i < parts.Length && Directory.Exists(dir); i++)
             {
-                string[] names = Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).ToArray();
-                string name = names.Contains(parts[i]) ? parts[i] : names.FirstOrDefault(n => string.Equals(n, parts[i], StringComparison.OrdinalIgnoreCase));
+                string exact = Path.Combine(dir, parts[i]);
+                string name = File.Exists(exact) || Directory.Exists(exact) ? parts[i] : Directory.GetFileSystemEntries(dir).Select(Path.GetFileName)
+                    .FirstOrDefault(n => string.Equals(n, parts[i], StringComparison.OrdinalIgnoreCase));
                 if (name == null) break;
                 parts[i] = name;
                 dir = Path.Combine(dir, name);

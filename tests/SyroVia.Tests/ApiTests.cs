@@ -451,30 +451,6 @@ namespace SyroVia.Tests
             Assert.Equal("Rod Z", (string)json["product_list"].Single()["product_name"]);
         }
 
-        /// <summary>A loopback HTTP server standing in for an outside feed: answers GET path with body, anything else 404; returns its address.</summary>
-        static string Feed(string path, string body)
-        {
-            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(address);
-            listener.Start();
-            new System.Threading.Thread(() =>
-            {
-                while (true)
-                {
-                    var context = listener.GetContext();
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.StatusCode = context.Request.Url.AbsolutePath == path ? 200 : 404;
-                    if (context.Response.StatusCode == 200) context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            return address;
-        }
-
         const string ScheduleJson = "[{\"SeriesTitle\":\"Bass Show\",\"EpisodeTitle\":\"Lake Day\",\"DOW\":\"MON\",\"rdate\":\"2024-01-01\",\"rtime\":\"20:00\",\"showID\":7}]";
 
         /// <summary>A website whose settings group holds the given schedule settings (and the cache settings every group has).</summary>
@@ -491,7 +467,7 @@ namespace SyroVia.Tests
         [Fact]
         public void Schedule_answers_the_days_schedule_from_the_websites_schedule_file()
         {
-            string feed = Feed("/schedule.json", ScheduleJson);
+            string feed = Site.Feed("/schedule.json", ScheduleJson);
             int website = ScheduleWebsite("schedule_file_path", System.IO.Path.GetTempPath(), "schedule_url", feed + "schedule.json");
             var json = Json("/api/schedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=" + feed + "none&page=1&take=10&day=MON").Single();
             Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
@@ -502,7 +478,7 @@ namespace SyroVia.Tests
         public void ResetSchedule_reads_the_days_feed_keeps_a_copy_and_sets_the_air_time()
         {
             string copy = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "syrovia-schedule-" + Unique() + ".json");
-            string feed = Feed("/MON", ScheduleJson);
+            string feed = Site.Feed("/MON", ScheduleJson);
             int website = ScheduleWebsite("schedule_file_path", copy, "resetschedule_url", feed, "resetschedule_feed_baseURL", feed);
             var json = Json("/api/resetschedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=none&page=1&take=10&day=MON").Single();
             Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);

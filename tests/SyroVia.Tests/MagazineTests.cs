@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -158,34 +157,11 @@ namespace SyroVia.Tests
                 + "(?s:(?!grid-item).)*To watch this episode and every other episode of Bass Camp " + n + "</div>\\s*<a href='/website-top-right' class='btn'>Subscribe to the Magazine</a>", body);
         }
 
-        /// <summary>A loopback HTTP server standing in for the schedule feed: answers every GET with body; returns its address.</summary>
-        static string Feed(string body)
-        {
-            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(address);
-            listener.Start();
-            new System.Threading.Thread(() =>
-            {
-                while (true)
-                {
-                    var context = listener.GetContext();
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            return address;
-        }
-
         [Fact]
         public void HomepageWhatsOnSeeMore_shows_the_pages_share_of_the_weeks_primetime_schedule()
         {
             int n = Unique(), website = Add(100, "whats-on", "SubTitle, Association", "Network", "whats-on-" + n), show = Add(306, "bass-nights", "Title, intData2", "Bass Nights " + n, website);
-            string schedule = Feed("[{\"SeriesTitle\":\"Bass Nights " + n + "\",\"DOW\":\"MON\",\"airdatestarttime\":\"2024-06-03T20:30:00\",\"showID\":" + show + "},"
+            string schedule = Site.Feed("/", "[{\"SeriesTitle\":\"Bass Nights " + n + "\",\"DOW\":\"MON\",\"airdatestarttime\":\"2024-06-03T20:30:00\",\"showID\":" + show + "},"
                 + "{\"SeriesTitle\":\"Late Bass " + n + "\",\"DOW\":\"MON\",\"airdatestarttime\":\"2024-06-03T21:00:00\",\"showID\":" + show + "},"
                 + "{\"SeriesTitle\":\"Morning Bass " + n + "\",\"DOW\":\"MON\",\"airdatestarttime\":\"2024-06-03T10:00:00\",\"showID\":" + show + "}]");
             site.Sql("INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES (@g, 'schedule_file_path', @t), (@g, 'schedule_url', @u), "

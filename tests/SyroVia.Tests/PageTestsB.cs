@@ -23,13 +23,9 @@ namespace SyroVia.Tests
         static int Unique() => System.Threading.Interlocked.Increment(ref unique);
 
         /// <summary>A stories row of the given type, published; cols names further columns, given in values.</summary>
-        int Add(int category, string name, string cols = null, params object[] values)
-        {
-            var names = string.IsNullOrEmpty(cols) ? new string[0] : cols.Split(',').Select(c => c.Trim()).ToArray();
-            var args = new object[] { "@c", category, "@n", name }.Concat(names.SelectMany((c, i) => new[] { "@p" + i, values[i] })).ToArray();
-            return Convert.ToInt32(site.Sql("INSERT INTO stories (Category, LinkLine, Archived, StartPublishDate, EndPublishDate" + string.Concat(names.Select(c => ", " + c))
-                + ") VALUES (@c, @n, 1, '2020-01-01', '2099-01-01'" + string.Concat(names.Select((c, i) => ", @p" + i)) + "); SELECT SCOPE_IDENTITY()", args).Rows[0][0]);
-        }
+        int Add(int category, string name, string cols = null, params object[] values) =>
+            site.AddStory(category, name, "Archived, StartPublishDate, EndPublishDate" + (string.IsNullOrEmpty(cols) ? "" : ", " + cols),
+                new object[] { 1, "2020-01-01", "2099-01-01" }.Concat(values).ToArray());
 
         void Relate(int content, int related, int category, int sub = 0, int sequence = 1) =>
             site.Sql("INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (@c, @r, @t, @s, @q)",

@@ -153,6 +153,30 @@ namespace SyroVia.Tests
                 + string.Concat(names.Select((c, i) => ", @p" + i)) + "); SELECT SCOPE_IDENTITY()", args).Rows[0][0]);
         }
 
+        /// <summary>A loopback HTTP server standing in for an outside feed: answers GET path with body, anything else 404; returns its address.</summary>
+        public static string Feed(string path, string body)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    context.Response.StatusCode = context.Request.Url.AbsolutePath == path ? 200 : 404;
+                    if (context.Response.StatusCode == 200) context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return address;
+        }
+
         public HttpResponseMessage Get(string path) => Http.GetAsync(path).Result;
 
         public string GetText(string path)
