@@ -169,6 +169,10 @@ CREATE TABLE IF NOT EXISTS CompassFile (Id integer PRIMARY KEY AUTOINCREMENT, Fi
   DateCreated datetime);
 -- The type code that the schedule import sets on an imported schedule row (Admin/ScheduleImportWebService.setType).
 CREATE TABLE IF NOT EXISTS Schedule_temp_type (sch_ID nvarchar(50) PRIMARY KEY, sch_TypeCD int);
+-- Channel requests that viewers send from the site (Database.SaveRequestForm, through ChannelRequestController.RequestSave).
+CREATE TABLE IF NOT EXISTS ChannelRequests (id integer PRIMARY KEY AUTOINCREMENT, network nvarchar(100), firstName nvarchar(255),
+  lastName nvarchar(255), emailAddress nvarchar(255), provider nvarchar(255), submittedFrom nvarchar(100), country nvarchar(100),
+  zip nvarchar(20), city nvarchar(255), state nvarchar(100));
 -- WordPress exports staged for import (_Generator): galleries and their pictures (ImportWordpressGalleryXML, one batch id a run), the
 -- posts of the TORRIRIA magazine (ImportWordpressXML_TORRIRIA reads [elrenor_magazine_test].[dbo].[import-wordpress_torriria]), the
 -- photos of the posts (import_wordpress_photo_oc, WordpressParent = the post's WordPress id) and the posts that repeat an imported

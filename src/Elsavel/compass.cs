@@ -41,6 +41,7 @@ namespace Elsavel
         public string Put([FromBody] CompassMenuItemUpdateMessage setting)
         {
             var responseMessage = "";
+            repository.Update(setting);
             return responseMessage;
         }
 
@@ -93,6 +94,23 @@ order by menu.id, rmi.sequence";
             return this.db.Query(query)
                 .Parameter("@MenuId", MenuId)
                 .GetTable().ToCompassMenuItems();
+        }
+        public int Update(CompassMenuItem item)
+        {
+            var query = @"UPDATE stories Set [headline] = @alttext, [title] = @title, [url] = @url, [byline] = @cssclass,
+                columnistphoto = @targetwindow, [ModifyDate] = GetDate()
+            Where [id] = @CompassMenuItemId;
+            UPDATE RelatedContent Set [sequence] = @sequence Where [id] = @relatedcontent_id";
+            return this.db.Query(query)
+                .Parameter("@CompassMenuItemId", item.CompassMenuItemId)
+                .Parameter("@alttext", item.alttext)
+                .Parameter("@title", item.title)
+                .Parameter("@url", item.url)
+                .Parameter("@cssclass", item.cssclass)
+                .Parameter("@targetwindow", item.targetwindow)
+                .Parameter("@sequence", item.sequence)
+                .Parameter("@relatedcontent_id", item.relatedcontent_id)
+                .Execute();
         }
         public CompassMenuItem Get(int CompassMenuItemID)
         {

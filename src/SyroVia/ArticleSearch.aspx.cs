@@ -39,7 +39,7 @@ s.subtitle, s.date1, s.intdata3, s.intdata7, s.intdata8, s.intdata9,
 s.parentwebsite, s.parentwebsiteurl, '' as story, s.startpublishdate,
 s.endpublishdate, s.photourl, s.photourl1, s.photourl2, s.photourl3,
 s.photocaption, s.photocaption1, s.photo_id, s.person_id, s.byline, s.intdata2, s.intdata4,
-s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
+s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, s.fullWidth_promo_url, s.intdata5, s.is_premium_article, s.exclude_from_rss_feed, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
                         inner join relatedcontent rc on s.id=rc.contentid
                         inner join stories p on p.id = rc.relatedid
 inner join relatedcontent rg on s.intdata8=rg.RelatedID and rg.ContentType=138 and rg.SubContentType=3
@@ -57,7 +57,7 @@ s.subtitle, s.date1, s.intdata3, s.intdata7, s.intdata8, s.intdata9,
 s.parentwebsite, s.parentwebsiteurl, '' as story, s.startpublishdate,
 s.endpublishdate, s.photourl, s.photourl1, s.photourl2, s.photourl3,
 s.photocaption, s.photocaption1, s.photo_id, s.person_id, s.byline, s.intdata2, s.intdata4,
-s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
+s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, s.fullWidth_promo_url, s.intdata5, s.is_premium_article, s.exclude_from_rss_feed, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
                         inner join relatedcontent rc on s.id=rc.contentid
                         inner join stories p on p.id = rc.relatedid
 inner join relatedcontent rg on s.intdata8=rg.RelatedID and rg.ContentType=138 and rg.SubContentType=3
@@ -74,7 +74,7 @@ s.subtitle, s.date1, s.intdata3, s.intdata7, s.intdata8, s.intdata9,
 s.parentwebsite, s.parentwebsiteurl, '' as story, s.startpublishdate,
 s.endpublishdate, s.photourl, s.photourl1, s.photourl2, s.photourl3,
 s.photocaption, s.photocaption1, s.photo_id, s.person_id, s.byline, s.intdata2, s.intdata4,
-s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
+s.sponsor_title,0 as sponsor_id, 0 as video_id, s.modifydate, s.fullWidth_promo_url, s.intdata5, s.is_premium_article, s.exclude_from_rss_feed, rg.contentid as genre_id, TotalRowCount = COUNT(*) OVER()	  from vw_ArticleListing s
                         inner join relatedcontent rc on s.id=rc.contentid
                         inner join stories p on p.id = rc.relatedid
 inner join relatedcontent rg on s.intdata8=rg.RelatedID and rg.ContentType=138 and rg.SubContentType=3

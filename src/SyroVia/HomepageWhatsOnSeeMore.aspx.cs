@@ -144,9 +144,6 @@ namespace SyroVia
                 var skip = (page - 1) * take;
 
                 var totalItems = skip;
-                // Pages 1 and 2 start one item earlier, so page 1 with take 7 reads indexes -1 to
-                // 5 and page 2 reads 6 to 12. Page 3 reads 14 to 20 and index 13 is never shown.
-                if (!(page > 2)) skip--;
                 var newtake = skip + take;
                 string tempHtml = "";
 
@@ -160,7 +157,7 @@ namespace SyroVia
                     if (i < scheduleForWeekday.Count)
                     {
                         startrec = startrec + 1;
-                        // totalItems begins at the unadjusted skip and rises by one per rendered
+                        // totalItems begins at skip and rises by one per rendered
                         // tile. When it equals the list count, that tile is taken as the final
                         // item of the week.
                         totalItems += 1;

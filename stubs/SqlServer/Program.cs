@@ -6,7 +6,8 @@
 // T-SQL that the site's SQL uses and SQLite lacks (GETDATE, ISNULL, TOP n, OFFSET/FETCH, N'..', db.dbo., @@ROWCOUNT, + on strings,
 // INSERT INTO t SELECT past t's identity column ...) is rewritten or supplied as SQLite functions.
 // Column types come from the declared (T-SQL) types, else from the values.
-// Usage: dotnet SqlServer.dll --port 14330 --db <file.db> --schema db/schema.sql --procedures db/procedures
+// A new database (no file at --db) is laid out from --schema, then given the rows of --data (the first rows of the site).
+// Usage: dotnet SqlServer.dll --port 14330 --db <file.db> --schema db/schema.sql [--data db/website.sql] --procedures db/procedures
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
@@ -23,6 +24,7 @@ if (!File.Exists(Server.Db)) {
 		using var c = Server.Open(); using var cmd = c.CreateCommand();
 		cmd.CommandText = Server.Rewrite(Regex.Replace(File.ReadAllText(opt["schema"]), @"\b(n?varchar|n?char|n?text)\b(\s*\([^)]*\))?", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase));
 		cmd.ExecuteNonQuery();
+		if (opt.TryGetValue("data", out var data)) { cmd.CommandText = Server.Rewrite(File.ReadAllText(data), c); cmd.ExecuteNonQuery(); }
 	} catch { SqliteConnection.ClearAllPools(); File.Delete(Server.Db); throw; }
 }
 var listener = new TcpListener(IPAddress.Loopback, int.Parse(opt.GetValueOrDefault("port", "14330")));
@@ -96,6 +98,13 @@ static class Server {
 			for (int c; start < end; start = c + 1) { c = Close(s, start, true); c = Math.Min(c, end); items.Add(s[start..c]); if (c == end) break; }
 			items = items.Select(x => Regex.Replace(x, @"^(\s*)(\[\w+\]|[A-Za-z_]\w*)\s*=(?!=)\s*([\s\S]+?)(\s*)$", "$1$3 AS $2$4")).ToList();
 			s = s[..(i + 6)] + string.Join(",", items) + s[end..];
+			// ORDER BY name: SQL Server takes a selected column of that name first (s.id for "order by id" over joined tables).
+			end = Close(s, i + 6 + string.Join(",", items).Length, false, @"^(union|except|intersect|order\s+by)\b");
+			if ((m = Regex.Match(s[end..], @"^order\s+by\b", RegexOptions.IgnoreCase)).Success) {
+				int from = end + m.Length, to = Close(s, from, false, @"^(limit|offset|option|for)\b");
+				s = s[..from] + Regex.Replace(s[from..to], @"(?<=^|,)(\s*)\[?(\w+)\]?(?=\s*(asc|desc)?\s*(,|$))", o => items.Select(x => Regex.Match(x,
+					@"^\s*((\[\w+\]|\w+)\.\[?" + o.Groups[2].Value + @"\]?)\s*$", RegexOptions.IgnoreCase)).FirstOrDefault(c => c.Success) is Match col ? o.Groups[1].Value + " " + col.Groups[1].Value : o.Value, RegexOptions.IgnoreCase) + s[to..];
+			}
 		}
 		// INSERT ... VALUES (...) SELECT ...: T-SQL needs no separator between the two statements.
 		for (int i = 0; (m = Regex.Match(s[i..], @"\bVALUES\s*\(", RegexOptions.IgnoreCase)).Success;) {

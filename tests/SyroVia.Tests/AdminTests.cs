@@ -507,17 +507,21 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void ImportWordpressXML_TORRIRIA_makes_articles_of_the_staged_posts()
+        public void ImportWordpressXML_TORRIRIA_makes_articles_of_the_staged_posts_with_their_images_and_photos()
         {
-            int n = U(), website = 4000000 + n;
-            site.Sql("INSERT INTO [import-wordpress_torriria] (CMSName, DisplayNameHeadline, Keywords, WebsiteID, Byline, Content, WordpressPostID, StartPublishDate) VALUES "
-                + "(@a, 'Deer Season', 'deer', @w, 'admin', '<p>Deer</p>', @p, '2019-01-01'), (@b, 'Deer Season Again', 'deer', @w, 'jo', '<p>Again</p>', @p, '2019-01-01')",
-                "@a", "deer-" + n, "@b", "deer-" + n + "-z", "@w", website, "@p", n);
+            int n = U(), website = Add(100, "LinkLine", "site-" + n), type = Add(138, "LinkLine", "type-" + n), old = Add(302, "LinkLine, PhotoUrl", "old-" + n, "/content/articles/o-" + n + ".jpg");
+            site.Sql("INSERT INTO [import-wordpress_torriria] (CMSName, DisplayNameHeadline, Keywords, WebsiteID, Byline, Content, WordpressPostID, StartPublishDate, assignedarticlecontenttype, assignedarticlesubcontenttype) VALUES "
+                + "(@a, 'Deer Season', 'deer', @w, 'admin', '<p>Deer<img src=\"/d.jpg\"></p>', @p, '2019-01-01', @t, @t), (@b, 'Deer Season Again', 'deer', @w, 'jo', '<p>Again</p>', @p, '2019-01-01', @t, @t)",
+                "@a", "deer-" + n, "@b", "deer-" + n + "-z", "@w", website, "@p", old, "@t", type);
             site.GetText("/_Generator/ImportWordpressXML_TORRIRIA.aspx");
-            Assert.Equal("Deer Season||imported - jsmith - 12/4/2018 - torriria|<p>Deer</p>", Value("SELECT Headline || '|' || Byline || '|' || Owner || '|' || Story FROM stories "
-                + "WHERE Category = 302 AND LinkLine = @a AND intData2 = @w AND orig_id = @p", "@a", "deer-" + n, "@w", website, "@p", n));
+            Assert.Equal("Deer Season||imported - jsmith - 12/4/2018 - torriria|<p>Deer<img src=\"//content.media-cdn.example/channel/d.jpg\"></p>", Value("SELECT Headline || '|' || Byline || '|' || Owner || '|' || Story FROM stories "
+                + "WHERE Category = 302 AND LinkLine = @a AND intData2 = @w AND orig_id = @p", "@a", "deer-" + n, "@w", website, "@p", old));
             Assert.Equal("0|1", Value("SELECT (SELECT COUNT(*) FROM stories WHERE LinkLine = @b) || '|' || (SELECT COUNT(*) FROM import_article_temp WHERE cms_name = @b AND orig_id = @p)",
-                "@b", "deer-" + n + "-z", "@p", n));
+                "@b", "deer-" + n + "-z", "@p", old));
+            int article = Convert.ToInt32(Value("SELECT ID FROM stories WHERE Category = 302 AND LinkLine = @a", "@a", "deer-" + n));
+            var photo = site.Sql("SELECT ID, PhotoUrl1 FROM stories WHERE Category = 200 AND LinkLine = @l", "@l", "TORRIRIA - deer-" + n).Rows.Cast<DataRow>().Single();
+            Assert.Equal("//content.media-cdn.example/channel/content/articles/o-" + n + ".jpg", photo["PhotoUrl1"]);
+            Assert.Equal("1/1", Related(article, Convert.ToInt32(photo["ID"]), 200, 2));
         }
 
         [Fact]
@@ -551,8 +555,10 @@ namespace SyroVia.Tests
             const int gameAndFish = 181647;
             int n = U(), state = Add(124, "LinkLine, Headline, intData2", "state-" + n, "Statey" + n, gameAndFish), other = Add(124, "LinkLine, Headline, intData2", "state-b-" + n, "Otherstate" + n, gameAndFish);
             int article = Add(302, "LinkLine, intData2, Keywords", "gaf-" + n, gameAndFish, "deer, Statey" + n + ", hunting");
+            int first = Add(302, "LinkLine, intData2, Keywords", "gaf-first-" + n, gameAndFish, "Statey" + n + ", turkey");
             Assert.Contains("RelateArticlesToStates", site.GetText("/_Generator/RelateArticlesToStates.aspx"));
             Assert.Equal("1/1", Related(article, state, 124, 15));
+            Assert.Equal("1/1", Related(first, state, 124, 15));   // a state named first in the keywords
             Assert.Equal("0/", Related(article, other, 124, 15));
         }
 

@@ -170,6 +170,37 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void ChannelRequest_saves_the_viewers_requests()
+        {
+            string zip = Unique().ToString(), path = "/api/channelrequest/requestsave?network=belvitro&lastName=Lee&emailAddress=ann@127.0.0.1"
+                + "&provider=Dish&submittedFrom=1&country=US&state=FL&city=Miami&zip=" + zip + "&firstName=";
+            int first = (int)JToken.Parse(site.Http.PostAsync(path + "Ann", null).Result.Content.ReadAsStringAsync().Result);
+            int second = (int)JToken.Parse(site.Http.PostAsync(path + "Bob", null).Result.Content.ReadAsStringAsync().Result);
+            var rows = site.Sql("SELECT id, firstName, city, state FROM ChannelRequests WHERE zip = @z ORDER BY id", "@z", zip);
+            Assert.Equal(new[] { first + " Ann Miami FL", second + " Bob Miami FL" }, rows.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+        }
+
+        [Fact]
+        public void CompassMenuItem_saves_the_items_fields_and_order()
+        {
+            int n = Unique(), menu = Add(Menu.Category, "put-menu"), first = Add(MenuItems.Category, "first"), second = Add(MenuItems.Category, "second");
+            Relate(menu, first, MenuItems.Category, 0, 1);
+            Relate(menu, second, MenuItems.Category, 0, 2);
+            foreach (var item in new[] { new { id = first, sequence = 2 }, new { id = second, sequence = 1 } })
+            {
+                object rc = site.Sql("SELECT ID FROM RelatedContent WHERE ContentID = @m AND RelatedID = @r", "@m", menu, "@r", item.id).Rows[0][0];
+                string body = "{\"CompassMenuItemId\":" + item.id + ",\"relatedcontent_id\":" + rc + ",\"sequence\":" + item.sequence + ",\"title\":\"Item " + item.id
+                    + "\",\"alttext\":\"Alt " + n + "\",\"url\":\"/item\",\"cssclass\":\"hot\",\"targetwindow\":\"_blank\"}";
+                var response = site.Http.PutAsync("/api/compassmenuitem", new StringContent(body, Encoding.UTF8, "application/json")).Result;
+                Assert.Equal("\"\"", response.Content.ReadAsStringAsync().Result);
+            }
+            var rows = site.Sql("SELECT s.Title, s.Headline, s.URL, s.Byline, s.ColumnistPhoto FROM RelatedContent rc JOIN stories s ON s.ID = rc.RelatedID"
+                + " WHERE rc.ContentID = @m ORDER BY rc.Sequence", "@m", menu);
+            Assert.Equal(new[] { "Item " + second + " Alt " + n + " /item hot _blank", "Item " + first + " Alt " + n + " /item hot _blank" },
+                rows.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+        }
+
+        [Fact]
         public void ContentPage_answers_the_page_with_its_menu_and_promo()
         {
             int page = Add(ContentPage.Category, "about-us", "Headline", "About Us");
@@ -255,6 +286,40 @@ namespace SyroVia.Tests
             Assert.Equal("bass-type", (string)json["contenttypes_list"].Single()["cms_name"]);
             Assert.Equal(3, (int)json["listing_set"]["list_details"]["row_count"]);
             Assert.Equal(new[] { "Bass News 3", "Bass News 2" }, json["listing_set"]["article_listing"].Select(a => (string)a["link_headline"]));
+        }
+
+        [Fact]
+        public void ListingPage_videos_answers_a_page_of_the_listings_websites_videos()
+        {
+            int website = Add(Website.Category, "video-listing-site");
+            int page = Add(ListingPage.Category, "video-listing", "intData2", website);
+            for (int i = 1; i <= 2; i++) Add(Video.Category, "listed-video-" + i, "LargeSubhead, intData2, StartPublishDate", "Listed Video " + i, website, "2024-04-0" + i);
+            var json = Json("/api/listingpage/getvideosbylistingidstarttake?id=" + page + "&page=1&take=10");
+            Assert.Equal(new[] { "Listed Video 2", "Listed Video 1" }, json["video_list"].Select(v => (string)v["link_headline"]));
+        }
+
+        [Theory]
+        [InlineData("articlelisting/getarticlesrelatedtoitemrelatedtolisting?listing_page_id", 302)]
+        [InlineData("gallery/getgalleryrelatedtoitemrelatedtolisting?listing_page_id", 134)]
+        [InlineData("listingpage/getarticlesrelatedtoitemrelatedtolisting?listing_page_id", 302)]
+        [InlineData("listingpage/getlistingpagesbyrelatedtoitemrelatedtolisting?personality_id", 300)]
+        public void Items_related_to_an_item_related_to_a_listing_answer_the_page_asked_for(string path, int category)
+        {
+            int listing = Add(ListingPage.Category, "related-listing"), item = Add(ZALTEREX_Event.Category, "related-item");
+            Relate(listing, item, ZALTEREX_Event.Category);
+            for (int i = 1; i <= 2; i++) Relate(item, Add(category, "related-" + i, "LargeSubhead, StartPublishDate", "Related " + i, "2024-03-0" + i), category);
+            var json = Json("/api/" + path + "=" + listing + "&category_id_needed=" + category + "&category_id_item=" + ZALTEREX_Event.Category + "&start=1&take=10");
+            Assert.Equal(new[] { "Related 2", "Related 1" }, json.Select(a => (string)a["link_headline"]));
+        }
+
+        [Fact]
+        public void Events_related_answers_the_events_related_to_an_item()
+        {
+            int item = Add(ListingPage.Category, "events-page");
+            Relate(item, Add(ZALTEREX_Event.Category, "event-one"), ZALTEREX_Event.Category, 0, 1);
+            Relate(item, Add(ZALTEREX_Event.Category, "event-two"), ZALTEREX_Event.Category, 0, 2);
+            var json = Json("/api/events/getrelated?category=" + ZALTEREX_Event.Category + "&id=" + item);
+            Assert.Equal(new[] { "event-one", "event-two" }, json.Select(e => (string)e["cms_name"]));
         }
 
         [Fact]

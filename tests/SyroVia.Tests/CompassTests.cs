@@ -165,6 +165,16 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void VideoSearch_lists_the_article_content_types_of_the_website()
+        {
+            SignIn();
+            int website = Website(), type = Add(138, "vs-type-" + Unique(), "intData2", website), elsewhere = Add(138, "elsewhere", "intData2", Website());
+            string body = site.GetText("/Admin/video_search.aspx?website-id=" + website);
+            Assert.Contains("<div>" + type + " vs-type-", body);
+            Assert.DoesNotContain("<div>" + elsewhere + " ", body);
+        }
+
+        [Fact]
         public void SubContentDisplayName_saves_a_types_title_and_headline()
         {
             SignIn();
@@ -262,9 +272,10 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void PhotoPackListing_creates_a_pack_with_its_folder_and_opens_it()
+        public void PhotoPackListing_creates_a_pack_with_its_folder_and_opens_it_and_HistoryReport_lists_it()
         {
-            int user = SignIn(), website = Website();
+            string siteName;
+            int user = SignIn(), website = Website(out siteName);
             string name = "Spring Pack " + Unique(), path = "/Admin/PhotoPackListing.aspx?compass-user-id=" + user;
             var response = PostBack(path, site.GetText(path), "photoPackName", name, "keywords", "bass spring", "websiteSelect", website, "Next", "Next");
             var row = Row("SELECT ID, Filename, Byline, Owner FROM stories WHERE Category = 134 AND LinkLine = @n AND Keywords = 'bass spring' AND intData2 = @w", "@n", name, "@w", website);
@@ -273,6 +284,9 @@ namespace SyroVia.Tests
             Assert.True(Directory.Exists(PhotoPacks + row[2]), "the pack's folder");
             Assert.Equal(user.ToString(), row[3]);
             Assert.Equal("add", Value("SELECT action FROM compass_transaction_history WHERE compassID = @i AND userid = @u", "@i", row[0], "@u", user));
+            // The Compass item types of db/website.sql: the pack is a Gallery (134).
+            string history = site.GetText("/Admin/HistoryReport.aspx?compassid=" + row[0]);
+            Assert.Matches("<td>add</td><td>[^<]*</td><td>Ed Itor</td><td>" + siteName + "</td><td>Gallery</td><td>" + name + "</td>", history);
         }
 
         [Fact]
@@ -354,16 +368,17 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void VideoDetail_shows_the_video_with_its_articles_and_genres()
+        public void VideoDetail_shows_the_video_with_its_show_articles_and_genres()
         {
-            int website = Website(), video = Video(website, "Detail " + Unique()), genre = Add(112, "genre"), article = Add(302, "article");
+            int website = Website(), video = Video(website, "Detail " + Unique()), genre = Add(112, "genre"), article = Add(302, "article"), show = Add(306, "show", "Title", "Bass Show");
             Relate(video, genre, 112, 2);
             Relate(article, video, 202, 8);
+            Relate(show, video, 202, 10);
             string body = site.GetText("/Admin/video-detail.aspx?video-id=" + video);
             Assert.Contains("<h1>Detail ", body);
             Assert.Contains("<h2>Articles</h2><div>" + article + " ", body);
             Assert.Contains("<h2>Genres</h2><div>" + genre + " ", body);
-            Assert.Contains("<h2>Shows</h2>None found.", body);
+            Assert.Contains("<h2>Shows</h2><div>" + show + " Bass Show</div>", body);
         }
 
         [Fact]
@@ -484,12 +499,6 @@ namespace SyroVia.Tests
             Assert.Equal(new[] { "k2", "v2" }, Row("SELECT [Key], [Value] FROM GroupSettings WHERE [Group] = @g", "@g", group));
             Assert.Equal("1", Body(Api(HttpMethod.Delete, "/api/GroupSettings", "{\"key\":\"k2\",\"group\":\"" + group + "\"}")));
             Assert.Equal("0", Value("SELECT COUNT(*) FROM GroupSettings WHERE [Group] = @g", "@g", group));
-        }
-
-        [Fact]
-        public void CompassMenuItem_api_answers_a_put_with_an_empty_message()
-        {
-            Assert.Equal("\"\"", Body(Api(HttpMethod.Put, "/api/CompassMenuItem", "{\"CompassMenuItemId\":1,\"title\":\"x\"}")));
         }
 
         [Fact]

@@ -169,10 +169,13 @@ namespace SyroVia.Tests
                 "@g", "whats-on-" + n, "@t", Path.GetTempPath(), "@u", schedule);
             foreach (string day in new[] { "MONDAYS", "TUESDAYS", "WEDNESDAYS", "THURSDAYS", "FRIDAYS", "SATURDAYS", "SUNDAYS" })
                 Add(142, "primetime", "intData2, StringData9, Date1", website, day, "2024-01-01 19:00");
-            string body = Text(site.Magazine, "/HomepageWhatsOnSeeMore.aspx?websiteid=" + website + "&take=1&page=2");
+            string body = Text(site.Magazine, "/HomepageWhatsOnSeeMore.aspx?websiteid=" + website + "&take=1&page=1");
             Assert.Matches("<h3><a href = '/show/[^']*/" + show + "'>Bass Nights " + n + "</a></h3>\\s*<p class='by-line'>MON 8:30PM</p>", body);
             Assert.DoesNotContain("Late Bass", body);
             Assert.DoesNotContain("Morning Bass", body);
+            body = Text(site.Magazine, "/HomepageWhatsOnSeeMore.aspx?websiteid=" + website + "&take=1&page=2");
+            Assert.Matches("<div class='grid-item' id='endrequest'>(?s:.)*Late Bass " + n + "</a></h3>\\s*<p class='by-line'>MON 9:00PM</p>", body);
+            Assert.DoesNotContain("Bass Nights", body);
         }
     }
 }

@@ -205,7 +205,13 @@ namespace SyroVia.Tests
             string request = "/channelfinder/" + zip + "?channel=requestform&provider=River+TV";
             Assert.DoesNotContain("first_name", body);
             Assert.Matches("River TV\\s*No\\s*<a href='" + Regex.Escape(request) + "'>Request syrovia</a>", body);
-            Assert.Contains("first_name", site.GetText(request));
+            string form = site.GetText(request);
+            var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
+                .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            foreach (var f in new[] { "first_name=Ann", "last_name=Angler", "email=ann@example.test", "city=Lakeville", "RequestContinue=Continue" })
+                fields[Regex.Match(form, "name=\"((?:[^\"]*\\$)?" + f.Split('=')[0] + ")\"").Groups[1].Value] = f.Split('=')[1];
+            // The request form goes to K2 (the stand-in answers SUCCESS to a known client with an email and a zip code).
+            Assert.EndsWith("&submitted=SUCCESS", Location(site.Http.PostAsync(request, new FormUrlEncodedContent(fields)).Result));
         }
 
         [Theory]
@@ -225,7 +231,11 @@ namespace SyroVia.Tests
         {
             int n = Unique(), show = Add(306, "sponsored-show", "Title, intData2", "Sponsored " + n, 1);
             int content = Add(304, "sponsor", "Headline, Story", "Sponsor " + n, "<p>Brought to you by " + n + ".</p>");
-            Assert.Contains("<p>Brought to you by " + n + ".</p>", site.GetText("/onlineexclusivesponsors/sponsored/" + show + "/" + content));
+            int other = Add(304, "social", "Headline, Story", "Social " + n, "<p>Follow us " + n + ".</p>");
+            Relate(show, content, 304, 9);
+            Relate(show, other, 304, 11, 1);
+            Assert.Contains("<p>Brought to you by " + n + ".</p>", site.GetText("/onlineexclusivesponsors/sponsored/" + show + "/0"));
+            Assert.Contains("<p>Follow us " + n + ".</p>", site.GetText("/onlineexclusivesponsors/sponsored/" + show + "/" + other));
         }
 
         [Fact]
@@ -422,11 +432,17 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void ArticleSearch_answers_only_its_token()
+        public void ArticleSearch_answers_its_token_the_articles_of_a_product()
         {
             Assert.Equal("Token is invalid.  Please try again.", site.GetText("/ArticleSearch.aspx?ast=wrong").Trim());
             Assert.StartsWith("No articles found.", site.GetText("/ArticleSearch.aspx?ast=local-search-token").Trim());
             Assert.Equal("", site.GetText("/ArticleSearch.aspx?ast=local-search-token&pid=NO-SUCH-SKU-" + Unique()).Trim());
+            int n = Unique(), type = Add(138, "gear-type"), product = Add(416, "reel", "StringData3, StringData4", "SKU-" + n, "MODEL-" + n);
+            Relate(Add(114, "gear-genre"), type, 138, 3);
+            int[] articles = { Article("Reel Review " + n, "x", 1, "intData8", type), Article("Reel Care " + n, "x", 1, "intData8", type) };
+            foreach (int a in articles) Relate(a, product, 416);
+            foreach (string q in new[] { "pid=SKU-" + n, "mid=MODEL-" + n, "pid=SKU-" + n + "&mid=MODEL-" + n })
+                Assert.Equal(articles, JObject.Parse(site.GetText("/ArticleSearch.aspx?ast=local-search-token&" + q))["articles"].Select(a => (int)a["article-id"]).OrderBy(i => i));
         }
 
         [Fact]

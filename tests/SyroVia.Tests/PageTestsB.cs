@@ -172,8 +172,11 @@ namespace SyroVia.Tests
         public void showcontent_shows_the_content_page_of_the_show()
         {
             int n = Unique(), show = Show("Content Show " + n), content = Add(304, "sponsor", "Headline, LargeSubhead, Story, intData2", "Sponsor", "Sponsors", "Sponsor story " + n, 1);
+            int social = Add(304, "social", "Headline, LargeSubhead, Story, intData2", "Social", "Social", "Social story " + n, 1);
             Relate(show, content, 304, 9);
-            Assert.Contains("Sponsor story " + n, Text("/showcontent.aspx?show-id=" + show + "&content-id=" + content));
+            Relate(show, social, 304, 11, 2);
+            Assert.Contains("Sponsor story " + n, Text("/showcontent.aspx?show-id=" + show));
+            Assert.Contains("Social story " + n, Text("/showcontent.aspx?show-id=" + show + "&content-id=" + social));
         }
 
         [Theory]
@@ -296,7 +299,7 @@ namespace SyroVia.Tests
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             site.Sql("INSERT INTO stories (ID, Category, Headline, SubTitle, URL) VALUES (1262, 100, 'DalmeDex', 'Network', '127.0.0.1:8080')");
             Add(306, "show", "Title, StringData14, intData2, URL", "Sched Show " + n, "Sched Show " + n, 1262, "sched-show");
-            site.Sql("INSERT INTO Schedule (websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description) VALUES (1262, @d, '20:00:00', @s, @e, 'x'), (1262, @d, '21:00:00', @u, 'Lost', 'x')",
+            site.Sql("INSERT INTO Schedule (websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description) VALUES (1262, @d, '20:00:00', @s, @e, 'x'), (1262, @d, '21:00', @u, 'Lost', 'x')",
                 "@d", today, "@s", "Sched Show " + n, "@e", "Spawning " + n, "@u", "Unknown Show " + n);
             string xml = Text("/schedulepage.aspx?websiteid=1262&reset=1");
             Assert.Matches("<showing><showTime>[^<]* 20:00:00</showTime>.*?<title>Sched Show " + n + "</title><new></new><episodeTitle>Spawning " + n + "</episodeTitle>", xml);

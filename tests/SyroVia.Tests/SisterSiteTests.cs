@@ -220,9 +220,16 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void AkamaiFormTest_page_answers_with_its_head()
+        public void AkamaiFormTest_posts_the_notification_it_is_given_to_the_premium_handler()
         {
-            Assert.Contains("<head", site.GetText("/Admin/AkamaiFormTest.aspx"));
+            string file = "form" + Guid.NewGuid().ToString("N");
+            var form = System.Text.RegularExpressions.Regex.Match(site.GetText("/Admin/AkamaiFormTest.aspx"),
+                "<form method=\"post\" action=\"\\.\\./([^\"]+)\" enctype=\"text/plain\"><textarea name=\"([^\"]+)\">([^<]+)</textarea>");
+            string text = WebUtility.HtmlDecode(form.Groups[3].Value).Replace("\"status\": \"\"", "\"status\": \"failed\"").Replace("\"sourceFileName\": \"\"", "\"sourceFileName\": \"" + file + ".mp4\"");
+            // a browser sends a text/plain form as name=value and a line break
+            var sent = site.Http.PostAsync("/" + form.Groups[1].Value, new StringContent(WebUtility.HtmlDecode(form.Groups[2].Value) + "=" + text + "\r\n", Encoding.UTF8, "text/plain")).Result;
+            Assert.Equal(HttpStatusCode.OK, sent.StatusCode);
+            Assert.Equal("failed", CallbackRow(file)["status"]);
         }
     }
 }

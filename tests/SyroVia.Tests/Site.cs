@@ -42,7 +42,7 @@ namespace SyroVia.Tests
             foreach (int port in new[] { 14330, 8091, 8093, 8094, 8080, 8081, 8082 })
                 if (Listening(port)) throw new InvalidOperationException("port " + port + " is taken: stop the running site (./run start) first");
             string db = Path.Combine(Path.GetTempPath(), "syrovia-test-" + Guid.NewGuid().ToString("N") + ".db");
-            Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --procedures db/procedures");
+            Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll --port 14330 --db " + db + " --schema db/schema.sql --data db/website.sql --procedures db/procedures");
             WaitForPort(14330);
             SeedWebsite();
             SeedDeployments();
@@ -95,27 +95,19 @@ namespace SyroVia.Tests
         }
 
         /// <summary>
-        /// The site's own website, web.config's WebsiteId 1 (the first row of the new database): a network site on SiteMaster_Network
-        /// with its settings group (the keys that BasePage and the master read, and its schedule feeds: files of the magazine copy's web
-        /// root, their disk copy in the host's folder; its data cached for the whole run, as pages keep it in the shared cache), a main
-        /// menu with a Shows item, a footer menu with a Schedule item, a sub genre (the shows listing reads one),
-        /// its network home page, its image folder (the AMP master reads it) and the content page of its channel finder.
+        /// The site's own website, web.config's WebsiteId 1, is laid in by the stand-in from db/website.sql as the start does (its
+        /// website row on SiteMaster_Network, settings group, main and footer menus, network home page, channel finder content page,
+        /// and the Compass item types). On top of it, what only the tests need: its schedule feeds (files of the magazine copy's
+        /// web root, their disk copy in the host's folder), its caches (pages kept for a second, its data for the whole run, as
+        /// pages keep it in the shared cache), and a sub genre (the shows listing reads one).
         /// </summary>
-        void SeedWebsite() => Sql(@"INSERT INTO stories (ID, Category, LinkLine, Headline, Title, SubTitle, StringData14, Association, URL, StringData3, StringData16, StringData7)
-              VALUES (1, 100, 'syrovia', 'SyroVia', 'SyroVia', 'Network', '/SiteMaster_Network.Master', 'syrovia', '127.0.0.1:8080', '{{copyright}} SyroVia', '/img', 'belvitro');
-            INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'searchurl', '/Search-Results.aspx'), ('syrovia', 'cookieID', '0'),
-              ('syrovia', 'termsID', '0'), ('syrovia', 'privacyID', '0'), ('syrovia', 'http_status', 'http'), ('syrovia', 'schedule_feed_baseURL', ''),
-              ('syrovia', 'Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Long_Page_Output_Cache_In_Seconds', '1'), ('syrovia', 'Query_Data_Cache_In_Seconds', '86400'),
-              ('syrovia', 'schedule_file_path', 'schedule-copy.json'), ('syrovia', 'schedule_url', 'http://127.0.0.1:8081/schedule.json'),
-              ('syrovia', 'resetschedule_url', 'http://127.0.0.1:8081/'), ('syrovia', 'resetschedule_feed_baseURL', 'http://127.0.0.1:8081/reset-schedule.json?day=');
-            INSERT INTO stories (ID, Category, LinkLine, Headline, URL) VALUES (2, 102, 'main-menu', 'Main', NULL), (3, 104, 'shows-item', 'Shows', '/shows'),
-              (4, 102, 'footer-menu', 'Watch', NULL), (5, 104, 'schedule-item', 'Schedule', '/schedule'), (6, 114, 'bass-fishing', 'Bass Fishing', NULL);
-            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 2, 102, 0, 0), (2, 3, 104, 0, 0),
-              (1, 4, 102, 1, 0), (4, 5, 104, 0, 0), (1, 6, 114, 0, 0);
-            INSERT INTO stories (ID, Category, LinkLine, Headline, Title) VALUES (7, 328, 'network-home', 'SyroVia Home', 'SyroVia Outdoor Television'),
-              (8, 304, 'channel-finder', 'Find Our Channel', 'Channel Finder');
-            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 7, 328, 0, 0);
-            INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'Channel_Finder_Content_ID', '8')");
+        void SeedWebsite() => Sql(@"INSERT INTO GroupSettings ([Group], [Key], [Value]) VALUES ('syrovia', 'schedule_file_path', 'schedule-copy.json'),
+              ('syrovia', 'schedule_url', 'http://127.0.0.1:8081/schedule.json'), ('syrovia', 'resetschedule_url', 'http://127.0.0.1:8081/'),
+              ('syrovia', 'resetschedule_feed_baseURL', 'http://127.0.0.1:8081/reset-schedule.json?day=');
+            UPDATE GroupSettings SET [Value] = CASE [Key] WHEN 'Query_Data_Cache_In_Seconds' THEN '86400' ELSE '1' END
+              WHERE [Group] = 'syrovia' AND [Key] IN ('Page_Output_Cache_In_Seconds', 'Long_Page_Output_Cache_In_Seconds', 'Query_Data_Cache_In_Seconds');
+            INSERT INTO stories (ID, Category, LinkLine, Headline) VALUES (9, 114, 'bass-fishing', 'Bass Fishing');
+            INSERT INTO RelatedContent (ContentID, RelatedID, ContentType, SubContentType, Sequence) VALUES (1, 9, 114, 0, 0)");
 
         /// <summary>
         /// The websites of the magazine and portal deployments (Deploy): magazine 50 on SiteMaster_Magazine with its magazine home page 51 (and its feed sections' labels,

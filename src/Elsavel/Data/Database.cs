@@ -245,11 +245,16 @@ namespace Elsavel.Data
 		}
 
 		/// <summary>
-		/// Always returns 0 and touches neither the database nor its arguments.
+		/// Stores the channel request in ChannelRequests and returns the new row's id.
 		/// </summary>
 		public int SaveRequestForm(string network, string firstName, string lastName, string emailAddress, string provider, string submittedFrom, string country, string zip, string city, string state)
 		{
-			return 0;
+			return this.Query(@"INSERT INTO ChannelRequests (network, firstName, lastName, emailAddress, provider, submittedFrom, country, zip, city, state)
+				VALUES (@network, @firstName, @lastName, @emailAddress, @provider, @submittedFrom, @country, @zip, @city, @state); SELECT SCOPE_IDENTITY()")
+				.Parameter("@network", network).Parameter("@firstName", firstName).Parameter("@lastName", lastName).Parameter("@emailAddress", emailAddress)
+				.Parameter("@provider", provider).Parameter("@submittedFrom", submittedFrom).Parameter("@country", country).Parameter("@zip", zip)
+				.Parameter("@city", city).Parameter("@state", state)
+				.GetTable().Rows[0][0].ToInt();
 		}
 
 		/// <summary>

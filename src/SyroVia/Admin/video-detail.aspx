@@ -6,7 +6,7 @@
 <% if (videoItem != null) { %><h1><%: videoItem.display_name_headline %></h1><p><%: videoItem.teaser %></p><% } %>
 <%= season_episode_html %>
 <asp:Panel ID="panel_not_found" runat="server" Visible="false">Video not found.</asp:Panel>
-<h2>Shows</h2><asp:Repeater ID="ShowsRepeater" runat="server"><ItemTemplate><div><%# Eval("id") %> <%# HttpUtility.HtmlEncode(Eval("display_name_headline") + "") %></div></ItemTemplate></asp:Repeater><asp:Literal ID="ShowsNoneFound" runat="server" Visible="false" Text="None found." />
+<h2>Shows</h2><asp:Repeater ID="ShowsRepeater" runat="server"><ItemTemplate><div><%# Eval("id") %> <%# HttpUtility.HtmlEncode(Eval("Title") + "") %></div></ItemTemplate></asp:Repeater><asp:Literal ID="ShowsNoneFound" runat="server" Visible="false" Text="None found." />
 <h2>Articles</h2><asp:Repeater ID="ArticlesRepeater" runat="server"><ItemTemplate><div><%# Eval("id") %> <%# HttpUtility.HtmlEncode(Eval("display_name_headline") + "") %></div></ItemTemplate></asp:Repeater><asp:Literal ID="ArticleNoneFound" runat="server" Visible="false" Text="None found." />
 <h2>Genres</h2><asp:Repeater ID="GenreRepeater" runat="server"><ItemTemplate><div><%# Eval("id") %> <%# HttpUtility.HtmlEncode(Eval("page_title") + "") %></div></ItemTemplate></asp:Repeater><asp:Literal ID="GenreNoneFound" runat="server" Visible="false" Text="None found." />
 <h2>Sub genres</h2><asp:Repeater ID="SubGenreRepeater" runat="server"><ItemTemplate><div><%# Eval("id") %> <%# HttpUtility.HtmlEncode(Eval("page_title") + "") %></div></ItemTemplate></asp:Repeater><asp:Literal ID="SubGenreRepeaterNoneFound" runat="server" Visible="false" Text="None found." />

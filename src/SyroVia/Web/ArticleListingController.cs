@@ -78,7 +78,7 @@ namespace SyroVia.Web
                 List<Elsavel.Data.ArticleListing> gallery = new List<Elsavel.Data.ArticleListing>();
 
                 ArticleListingService service = new ArticleListingService();
-                gallery = service.GetArticlesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, start, take);
+                gallery = service.GetArticlesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, take, start);
 
                 // An empty result is reported as a failure, so clients see a FAILED item instead
                 // of an empty list.

@@ -208,11 +208,10 @@ namespace SyroVia.Web
         {
             CSharpCodeProvider codeProvider = new CSharpCodeProvider();
             CompilerParameters cParams = new CompilerParameters();
-            cParams.ReferencedAssemblies.Add("system.dll");
-            cParams.ReferencedAssemblies.Add("system.xml.dll");
-            cParams.ReferencedAssemblies.Add("system.data.dll");
-            // This absolute path must exist on the host, or every Eval call fails to compile.
-            cParams.ReferencedAssemblies.Add(@"C:\source\MelsaFen\EvleTraWeb\EvleTraWeb\EvleTraWeb\bin\EvleTra.Web.dll");
+            cParams.ReferencedAssemblies.Add("System.dll");
+            cParams.ReferencedAssemblies.Add("System.Xml.dll");
+            cParams.ReferencedAssemblies.Add("System.Data.dll");
+            cParams.ReferencedAssemblies.Add(typeof(Elsavel.Data.Database).Assembly.Location);
             cParams.CompilerOptions = "/t:library";
             cParams.GenerateInMemory = true;
 

@@ -119,9 +119,7 @@ namespace SyroVia.Web
                 List<Gallery> gallery_list = new List<Gallery>();
 
                 GalleryService cs = new GalleryService();
-                // The arguments are passed by position. The service's last two parameters are
-                // named take and page.
-                gallery_list = cs.GetGalleryByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, start, take);
+                gallery_list = cs.GetGalleryByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, take, start);
 
                 if (gallery_list == null || gallery_list.Count == 0)
                 {

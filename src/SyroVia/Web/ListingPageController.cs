@@ -1496,8 +1496,8 @@ namespace SyroVia.Web
 
 
         /// <summary>
-        /// Loads only the content type and sub content type lists. video_list is always returned
-        /// empty, and page and take are not used.
+        /// Loads only the content type and sub content type lists and the page of videos that
+        /// GetFull's "Videos" listing reads.
         /// </summary>
         public ListingPage GetVideosByListingIDSTartTake(int id
             , int page
@@ -1534,7 +1534,14 @@ namespace SyroVia.Web
                     p.subcontenttypes_list = a4;
                 }
 
-                p.video_list = new List<Video>();
+                p.video_list = db.Sproc("[get_video_by_genre_orderby]")
+                    .Parameter("@websiteid", p.website)
+                    .Parameter("@genreid", 0)
+                    .Parameter("@take", take)
+                    .Parameter("@page", page)
+                    .Parameter("@orderby", p.listing_order)
+                    .GetTable()
+                    .ToVideosPremiumFilter();
             }
             catch (Exception ex)
             {
@@ -1672,7 +1679,7 @@ namespace SyroVia.Web
             {
                 List<ArticleListing> ps = new List<ArticleListing>();
                 ArticleListingService personalityApi = new ArticleListingService();
-                ps = personalityApi.GetArticlesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, start, take);
+                ps = personalityApi.GetArticlesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, listing_page_id, take, start);
 
                 // An empty result is treated as an error, so callers always get at least one item.
                 // On failure that item is a marker with link_headline "FAILED" and the message in
@@ -1706,7 +1713,7 @@ namespace SyroVia.Web
             {
                 List<ListingPage> ps = new List<ListingPage>();
                 ListingPageService personalityApi = new ListingPageService();
-                ps = personalityApi.GetListingPagesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, personality_id, start, take);
+                ps = personalityApi.GetListingPagesByRelatedToItemRelatedToListing(category_id_needed, category_id_item, personality_id, take, start);
 
                 // As above, an empty result becomes a single "FAILED" marker page instead of an
                 // empty list.

@@ -43,6 +43,7 @@ namespace SyroVia.Web
                 shows.sponsor_list = db.GetRelated(ContentPage.Category, shows.ID, 9).ToContentPages();
                 shows.show_list = db.GetRelated(Show.Category, shows.ID, 10).ToShows();
                 shows.social_list = db.GetRelated(ContentPage.Category, shows.ID, 11).ToContentPages();
+                shows.content_list = db.GetRelated(ContentPage.Category, shows.ID, -1).ToContentPages();
                 shows.promo_list = db.GetRelated(Promo.Category, shows.ID, 12).ToPromos();
                 shows.live_stream_list = db.GetRelated(LiveStream.Category, shows.ID, 16).ToLiveStreams();
                 shows.warmode_promo = db.GetRelated(Promo.Category, shows.ID, 18).ToPromo();
@@ -151,6 +152,7 @@ namespace SyroVia.Web
                 shows.sponsor_list = db.GetRelated(ContentPage.Category, shows.ID, 9).ToContentPages();
                 shows.show_list = db.GetRelated(Show.Category, shows.ID, 10).ToShows();
                 shows.social_list = db.GetRelated(ContentPage.Category, shows.ID, 11).ToContentPages();
+                shows.content_list = db.GetRelated(ContentPage.Category, shows.ID, -1).ToContentPages();
                 shows.promo_list = db.GetRelated(Promo.Category, shows.ID, 12).ToPromos();
                 shows.live_stream_list = db.GetRelated(LiveStream.Category, shows.ID, 16).ToLiveStreams();
                 shows.warmode_promo = db.GetRelated(Promo.Category, shows.ID, 18).ToPromo();
@@ -284,6 +286,7 @@ namespace SyroVia.Web
                 show.sponsor_list = db.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
                 show.show_list = db.GetRelated(Show.Category, show.ID, -1).ToShows();
                 show.social_list = db.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
+                show.content_list = db.GetRelated(ContentPage.Category, show.ID, -1).ToContentPages();
                 show.promo_list = db.GetRelated(Promo.Category, show.ID, 12).ToPromos();
                 show.live_stream_list = db.GetRelated(LiveStream.Category, show.ID, 16).ToLiveStreams();
                 show.main_menu_item = db.GetRelated(MenuItems.Category,show.ID,14).ToMenuItems();
@@ -329,6 +332,7 @@ namespace SyroVia.Web
                     show.sponsor_list = db.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
                     show.show_list = db.GetRelated(Show.Category, show.ID, -1).ToShows();
                     show.social_list = db.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
+                    show.content_list = db.GetRelated(ContentPage.Category, show.ID, -1).ToContentPages();
                     show.promo_list = db.GetRelated(Promo.Category, show.ID, 12).ToPromos();
                     show.live_stream_list = db.GetRelated(LiveStream.Category, show.ID, 16).ToLiveStreams();
                     show.main_menu_item = db.GetRelated(MenuItems.Category, show.ID, 14).ToMenuItems();

@@ -43,10 +43,9 @@ namespace SyroVia._Generator
                 i.article_keywords = row["keywords"].ToString();
 
                 foreach (StateProvince  sp in listStates) {
-                    // The test is > 0, so a state name at the very start of the keywords is not
-                    // matched. The match is a plain substring search, so one state name contained
+                    // The match is a plain substring search, so one state name contained
                     // in a longer one also matches.
-                    if (i.article_keywords.IndexOf(sp.State)>0)
+                    if (i.article_keywords.IndexOf(sp.State)>=0)
                     {
                         Database.Sproc("relate").Parameter("@RelatedId", sp.id)
                            .Parameter("@RelatedCategory", StateProvince.Category)
