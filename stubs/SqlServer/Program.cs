@@ -97,13 +97,15 @@ static class Server {
 			var items = new List<string>();
 			for (int c; start < end; start = c + 1) { c = Close(s, start, true); c = Math.Min(c, end); items.Add(s[start..c]); if (c == end) break; }
 			items = items.Select(x => Regex.Replace(x, @"^(\s*)(\[\w+\]|[A-Za-z_]\w*)\s*=(?!=)\s*([\s\S]+?)(\s*)$", "$1$3 AS $2$4")).ToList();
-			s = s[..(i + 6)] + string.Join(",", items) + s[end..];
+			string list = string.Join(",", items);
+			s = s[..(i + 6)] + list + s[end..];
 			// ORDER BY name: SQL Server takes a selected column of that name first (s.id for "order by id" over joined tables).
-			end = Close(s, i + 6 + string.Join(",", items).Length, false, @"^(union|except|intersect|order\s+by)\b");
+			end = Close(s, i + 6 + list.Length, false, @"^(union|except|intersect|order\s+by)\b");
 			if ((m = Regex.Match(s[end..], @"^order\s+by\b", RegexOptions.IgnoreCase)).Success) {
 				int from = end + m.Length, to = Close(s, from, false, @"^(limit|offset|option|for)\b");
-				s = s[..from] + Regex.Replace(s[from..to], @"(?<=^|,)(\s*)\[?(\w+)\]?(?=\s*(asc|desc)?\s*(,|$))", o => items.Select(x => Regex.Match(x,
-					@"^\s*((\[\w+\]|\w+)\.\[?" + o.Groups[2].Value + @"\]?)\s*$", RegexOptions.IgnoreCase)).FirstOrDefault(c => c.Success) is Match col ? o.Groups[1].Value + " " + col.Groups[1].Value : o.Value, RegexOptions.IgnoreCase) + s[to..];
+				string Selected(Match o) => items.Select(x => Regex.Match(x, @"^\s*((\[\w+\]|\w+)\.\[?" + o.Groups[2].Value + @"\]?)\s*$", RegexOptions.IgnoreCase))
+					.FirstOrDefault(c => c.Success) is Match col ? o.Groups[1].Value + " " + col.Groups[1].Value : o.Value;
+				s = s[..from] + Regex.Replace(s[from..to], @"(?<=^|,)(\s*)\[?(\w+)\]?(?=\s*(asc|desc)?\s*(,|$))", Selected, RegexOptions.IgnoreCase) + s[to..];
 			}
 		}
 		// INSERT ... VALUES (...) SELECT ...: T-SQL needs no separator between the two statements.

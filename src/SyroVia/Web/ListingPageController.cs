@@ -949,17 +949,7 @@ namespace SyroVia.Web
                 }
                 else if (p.listing_type == "Videos")
                 {
-                    List<Video> vs = new List<Video>();
-                    vs = db.Sproc("[get_video_by_genre_orderby]")
-                        .Parameter("@websiteid", p.website)
-                        .Parameter("@genreid", 0)
-                        .Parameter("@take", take)
-                        .Parameter("@page", page)
-                        .Parameter("@orderby", p.listing_order)
-                        .GetTable()
-                        .ToVideosPremiumFilter();
-
-                    p.video_list = vs;
+                    p.video_list = GetWebsiteVideos(p, take, page);
                 }
                 else if (p.listing_type == "Podcasts")
                 {
@@ -1496,6 +1486,21 @@ namespace SyroVia.Web
 
 
         /// <summary>
+        /// A page of the listing's website's videos in the listing's order: the "Videos" listing.
+        /// </summary>
+        List<Video> GetWebsiteVideos(ListingPage p, int take, int page)
+        {
+            return db.Sproc("[get_video_by_genre_orderby]")
+                .Parameter("@websiteid", p.website)
+                .Parameter("@genreid", 0)
+                .Parameter("@take", take)
+                .Parameter("@page", page)
+                .Parameter("@orderby", p.listing_order)
+                .GetTable()
+                .ToVideosPremiumFilter();
+        }
+
+        /// <summary>
         /// Loads only the content type and sub content type lists and the page of videos that
         /// GetFull's "Videos" listing reads.
         /// </summary>
@@ -1534,14 +1539,7 @@ namespace SyroVia.Web
                     p.subcontenttypes_list = a4;
                 }
 
-                p.video_list = db.Sproc("[get_video_by_genre_orderby]")
-                    .Parameter("@websiteid", p.website)
-                    .Parameter("@genreid", 0)
-                    .Parameter("@take", take)
-                    .Parameter("@page", page)
-                    .Parameter("@orderby", p.listing_order)
-                    .GetTable()
-                    .ToVideosPremiumFilter();
+                p.video_list = GetWebsiteVideos(p, take, page);
             }
             catch (Exception ex)
             {
