@@ -206,12 +206,20 @@ namespace SyroVia.Tests
             Assert.DoesNotContain("first_name", body);
             Assert.Matches("River TV\\s*No\\s*<a href='" + Regex.Escape(request) + "'>Request syrovia</a>", body);
             string form = site.GetText(request);
+            Assert.Contains("<option value=\"OR\">Oregon</option>", form);
             var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
                 .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
-            foreach (var f in new[] { "first_name=Ann", "last_name=Angler", "email=ann@example.test", "city=Lakeville", "RequestContinue=Continue" })
+            foreach (var f in new[] { "first_name=Ann", "last_name=Angler", "email=ann@example.test", "city=Lakeville", "state=OR", "RequestContinue=Continue" })
                 fields[Regex.Match(form, "name=\"((?:[^\"]*\\$)?" + f.Split('=')[0] + ")\"").Groups[1].Value] = f.Split('=')[1];
             // The request form goes to K2 (the stand-in answers SUCCESS to a known client with an email and a zip code).
-            Assert.EndsWith("&submitted=SUCCESS", Location(site.Http.PostAsync(request, new FormUrlEncodedContent(fields)).Result));
+            string success = Location(site.Http.PostAsync(request, new FormUrlEncodedContent(fields)).Result);
+            Assert.EndsWith("&submitted=SUCCESS", success);
+            // It sends the city and the state typed in the form as K2's CITY and STATE (the stand-in's lines reach K2Requests a moment later).
+            Func<string, bool> sent = x => x.Contains("<EMAILADDRESS>ann@example.test</EMAILADDRESS>") && x.Contains("<ZIPCODE>" + zip + "</ZIPCODE>")
+                && x.Contains("<CITY>Lakeville</CITY>") && x.Contains("<STATE>OR</STATE>");
+            for (int i = 0; i < 50 && !site.K2Requests.Any(sent); i++) System.Threading.Thread.Sleep(100);
+            Assert.Contains(site.K2Requests, x => sent(x));
+            Assert.Contains("<p>Thank you. Your request has been sent.</p>", site.GetText(success));
         }
 
         [Theory]

@@ -27,10 +27,10 @@ namespace SyroVia.Tests
         int Show(int website, string title) => Id("INSERT INTO stories (Category, intData2, Title, StringData14, PhotoUrl2, StringData9, URL) " +
             "VALUES (306, @w, @t, @t, ' /img/' || @t || '.jpg ', '/show/' || @t, @t)", "@w", website, "@t", title);
 
-        void Airing(int website, DateTime at, string show, string episode) => site.Sql("INSERT INTO Schedule (sch_ID, websiteID, sch_Date, " +
-            "sch_DayOfWeek, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description, sch_IsFirstAiring) VALUES (@id, @w, @d, @dow, @t, @s, @e, @e, 1)",
+        void Airing(int website, DateTime at, string show, string episode, bool first = true) => site.Sql("INSERT INTO Schedule (sch_ID, websiteID, sch_Date, " +
+            "sch_DayOfWeek, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description, sch_IsFirstAiring) VALUES (@id, @w, @d, @dow, @t, @s, @e, @e, @f)",
             "@id", Guid.NewGuid().ToString("N"), "@w", website, "@d", at.ToString("yyyy-MM-dd"), "@dow", at.ToString("ddd", En),
-            "@t", at.ToString("HH:mm:ss"), "@s", show, "@e", episode);
+            "@t", at.ToString("HH:mm:ss"), "@s", show, "@e", episode, "@f", first);
 
         JArray Feed(string path) => JArray.Parse(site.GetText(path));
 
@@ -67,10 +67,13 @@ namespace SyroVia.Tests
         }
 
         [Fact]
-        public void DalmeDex_resetschedulerss_lists_the_days_coming_airings_of_known_shows()
+        public void DalmeDex_resetschedulerss_lists_the_days_coming_airings_of_known_shows_first_airings_as_new()
         {
             int show = Week(9102, "Dalme-Hunting");
-            AssertAiring(Assert.Single(Feed("/DalmeDex/resetschedulerss.aspx?websiteid=9102&dow=" + Dow)), show, "Dalme-Hunting", "Bass at dawn");
+            Airing(9102, Tomorrow.AddHours(1), "Dalme-Hunting", "Repeat", first: false);
+            var feed = Feed("/DalmeDex/resetschedulerss.aspx?websiteid=9102&dow=" + Dow);
+            AssertAiring(feed[0], show, "Dalme-Hunting", "Bass at dawn");
+            Assert.Equal(new[] { "Bass at dawn YES", "Repeat NO" }, feed.Select(e => e["EpisodeTitle"] + " " + e["IsNewEpisode"]));
         }
 
         [Fact]

@@ -28,6 +28,8 @@ namespace SyroVia.Tests
         public readonly string HostFolder;
         /// <summary>The ViewLift stand-in's shows file: module id, module title, show id, title, description, image url, permalink.</summary>
         public readonly string ViewLiftShows = Path.Combine(Path.GetTempPath(), "syrovia-test-viewlift-" + Guid.NewGuid().ToString("N") + ".tsv");
+        /// <summary>The user requests the K2 stand-in printed, one XML a line.</summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> K2Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
         public readonly CookieContainer Cookies = new CookieContainer();
         public readonly HttpClient Http;
         /// <summary>The site as a magazine's and a portal's deployments run it (SeedDeployments): on 8081 and 8082, no cookies kept, no auto redirect.</summary>
@@ -46,7 +48,8 @@ namespace SyroVia.Tests
             WaitForPort(14330);
             SeedWebsite();
             SeedDeployments();
-            Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers);
+            Start("mono", "stubs/K2/bin/K2.exe --port 8091 --providers " + K2Providers, output: line =>
+                { if (line.StartsWith("K2 stand-in: UserXML ")) K2Requests.Enqueue(line.Substring("K2 stand-in: UserXML ".Length)); });
             Start("mono", "stubs/Subscriptions/bin/Subscriptions.exe --port 8093");
             Start("mono", "stubs/ViewLift/bin/ViewLift.exe --port 8094 --shows " + ViewLiftShows);
             Directory.CreateDirectory("/tmp/syrovia/mail");
@@ -179,12 +182,12 @@ namespace SyroVia.Tests
             return body;
         }
 
-        void Start(string file, string args, string workingDirectory = null)
+        void Start(string file, string args, string workingDirectory = null, Action<string> output = null)
         {
             var info = new ProcessStartInfo(file, args) { WorkingDirectory = workingDirectory ?? Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             var p = Process.Start(info);
-            p.OutputDataReceived += (s, e) => { };
+            p.OutputDataReceived += (s, e) => { if (e.Data != null) output?.Invoke(e.Data); };
             p.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
             p.BeginOutputReadLine();
             p.BeginErrorReadLine();

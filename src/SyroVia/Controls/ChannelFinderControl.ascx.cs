@@ -242,7 +242,7 @@ namespace SyroVia.Controls
                 string k2source = ConfigurationManager.AppSettings["ELRENORNetworkK2Source"];
 
                 ChannelRequestController cr = new ChannelRequestController();
-                K2DATARESPONSE requestXML = cr.Get(network, K2UserId, first_name.Value.Trim(), last_name.Value.Trim(), email.Value.Trim(), zip_input.Value.Trim(), providerName, dup, k2source, "1", state.Value.Trim(), city.Value.Trim());
+                K2DATARESPONSE requestXML = cr.Get(network, K2UserId, first_name.Value.Trim(), last_name.Value.Trim(), email.Value.Trim(), zip_input.Value.Trim(), providerName, dup, k2source, "1", city.Value.Trim(), state.Value.Trim());
                 
                 K2Status = requestXML.K2STATUS;
                 if (requestXML.K2STATUS != "SUCCESS")

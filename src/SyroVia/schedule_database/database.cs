@@ -177,7 +177,7 @@ namespace SyroVia.schedule_database
                     episode.EpisodeTitle = ((IDataRecord)dr)["sch_EpisodeTitle"].ToString();
 			        episode.EpisodeNum = ((IDataRecord)dr)["sch_EpisodeNumber"].ToString();
                     Boolean.TryParse(((IDataRecord)dr)["sch_IsFirstAiring"].ToString(), out result);
-                    episode.IsNewEpisode = result ? "Yes" : "No";
+                    episode.IsNewEpisode = result ? "true" : "false";
 			        episode.EpisodeID = ((IDataRecord)dr)["sch_ID"].ToString();
                     
 			        episode.TimeSlots = new List<TimeSlot>();
