@@ -201,12 +201,15 @@ namespace SyroVia.Tests
             string body = site.GetText(string.Format(path, zip));
             Assert.Contains("<h1>Find Our Channel</h1>", body);
             Assert.Contains("<title>Channel Finder</title>", body);
+            const string thanks = "<p>Thank you. Your request has been sent.</p>";
+            Assert.DoesNotContain(thanks, body);
             Assert.Matches("Lake Cable\\s*Yes\\s*151, 951 HD\\s*<a href='http://www.lake.test' target='_blank'>Order Now or Upgrade</a>", body);
             string request = "/channelfinder/" + zip + "?channel=requestform&provider=River+TV";
             Assert.DoesNotContain("first_name", body);
             Assert.Matches("River TV\\s*No\\s*<a href='" + Regex.Escape(request) + "'>Request syrovia</a>", body);
             string form = site.GetText(request);
             Assert.Contains("<option value=\"OR\">Oregon</option>", form);
+            Assert.DoesNotContain(thanks, form);
             var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
                 .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
             foreach (var f in new[] { "first_name=Ann", "last_name=Angler", "email=ann@example.test", "city=Lakeville", "state=OR", "RequestContinue=Continue" })
@@ -219,7 +222,7 @@ namespace SyroVia.Tests
                 && x.Contains("<CITY>Lakeville</CITY>") && x.Contains("<STATE>OR</STATE>");
             for (int i = 0; i < 50 && !site.K2Requests.Any(sent); i++) System.Threading.Thread.Sleep(100);
             Assert.Contains(site.K2Requests, x => sent(x));
-            Assert.Contains("<p>Thank you. Your request has been sent.</p>", site.GetText(success));
+            Assert.Contains(thanks, site.GetText(success));
         }
 
         [Theory]

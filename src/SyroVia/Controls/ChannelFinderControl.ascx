@@ -76,6 +76,6 @@
   </select>
   <asp:Button ID="RequestContinue" runat="server" Text="Continue" OnClick="SubmitButton_Click" />
 </asp:Panel>
-<asp:Panel ID="SuccessPanel" runat="server">
+<asp:Panel ID="SuccessPanel" runat="server" Visible="false">
   <p>Thank you. Your request has been sent.</p>
 </asp:Panel>
