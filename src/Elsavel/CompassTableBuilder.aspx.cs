@@ -233,6 +233,7 @@ namespace Elsavel
                 else if (db_compass_tableBuilder[i].type.ToLower() == "double") Response.Write("&nbsp;&nbsp;&nbsp;[" + db_compass_tableBuilder[i].name.ToString() + "] FLOAT NOT NULL");
                 else if (db_compass_tableBuilder[i].type.ToLower() == "datetime") Response.Write("&nbsp;&nbsp;&nbsp;[" + db_compass_tableBuilder[i].name.ToString() + "] DateTime DEFAULT getdate()");
                 else if (db_compass_tableBuilder[i].name.ToLower() == "id") Response.Write("&nbsp;&nbsp;&nbsp;[" + db_compass_tableBuilder[i].name.ToString() + "] " + db_compass_tableBuilder[i].type.ToString() + " NOT NULL IDENTITY(1,1)");
+                else if (db_compass_tableBuilder[i].type.ToLower() == "bool") Response.Write("&nbsp;&nbsp;&nbsp;[" + db_compass_tableBuilder[i].name.ToString() + "] BIT NOT NULL");
                 else Response.Write("&nbsp;&nbsp;&nbsp;[" + db_compass_tableBuilder[i].name.ToString() + "] " + db_compass_tableBuilder[i].type.ToString() + " NOT NULL");
                 
                 // A comma follows every column except the last, which keeps the column list valid.
@@ -263,6 +264,7 @@ namespace Elsavel
                 if (db_compass_tableBuilder[i].type.ToLower() == "string") Response.Write("&nbsp;&nbsp;&nbsp;@t" + (i - 1) + "  VARCHAR(" + db_compass_tableBuilder[i].length.ToString() + ")");
                 else if (db_compass_tableBuilder[i].type.ToLower() == "double") Response.Write("&nbsp;&nbsp;&nbsp;@t" + (i - 1) + "  FLOAT");
                 else if (db_compass_tableBuilder[i].type.ToLower() == "datetime") Response.Write("&nbsp;&nbsp;&nbsp;@t" + (i - 1) + "  DateTime");
+                else if (db_compass_tableBuilder[i].type.ToLower() == "bool") Response.Write("&nbsp;&nbsp;&nbsp;@t" + (i - 1) + "  BIT");
                 else Response.Write("&nbsp;&nbsp;&nbsp;@t" + (i - 1) + "  " + db_compass_tableBuilder[i].type.ToString());
                
                 if (i == count - 1) Response.Write(")<BR>");
