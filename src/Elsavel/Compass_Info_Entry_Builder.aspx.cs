@@ -526,21 +526,21 @@ namespace Elsavel
             // setup conversions to be used
             for (int xx = 1; xx < input_count; xx++)
             {
-                if (input[xx].type == "int")
+                if (input[xx].type.ToLower() == "int")
                     info[xx].ConversionMethod = "ToInt()";
-                else if (input[xx].type == "double")
+                else if (input[xx].type.ToLower() == "double")
                 {
                     info[xx].ConversionMethod = "ToDouble()";
                 }
-                else if (input[xx].type.EqualsAny("string", "text"))
+                else if (input[xx].type.ToLower().EqualsAny("string", "text"))
                 {
                     info[xx].ConversionMethod = "ToString()";
                 }
-                else if (input[xx].type == "float")
+                else if (input[xx].type.ToLower() == "float")
                 {
                     info[xx].ConversionMethod = "ToDouble()";
                 }
-                else if (input[xx].type == "bool")
+                else if (input[xx].type.ToLower() == "bool")
                 {
                     info[xx].ConversionMethod = "ToBoolean()";
                 }
