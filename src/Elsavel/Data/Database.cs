@@ -55,12 +55,12 @@ namespace Elsavel.Data
 		}
 
 		/// <summary>
-		/// Builds the Sproc with the name-only constructor, not through this.Sproc, so this
-		/// instance's connection string and cache are not passed to it.
+		/// Builds the Sproc through this.Sproc, so this instance's connection string and cache are
+		/// passed to it.
 		/// </summary>
 		public DataTable Get(int id)
 		{
-			return new Sproc("get_by_id").Parameter("@id", id).GetTable();
+			return this.Sproc("get_by_id").Parameter("@id", id).GetTable();
 		}
 
 
@@ -69,18 +69,18 @@ namespace Elsavel.Data
 		/// </summary>
 		public DataTable GetCached(int id, System.DateTime expiration)
 		{
-			return new Sproc("get_by_id").Parameter("@id", id).Cache(expiration).GetTable();
+			return this.Sproc("get_by_id").Parameter("@id", id).Cache(expiration).GetTable();
 		}
 
 
 		public DataTable GetByIDWebsite(int id, int websiteid)
 		{
-			return new Sproc("get_by_id_by_website").Parameter("@id", id).Parameter("@websiteid", websiteid).GetTable();
+			return this.Sproc("get_by_id_by_website").Parameter("@id", id).Parameter("@websiteid", websiteid).GetTable();
 		}
 
 		public DataTable GetByOrigID(int orig_id)
 		{
-			return new Sproc("get_by_orig_id").Parameter("@orig_id", orig_id).GetTable();
+			return this.Sproc("get_by_orig_id").Parameter("@orig_id", orig_id).GetTable();
 		}
 
 		public DataTable GetbyCategory(int category, int website_id)
@@ -97,12 +97,12 @@ namespace Elsavel.Data
 
 		public int Delete(int id)
 		{
-			return new Sproc("delete_by_id").Parameter("@id", id).Execute();
+			return this.Sproc("delete_by_id").Parameter("@id", id).Execute();
 		}
 
 		public DataTable GetbyLinkline(string linkline)
 		{
-			return new Sproc("get_by_linkline").Parameter("@linkline", linkline).GetTable();
+			return this.Sproc("get_by_linkline").Parameter("@linkline", linkline).GetTable();
 		}
 
 		public DataTable GetByWebsiteIdCategory(int website_id, int category, string order_by = null)
