@@ -14,13 +14,14 @@ namespace Elsavel.Data {
 			string result = "{Error}";
 
 			// A new client is created on every call.
-			HttpClient client = new HttpClient();
+			using(HttpClient client = new HttpClient()) {
 			client.BaseAddress = new Uri(base_address);
 			client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
 
 			HttpResponseMessage response = client.GetAsync(path).Result;
 			if(response.IsSuccessStatusCode) {
 				result = response.Content.ReadAsStringAsync().Result;
+			}
 			}
 			return result;
 		}
