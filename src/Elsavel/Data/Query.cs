@@ -69,7 +69,7 @@ namespace Elsavel.Data {
 				connection.Open();
 				foreach(SqlParameter parameter in parameters) {
 					scrub(parameter);
-					command.Parameters.Add(parameter);
+					command.Parameters.Add(((ICloneable)parameter).Clone());
 				}
 				dataReader = command.ExecuteReader();
 				table.Load(dataReader);
@@ -104,7 +104,7 @@ namespace Elsavel.Data {
 				command.CommandText = sql;
 				foreach(SqlParameter parameter in parameters) {
 					scrub(parameter);
-					command.Parameters.Add(parameter);
+					command.Parameters.Add(((ICloneable)parameter).Clone());
 				}
 				recordsAffected = command.ExecuteNonQuery();
 			}
