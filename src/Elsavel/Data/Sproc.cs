@@ -78,7 +78,7 @@ namespace Elsavel.Data {
 					cn.Open();
 					foreach (var parameter in parameters) {
 						scrub(parameter);
-						cmd.Parameters.Add(parameter);
+						cmd.Parameters.Add((SqlParameter)((ICloneable)parameter).Clone());
 					}
 					using (var reader = cmd.ExecuteReader()) {
 						retVal.Load(reader);
@@ -103,7 +103,7 @@ namespace Elsavel.Data {
 				cmd.CommandText = name;
 				foreach (var parameter in parameters) {
 					scrub(parameter);
-					cmd.Parameters.Add(parameter);
+					cmd.Parameters.Add((SqlParameter)((ICloneable)parameter).Clone());
 				}
 				returnValue = cmd.ExecuteNonQuery();
 			}
