@@ -61,7 +61,8 @@ namespace Elsavel
                 [Value] = @Value, 
                 [Description] = @Description,
                 [DateModified] = GetDate()
-            Where [Key] = @OldKey And [Group] = @Group"
+            Where [Key] = @OldKey And [Group] = @Group;
+            Select * From GroupSettings Where [Key] = @Key And [Group] = @Group"
             )
                 .Parameter("@Key", setting.Key)
                 .Parameter("@Value", setting.Value)
