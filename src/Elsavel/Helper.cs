@@ -1183,9 +1183,10 @@ namespace Elsavel
 
                 Elements.Add(p);
             }
-            if (CurrentPage < PageCount - 3 && PageCount > 6)
+            if (finish < PageCount && PageCount > 6)
             {
-                Elements.Add(new GapElement());
+                if (finish < PageCount - 1)
+                    Elements.Add(new GapElement());
                 Elements.Add(new PageElement(PageCount.ToString()));
             }
             if (CanGoRight) Elements.Add(new NavigationElement("Next"));
