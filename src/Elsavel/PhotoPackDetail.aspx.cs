@@ -59,7 +59,7 @@ namespace Elsavel {
                 this.FillWebsiteDropdownEdit();
                 this.FillEditorDropdownAdd(gallery.created_by);
                 this.WebsiteId = gallery.website;
-                this.input_photoPackName.Value = gallery.display_name_headline;
+                this.input_photoPackName.Value = HttpUtility.HtmlDecode(gallery.display_name_headline);
                 this.keywords.Value = gallery.keywords;
                 websiteSelect.Items.FindByValue(gallery.website.ToString()).Selected = true;
             }
@@ -628,7 +628,7 @@ namespace Elsavel {
                                         if (waterMarkPath.Length>0) image.Save(stream, jpgEncoder, ep); else image.Save(s, jpgEncoder, ep);
                                     }
                                 }
-                                if (waterMarkPath.Length>0) watermarkImage = System.Drawing.Image.FromStream(stream); else watermarkImage = image;
+                                if (waterMarkPath.Length>0) { stream.Position = 0; using (System.Drawing.Image tmp = System.Drawing.Image.FromStream(stream)) { watermarkImage = new Bitmap(tmp); } } else watermarkImage = image;
                             }
                         } else if (!changeCompression) {
                             bool comLimitReached = false;
@@ -666,7 +666,7 @@ namespace Elsavel {
                                         }
                                     }
                                 }
-                                if (waterMarkPath.Length>0) watermarkImage = System.Drawing.Image.FromStream(ms); else watermarkImage = image;
+                                if (waterMarkPath.Length>0) { ms.Position = 0; using (System.Drawing.Image tmp = System.Drawing.Image.FromStream(ms)) { watermarkImage = new Bitmap(tmp); } } else watermarkImage = image;
                             }
                         }
                         if (waterMarkPath.Length>0) {
