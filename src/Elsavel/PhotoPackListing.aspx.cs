@@ -400,7 +400,10 @@ namespace Elsavel
                         MessageLiteral.Visible = true;
                     }
 
-                    Response.Redirect("photopackdetail.aspx?gallery-id={0}&compass-user-id={2}&websiteID={1}".Plug(gallery_id, websites[0].id, editorSelect.SelectedValue.ToInt(0)));
+                    if (websites.Length > 0)
+                    {
+                        Response.Redirect("photopackdetail.aspx?gallery-id={0}&compass-user-id={2}&websiteID={1}".Plug(gallery_id, websites[0].id, editorSelect.SelectedValue.ToInt(0)));
+                    }
                 }
             } 
         }
