@@ -170,7 +170,7 @@ namespace Elsavel
             var isTemper = System.Convert.ToString(Request.QueryString["isTemp"]);
             // Copied into a hidden field so that the click handler reads the staging flag from the
             // posted form.
-            this.isTemp.Value = isTemper.ToString();
+            this.isTemp.Value = isTemper ?? "";
             this.getShowData(websiteID);
         }
 
