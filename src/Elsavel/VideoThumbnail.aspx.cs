@@ -95,6 +95,7 @@ namespace Elsavel
             if (videoID == 0) Response.Redirect("/default.aspx");
             string website_id = Request.QueryString["website-id"];
             string compass_user_id = Request.QueryString["compass-user-id"];
+            compassUserId = ObjectExtensions.ToInt(compass_user_id, 0);
 
             videoIdHidden.Value = videoID.ToString();
             websiteIdHidden.Value = website_id;
@@ -506,7 +507,7 @@ where videos.id = @id
                 returnResult = true;
             }
 
-            database.Sproc("sp_lock_story_byid").Parameter("@t0", compassId).Parameter("@t1", compassUserId).Execute();
+            database.Sproc("sp_lock_story_byid").Parameter("@t0", compassId).Parameter("@t1", userCompassId).Execute();
 
             return returnResult;
         }
