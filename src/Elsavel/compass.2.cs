@@ -943,15 +943,14 @@ namespace Elsavel
                 db_compass_info_types[k].int3 = Helper.getIntOrZero(Convert.ToString(dr.GetValue(14)));
                 db_compass_info_types[k].int4 = Helper.getIntOrZero(Convert.ToString(dr.GetValue(15)));
                 db_compass_info_types[k].int5 = Helper.getIntOrZero(Convert.ToString(dr.GetValue(16)));
-                // The permission fields and transdate are written into db_compass_auth_info_types
-                // at the same index k, not into db_compass_info_types. A later info load therefore
-                // overwrites these fields in slots filled by an earlier auth load.
-                db_compass_auth_info_types[k].permissions_id = Helper.getIntOrZero(Convert.ToString(dr.GetValue(17)));
-                db_compass_auth_info_types[k].permissions_userid = Helper.getIntOrZero(Convert.ToString(dr.GetValue(18)));
-                db_compass_auth_info_types[k].permissions_pagedata = Helper.getIntOrZero(Convert.ToString(dr.GetValue(19)));
-                db_compass_auth_info_types[k].permissions_candelete = Helper.getIntOrZero(Convert.ToString(dr.GetValue(20)));
-                db_compass_auth_info_types[k].permissions_canadd = Helper.getIntOrZero(Convert.ToString(dr.GetValue(21)));
-                db_compass_auth_info_types[k].transdate = System.Convert.ToDateTime(dr.GetValue(22));
+                // The permission fields and transdate are written into db_compass_info_types
+                // at the same index k.
+                db_compass_info_types[k].permissions_id = Helper.getIntOrZero(Convert.ToString(dr.GetValue(17)));
+                db_compass_info_types[k].permissions_userid = Helper.getIntOrZero(Convert.ToString(dr.GetValue(18)));
+                db_compass_info_types[k].permissions_pagedata = Helper.getIntOrZero(Convert.ToString(dr.GetValue(19)));
+                db_compass_info_types[k].permissions_candelete = Helper.getIntOrZero(Convert.ToString(dr.GetValue(20)));
+                db_compass_info_types[k].permissions_canadd = Helper.getIntOrZero(Convert.ToString(dr.GetValue(21)));
+                db_compass_info_types[k].transdate = System.Convert.ToDateTime(dr.GetValue(22));
                 k++;
                 if (k > 4999)
                 {
@@ -1045,7 +1044,7 @@ namespace Elsavel
                         }
                         if (dr.GetName(j) == "ColSpanTitle")
                         {
-                            db_edit_data[i].col_span_data = (int)dr.GetValue(j);
+                            db_edit_data[i].col_span_title = (int)dr.GetValue(j);
                         }
                         if (dr.GetName(j) == "EditField")
                         {
