@@ -86,13 +86,15 @@ namespace Elsavel
                     newcompassid.Text = dr["newcompassid"].ToString();
 
                     ListItem item2 = newcompasscategory.Items.FindByValue(dr["newcompasscategory"].ToString());
-                    newcompasscategory.SelectedValue = item2.Value;
+                    if (item2 != null)
+                        newcompasscategory.SelectedValue = item2.Value;
                     orig_id.Text = dr["orig_id"].ToString();
                     friendlyurl.Text = dr["friendlyurl"].ToString();
                     newurl.Text = dr["newurl"].ToString();
 
                     ListItem item3 = websiteid.Items.FindByValue(dr["websiteid"].ToString());
-                    websiteid.SelectedValue = item3.Value;
+                    if (item3 != null)
+                        websiteid.SelectedValue = item3.Value;
                     redirect_type.Text = dr["redirect_type"].ToString();
                     redirect_source.Text = dr["redirect_source"].ToString();
                 }
