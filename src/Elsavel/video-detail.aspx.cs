@@ -91,9 +91,9 @@ namespace Elsavel
                     SiteMetaTags.Title = videoItem.meta_page_title;
                     SiteMetaTags.StartPublishDate = videoItem.startpublishdate.ToString();
                     // The teaser is blanked when it equals the meta description, ignoring case, so
-                    // the same text is not emitted twice; a null teaser or description throws
-                    // here.
-                    SiteMetaTags.Teaser = videoItem.teaser.ToLowerInvariant() == videoItem.meta_description.ToLowerInvariant() ? "" : videoItem.teaser;
+                    // the same text is not emitted twice; a null teaser or description compares
+                    // as empty.
+                    SiteMetaTags.Teaser = (videoItem.teaser ?? "").ToLowerInvariant() == (videoItem.meta_description ?? "").ToLowerInvariant() ? "" : videoItem.teaser;
                     WebsiteController websiteController = new WebsiteController();
 
                     Website[] websiteList = websiteController.Get(this.videoItem.website);
