@@ -391,6 +391,8 @@ namespace Elsavel
             // the previous listing markup is left in place.
             if (totalRowCount > 0)
             {
+                int skip = Math.Min((page - 1) * take, videoListing.Count);
+                videoListing = videoListing.GetRange(skip, videoListing.Count - skip);
                 // totalRowCount is passed as the starting count, so the first rendered row already
                 // counts past the total and no row is given id='endrequest'.
                 PrintVideoListing(videoListing, totalRowCount);
@@ -407,9 +409,9 @@ namespace Elsavel
         #region private string createSQLString()
         private string createSQLString(){
 
-            // TOP 12 caps the results no matter how many match, while COUNT(*) OVER() still
+            // TOP returns rows up to the end of the requested page, while COUNT(*) OVER() still
             // reports the full match count before that cap.
-            string _sql = " SELECT top 12 videos.[id]\r\n" +
+            string _sql = " SELECT top " + (page * take).ToString() + " videos.[id]\r\n" +
             "		    ,videos.[Category]\r\n" +
             "		    ,videos.[Filename]\r\n" +
             "		    ,videos.[LinkLine]\r\n" +
