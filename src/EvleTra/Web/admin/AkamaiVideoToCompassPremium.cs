@@ -52,6 +52,7 @@ namespace EvleTra.Web.admin
 
             int akamai_callback_id = c.modify_db_tveverywhere_akamai_callback(ac);
 
+            if (jsstatus.derivatives != null)
             foreach (Derivatives d in jsstatus.derivatives)
             {
                 Compass.akamai_derivatives ad = new Compass.akamai_derivatives();
