@@ -93,10 +93,10 @@ namespace SyroVia
             
             if (arrDeals.Length > 1)
             {
-                last = int.Parse(arrDeals[1]);                
+                last = int.Parse(arrDeals[1].PadRight(2, '0'));                
             }
 
-            string dealText = "<span class=\"price\"><sup>$</sup>{0}<sup>{1}</sup></span><!-- Price: {2} -->".Plug(first, last, row.EDLP.ToString());
+            string dealText = "<span class=\"price\"><sup>$</sup>{0}<sup>{1}</sup></span><!-- Price: {2} -->".Plug(first, last.ToString("00"), row.EDLP.ToString());
             ((Literal)e.Item.FindControl("PriceLiteral")).Text = dealText;
         }
 }
