@@ -232,12 +232,12 @@ namespace SyroVia.Admin.PhotoPack
             inner join stories w on al.intdata2=w.id
             where photo.category=200
             and al.intData2 in (153106,327145,77508,82299,181647,152968,1000,82806,83077,171949,294701,172225,82502,82665,172430,359584,368992 )
-            and photo.PhotoUrl!=''  and photo.PhotoUrl not like '%/files%'
+            and photo.PhotoUrl2!=''  and photo.PhotoUrl2 not like '%/files%'
             and ( 
-            replace(replace(replace(replace(photo.PhotoUrl, 'https://','//'),'http://','//'),'/','\'),'\\content.medianet.example\','\\192.168.190.231\elrenor_content\')
+            replace(replace(replace(replace(photo.PhotoUrl2, 'https://','//'),'http://','//'),'/','\'),'\\content.medianet.example\','\\192.168.190.231\elrenor_content\')
             not in (
             select filepath from [file] where filepath=
-            replace(replace(replace(replace(photo.PhotoUrl, 'https://','//'),'http://','//'),'/','\'),'\\content.medianet.example\','\\192.168.190.231\elrenor_content\')
+            replace(replace(replace(replace(photo.PhotoUrl2, 'https://','//'),'http://','//'),'/','\'),'\\content.medianet.example\','\\192.168.190.231\elrenor_content\')
             ))
             ";
 
