@@ -106,6 +106,9 @@ namespace SyroVia.Admin.PhotoPack
                             var _newimageThumb = ImageResizer.ResizeImage(420, 280, _newimage);
                             var savePathThumb = System.IO.Path.Combine(foldername + "/", image_nameThumb);
                             _newimageThumb.Save(savePathThumb);
+                            _newimageThumb.Dispose();
+                            _newimage.Dispose();
+                            uploadedimage.Dispose();
 
                             // update database
                             photodata.orginal_image_url = savePathOrgn;
