@@ -39,6 +39,7 @@ namespace SyroVia.Admin
                 foreach (RelatedContent _r in photoPackMedia)
                 {
                     var sortedItem = items.Find(item => item.id == _r.RelatedID);
+                    if (sortedItem == null) continue;
                     db.UpdateRelatedSequence(_r.id, sortedItem.order);
                 }
             }
