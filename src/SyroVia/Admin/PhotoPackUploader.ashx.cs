@@ -220,6 +220,7 @@ namespace SyroVia.Admin
 
                                     Bitmap tmpImage = (Bitmap)Image.FromStream(hpf.InputStream);
                                     orginalImageHeight = tmpImage.Height; orginalImageWidth = tmpImage.Width;
+                                    hpf.InputStream.Position = 0;
                                     Image image = Image.FromStream(hpf.InputStream);
                                     //Set Image Quality
                                     long qualityPercent = 75;
@@ -243,7 +244,7 @@ namespace SyroVia.Admin
                                                 enParams.Param[0] = enParam;
                                                 image.Save(watermarkTempStream, imageCodec, enParams);
                                             }
-                                            Image baseimage = Image.FromStream(watermarkTempStream);
+                                            Image baseimage = Image.FromStream(new MemoryStream(watermarkTempStream.ToArray()));
                                             int backimageH = 0, backimageW=0;
                                             Image background = null;
                                             using (Image backimage = Image.FromFile(backgroundPath))
