@@ -211,7 +211,7 @@ namespace SyroVia.Admin.reports {
             // empty range.
             if (endPublishDateTextbox >= defaultDate && endPublishDateTextbox >= startPublishDateTextbox)
             {
-                sqlDateCondition += " and a.StartPublishDate <= '{0}'".Plug(endPublishDateTextbox.ToString());
+                sqlDateCondition += " and a.StartPublishDate < '{0}'".Plug(endPublishDateTextbox.AddDays(1).ToString());
                 dateConditionExist = true;
             }
 
@@ -222,7 +222,7 @@ namespace SyroVia.Admin.reports {
             }
             if (modifyPublishDateEndTextbox >= defaultDate && modifyPublishDateEndTextbox >= modifyPublishDateStartTextbox)
             {
-                sqlDateCondition += " and a.ModifyDate <= '{0}'".Plug(modifyPublishDateEndTextbox.ToString());
+                sqlDateCondition += " and a.ModifyDate < '{0}'".Plug(modifyPublishDateEndTextbox.AddDays(1).ToString());
                 dateConditionExist = true;
             }
 
