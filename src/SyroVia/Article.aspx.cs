@@ -131,7 +131,7 @@ namespace SyroVia
                 string oldRedirecturl = r["oldurl"].ToStringOrNull();
                 string newRedirecturl = r["newurl"].ToStringOrNull();
                 int newcompassid = r["newcompassid"].ToInt(0);
-                if (newRedirecturl.Trim() != null)
+                if (!string.IsNullOrWhiteSpace(newRedirecturl))
                 {
                     newpathtoRedirect = newRedirecturl.Trim();
                 }
