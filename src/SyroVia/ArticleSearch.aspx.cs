@@ -128,7 +128,7 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
       string thumbnail = h.MissingThumbnailCheck(itm);
       
       json_string += json_string_itm;
-      json_string += json_string_itm1.Plug(link, itmNo.ToString(), thumbnail, HttpUtility.JavaScriptStringEncode(itm.link_headline.ToNonSpecialCharacters()), itm.id.ToString(), HttpUtility.JavaScriptStringEncode(itm.teaser.ToNonSpecialCharacters()), itm.byline, website.display_name_headline);
+      json_string += json_string_itm1.Plug(link, itmNo.ToString(), thumbnail, HttpUtility.JavaScriptStringEncode(itm.link_headline.ToNonSpecialCharacters()), itm.id.ToString(), HttpUtility.JavaScriptStringEncode(itm.teaser.ToNonSpecialCharacters()), HttpUtility.JavaScriptStringEncode(itm.byline), HttpUtility.JavaScriptStringEncode(website.display_name_headline));
       json_string += json_string_itm2;
       json_string += addl_property1;
       itmNo += 1;
