@@ -15,7 +15,7 @@ namespace SyroVia
 {
     public class AuthenticateTokenPremium : Page
     {
-        public ILog log;
+        public ILog log = LogFactory.Create();
         public PremiumUser premiumUser;
         public PremiumUserCookieorSessionInfo premiumUserCookieorSessionInfo;
 
@@ -51,9 +51,9 @@ namespace SyroVia
             catch (Exception ex)
             {
                 log.Exception(ex, ex.Message);
-                Response.Status = ex.Message;
+                Response.Status = "401 Unauthorized";
                 Response.StatusCode = 401;
-                Response.StatusDescription = "{0}".Plug(ex.StackTrace);
+                Response.StatusDescription = "Unauthorized";
             }
         }
 
