@@ -6,7 +6,7 @@ namespace SyroVia
 {
     public partial class AuthenticatePremium : System.Web.UI.Page
     {
-        public ILog log;
+        public ILog log = LogFactory.Create();
         public Helper h = new Helper();
         public PremiumUser premiumUser;
         public int websiteID;
@@ -35,9 +35,9 @@ namespace SyroVia
             catch (Exception ex)
             {
                 log.Exception(ex, ex.Message);
-                Response.Status = ex.Message;
+                Response.Status = "401 Unauthorized";
                 Response.StatusCode = 401;
-                Response.StatusDescription = "{0}".Plug(ex.StackTrace);
+                Response.StatusDescription = "Unauthorized";
             }
         }
 
@@ -102,7 +102,7 @@ namespace SyroVia
             {
                 status = "active";
 
-                authData.Text = "{" + "\"status\":\"{0}\",\"token\":\"{1}\",\"name\":\"{2}\",\"expireIssue\":\"{3}\",\"email\":\"{4}\"".Plug(status, sessionInfo.token, sessionInfo.name, sessionInfo.expireIssue, sessionInfo.email) + "}";
+                authData.Text = "{" + "\"status\":\"{0}\",\"token\":\"{1}\",\"name\":\"{2}\",\"expireIssue\":\"{3}\",\"email\":\"{4}\"".Plug(status, System.Web.HttpUtility.JavaScriptStringEncode(sessionInfo.token), System.Web.HttpUtility.JavaScriptStringEncode(sessionInfo.name), System.Web.HttpUtility.JavaScriptStringEncode(sessionInfo.expireIssue), System.Web.HttpUtility.JavaScriptStringEncode(sessionInfo.email)) + "}";
 
 
             }
