@@ -115,9 +115,9 @@ namespace SyroVia
 
                 cnt++;
                 // The count never goes above 20000, the length of the array.
-                if (cnt > 20000)
+                if (cnt >= 20000)
                 {
-                    cnt = 20000;
+                    break;
                 }
             }
 
@@ -711,9 +711,9 @@ namespace SyroVia
 
                 cnt++;
                 // The count never goes above 20000, the length of the summary array.
-                if (cnt > 20000)
+                if (cnt >= 20000)
                 {
-                    cnt = 20000;
+                    break;
                 }
             }
 
