@@ -117,7 +117,7 @@ namespace SyroVia.Controls
                                 {
                                     List<ArticleSubContentType> asctUnique = new List<ArticleSubContentType>();
                                     asctUnique = asctListWithArticles.Distinct(x => x.id).ToList();
-                                    if (asctUnique != null && asctUnique.Count == 0)
+                                    if (asctUnique != null)
                                     {
                                         ArticleSubContentType a = new ArticleSubContentType();
                                         a.article_listing = arti2;
