@@ -195,7 +195,7 @@ namespace SyroVia.Controls
             lblMessage.Visible = false;
 
             string K2Status = CreateAndPostXML(0); ;
-            string redirecturl = "{0}&submitted={1}".Plug(Request.Url.PathAndQuery, K2Status);
+            string redirecturl = "{0}{1}submitted={2}".Plug(Request.Url.PathAndQuery, string.IsNullOrEmpty(Request.Url.Query) ? "?" : "&", K2Status);
 
             Response.Redirect(redirecturl, true);
         }
