@@ -98,9 +98,9 @@ namespace SyroVia.Controls
                             if (loopItem != null && loopItem.menu != null && loopItem.menu.child_menu_items != null)//fourth
                             {
                                 string tertUrl = loopItem.url;
-                                // This is a substring match, so ID 12 also matches URLs containing
-                                // 123 or 412, and the first matching item wins.
-                                if (tertUrl.Contains("" + listingID + ""))
+                                // The ID must appear as a whole number, not inside a longer run of
+                                // digits, and the first matching item wins.
+                                if (ContainsWholeNumber(tertUrl, listingID))
                                 {
                                     indexToUse = i;
                                     break;
@@ -112,7 +112,7 @@ namespace SyroVia.Controls
                                         string fourthTertUrl = loopItem.menu.child_menu_items[j].url;
                                         // A match in a child URL still selects the parent tertiary
                                         // item; matchButGoFourth exists only to leave both loops.
-                                        if (fourthTertUrl.Contains("" + listingID + ""))
+                                        if (ContainsWholeNumber(fourthTertUrl, listingID))
                                         {
                                             indexToUse = i;
                                             matchButGoFourth = true;
@@ -206,6 +206,22 @@ namespace SyroVia.Controls
 
                 System.Diagnostics.Debug.WriteLine("fourthleveldropdownmenu_OnLoad=" + TotalMilliseconds_fourth_Name);
             }
+        }
+
+        private static bool ContainsWholeNumber(string url, int id)
+        {
+            string token = "" + id + "";
+            int start = url.IndexOf(token, StringComparison.Ordinal);
+            while (start >= 0)
+            {
+                int end = start + token.Length;
+                bool digitBefore = start > 0 && char.IsDigit(url[start - 1]);
+                bool digitAfter = end < url.Length && char.IsDigit(url[end]);
+                if (!digitBefore && !digitAfter)
+                    return true;
+                start = url.IndexOf(token, start + 1, StringComparison.Ordinal);
+            }
+            return false;
         }
     }
 }
