@@ -396,9 +396,11 @@ namespace SyroVia.Controls
                         var test = SalesFeaturedVideo.website;
 
                         // Only the first related sub-genre is used as the tag and in the link; an
-                        // empty result would throw on the index below.
+                        // empty result leaves the video HTML unset.
                         var selectedVideo = db.GetRelatedItemsWithWebsiteCache(testSub, testCategory, test, DateTime.Now.AddSeconds(this.BasePage.cacheSecondsLong), -1).ToSubGenres();
 
+                        if (selectedVideo.Any())
+                        {
                         var select = selectedVideo[0].id;
                         // The link has the form /videodetail/{friendly_url}/{sub-genre id}/{video
                         // id}.
@@ -421,6 +423,7 @@ namespace SyroVia.Controls
                                 SalesFeaturedVideo.display_name_headline,  // video title
                                 SalesFeaturedVideo.teaser   // video teaser
                                 );
+                        }
                     }
 
 
@@ -568,8 +571,8 @@ namespace SyroVia.Controls
             else
             {
                 // Teasers of 95 characters or more are cut at the last space within the first 95
-                // characters and get "..." appended. A 95-character slice with no space makes
-                // LastIndexOf return -1, and Substring then throws.
+                // characters and get "..." appended. A 95-character slice with no space is kept
+                // whole before "..." is appended.
                 if (ritem.teaser.Length < 95)
                 {
                     ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<p>{0}</p>".Plug(
@@ -582,7 +585,8 @@ namespace SyroVia.Controls
                 {
                     //cleaning up on trucnation splitting
                     var originalCopy = ritem.teaser.Substring(0, 95);
-                    var newCopy = originalCopy.Substring(0, originalCopy.LastIndexOf(" ")) + "...";
+                    var lastSpace = originalCopy.LastIndexOf(" ");
+                    var newCopy = (lastSpace >= 0 ? originalCopy.Substring(0, lastSpace) : originalCopy) + "...";
                     ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<p>{0}</p>".Plug(
                                        newCopy
                                    );
@@ -705,7 +709,8 @@ namespace SyroVia.Controls
                 else
                 {
                     var originalCopy = ritem.teaser.Substring(0, 95);
-                    var newCopy = originalCopy.Substring(0, originalCopy.LastIndexOf(" ")) + "...";
+                    var lastSpace = originalCopy.LastIndexOf(" ");
+                    var newCopy = (lastSpace >= 0 ? originalCopy.Substring(0, lastSpace) : originalCopy) + "...";
                     ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<p>{0}</p>".Plug(
                                         newCopy
                                     );
