@@ -69,7 +69,7 @@ namespace SyroVia.Controls
         {
             Promo p = (Promo)e.Item.DataItem;
 
-            if (p.time_text.IsSet())
+            if (p != null && p.time_text.IsSet())
                 p.html = "<span class='highlight'>{0}</span> ET".Plug(p.time_text);
         }
     }
