@@ -109,10 +109,11 @@ namespace SyroVia.Controls
      
                         foreach (ArticleListing index in articleList)
                         {
+                            webName = "";
                             foreach (DataRow webDr in websDt.Rows)
                             {
-                                // webName is not reset per article, so an unmatched domain
-                                // inherits the previous article's name, or the hero's.
+                                // webName is reset per article, so an unmatched domain
+                                // is left with a blank name.
                                 if (webDr["domain"].ToString() == index.parent_website)
                                 {
                                     webName = webDr["name"].ToString().Replace("&#39;", "'");
