@@ -52,6 +52,8 @@ namespace SyroVia.Controls
         protected void LatestByContentTypeRepeater_ItemCreated(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
             ArticleContentType ELRENORArticleContentType = (ArticleContentType)e.Item.DataItem;
+            if (ELRENORArticleContentType == null)
+                return;
 
             List<ArticleListing> ELRENORArticleContentTypeListings = new List<ArticleListing>();
             // Only items 0 to 2 get up to five listings each. From the fourth item on, the list
