@@ -48,19 +48,18 @@ namespace SyroVia.Controls
                     string mp4 = "";
 
                     // IndexOf needs the extension after position 0, so a URL that begins with
-                    // ".f4m" is not accepted, and a null URL throws before the IsNullOrEmpty check
-                    // can run.
-                    if (LiveStreamToPlay.HdsUrl.IndexOf(".f4m") > 0)
+                    // ".f4m" is not accepted, and a null URL is skipped.
+                    if (LiveStreamToPlay.HdsUrl != null && LiveStreamToPlay.HdsUrl.IndexOf(".f4m") > 0)
                     {
                         f4m = String.IsNullOrEmpty(LiveStreamToPlay.HdsUrl) ? "" : LiveStreamToPlay.HdsUrl;
                     }
 
-                    if (LiveStreamToPlay.HlsUrl.IndexOf(".m3u8") > 0)
+                    if (LiveStreamToPlay.HlsUrl != null && LiveStreamToPlay.HlsUrl.IndexOf(".m3u8") > 0)
                     {
                         m3u8 = String.IsNullOrEmpty(LiveStreamToPlay.HlsUrl) ? "" : LiveStreamToPlay.HlsUrl;
                     }
 
-                    if (LiveStreamToPlay.Mp4UrlUrl.IndexOf(".mp4") > 0)
+                    if (LiveStreamToPlay.Mp4UrlUrl != null && LiveStreamToPlay.Mp4UrlUrl.IndexOf(".mp4") > 0)
                     {
                         mp4 = String.IsNullOrEmpty(LiveStreamToPlay.Mp4UrlUrl) ? "" : LiveStreamToPlay.Mp4UrlUrl;
                     }
