@@ -135,8 +135,8 @@ namespace SyroVia.Controls
                     {
                         // Unlike the main menu, only a null array triggers the load, and only for
                         // an id above zero. An empty array is kept as it is, and so is a null
-                        // array on a menu with id 0. A null array with id 0 later reaches the
-                        // social loops as null.
+                        // array on a menu with id 0. A null array with id 0 is later skipped by
+                        // the social loops.
                         if (SocialMenu.ArrayOfMenuItems == null && SocialMenu.id > 0)
                         {
                             SocialMenu.ArrayOfMenuItems = db.GetRelated(MenuItems.Category, SocialMenu.id, 0).ToMenuItemss().ToArray();
@@ -440,7 +440,7 @@ namespace SyroVia.Controls
                         // Magazine and premium sites share one built string, which is written to
                         // both social literals. Only the panel that is visible for the site type
                         // is rendered.
-                        if (basePage.website.website_type.ToLowerInvariant() == "magazine" || basePage.website.website_type.ToLowerInvariant() == "magazinepremium")
+                        if (SocialMenu.ArrayOfMenuItems != null && (basePage.website.website_type.ToLowerInvariant() == "magazine" || basePage.website.website_type.ToLowerInvariant() == "magazinepremium"))
                         {
                             // Every social link opens in "_blank", and the item's url_target is
                             // passed but never placed in the template. The visible label is
@@ -463,7 +463,7 @@ namespace SyroVia.Controls
                             SocialMenuControl.SocialMenu = SocialMenu;
                         }
 
-                        if (basePage.website.website_type.ToLowerInvariant() == "portal")
+                        if (SocialMenu.ArrayOfMenuItems != null && basePage.website.website_type.ToLowerInvariant() == "portal")
                         {
                             foreach (var menuItem in SocialMenu.ArrayOfMenuItems)
                             {
