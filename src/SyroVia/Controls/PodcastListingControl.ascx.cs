@@ -62,19 +62,26 @@ namespace SyroVia.Controls
                     string html = "";
                     foreach(var podcast in podcastList)
                     {
+                        bool isAudio = podcast.media_type.ToLowerInvariant().Equals("audio");
                         html += Elsavel.StringExtensions.Plug(@"<div class='is-episode is-podcast row'>
                             <a href='#' class='overlay'></a>
                             <div class='col-xs-12 col-sm-4 col-md-4 col-lg-4 media lazy' src='' data-src='{0}' style='background-position: 50% 10%;'></div>
                             <div class='col-xs-12 col-sm-8 col-md-8 col-lg-8 content'>
                                 <h4>{1}</h4>
-                                <a class='tag'><%# Eval('media_url') %></a>
-                                <p><a href='/show/<%# showName %>/podcasts/<%# Eval('ID') %>' class='cta' title=''><span class='<%# icon %>'></span> <%# actionButton %></a></p>
+                                <a class='tag'>{3}</a>
+                                <p><a href='/show/{4}/podcasts/{5}' class='cta' title=''><span class='{6}'></span> {7}</a></p>
                             </div>
                         </div>", new object[] {
                         podcast.thumbnail_image_url,
                         podcast.link_headline,
-                        podcast.media_type });
+                        podcast.media_type,
+                        podcast.media_url,
+                        show_name,
+                        podcast.id,
+                        isAudio ? "icon-microphone" : "icon-play",
+                        isAudio ? "Listen Now" : "Watch Now" });
                     }
+                    PodcastListHtml.Text = html;
                 }
 
 
