@@ -194,9 +194,8 @@ namespace SyroVia.Controls
 							// is "od" plus the lower-cased day.
 							tabs += "<li><a href='#od" + day.ToLower() + "' " + (day.ToLower() == weekday_abr.ToLower() ? "class='active'" : "") + ">" + day.ToUpper() + "</a></li>";
 
-							// PopulateSchedule reads and writes the same key. Whichever method
-							// stores the HTML first decides which carousel id prefix later
-							// requests receive, "od" here or tabindicator there.
+							// PopulateSchedule adds its tab prefix to its own key, so each method
+							// reads back only HTML whose carousel ids match its own tabs.
 							var programming_cacheKey = websiteID.ToString() + day + "html";
 							string programming_data = (string)cache.Get(programming_cacheKey);
 
@@ -424,7 +423,7 @@ namespace SyroVia.Controls
 								}
 
 								// Takes at most five shows. Fewer are shown when fewer qualify.
-								var current_list = TonightEpisodeList.Take(5);
+								var current_list = weekday_abr.ToUpper() == day.ToUpperInvariant() ? TonightEpisodeList.Take(5) : Enumerable.Empty<ScheduleWeekdays>();
 
 								foreach (var item in current_list)
 								{
@@ -450,7 +449,7 @@ namespace SyroVia.Controls
 
 						scheduletabs.Text = tabs;
 						scheduleHTML.Text = list;
-						scheduleDayHTML.Text = todays_list;
+						scheduleDayHTML.Text = (string)cache.Get("cacheKeyScheduleForToDayHTML" + websiteID + weekday_abr.ToUpper());
 					}
 					catch (Exception ex)
 					{
@@ -632,7 +631,7 @@ namespace SyroVia.Controls
 							// lower-cased day.
 							tabs += "<li><a href='#" + tabindicator + day.ToLower() + "' " + (day.ToLower() == weekday_abr.ToLower() ? "class='active'" : "") + ">" + day.ToUpper() + "</a></li>";
 
-							var programming_cacheKey = websiteID.ToString() + day + "html";
+							var programming_cacheKey = websiteID.ToString() + day + "html_" + tabindicator;
 							string programming_data = (string)cache.Get(programming_cacheKey);
 
 							var cacheKeyScheduleForToDayHTML = "cacheKeyScheduleForToDayHTML" + websiteID + day;
@@ -789,11 +788,11 @@ namespace SyroVia.Controls
 									programming_data += "</div><!-- .tab -->";
 								}
 
+								// Like Page_Init, this stores the HTML only when it was rebuilt
+								// and some markup was produced.
+								if (programming_data != null)
+									cache.Set(programming_cacheKey, programming_data, DateTime.UtcNow.AddSeconds(3600 * 4));
 							}
-							// Unlike Page_Init, this stores the HTML on every pass, including a
-							// null result and HTML that was just read from the cache, which resets
-							// its 4-hour expiry.
-							cache.Set(programming_cacheKey, programming_data, DateTime.UtcNow.AddSeconds(3600 * 4));
 
 							// Add the episode data to the output string
 							list += programming_data;
@@ -960,12 +959,13 @@ namespace SyroVia.Controls
                                         </div>
                                     </div>".Plug(item.airdatestarttime.ToString("hh:mm").TrimStart('0'), item.airdatestarttime.ToString("tt").ToUpper(), item.SeriesTitle);
 							}
+							// Stored only when rebuilt and some markup was produced, so cache hits
+							// do not push the 4-hour expiry forward.
+							if (todays_list != null)
+								cache.Set(cacheKeyScheduleForToDayHTML, todays_list, DateTime.UtcNow.AddSeconds(3600 * 4));
 						}
 
 						scheduleDayHTML.Text = todays_list;
-						// Stored after every render, including cache hits, which pushes the 4-hour
-						// expiry forward on each request.
-						cache.Set(cacheKeyScheduleForToDayHTML, todays_list, DateTime.UtcNow.AddSeconds(3600 * 4));
 					}
 					catch (Exception ex)
 					{
