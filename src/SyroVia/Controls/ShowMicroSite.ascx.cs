@@ -146,13 +146,12 @@ namespace SyroVia.Controls {
                 }
                 SubscribeMagazineControl.Visible = false;
                 // The magazine feed comes from the parent site's portal homepage, not from the
-                // microsite; a null feed_url throws on Split.
+                // microsite; a null feed_url hides the magazine section.
                 string magazinefeed = thisPage.website.portal_homepage.feed_url;
 
-                // Only the first ";"-separated entry is used as the listing filter. Split always
-                // returns at least one element, so the else branch below is not reached in
-                // practice.
-                string[] sListingId = magazinefeed.Split(";");               
+                // Only the first ";"-separated entry is used as the listing filter. The else
+                // branch below is reached only when there is no feed URL.
+                string[] sListingId = magazinefeed != null ? magazinefeed.Split(";") : null;               
                 if(sListingId != null && sListingId.Length > 0) {
                     string FilteredListingPageLevelList = sListingId[0];
                     List<MagazineFeed> feedmagazines = thisPage.GetPortalMagazinesListingFeed(FilteredListingPageLevelList);
