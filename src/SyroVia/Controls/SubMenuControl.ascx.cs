@@ -109,8 +109,8 @@ namespace SyroVia.Controls {
                                 var htmlCode = "";
 
                                 // showname stays "" when there is no show, so {showname} is
-                                // replaced with an empty segment. The item checks below still
-                                // dereference show.
+                                // replaced with an empty segment. The content checks below then
+                                // skip items that need the show.
                                 if (this.show != null)
                                 {
                                     Elsavel.Helper h = new Elsavel.Helper();
@@ -125,18 +125,18 @@ namespace SyroVia.Controls {
                                     if (item.url.ToLowerInvariant().Contains("{content-id}"))
                                     {
                                         if (item.display_name_headline.ToLowerInvariant().Contains("sponsor")) {
-                                            if (show.sponsor_list != null && show.sponsor_list.Count > 0)
+                                            if (show != null && show.sponsor_list != null && show.sponsor_list.Count > 0)
                                                 item.url = item.url.Replace("{content-id}", show.sponsor_list[0].id.ToString());
                                             else continue;                                                
                                         }
                                         if (item.display_name_headline.ToLowerInvariant().Contains("social")) {
-                                            if (show.social_list != null && show.social_list.Count > 0)
+                                            if (show != null && show.social_list != null && show.social_list.Count > 0)
                                                 item.url = item.url.Replace("{content-id}", show.social_list[0].id.ToString());
                                             else continue;
                                         }
                                     }
 
-                                    // Only this check guards against a null show. A null show
+                                    // Unlike the other content checks, this one lets a null show through. A null show
                                     // keeps the live cam item.
                                     if (item.display_name_headline.ToLowerInvariant().Contains("live cam"))
                                     {
@@ -153,7 +153,7 @@ namespace SyroVia.Controls {
                                     // this costs one GalleryController call per photo item.
                                     if (item.display_name_headline.ToLowerInvariant().Contains("photo"))
                                     {
-                                        if ((show.gallery_list == null || show.gallery_list.Count == 0))
+                                        if ((show == null || show.gallery_list == null || show.gallery_list.Count == 0))
                                         {
                                             continue;
                                         }
@@ -168,7 +168,7 @@ namespace SyroVia.Controls {
                                     }
                                     if (item.display_name_headline.ToLowerInvariant().Contains("episode"))
                                     {
-                                        if (show.video_list == null || show.video_list.Count == 0)
+                                        if (show == null || show.video_list == null || show.video_list.Count == 0)
                                         {
                                             continue;
                                         }                                        
@@ -176,7 +176,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("scene"))
                                     {
-                                        if (show.video_list == null || show.video_list.Count == 0)
+                                        if (show == null || show.video_list == null || show.video_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -186,7 +186,7 @@ namespace SyroVia.Controls {
                                     // place of the configured one.
                                     if (item.display_name_headline.ToLowerInvariant().Contains("meet"))
                                     {
-                                        if (show.personality_list == null || show.personality_list.Count == 0)
+                                        if (show == null || show.personality_list == null || show.personality_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -202,7 +202,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("podcast"))
                                     {
-                                        if (show.podcast_list == null || show.podcast_list.Count == 0)
+                                        if (show == null || show.podcast_list == null || show.podcast_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -219,7 +219,7 @@ namespace SyroVia.Controls {
                                     // replacements below still run before the link is written.
                                     if (item.display_name_headline.ToLowerInvariant().Contains("the show"))
                                     {
-                                        if (show.Is_Online_Exclusive == 1 && bp.website.website_type.ToLowerInvariant() == "network")
+                                        if (show != null && show.Is_Online_Exclusive == 1 && bp.website.website_type.ToLowerInvariant() == "network")
                                         {
                                             item.url = "/onlineexclusive/{showname}/{id}";
                                         }
@@ -229,14 +229,14 @@ namespace SyroVia.Controls {
                                     // the videos listing.
                                     if (item.display_name_headline.ToLowerInvariant().Contains("scene"))
                                     {
-                                        if (show.Is_Online_Exclusive == 0 && bp.website.website_type.ToLowerInvariant() == "network")
+                                        if (show != null && show.Is_Online_Exclusive == 0 && bp.website.website_type.ToLowerInvariant() == "network")
                                         {
                                             item.url = "/show/{showname}/videos/{id}";
                                         }
                                     }
                                     if (item.display_name_headline.ToLowerInvariant().Contains("episode"))
                                     {
-                                        if (show.Is_Online_Exclusive == 1 && bp.website.website_type.ToLowerInvariant() == "network")
+                                        if (show != null && show.Is_Online_Exclusive == 1 && bp.website.website_type.ToLowerInvariant() == "network")
                                         {
                                             item.url = "/onlineexclusiveepisodelisting/{showname}/{id}";
                                         }
@@ -298,12 +298,12 @@ namespace SyroVia.Controls {
                                     if (item.url.ToLowerInvariant().Contains("{content-id}"))
                                     {
                                         if (item.display_name_headline.ToLowerInvariant().Contains("sponsor")) {
-                                            if (show.sponsor_list != null && show.sponsor_list.Count > 0)
+                                            if (show != null && show.sponsor_list != null && show.sponsor_list.Count > 0)
                                                 item.url = item.url.Replace("{content-id}", show.sponsor_list[0].id.ToString());
                                             else continue;
                                         }
                                         if(item.display_name_headline.ToLowerInvariant().Contains("social")) {
-                                            if (show.social_list != null && show.social_list.Count > 0)
+                                            if (show != null && show.social_list != null && show.social_list.Count > 0)
                                                 item.url = item.url.Replace("{content-id}", show.social_list[0].id.ToString());
                                             else continue;
                                         }
@@ -322,7 +322,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("photo"))
                                     {
-                                        if (show.gallery_list == null || show.gallery_list.Count == 0)
+                                        if (show == null || show.gallery_list == null || show.gallery_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -330,7 +330,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("scene"))
                                     {
-                                        if (show.video_list == null || show.video_list.Count == 0)
+                                        if (show == null || show.video_list == null || show.video_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -338,7 +338,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("meet"))
                                     {
-                                        if (show.personality_list == null || show.personality_list.Count == 0)
+                                        if (show == null || show.personality_list == null || show.personality_list.Count == 0)
                                         {
                                             continue;
                                         }
@@ -346,7 +346,7 @@ namespace SyroVia.Controls {
 
                                     if (item.display_name_headline.ToLowerInvariant().Contains("podcast"))
                                     {
-                                        if (show.podcast_list == null || show.podcast_list.Count == 0)
+                                        if (show == null || show.podcast_list == null || show.podcast_list.Count == 0)
                                         {
                                             continue;
                                         }
