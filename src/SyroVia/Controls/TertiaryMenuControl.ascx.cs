@@ -242,13 +242,12 @@ namespace SyroVia.Controls
                                             target='{2}' class='{0}'>{3}" + sub_class + @"                
                                         ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
                                                 menuitem.display_name_headline, menuitem.id);
-                                    // If child_menu_items is null, the foreach below throws on
-                                    // this path and on the else path. Only the arrow logic above
-                                    // checks for null.
+                                    // A null child_menu_items is treated as an empty list on this
+                                    // path and on the else path.
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
                                     {
                                         string tempstring2 = "<ul style='padding-bottom: 15px;'>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             if ((FourthActive != null) &&
                                                 (menuitem2.display_name_headline.ToLowerInvariant()
@@ -284,7 +283,7 @@ namespace SyroVia.Controls
                                         // nested list, but every child gets an empty class, so
                                         // none is highlighted.
                                         string tempstring2 = "<ul>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             tempstring2 +=
                                                 (@"    <!--fourth menu menuitem id :   {4}      -->    
@@ -432,7 +431,7 @@ namespace SyroVia.Controls
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
                                     {
                                         string tempstring2 = "<ul>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             if ((FourthActive != null) &&
                                                 (menuitem2.display_name_headline.ToLowerInvariant()
@@ -461,7 +460,7 @@ namespace SyroVia.Controls
                                     else
                                     {
                                         string tempstring2 = "<ul>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             tempstring2 +=
                                                 (@"    <!--fourth menu menuitem id :   {4}      -->    
@@ -597,7 +596,7 @@ namespace SyroVia.Controls
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
                                     {
                                         string tempstring2 = "<ul>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             if ((FourthActive != null) &&
                                                 (menuitem2.display_name_headline.ToLowerInvariant()
@@ -626,7 +625,7 @@ namespace SyroVia.Controls
                                     else
                                     {
                                         string tempstring2 = "<ul>";
-                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items)
+                                        foreach (MenuItems menuitem2 in jump_menu[0].child_menu_items ?? Enumerable.Empty<MenuItems>())
                                         {
                                             tempstring2 +=
                                                 (@"    <!--fourth menu menuitem id :   {4}      -->    
