@@ -70,6 +70,8 @@ namespace SyroVia.Controls
                         else
                             VideoListingURL = "#videoListingURL_Not_Set_on_Homepage";
                     }
+                    else
+                        VideoListingURL = "#videoListingURL_Not_Set_on_Homepage";
 
                 }
                 else if (thisPage.website.website_type.ToLowerInvariant() == "portal")
@@ -151,8 +153,7 @@ namespace SyroVia.Controls
                 // Keeps only the text after the last slash of VideoListingURL; for
                 // "/watchlisting/watch-all/369728" that is "369728". With no slash, LastIndexOf
                 // gives -1, so the whole string is kept. VideoListingURL must be non-null here,
-                // which OnLoad only ensures for portal sites and magazine sites whose home page is
-                // set.
+                // which OnLoad ensures for portal and magazine sites.
                 ListingURLFriendly = VideoListingURL.Substring(VideoListingURL.LastIndexOf("/") + 1);
 
                 if ((Literal)e.Item.FindControl("Pill") != null)
@@ -402,16 +403,16 @@ namespace SyroVia.Controls
                             else
                             {
                                 // Reached only when a subgenre list exists but no listing page
-                                // resolves; the tag text then comes from TrendingSubGenre, so this
-                                // branch expects that property to be set.
+                                // resolves; the tag text then comes from TrendingSubGenre, or the
+                                // video's first subgenre when no trending subgenre is set.
                                 url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, ListingURLFriendly, CurrentVideo.id);
 
                                 if ((Literal)e.Item.FindControl("VideoGenreURLMag") != null)
-                                    ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, TrendingSubGenre.display_name_headline);
+                                    ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, (TrendingSubGenre ?? subGenreList[0]).display_name_headline);
                                 if ((Literal)e.Item.FindControl("VideoGenreURLNet") != null)
-                                    ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, TrendingSubGenre.display_name_headline);
+                                    ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, (TrendingSubGenre ?? subGenreList[0]).display_name_headline);
 
-                                genreName = TrendingSubGenre.display_name_headline;
+                                genreName = (TrendingSubGenre ?? subGenreList[0]).display_name_headline;
                             }
 
                         }
@@ -443,17 +444,16 @@ namespace SyroVia.Controls
                         }
                         else
                         {
-                            // The tag text here reads TrendingSubGenre, so this fallback expects a
-                            // trending subgenre to be present when the listing page lookup returns
-                            // nothing.
+                            // The tag text here reads TrendingSubGenre, or the video's first
+                            // subgenre when no trending subgenre is set.
                             url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, ListingURLFriendly, CurrentVideo.id);
 
                             if ((Literal)e.Item.FindControl("VideoGenreURLMag") != null)
-                                ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, TrendingSubGenre.display_name_headline);
+                                ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, (TrendingSubGenre ?? subGenreList[0]).display_name_headline);
                             if ((Literal)e.Item.FindControl("VideoGenreURLNet") != null)
-                                ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, TrendingSubGenre.display_name_headline);
+                                ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, (TrendingSubGenre ?? subGenreList[0]).display_name_headline);
 
-                            genreName = TrendingSubGenre.display_name_headline;
+                            genreName = (TrendingSubGenre ?? subGenreList[0]).display_name_headline;
                         }
                     }
                 }
