@@ -327,12 +327,11 @@ namespace SyroVia.Controls
 
                                 // The "See All" link appears only when the stored total for the
                                 // topic exceeds one page; with take = 9, a total of 10 or more
-                                // shows it, and exactly 9 does not.
-                                if (Convert.ToInt32(total_row_count) > take)
+                                // shows it if the topic has a listing page, and exactly 9 does not.
+                                if (Convert.ToInt32(total_row_count) > take && l != null)
                                 {
-                                    // l here is whatever the last loop pass assigned; if every
-                                    // pass hit the skip branch, l was never set for this topic and
-                                    // may still hold the featured video's listing page or null.
+                                    // l here is what the last loop pass assigned: the topic's
+                                    // listing page.
                                     string pFriendlyURL = helper.CleanUpFriendlyURL(l.friendly_url, l.display_name_headline);
                                     subgenretopic_video_html +=
                                     @"
