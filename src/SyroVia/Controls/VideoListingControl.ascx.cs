@@ -215,7 +215,7 @@ namespace SyroVia.Controls
                         WebsiteController controller = new WebsiteController();
                         var _videoCacheKey = "";
                         if (activePage.website.website_type.ToLowerInvariant() == "portal")
-                            _videoCacheKey = @"videos/{0}/{1}/{2}/{3}/{4}/{5}".Plug(this.BasePage.websiteID, listingPage.id, page, take, _genre.id, nextset);
+                            _videoCacheKey = @"videos/{0}/{1}/{2}/{3}/{4}/{5}".Plug(this.BasePage.websiteID, listingPage.id, page, take, _genre != null ? _genre.id : 0, nextset);
                         else if (activePage.website.website_type.ToLowerInvariant() == "magazine")
                         {
                             // showid is filled from show earlier in this method. With no show it
@@ -672,7 +672,7 @@ namespace SyroVia.Controls
 
                                 // Listing pages whose headline is "all" link each video through
                                 // the genre's related listing page instead of the current one.
-                                if (listingPage.display_name_headline.ToLowerInvariant() == "all" || listingPage.display_name_headline.ToLowerInvariant() == "all")
+                                if (_genre != null && (listingPage.display_name_headline.ToLowerInvariant() == "all" || listingPage.display_name_headline.ToLowerInvariant() == "all"))
                                     url = @"/videodetail/{0}/{1}/{2}".Plug(_videoDetailURLlink, _genre.relatedListingPage.id, v.id);
                                 else
                                     url = @"/videodetail/{0}/{1}/{2}".Plug(_videoDetailURLlink, listingPage.id, v.id);
@@ -689,7 +689,7 @@ namespace SyroVia.Controls
                                 take = 12;
                                 if (listingPage.listing_type.ToLowerInvariant() != "videos")
                                     take = 15;
-                                var _subgenreLink = _genre.link_url;
+                                var _subgenreLink = _genre != null ? _genre.link_url : "";
                                 var _relatedGenre = DataTableExtensionsGenre.ToGenres(db.GetRelated(Elsavel.Data.Genre.Category, v.id));
 
                                 // Safe guards against a null result, so genre_list is replaced
@@ -715,8 +715,8 @@ namespace SyroVia.Controls
                                         </div>
                                     </div>".Plug(
                                             url,
-                                            "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL("", _genre.display_name_headline), _genre.relatedListingPage.id),
-                                            _genre.display_name_headline,
+                                            _genre != null ? "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL("", _genre.display_name_headline), _genre.relatedListingPage.id) : "",
+                                            _genre != null ? _genre.display_name_headline : "",
                                             HttpUtility.HtmlEncode(v.display_name_headline),
                                             helper.FormatVideoDate(v),
                                             v.thumbnail_image_url
@@ -746,8 +746,8 @@ namespace SyroVia.Controls
                                             </div><!-- end .grid-item -->
                                              ".Plug(
                                             url,
-                                            "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL("", _genre.display_name_headline), _genre.relatedListingPage.id),
-                                            _genre.display_name_headline,
+                                            _genre != null ? "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL("", _genre.display_name_headline), _genre.relatedListingPage.id) : "",
+                                            _genre != null ? _genre.display_name_headline : "",
                                             HttpUtility.HtmlEncode(v.display_name_headline),
                                             helper.FormatVideoDate(v),
                                             v.thumbnail_image_url,
