@@ -71,12 +71,12 @@ namespace SyroVia.Controls
                 else
                 {
                     #region "Magazine website type" //  PREMIUM EXCLUDED CODE
-                    // SubGenreCnt must lie between 1 and 8, because the letter is taken from the
-                    // eight-entry alpha table. Any other value throws before the website type is
-                    // even checked. This lookup runs for every site type whenever trending videos
-                    // exist. For example, SubGenreCnt 3 gives "C", and the sidebar ad slot becomes
-                    // adpos_rightC.
-                    string sSubGenreCnt = alpha[(SubGenreCnt - 1)].ToString();
+                    // SubGenreCnt 1 to 8 takes its letter from the eight-entry alpha table; a
+                    // later grid takes its number. Any value below 1 throws before the website
+                    // type is even checked. This lookup runs for every site type whenever trending
+                    // videos exist. For example, SubGenreCnt 3 gives "C", and the sidebar ad slot
+                    // becomes adpos_rightC.
+                    string sSubGenreCnt = SubGenreCnt <= alpha.Length ? alpha[(SubGenreCnt - 1)].ToString() : SubGenreCnt.ToString();
                     // Only website_type "magazine" builds the grid layout. "magazinepremium" is
                     // handled further down, and other types render nothing here.
                     if (thisPage.website.website_type.ToLowerInvariant() == "magazine")
@@ -184,11 +184,9 @@ namespace SyroVia.Controls
                             //title and link the image AND title to the Video.friendly_url 
                             string friendlyUrl = h.CleanUpFriendlyURL(item.friendly_url, item.display_name_headline);
                             link = "/videodetail/{0}/{1}/{2}".Plug(friendlyUrl, list_pageId, item.id);
-                            // Every rendered item reads subGenreItem.relatedListingPage.id. So
-                            // subGenreItem and its related listing page must both be set before
-                            // the loop, or the first rendered video throws. The null check inside
-                            // the expression only guards the headline part.
-                            powerLinkSrc = "/listing/video/" + h.CleanUpFriendlyURL("", subGenreItem.relatedListingPage != null ? subGenreItem.relatedListingPage.display_name_headline : "-") + "/" + subGenreItem.relatedListingPage.id;
+                            // Every rendered item reads subGenreItem, so it must be set before
+                            // the loop. A missing related listing page gives "-" and id 0.
+                            powerLinkSrc = "/listing/video/" + h.CleanUpFriendlyURL("", subGenreItem.relatedListingPage != null ? subGenreItem.relatedListingPage.display_name_headline : "-") + "/" + (subGenreItem.relatedListingPage != null ? subGenreItem.relatedListingPage.id : 0);
 
                             Div_Open = Div_Open + @"
                                             <div class='grid-item col-xs-12 col-sm-6 col-md-4' {6}>       
@@ -256,7 +254,7 @@ namespace SyroVia.Controls
                                 Div_Open = Div_Open + @"
                                                     <div class='col-xs-12'>
                                                         <a href = '{0}' class='btn full-gray'>See All {1}</a>
-                                                    </div>".Plug(powerLinkSrc, subGenreItem.relatedListingPage.display_name_headline);
+                                                    </div>".Plug(powerLinkSrc, subGenreItem.relatedListingPage != null ? subGenreItem.relatedListingPage.display_name_headline : "");
                                 // The first grid (SubGenreCnt 1) closes its 9-column area and adds
                                 // its own sidebar with ad slot adpos_right plus the letter, for
                                 // example adpos_rightA.
@@ -448,9 +446,9 @@ namespace SyroVia.Controls
                                 Div_Open = Div_Open + strOutput;
                             }
 
-                            // For grids after the second, the grid closing tags are emitted again
-                            // here in addition to the block above.
-                            if ((videoCount == 9 || videoCount == TrendingVideoListing.Count) && SubGenreCnt > 2)//PAGE LOAD
+                            // For grids after the second, the grid closing tags are emitted here
+                            // only when the block above did not close the grid.
+                            if ((videoCount == 9 || videoCount == TrendingVideoListing.Count) && SubGenreCnt > 2 && listingPage.subgenre_list.Count < 2)//PAGE LOAD
                             {
                                 Div_Open = Div_Open + "</div> <!-- .row video-grid -->\r\n            </div> <!-- END col-xs-12 col-sm-8 col-md-9 -->";
                                 Div_Open = Div_Open + @"
