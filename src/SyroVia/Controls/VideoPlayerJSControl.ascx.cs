@@ -61,7 +61,7 @@ namespace SyroVia.Controls {
 			AddMoreAkamaiMetrics = false;
 
 
-			if (!IsPostBack) {
+			{
 				Stopwatch watch1 = System.Diagnostics.Stopwatch.StartNew();
 				try {
 					if (videoToPlay != null) {
@@ -199,7 +199,7 @@ namespace SyroVia.Controls {
 					log.Exception(ex1, ex1.Message);
 					throw ex1;
 				}
-			// The stopwatch only measures first requests. The ticks go to debug output alone.
+			// The stopwatch measures every request. The ticks go to debug output alone.
 			watch1.Stop();
 
 				var time1 = watch1.ElapsedTicks;
