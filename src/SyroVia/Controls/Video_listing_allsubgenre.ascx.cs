@@ -20,7 +20,7 @@ namespace SyroVia.Controls
         /// <summary>
         /// Each subgenre group that has videos takes the next letter in order, so its sidebar ad
         /// slot gets its own id, from adpos_rightA to adpos_rightH. Groups with no videos do not
-        /// use up a letter.
+        /// use up a letter. Groups after the last letter render without a sidebar ad slot.
         /// </summary>
         protected string[] alpha = new string[] { "A", "B", "C", "D", "E", "F", "G", "H" };
         public BasePage thisPage;
@@ -209,7 +209,7 @@ namespace SyroVia.Controls
                             // Subgenres that return no videos produce no section and no ad slot.
                             if (thisSubVids.Count > 0)
                             {
-                                string alp = alpha[a_count];
+                                string alp = a_count < alpha.Length ? alpha[a_count] : null;
 
                                 //skip duplicate videos
                                 foreach (Video v in thisSubVids)
@@ -302,12 +302,7 @@ namespace SyroVia.Controls
                                                     </div>";
                                 }
 
-                                //text right video grid close - close open tags
-                                html = html + $@"</div> <!-- .row  video-grid-->
-                                            </div><!-- END col-xs-12 col-sm-8 col-md-9 -->
-                                            <!-- Sidebar second -->
-                                            <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
-                                                <!--hardcoded AdTagDisplay   AdPosition = adpos_right{alp}-->
+                                string adSlotHtml = alp == null ? "" : $@"<!--hardcoded AdTagDisplay   AdPosition = adpos_right{alp}-->
                                                 <div class='is-fixed'>
                                                     <div class='advertisement-label'>Advertisement</div>
                                                     <div id='adpos_right{alp}'>
@@ -315,7 +310,14 @@ namespace SyroVia.Controls
                                                             googletag.cmd.push(function () {{ googletag.display('adpos_right{alp}'); }});
                                                         </script>
                                                     </div>
-                                                </div>
+                                                </div>";
+
+                                //text right video grid close - close open tags
+                                html = html + $@"</div> <!-- .row  video-grid-->
+                                            </div><!-- END col-xs-12 col-sm-8 col-md-9 -->
+                                            <!-- Sidebar second -->
+                                            <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
+                                                {adSlotHtml}
                                             </div> <!--.sidebar -->
                                         </div> <!-- .row flex-grid -->
                                     </section> <!-- .wrapper has-grid lastest-articles clearfix no-padding-bottom -->";
