@@ -146,10 +146,10 @@ namespace SyroVia.Controls
                     int SubChanId = 0;
                     if (hasTopOut)
                     {
-                        if ((listingPage.genre_list != null) && (listingPage.genre_list.Count > 0) && (listingPage.genre_list[0].relatedListingPage == null))
+                        if ((listingPage.genre_list != null) && (listingPage.genre_list.Count > 0) && (listingPage.genre_list[0].relatedListingPage == null) && (TopOutArticle.genre_list != null) && (TopOutArticle.genre_list.Count > 0))
                         {
                             TopOutArticle.genre_list[0].relatedListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, listingPage.genre_list[0].id).ToListingPage();
-                            SubChanId = TopOutArticle.genre_list[0].relatedListingPage.id;
+                            SubChanId = (TopOutArticle.genre_list[0].relatedListingPage != null) ? TopOutArticle.genre_list[0].relatedListingPage.id : SubChanId;
                             subgenrename = TopOutArticle.genre_list[0].display_name_headline;
                         }
                         // The subgenre and topic lookups run after the genre lookup on purpose.
@@ -160,14 +160,14 @@ namespace SyroVia.Controls
                         if ((TopOutArticle.subgenre_list != null) && (TopOutArticle.subgenre_list.Count > 0) && (TopOutArticle.subgenre_list[0].relatedListingPage == null))
                         {
                             TopOutArticle.subgenre_list[0].relatedListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, TopOutArticle.subgenre_list[0].id).ToListingPage();
-                            SubChanId = TopOutArticle.subgenre_list[0].relatedListingPage.id;
+                            SubChanId = (TopOutArticle.subgenre_list[0].relatedListingPage != null) ? TopOutArticle.subgenre_list[0].relatedListingPage.id : SubChanId;
                             subgenrename = TopOutArticle.subgenre_list[0].display_name_headline;
                         }
                         TopOutArticle.subgenretopic_list = db.GetRelatedItemsWithWebsite(Elsavel.Data.SubGenreTopic.Category, listingPage.id, listingPage.website).ToSubGenreTopics();
                         if ((TopOutArticle.subgenretopic_list != null) && (TopOutArticle.subgenretopic_list.Count > 0) && (TopOutArticle.subgenretopic_list[0].relatedListingPage == null))
                         {
                             TopOutArticle.subgenretopic_list[0].relatedListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, TopOutArticle.subgenretopic_list[0].id).ToListingPage();
-                            SubChanId = TopOutArticle.subgenretopic_list[0].relatedListingPage.id;
+                            SubChanId = (TopOutArticle.subgenretopic_list[0].relatedListingPage != null) ? TopOutArticle.subgenretopic_list[0].relatedListingPage.id : SubChanId;
                             subgenrename = TopOutArticle.subgenretopic_list[0].display_name_headline;
                         }
 
@@ -482,11 +482,11 @@ namespace SyroVia.Controls
                                 </section> <!-- .wrapper has-grid lastest-articles clearfix -->";    
                         }
                     }
-                    else
+                    else if (subHasTopOut && (totalvideos > 9))
                     {
 
 
-                        // Lists of nine or fewer items close the outer grid wrapper here.
+                        // Lists of nine or fewer items close the second grid here when it was opened.
                         output = output + @"
                                             </div> <!-- .row video-grid -->
                                         </div> <!-- .col-xs-12 col-sm-8 col-md-9 -->
