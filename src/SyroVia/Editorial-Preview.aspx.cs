@@ -360,22 +360,21 @@ namespace SyroVia
                 show_personalities_listingID = _show_personalities_listingID == null ? 0 : _show_personalities_listingID.Value.ToInt();
                 show_personalities_listingID = this.show_personalities_listingID;
 
-                // These lookups dereference the result directly, so a site whose settings lack
-                // "searchurl", "cookieID", "termsID" or "privacyID" throws NullReferenceException
-                // here.
-                var formatted_search_url = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                // A site whose settings lack "searchurl", "cookieID", "termsID" or "privacyID"
+                // keeps the current value for that setting.
+                var formatted_search_url = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? this.searchResultsURL;
                 searchResultsURL = formatted_search_url;
                 searchResultsURL = this.searchResultsURL;
 
-                var cookieIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt();
+                var cookieIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt() ?? this.cookieID;
                 cookieID = cookieIDitem;
                 cookieID = this.cookieID;
 
-                var termsIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt();
+                var termsIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt() ?? this.termsID;
                 termsID = termsIDitem;
                 termsID = this.termsID;
 
-                var privacyIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt();
+                var privacyIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt() ?? this.privacyID;
                 privacyID = privacyIDitem;
                 privacyID = this.privacyID;
 
