@@ -59,7 +59,7 @@ namespace SyroVia
             try
             {
                 log = LogFactory.Create();
-                base.OnLoad(e);
+                base.OnInit(e);
                 websiteID = Convert.ToInt32(Request.QueryString["websiteid"]);
                 listingID = Request.QueryString["listing-id"].ToInt(0);
                 take = (Request.QueryString["take"].ToInt(7));
@@ -105,7 +105,7 @@ namespace SyroVia
                     }
                     string grpCacheKey = "GroupSettings" + websiteID;
                     _gsList = GetGroupSettings(grpCacheKey);
-                    keyArticle += listingID.ToString() + "_" + page.ToString() + "_" + websiteID.ToString() + "_" + start.ToString() + "_" + take.ToString();
+                    keyArticle += listingID.ToString() + "_" + page.ToString() + "_" + websiteID.ToString() + "_" + start.ToString() + "_" + take.ToString() + "_" + contentTypeId.ToString();
                     ArticleListingData = (List<Data.ArticleListing>)cache.Get(keyArticle);
 
                     if (ArticleListingData == null || ArticleListingData.Count == 0)
@@ -159,7 +159,16 @@ namespace SyroVia
                             }
                             //get the listing and determine whether the listing is with a genre or not
                             //if it's normal give them what's in the ranking table, otherwise get by genre
-                            if (listingPage.genre_list == null || listingPage.genre_list.Count == 0)
+                            string articleListingCacheKeyA = "api/listingpage/full/" + websiteID.ToString() + "/" + listingID.ToString() + "/" + page.ToString() + "/" + take.ToString() + "/" + start.ToString();
+                            listingPage = (Data.ListingPage)cache.Get(articleListingCacheKeyA);
+                            if (listingPage == null)
+                            {
+                                Web.ListingPageController lpcon = new Web.ListingPageController();
+                                listingPage = lpcon.GetArticleListingByListingIDSTartTake(listingID, page, take, start);
+                                if (listingPage != null) listingPage.genre_list = db.GetRelated(Data.Genre.Category, listingID, -1).ToGenres();
+                                cache.Set(articleListingCacheKeyA, listingPage, DateTime.UtcNow.AddSeconds(300));
+                            }
+                            if (listingPage == null || listingPage.genre_list == null || listingPage.genre_list.Count == 0)
                             {
                                 string articleListingCacheKeyB = "api/listingpage/full/" + websiteID.ToString() + "/" + listingID.ToString() + "/" + page.ToString() + "/" + take.ToString() + "/" + start.ToString();
                                 listingPage = (Data.ListingPage)cache.Get(articleListingCacheKeyB);
@@ -355,7 +364,7 @@ namespace SyroVia
                             }
 
                             jsonReturn += re_item;
-                            jsonReturn += item.Plug(link, itemcount.ToString(), feedImage, System.Web.HttpUtility.JavaScriptStringEncode(feed.link_headline.ToNonSpecialCharacters()), feed.id.ToString(), website.display_name_headline, feed.byline, System.Web.HttpUtility.JavaScriptStringEncode(feed.teaser), tags, feed.posted_date_.ToString("MMMM dd, yyyy"));
+                            jsonReturn += item.Plug(link, itemcount.ToString(), feedImage, System.Web.HttpUtility.JavaScriptStringEncode(feed.link_headline.ToNonSpecialCharacters()), feed.id.ToString(), System.Web.HttpUtility.JavaScriptStringEncode(website.display_name_headline), System.Web.HttpUtility.JavaScriptStringEncode(feed.byline), System.Web.HttpUtility.JavaScriptStringEncode(feed.teaser), System.Web.HttpUtility.JavaScriptStringEncode(tags), feed.posted_date_.ToString("MMMM dd, yyyy"));
                             jsonReturn += re_item_end;
                             jsonReturn += trailer;
                             itemcount++;
@@ -436,7 +445,7 @@ namespace SyroVia
                             else
                             {
                                 string tsr = ritem.teaser.Substring(0, 95);
-                                string tsr1 = tsr.Substring(0, tsr.LastIndexOf(" ")) + "...";
+                                string tsr1 = tsr.Substring(0, tsr.LastIndexOf(" ") >= 0 ? tsr.LastIndexOf(" ") : tsr.Length) + "...";
                                 ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<p class='clamp-me' data-lines='2'>{0}</p>".Plug(tsr1.ToNonSpecialCharacters());
                             }
                             ((Literal)e.Item.FindControl("ThumbnailLiteral")).Text = ritem.hero_image_url;
@@ -458,7 +467,7 @@ namespace SyroVia
                         else
                         {
                             string tsr = ritem.teaser.Substring(0, 95);
-                            string tsr1 = tsr.Substring(0, tsr.LastIndexOf(" ")) + "...";
+                            string tsr1 = tsr.Substring(0, tsr.LastIndexOf(" ") >= 0 ? tsr.LastIndexOf(" ") : tsr.Length) + "...";
                             ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<p class='clamp-me' data-lines='2'>{0}</p>".Plug(tsr1.ToNonSpecialCharacters());
                         }
                         ((Literal)e.Item.FindControl("ThumbnailLiteral")).Text = ritem.hero_image_url;
