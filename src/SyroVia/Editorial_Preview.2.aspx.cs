@@ -197,10 +197,14 @@ namespace SyroVia
                     if (match.Success)
                     {
                         string s_galleryID = match.Groups[2].Value;
-                        // This uses rx, which has no tag group, so group 3 is the rest of the tag.
+                        // rx has no tag group, so group 3 is the rest of the tag; when the
+                        // shortcode carries a tag, rs supplies its value from group 4.
                         // Example: [imo-slideshow gallery=12 tag=fish] gives group 2 "12" and
-                        // group 3 " tag=fish", which becomes slug "fish".
+                        // slug "fish".
                         string s_slug = match.Groups[3].Value.Trim();
+                        Match tagMatch = rs.Match(match.Value);
+                        if (tagMatch.Success)
+                            s_slug = tagMatch.Groups[4].Value;
                         slug = s_slug.ToString().Replace("tag=", "");
                         galleryID = s_galleryID.ToInt();
                     }
@@ -220,14 +224,14 @@ namespace SyroVia
                         if (match.Success)
                         {
                             string s_galleryID = match.Groups[2].Value.Trim();
-                            string s_slug = match.Groups[3].Value.Trim();
+                            string s_slug = match.Groups[4].Value.Trim();
                             slug = s_slug.ToString().Replace("tag=", "");
                             galleryID = s_galleryID.ToInt();
                         }
                         else
                             injectme = "<!-- imo-slideshow not found 2 -->";
                 }
-                else if (galleryID == 0 && slug == "")
+                if (galleryID == 0 && slug == "")
                 {
                     string match_shortcode_tag4 = @"\[imo-slideshow([^\]]*)gallery= (\w+)([^\]]*)tag=(\w+)([^\]]*)\]";
                     var options_tag4 = RegexOptions.Multiline;
@@ -238,14 +242,14 @@ namespace SyroVia
                         if (match.Success)
                         {
                             string s_galleryID = match.Groups[2].Value.Trim();
-                            string s_slug = match.Groups[3].Value.Trim();
+                            string s_slug = match.Groups[4].Value.Trim();
                             slug = s_slug.ToString().Replace("tag=", "");
                             galleryID = s_galleryID.ToInt();
                         }
                         else
                             injectme = "<!-- imo-slideshow not found 2 -->";
                 }
-                else if (galleryID == 0 && slug == "")
+                if (galleryID == 0 && slug == "")
                 {
                     string match_shortcode_tag5 = @"\[imo-slideshow([^\]]*)gallery=(\w+)([^\]]*)tag= (\w+)([^\]]*)\]";
                     var options_tag5 = RegexOptions.Multiline;
@@ -256,7 +260,7 @@ namespace SyroVia
                         if (match.Success)
                         {
                             string s_galleryID = match.Groups[2].Value.Trim();
-                            string s_slug = match.Groups[3].Value.Trim();
+                            string s_slug = match.Groups[4].Value.Trim();
                             slug = s_slug.ToString().Replace("tag=", "");
                             galleryID = s_galleryID.ToInt();
                         }
