@@ -324,21 +324,23 @@ namespace SyroVia
                 ls.iFrameVideoExists = true;
                 Video otherVideo = new Video();
                 string Path = "";
-                int iframeIndex = story_inVariable.IndexOf("<iframe ");
-                int iframeEndTagIndex = story_inVariable.IndexOf("</iframe>");
-                // This takes the text from the iframe path up to the first "</iframe>" anywhere in
-                // the story. It assumes the first closing tag belongs to this iframe and comes
-                // after the path.
+                int iframeIndex = story_inVariable.LastIndexOf("<iframe ", story_inVariable.IndexOf("/video_iframe.aspx?"));
+                int iframeEndTagIndex = story_inVariable.IndexOf("</iframe>", story_inVariable.IndexOf("/video_iframe.aspx?"));
+                // This takes the text from the iframe path up to the first "</iframe>" that
+                // follows the path.
                 string iframeString = story_inVariable.Substring(story_inVariable.IndexOf("/video_iframe.aspx?"),
-                                                                        iframeEndTagIndex -
+                                                                        story_inVariable.IndexOf("</iframe>", story_inVariable.IndexOf("/video_iframe.aspx?")) -
                                                                         story_inVariable.IndexOf(
                                                                             "/video_iframe.aspx?"));
-                // The id is the text between "vid=" and the first "&" in the iframe string. For
+                // The id is the text between "vid=" and the next "&", quote, space or ">" after
+                // it, or the end of the iframe string. For
                 // "/video_iframe.aspx?vid=123&x=1" the start is the index of "vid=" plus 4, and
                 // the result is "123". A non-numeric id becomes 0 via ToInt.
-                string iframeVideoIdString = iframeString.Substring(iframeString.IndexOf("vid=") + 4,
-                                                                         iframeString.IndexOf("&") -
-                                                                         (iframeString.IndexOf("vid=") + 4));
+                int vidStart = iframeString.IndexOf("vid=") + 4;
+                int vidEnd = iframeString.IndexOfAny(new[] { '&', '"', '\'', ' ', '>' }, vidStart);
+                string iframeVideoIdString = iframeString.Substring(vidStart,
+                                                                         (vidEnd < 0 ? iframeString.Length : vidEnd) -
+                                                                         vidStart);
                 VideoController _VideoController = new VideoController();
                 otherVideo = _VideoController.Get(ObjectExtensions.ToInt(iframeVideoIdString, 0));
                 if (otherVideo != null && otherVideo.cms_name != "FAILED")
@@ -346,8 +348,8 @@ namespace SyroVia
 
                     Path =
 
-                        otherVideo.mp4_url_no_flash.Replace("https://", "");
-                    string mainpath = Path.Substring(Path.IndexOf("/"));
+                        (otherVideo.mp4_url_no_flash ?? "").Replace("https://", "");
+                    string mainpath = Path.IndexOf("/") >= 0 ? Path.Substring(Path.IndexOf("/")) : "";
                     videoMPfilepath = mainpath;
                     Path = mainpath;
                     a.iFrameVideoExists = true;
@@ -362,12 +364,12 @@ namespace SyroVia
 
                     story_inVariable = story_inVariable.ReplaceFirst(ogStringRepl, ogString.Replace("&amp;", "&"));
 
-                    story_inVariable = story_inVariable.ReplaceFirst("</iframe>",
-                        "</iframe><!-- {0} -->".Plug(Path));
+                    story_inVariable = story_inVariable.Insert(story_inVariable.IndexOf("</iframe>", iframeIndex) + 9,
+                        "<!-- {0} -->".Plug(Path));
                     // The end tag is located again because the inserted comment and the edited src
                     // shifted positions. The +9 is the length of "</iframe>", so the substring
                     // includes the whole closing tag.
-                    iframeEndTagIndex = story_inVariable.IndexOf("</iframe>");
+                    iframeEndTagIndex = story_inVariable.IndexOf("</iframe>", iframeIndex);
                     var ogStr = story_inVariable.Substring(iframeIndex, (iframeEndTagIndex + 9) - iframeIndex);
                     // The first " src" is prefixed with data-src holding the hero image, so the
                     // frame can be lazy-loaded with a thumbnail.
@@ -379,7 +381,7 @@ namespace SyroVia
                 else
                 {
                     a.iFrameVideoExists = false;
-                    // If the video cannot be loaded, the whole first iframe element is removed.
+                    // If the video cannot be loaded, the video's whole iframe element is removed.
                     // The empty wrapper divs that held it are then removed once each.
                     var replacedStr = story_inVariable.Substring(iframeIndex, (iframeEndTagIndex + 9) - iframeIndex);
 
@@ -402,22 +404,24 @@ namespace SyroVia
                 ls.iFrameVideoExists = true;
                 Video otherVideo = new Video();
                 string Path = "";
-                int iframeIndex = story_inVariable.IndexOf("<iframe ");
-                int iframeEndTagIndex = story_inVariable.IndexOf("</iframe>");
+                int iframeIndex = story_inVariable.LastIndexOf("<iframe ", story_inVariable.IndexOf("/video_iframeV9.aspx?"));
+                int iframeEndTagIndex = story_inVariable.IndexOf("</iframe>", story_inVariable.IndexOf("/video_iframeV9.aspx?"));
                 string iframeString = story_inVariable.Substring(story_inVariable.IndexOf("/video_iframeV9.aspx?"),
-                                                                        iframeEndTagIndex -
+                                                                        story_inVariable.IndexOf("</iframe>", story_inVariable.IndexOf("/video_iframeV9.aspx?")) -
                                                                         story_inVariable.IndexOf(
                                                                             "/video_iframeV9.aspx?"));
-                string iframeVideoIdString = iframeString.Substring(iframeString.IndexOf("vid=") + 4,
-                                                                         iframeString.IndexOf("&") -
-                                                                         (iframeString.IndexOf("vid=") + 4));
+                int vidStart = iframeString.IndexOf("vid=") + 4;
+                int vidEnd = iframeString.IndexOfAny(new[] { '&', '"', '\'', ' ', '>' }, vidStart);
+                string iframeVideoIdString = iframeString.Substring(vidStart,
+                                                                         (vidEnd < 0 ? iframeString.Length : vidEnd) -
+                                                                         vidStart);
                 VideoController _VideoController = new VideoController();
                 otherVideo = _VideoController.Get(ObjectExtensions.ToInt(iframeVideoIdString, 0));
                 if (otherVideo != null && otherVideo.cms_name != "FAILED")
                 {
                     Path =
-                        otherVideo.mp4_url_no_flash.Replace("https://", "");
-                    string mainpath = Path.Substring(Path.IndexOf("/"));
+                        (otherVideo.mp4_url_no_flash ?? "").Replace("https://", "");
+                    string mainpath = Path.IndexOf("/") >= 0 ? Path.Substring(Path.IndexOf("/")) : "";
                     videoMPfilepath = mainpath;
                     Path = mainpath;
                     a.iFrameVideoExists = true;
@@ -429,9 +433,9 @@ namespace SyroVia
 
                     story_inVariable = story_inVariable.ReplaceFirst(ogStringRepl, ogString.Replace("&amp;", "&"));
 
-                    story_inVariable = story_inVariable.ReplaceFirst("</iframe>",
-                        "</iframe><!-- {0} -->".Plug(Path));
-                    iframeEndTagIndex = story_inVariable.IndexOf("</iframe>");
+                    story_inVariable = story_inVariable.Insert(story_inVariable.IndexOf("</iframe>", iframeIndex) + 9,
+                        "<!-- {0} -->".Plug(Path));
+                    iframeEndTagIndex = story_inVariable.IndexOf("</iframe>", iframeIndex);
                     var ogStr = story_inVariable.Substring(iframeIndex, (iframeEndTagIndex + 9) - iframeIndex);
                     var str = ogStr.ReplaceFirst(" src", " data-src='{0}' src".Plug(otherVideo.hero_image_url));
                     story_inVariable = story_inVariable.Replace(ogStr, str);
