@@ -97,21 +97,21 @@ namespace SyroVia
                         show_personalities_listingID = show_personalities_listingID_ == null ? 0 : ObjectExtensions.ToInt(show_personalities_listingID_.Value, 0);
                         show_personalities_listingID = show_personalities_listingID;
 
-                        // Unlike the settings above, this lookup reads .Value straight off
-                        // FirstOrDefault, so a settings list without a "searchurl" entry throws
-                        // here and the catch below ends the page setup.
-                        var searchResultsURL_ = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                        // Like the settings above, a settings list without a "searchurl" entry
+                        // keeps the value the field already had.
+                        var searchResultsURL_ = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? searchResultsURL;
                         searchResultsURL = searchResultsURL_;
                         searchResultsURL = searchResultsURL;
-                        // The cookie, terms and privacy lookups have the same shape: the entry
-                        // must exist, while a value that does not parse becomes 0.
-                        var cookieID_ = ObjectExtensions.ToInt(groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value, 0);
+                        // The cookie, terms and privacy lookups have the same shape: a missing
+                        // entry keeps the current value, while a value that does not parse
+                        // becomes 0.
+                        var cookieID_ = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? cookieID;
                         cookieID = cookieID_;
                         cookieID = cookieID;
-                        var termsID_ = ObjectExtensions.ToInt(groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value, 0);
+                        var termsID_ = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? termsID;
                         termsID = termsID_;
                         termsID = termsID;
-                        var privacyID_ = ObjectExtensions.ToInt(groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value, 0);
+                        var privacyID_ = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? privacyID;
                         privacyID = privacyID_;
                         privacyID = privacyID;
                         // Only network sites read the schedule feed base URL, and for them the key
@@ -643,9 +643,8 @@ namespace SyroVia
                                         {
                                             rstr.listing_page = db.GetRelatedCached(ListingPage.Category, rstr.id, DateTime.UtcNow.AddSeconds(cacheSecondsQuery), -1).ToListingPage();
                                             act_list.Add(rstr);
-                                            // actct is used here rather than the rstr just loaded,
-                                            // so it throws when actct is null.
-                                            articleSubContentType = actct.display_name_headline;
+                                            // The headline comes from the rstr just loaded.
+                                            articleSubContentType = rstr.display_name_headline;
                                         }
                                     }
                                     if (actst == null)
@@ -811,8 +810,8 @@ namespace SyroVia
                         if (second_group_setting.Value == "genre")
                         {
                             // This query joins the hero photo with an inner join, so an article
-                            // without a Sequence 1 hero photo returns no rows and the row read
-                            // below throws.
+                            // without a Sequence 1 hero photo returns no rows and no genre
+                            // group is set.
                             string sqlGenres = @"SELECT    
 article.id
 
@@ -868,9 +867,9 @@ WHERE
 
                             var genresdt = db.Query(sqlGenres).GetTable();
                             // Falls back to a "headline" column when no genre is found.
-                            int genreID = genresdt.Rows[0]["genre_id"].ToInt(0);
+                            int genreID = genresdt.Rows.Count > 0 ? genresdt.Rows[0]["genre_id"].ToInt(0) : 0;
                             var gn = genreID > 0 ? db.Get(genreID).ToGenre() : null;
-                            string gn_name = gn != null ? gn.display_name_headline : genresdt.Rows[0]["headline"].ToString();
+                            string gn_name = gn != null ? gn.display_name_headline : (genresdt.Rows.Count > 0 && genresdt.Columns.Contains("headline") ? genresdt.Rows[0]["headline"].ToString() : "");
                             if (gn_name != "")
                             {
                                 Master.HasContentGrouping = true;
@@ -1055,7 +1054,7 @@ WHERE
                                 SubMenuBreadcrumbPremium.SubActive = dt.sub_menu.display_name_headline;
                                 SubMenuBreadcrumbPremium.SubMenuItems = dt.sub_menu.child_menu_items;
                             }
-                            if (dt.tertiary_menu != null)
+                            if (dt.tertiary_menu != null && dt.sub_menu != null)
                             {
                                 dt.tertiary_menu.child_menu_items = db.GetRelated(MenuItems.Category, dt.tertiary_menu.id, -1).ToMenuItemss();
                                 var sub_and_tertiary_menu = m_service.GetMenuItemsListRelatedToContent(dt.tertiary_menu.id, -1);
@@ -1226,7 +1225,7 @@ WHERE
                     }
                     articleItem.story = articleText.ArticleHTMLString;
                     // see if it's a recipe
-                    if (dt.main_menu_item != null && dt.main_menu_item.display_name_headline.ToLowerInvariant().Contains("recipe") && website.website_type.ToLowerInvariant() != "portal") recipePrintButton = "<a href=\"{0}\" class=\"btn print-document\">Print Recipe</a>".Plug(Request.Url);
+                    if (dt.main_menu_item != null && dt.main_menu_item.display_name_headline.ToLowerInvariant().Contains("recipe") && website.website_type.ToLowerInvariant() != "portal") recipePrintButton = "<a href=\"{0}\" class=\"btn print-document\">Print Recipe</a>".Plug(HttpUtility.HtmlAttributeEncode(Request.Url.AbsoluteUri));
 
                     var autolinks = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "autolink".ToUpper());
 
@@ -1328,7 +1327,7 @@ WHERE
                         if (website.website_type.ToLowerInvariant() == "magazine")
                         {
                             // The playlist is shuffled, and articles[0] becomes the fallback video
-                            // further down; an empty playlist throws there.
+                            // further down, read only when the playlist has items.
                             articles = magazineHomePage.Article_Video_Playlist;
                             articles.Shuffle();
                             var with_these_ContenIDs = "361646,392217";
@@ -1373,7 +1372,7 @@ WHERE
                                         // The fallback playlist video plays only when the story
                                         // has no video of its own, the article is not sponsored
                                         // and no podcast is showing.
-                                        if (!articleText.iFrameVideoExists && !articleText.AkamaiVideoExists) {
+                                        if (!articleText.iFrameVideoExists && !articleText.AkamaiVideoExists && articles.Safe().Any()) {
                                                 if (articleItem.sponsor == null && podcastplayer.Visible == false)
                                             {
                                                 ShowVideoParts(articles[0], website.vod_video_player, website.akamai_media_anlaytics_beacon, VideoPlayerJSControl1, articleText.Autoplay, articleText.ByPassAds);
@@ -1699,7 +1698,7 @@ WHERE
                         }
                         if (ObjectExtensions.IsSet(articleItem.keywords)) metaTags.Keywords = articleItem.keywords;
                         metaTags.Template = "/editorial_single.aspx?article-id=" + articleId;
-                        metaTags.CanonicalURL = ishttps + ":" + (articleItem.parent_website_url.StartsWith("http") ? articleItem.parent_website_url.Substring(4) : articleItem.parent_website_url);
+                        metaTags.CanonicalURL = ishttps + "://" + Regex.Replace(articleItem.parent_website_url, "^(https?:)?//", "", RegexOptions.IgnoreCase);
 
                         metaTags.URL = metaTags.CanonicalURL;
                         metaTags.Description = articleItem.meta_description;
@@ -2014,8 +2013,9 @@ WHERE
                             }
                             else
                             {
-                                // articles[0] must exist here, or this line throws.
-                                rightCAdTag = "<!--  VIDEO PLAYER IFRAME CONTROL ad position-->\r\n                                            <div class=\"full-video video-detail-player\" runat=\"server\" id=\"VideoPlayerDivIframe\" visible=\"false\" aria-label=\"Main Video Content\">\r\n\t                                            <div class=\"frame-video hero-video popout-video auto-play\">\r\n\t                                            <span class=\"close\" style=\"display:none;\">&times;</span>\r\n\t                                            <iframe class='lazy-frame video-check lazy' data-src='{1}'\r\n                                                            data-media-src='{0}'></iframe>\r\n\t                                            </div>\r\n                                            </div>".Plug(articles[0].id, articles[0].hero_image_url);
+                                // articles[0] is read only when the playlist has items.
+                                if (articles.Safe().Any())
+                                    rightCAdTag = "<!--  VIDEO PLAYER IFRAME CONTROL ad position-->\r\n                                            <div class=\"full-video video-detail-player\" runat=\"server\" id=\"VideoPlayerDivIframe\" visible=\"false\" aria-label=\"Main Video Content\">\r\n\t                                            <div class=\"frame-video hero-video popout-video auto-play\">\r\n\t                                            <span class=\"close\" style=\"display:none;\">&times;</span>\r\n\t                                            <iframe class='lazy-frame video-check lazy' data-src='{1}'\r\n                                                            data-media-src='{0}'></iframe>\r\n\t                                            </div>\r\n                                            </div>".Plug(articles[0].id, articles[0].hero_image_url);
                             }
                         }
                         var rightCPlaceholder = "[adpos_rightC]";
@@ -2160,12 +2160,12 @@ WHERE
                                     gpageIndex = gpage - 1;
                                 }
                                 int paginationMax = ObjectExtensions.ToInt(thegallery.photos.Count(), 0);
-                                // A page past the end resets gpage to 1, but gpageIndex was
-                                // already set, so ElementAtOrDefault gives null and the next uses
-                                // throw.
+                                // A page past the end resets gpage and gpageIndex to the first
+                                // photo.
                                 if (gpage > ObjectExtensions.ToInt(paginationMax, 0))
                                 {
                                     gpage = 1;
+                                    gpageIndex = 0;
                                 }
                                 var final_photo = new Photo();
 
