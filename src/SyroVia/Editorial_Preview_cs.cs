@@ -128,7 +128,7 @@ namespace SyroVia
                     }
                     // The CMS description is preferred and the meta description is used only when
                     // it is empty.
-                    metaTags.VideoDescription = v.cms_description.Length > 0 ? v.cms_description : v.meta_description;
+                    metaTags.VideoDescription = !string.IsNullOrEmpty(v.cms_description) ? v.cms_description : v.meta_description;
                     metaTags.VideoName = v.cms_name;
                     metaTags.VideoThumbnailURL = v.thumbnail_image_url;
                     metaTags.VideoCreateDate = v.createdate.ToString();
