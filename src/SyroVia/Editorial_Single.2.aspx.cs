@@ -1288,7 +1288,7 @@ namespace SyroVia
                                 SubMenuBreadcrumbPremium.SubActive = lp.sub_menu.display_name_headline;
                                 SubMenuBreadcrumbPremium.SubMenuItems = lp.sub_menu.child_menu_items;
                             }
-                            if (lp.tertiary_menu != null)
+                            if (lp.tertiary_menu != null && lp.sub_menu != null)
                             {
                                 lp.tertiary_menu.child_menu_items = DataTableExtensionsMenuItems.ToMenuItemss(db.GetRelated(Elsavel.Data.MenuItems.Category, lp.tertiary_menu.id));
                                 List<Elsavel.Data.MenuItems> mi_list = menuService.GetMenuItemsListRelatedToContent(lp.tertiary_menu.id);
@@ -1468,7 +1468,7 @@ namespace SyroVia
                     if (IframeVideoExists.VideoToPlay != null && IframeVideoExists.VideoToPlay.cms_name != null && IframeVideoExists.VideoToPlay.mp4_url_no_flash != null)
                     {
                         string parthtovideo = IframeVideoExists.VideoToPlay.mp4_url_no_flash.Replace("https://", "");
-                        String pathtoendofrecomendedvidworkfun = parthtovideo.Substring(parthtovideo.IndexOf("/"));
+                        String pathtoendofrecomendedvidworkfun = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
                         videoMPfilepath = pathtoendofrecomendedvidworkfun;
                     }
 
@@ -1478,7 +1478,7 @@ namespace SyroVia
                     //Print Button for Recipies : might want to make this part of the recipe article type.
 
                     if (lp.main_menu_item != null && lp.main_menu_item.display_name_headline.ToLowerInvariant().Contains("recipe") && website.website_type.ToLowerInvariant() != "portal")
-                        recipePrintButton = StringExtensions.Plug("<a href=\"{0}\" class=\"btn print-document\">Print Recipe</a>", Request.Url);
+                        recipePrintButton = StringExtensions.Plug("<a href=\"{0}\" class=\"btn print-document\">Print Recipe</a>", HttpUtility.HtmlAttributeEncode(Request.Url.AbsoluteUri));
 
                     //START: AUTO LINK
                     GroupSetting gsal = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == ("autolink".ToUpper()));
@@ -1564,8 +1564,8 @@ namespace SyroVia
                         IframeVideoExists.VideoToPlay = articleItem.video;
                         // Same path extraction as above, for the related video. This one overrides
                         // any path taken from the story.
-                        string parthtovideo = articleItem.video.mp4_url_no_flash.Replace("https://", "");
-                        String pathtoendofrecomendedvidworkfun = parthtovideo.Substring(parthtovideo.IndexOf("/"));
+                        string parthtovideo = (articleItem.video.mp4_url_no_flash ?? "").Replace("https://", "");
+                        String pathtoendofrecomendedvidworkfun = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
                         videoMPfilepath = pathtoendofrecomendedvidworkfun;
                     }
 
@@ -1606,8 +1606,8 @@ namespace SyroVia
                             }
 
                             // The magazine home page's playlist is shuffled in place, so sc[0]
-                            // varies from render to render. Later code reads sc[0] without
-                            // checking that sc has any items.
+                            // varies from render to render. The default pop-out player and the
+                            // in-article iframe player below read sc[0] only when sc has items.
                             sc = magazineHomePage.Article_Video_Playlist;
                             sc.Shuffle();
                         }
@@ -1629,7 +1629,7 @@ namespace SyroVia
                                         videowrapper.Visible = false;
                                         videowrapper.EnableViewState = false;
                                     }
-                                    else if (IframeVideoExists.iFrameVideoExists == false && IframeVideoExists.AkamaiVideoExists == false)
+                                    else if (IframeVideoExists.iFrameVideoExists == false && IframeVideoExists.AkamaiVideoExists == false && sc.Safe().Any())
                                     {
                                         //Show the video player if a sponsor exists
                                         if (articleItem.sponsor == null && !podcastplayer.Visible && !showVideoIframe)
@@ -1901,7 +1901,7 @@ namespace SyroVia
                         //< / METATemplate>
 
                         //<METACanonicalURL>
-                        metaTags.CanonicalURL = geturlprefix + ":" + (articleItem.parent_website_url.StartsWith("http") ? articleItem.parent_website_url.Substring(4) : articleItem.parent_website_url);
+                        metaTags.CanonicalURL = geturlprefix + "://" + Regex.Replace(articleItem.parent_website_url, "^(https?:)?//", "", RegexOptions.IgnoreCase);
                         //< / METACanonicalURL>
 
                         //<METAURL>
@@ -2385,7 +2385,7 @@ namespace SyroVia
                             else
                             {
                                 //content for the iframe player
-                                if (videoIframeURL == null)
+                                if (videoIframeURL == null && sc.Safe().Any())
                                     adpos_rightC_div = StringExtensions.Plug("<!--  VIDEO PLAYER IFRAME CONTROL ad position-->\r\n" +
                                                 "                                            <div class=\"full-video video-detail-player\" runat=\"server\" id=\"VideoPlayerDivIframe\" aria-label=\"Main Video Content\">\r\n" +
                                                 "                                                <h5 class=\"related-video-title highlight\">Video That May Interest You</h5>\r\n" +
