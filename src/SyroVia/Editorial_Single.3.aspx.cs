@@ -192,7 +192,7 @@ public partial class Editorial_Single : BasePage
                     if (m2.Success)
                     {
                         string g = m2.Groups[2].Value.Trim();
-                        string tagValue = m2.Groups[3].Value.Trim();
+                        string tagValue = m2.Groups[4].Value.Trim();
                         tag = tagValue.ToString().Replace("tag=", "");
                         _webgalleryID = g.ToInt();
                     }
