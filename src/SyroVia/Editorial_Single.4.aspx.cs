@@ -271,15 +271,15 @@ namespace SyroVia
                 Video cr = new Video();
                 string id = "";
                 //hero lede trigger
-                int iframeIndex = story2.IndexOf("<iframe ");
-                int endIframeIndex = story2.IndexOf("</iframe>");
+                int iframeIndex = story2.LastIndexOf("<iframe ", story2.IndexOf("/video_iframe.aspx?"));
+                int endIframeIndex = story2.IndexOf("</iframe>", story2.IndexOf("/video_iframe.aspx?"));
                 string kstr = story2.Substring(
                     story2.IndexOf("/video_iframe.aspx?"),
                     endIframeIndex - story2.IndexOf("/video_iframe.aspx?")
                     );
-                // Takes the text between "vid=" and the first "&" in the iframe fragment. For
-                // "/video_iframe.aspx?vid=123&x=1" this gives "123".
-                string strComVid = kstr.Substring(kstr.IndexOf("vid=") + 4, kstr.IndexOf("&") - (kstr.IndexOf("vid=") + 4));
+                // Takes the text between "vid=" and the next "&" (or closing quote when vid is
+                // last) in the iframe fragment. For "/video_iframe.aspx?vid=123&x=1" this gives "123".
+                string strComVid = GetVidValue(kstr);
                 //Call Web Services
                 VideoController _videoController = new VideoController();
                 cr = _videoController.Get(strComVid.ToInt());
@@ -287,8 +287,8 @@ namespace SyroVia
                 if (cr != null && cr.cms_name != "FAILED")
                 {
 
-                    id = cr.mp4_url_no_flash.Replace("https://", "");
-                    string referencedVideo = id.Substring(id.IndexOf("/"));
+                    id = (cr.mp4_url_no_flash ?? "").Replace("https://", "");
+                    string referencedVideo = id.IndexOf("/") >= 0 ? id.Substring(id.IndexOf("/")) : "";
                     videoMPfilepath = referencedVideo;
                     id = referencedVideo;
                     ls.iFrameVideoExists = true;
@@ -298,10 +298,10 @@ namespace SyroVia
                     // query string reads as real parameters.
                     story2 = story2.ReplaceFirst(kstr, outstr.Replace("&amp;", "&"));
                     // Leaves the video path in a comment right after the closing tag.
-                    story2 = story2.ReplaceFirst("</iframe>", "</iframe><!-- {0} -->".Plug(id));
+                    story2 = story2.Insert(story2.IndexOf("</iframe>", iframeIndex) + 9, "<!-- {0} -->".Plug(id));
 
                     ////// add data-src
-                    endIframeIndex = story2.IndexOf("</iframe>");
+                    endIframeIndex = story2.IndexOf("</iframe>", iframeIndex);
                     string iframestr = story2.Substring(
                             iframeIndex,
                             endIframeIndex + 9 - iframeIndex
@@ -337,32 +337,32 @@ namespace SyroVia
                 Video cr = new Video();
                 string id = "";
                 //hero lede trigger
-                int iframeIndex = story2.IndexOf("<iframe ");
-                int endIframeIndex = story2.IndexOf("</iframe>");
+                int iframeIndex = story2.LastIndexOf("<iframe ", story2.IndexOf("/video_iframeV9.aspx?"));
+                int endIframeIndex = story2.IndexOf("</iframe>", story2.IndexOf("/video_iframeV9.aspx?"));
                 string kstr = story2.Substring(
                     story2.IndexOf("/video_iframeV9.aspx?"),
                     endIframeIndex - story2.IndexOf("/video_iframeV9.aspx?")
                     );
-                string strComVid = kstr.Substring(kstr.IndexOf("vid=") + 4, kstr.IndexOf("&") - (kstr.IndexOf("vid=") + 4));
+                string strComVid = GetVidValue(kstr);
                 //Call Web Services
                 VideoController _videoController = new VideoController();
                 cr = _videoController.Get(strComVid.ToInt());
                 if (cr != null && cr.cms_name != "FAILED")
                 {
 
-                    id = cr.mp4_url_no_flash.Replace("https://", "");
-                    string referencedVideo = id.Substring(id.IndexOf("/"));
+                    id = (cr.mp4_url_no_flash ?? "").Replace("https://", "");
+                    string referencedVideo = id.IndexOf("/") >= 0 ? id.Substring(id.IndexOf("/")) : "";
                     videoMPfilepath = referencedVideo;
                     id = referencedVideo;
                     ls.iFrameVideoExists = true;
                     ls.AkamaiVideoExists = false;
                     string outstr = kstr.Replace("= ", "=");
                     story2 = story2.ReplaceFirst(kstr, outstr.Replace("&amp;", "&"));
-                    story2 = story2.ReplaceFirst("</iframe>", "</iframe><!-- {0} -->".Plug(id));
+                    story2 = story2.Insert(story2.IndexOf("</iframe>", iframeIndex) + 9, "<!-- {0} -->".Plug(id));
 
 
                     ////// add data-src
-                    endIframeIndex = story2.IndexOf("</iframe>");
+                    endIframeIndex = story2.IndexOf("</iframe>", iframeIndex);
                     string iframestr = story2.Substring(
                             iframeIndex,
                             endIframeIndex + 9 - iframeIndex
@@ -543,10 +543,18 @@ namespace SyroVia
 
         }
 
+        private static string GetVidValue(string kstr)
+        {
+            int start = kstr.IndexOf("vid=") + 4;
+            int end = kstr.IndexOfAny(new[] { '&', '"', '\'', '>' }, start);
+            if (end < 0)
+                end = kstr.Length;
+            return kstr.Substring(start, end - start);
+        }
+
         /// <summary>
         /// Points legacy image links for a known site at the media server. Unknown sites keep
-        /// folder "0". Each Replace below starts again from the input, so only the last one that
-        /// applies takes effect.
+        /// folder "0". Each Replace below builds on the result of the one before it.
         /// </summary>
         public static string ReplaceEmbeddedImageURLS(string story_reformatted, string website_url)
         {
@@ -681,18 +689,17 @@ namespace SyroVia
             string new_story = thestory.Replace(filespath, newfilespath);
             if (oldPattern != "")
             {
-                // Applied to thestory, not new_story, so this result replaces the /files/ rewrite
-                // above instead of adding to it.
-                new_story = thestory.Replace(oldPattern, newfilespath);
+                // Applied to new_story, so this result adds to the /files/ rewrite above.
+                new_story = new_story.Replace(oldPattern, newfilespath);
             }
             if (oldPattern2 != "" && thestory.Contains(oldPattern2))
             {
-                new_story = thestory.Replace(oldPattern2, newEditorialPattern);
+                new_story = new_story.Replace(oldPattern2, newEditorialPattern);
             }
 
             if (oldPattern3 != "" && thestory.Contains(oldPattern3))
             {
-                new_story = thestory.Replace(oldPattern3, newEditorialPattern2);
+                new_story = new_story.Replace(oldPattern3, newEditorialPattern2);
 
             }
             return new_story;
