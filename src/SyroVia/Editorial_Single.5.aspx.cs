@@ -108,8 +108,8 @@ namespace SyroVia
                     VideoPlayerJSControl1.Visible = true;
                 }
 
-                string prefix = v.mp4_url_no_flash.Replace("https://", "");
-                string newmp4filepath = prefix.Substring(prefix.IndexOf("/"));
+                string prefix = (v.mp4_url_no_flash ?? "").Replace("https://", "");
+                string newmp4filepath = prefix.IndexOf("/") >= 0 ? prefix.Substring(prefix.IndexOf("/")) : "";
                 videoMPfilepath = newmp4filepath;
 
 
@@ -150,9 +150,8 @@ namespace SyroVia
                         metaTags.ClosedCaptionURL = v.closed_captioning_url;
                     }
 
-                    // Falls back to the meta description when the CMS description is empty. A null
-                    // cms_description throws here.
-                    metaTags.VideoDescription = v.cms_description.Length > 0 ? v.cms_description : v.meta_description;
+                    // Falls back to the meta description when the CMS description is null or empty.
+                    metaTags.VideoDescription = !string.IsNullOrEmpty(v.cms_description) ? v.cms_description : v.meta_description;
                     metaTags.VideoName = v.cms_name;
                     metaTags.VideoThumbnailURL = v.thumbnail_image_url;
                     metaTags.VideoCreateDate = v.createdate.ToString();
