@@ -19,9 +19,9 @@ namespace SyroVia
             string newstring = "";
             string videoidstring = "";
             string notfoundmessage = "";
-            // The group is greedy with no closing-bracket limit, so on a line holding more text
-            // after the shortcode the captured id runs on to the last ']' of that line.
-            string pattern = @"\[bcplayerfish id=(.*)]";
+            // The group stops at the first ']', so text after the shortcode on the same line is
+            // not captured with the id.
+            string pattern = @"\[bcplayerfish id=([^\]]*)\]";
             RegexOptions options = RegexOptions.Multiline;
             Regex BrightCoveShortCodeSC = new Regex(pattern, options);
             // Matches returns only successful matches, so the else branch below never runs; each
@@ -284,9 +284,9 @@ namespace SyroVia
             VideoStringAndExists OBJ = new VideoStringAndExists();
             string battr = "";
             string notfoundmessage = "";
-            // The leading .* is greedy, so two shortcodes on one line match as one, and only the
-            // last akamai_id on that line is captured.
-            string pattern = @"\[bc_video.*akamai_id=""(.+?)"".*?\]";
+            // The parts around akamai_id cannot cross a ']', so two shortcodes on one line match
+            // separately.
+            string pattern = @"\[bc_video[^\]]*akamai_id=""(.+?)""[^\]]*\]";
             RegexOptions options = RegexOptions.Multiline;
             Regex BrightCoveShortCodeSC = new Regex(pattern, options);
             // Goes true after the first playable shortcode takes the JS player slot, so the page
@@ -317,6 +317,7 @@ namespace SyroVia
                                                 </div>");
                             string showbc = "";
                             if (!showVideoIframe) { showbc = BCPlayerSC; if (type == "base" || firstmatch) { showbc = iframe2; } else { showbc = BCPlayerSC; firstmatch = true; OBJ.AkamaiVideoExists = true; OBJ.VideoToPlay = v; } }
+                            else if (!firstmatch) { firstmatch = true; OBJ.AkamaiVideoExists = true; OBJ.VideoToPlay = v; }
                             // Replaces by the matched text, so identical shortcodes elsewhere in
                             // the story are replaced in the same pass; later matches of the same
                             // text then find nothing left to replace.
@@ -636,10 +637,9 @@ namespace SyroVia
                 if (letterone >= 0 && lettertwo >= 0)
                 {
                     // The second argument to Remove is a count, not an end index. The amount
-                    // removed is the end index plus 7, counted from letterone: with letterone 10
-                    // and lettertwo 100, it removes 107 characters starting at 10. If that runs
-                    // past the end of the string, Remove throws.
-                    newstory = story.Remove(letterone, lettertwo + 7);
+                    // removed is the end index plus 7, less letterone: with letterone 10
+                    // and lettertwo 100, it removes 97 characters starting at 10.
+                    newstory = story.Remove(letterone, lettertwo + 7 - letterone);
                 }
             }
             return newstory;
@@ -731,10 +731,10 @@ namespace SyroVia
                         // The iframe gets the numeric ad tag id, not the URL, and always
                         // autoplays.
                         videoIframeURL = "/Video_iframeV9.aspx?vid={0}&autoplay=true&ad-tag-video-id={1}".Plug(v.id.ToString(), videoAdTagId);
-                        string mp4Path = v.mp4_url_no_flash.Replace("https://", "");
+                        string mp4Path = (v.mp4_url_no_flash ?? "").Replace("https://", "");
                         // Everything from the first '/' after the host is kept as the file path. A
-                        // URL with no '/' after the host gives -1 here, and Substring throws.
-                        string mp4FilePath = mp4Path.Substring(mp4Path.IndexOf("/"));
+                        // URL with no '/' after the host gives an empty path.
+                        string mp4FilePath = mp4Path.IndexOf("/") >= 0 ? mp4Path.Substring(mp4Path.IndexOf("/")) : "";
                         videoMPfilepath = mp4FilePath;
                         VideoPlayerDivIframe.Visible = true;
 
@@ -763,8 +763,8 @@ namespace SyroVia
                         _VideoPlayerJSControl.Visible = true;
                         _VideoPlayerJSControl.Autoplay = Autoplay;
                         _VideoPlayerJSControl.Bypassads = Bypassads;
-                        string mp4Path = v.mp4_url_no_flash.Replace("https://", "");
-                        string mp4FilePath = mp4Path.Substring(mp4Path.IndexOf("/"));
+                        string mp4Path = (v.mp4_url_no_flash ?? "").Replace("https://", "");
+                        string mp4FilePath = mp4Path.IndexOf("/") >= 0 ? mp4Path.Substring(mp4Path.IndexOf("/")) : "";
                         videoMPfilepath = mp4FilePath;
                         ((dynamic)Master).HasPlayer = true;
 
