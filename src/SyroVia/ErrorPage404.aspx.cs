@@ -74,9 +74,11 @@ namespace SyroVia
                 Master.SiteMetaTags = metaTags;
 
                 var ad_tag_list = contentItem.ad_tag_list;
+                if (!ad_tag_list.Safe().Any())
+                    ad_tag_list = website.ad_tag_display_defaults;
 
-                // The inner Count check can never be true once Any() has passed; the defaults
-                // chosen in the else branch are assigned but never used for setup.
+                // The inner Count check can never be true once Any() has passed; an empty list
+                // has already been replaced by the defaults, which are then set up below.
                 if (ad_tag_list.Safe().Any())
                 {
 
