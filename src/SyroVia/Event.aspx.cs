@@ -206,6 +206,7 @@ namespace SyroVia
                         {
                             TertiaryMenuControl.SubActive = theEvent.sub_menu.display_name_headline;
                         }
+                    }
 
                         // Ad tags fall back in order: the article's own list, then the listing
                         // page's list, then the site defaults. The first non-empty list is used
@@ -499,7 +500,6 @@ namespace SyroVia
                             if ((act != null) && (act.listing_page != null))
                                 articleContentType = act.listing_page.display_name_headline;
                         }
-                    }
 
                 }
                 catch (Exception ex)
