@@ -162,9 +162,9 @@ namespace SyroVia
             }
             string repl = story;
 
-            // Each check uses IndexOf > 0, so a sequence found only at position 0 is left in
-            // place.
-            if (repl.IndexOf("â€™") > 0)
+            // Each check uses IndexOf >= 0, so a sequence found at any position, including 0, is
+            // replaced.
+            if (repl.IndexOf("â€™") >= 0)
             {
                 repl = repl.Replace("â€™", "&apos;").Trim();
             }
@@ -172,108 +172,107 @@ namespace SyroVia
             // Replacements run in this order. Longer multi-character sequences must be handled
             // before the shorter sequences that are their prefixes, which are removed further
             // down.
-            if (repl.IndexOf("â€\u009D") > 0)
+            if (repl.IndexOf("â€\u009D") >= 0)
             {
                 repl = repl.Replace("â€\u009D", " &apos;");
             }
-            if (repl.IndexOf("â€\\u009d") > 0)
+            if (repl.IndexOf("â€\\u009d") >= 0)
             {
                 repl = repl.Replace("â€\\u009d", " &apos;");
             }
-            if (repl.IndexOf("Â") > 0)
+            if (repl.IndexOf("Â") >= 0)
             {
                 repl = repl.Replace("Â", "&#194;");
             }
-            if (repl.IndexOf("Ã¶") > 0)
+            if (repl.IndexOf("Ã¶") >= 0)
             {
                 repl = repl.Replace("Ã¶", "&Ouml;");
             }
-            if (repl.IndexOf("&#195;&#175;") > 0)
+            if (repl.IndexOf("&#195;&#175;") >= 0)
             {
                 repl = repl.Replace("&#195;&#175;", "&iuml;");
             }
-            if (repl.IndexOf("â€“") > 0)
+            if (repl.IndexOf("â€“") >= 0)
             {
                 repl = repl.Replace("â€“", " &mdash; ");
             }
-            if (repl.IndexOf("â€”") > 0)
+            if (repl.IndexOf("â€”") >= 0)
             {
                 repl = repl.Replace("â€”", " &mdash; ");
             }
-            if (repl.IndexOf("&#226;&#8364;&#8221;") > 0)
+            if (repl.IndexOf("&#226;&#8364;&#8221;") >= 0)
             {
                 repl = repl.Replace("&#226;&#8364;&#8221;", " &mdash; ");
             }
-            if (repl.IndexOf("Â®") > 0)
+            if (repl.IndexOf("Â®") >= 0)
             {
                 repl = repl.Replace("Â®", "&reg;");
             }
-            if (repl.IndexOf("â„¢") > 0)
+            if (repl.IndexOf("â„¢") >= 0)
             {
                 repl = repl.Replace("â„¢", "&trade;");
             }
             // Empty paragraphs are dropped entirely rather than converted.
-            if (repl.IndexOf("<p>&nbsp;</p>") > 0)
+            if (repl.IndexOf("<p>&nbsp;</p>") >= 0)
             {
                 repl = repl.Replace("<p>&nbsp;</p>", "");
             }
-            if (repl.IndexOf("Ã©") > 0)
+            if (repl.IndexOf("Ã©") >= 0)
             {
                 repl = repl.Replace("Ã©", "&eacute;");
             }
-            if (repl.IndexOf("&#226;&#8364;&#8482;") > 0)
+            if (repl.IndexOf("&#226;&#8364;&#8482;") >= 0)
             {
                 repl = repl.Replace("&#226;&#8364;&#8482;", "&apos;");
             }
 
-            if (repl.IndexOf("&#226;&#8364;\u009D") > 0 || repl.IndexOf("â€\u009D") > 0)
+            if (repl.IndexOf("&#226;&#8364;\u009D") >= 0 || repl.IndexOf("â€\u009D") >= 0)
             {
                 repl = repl.Replace("&#226;&#8364;\u009D", "");
             }
-            if (repl.IndexOf("â€˜b") > 0)
+            if (repl.IndexOf("â€˜b") >= 0)
             {
                 repl = repl.Replace("â€˜b", "&apos;b");
             }
-            if (repl.IndexOf("â€œ") > 0)
+            if (repl.IndexOf("â€œ") >= 0)
             {
                 repl = repl.Replace("â€œ", "&apos;");
             }
-            if (repl.IndexOf("â€˜") > 0)
+            if (repl.IndexOf("â€˜") >= 0)
             {
                 repl = repl.Replace("â€˜", "&apos;");
             }
-            // Removing a lone "â" here deletes that character from any sequence not already
-            // replaced above. Sequences added later in the list that start with it will no longer
-            // match.
-            if (repl.IndexOf("â") > 0)
+            if (repl.IndexOf("â€") >= 0)
             {
-                repl = repl.Replace("â", "");
-            }
-            if (repl.IndexOf("â€") > 0)
-            {
-                if (repl.IndexOf("™") > 0)
+                if (repl.IndexOf("™") >= 0)
                     repl = repl.Replace("™", "");
                 repl = repl.Replace("â€", "&apos;");
             }
-            if (repl.IndexOf("21â'„2") > 0)
+            if (repl.IndexOf("21â'„2") >= 0)
             {
                 repl = repl.Replace("21â'„2", "2 1/2");
             }
-            if (repl.IndexOf("&#194;&nbsp;") > 0)
+            // Removing a lone "â" here deletes that character from any sequence not already
+            // replaced above, so it runs after every sequence that starts with it.
+            if (repl.IndexOf("â") >= 0)
+            {
+                repl = repl.Replace("â", "");
+            }
+            if (repl.IndexOf("&#194;&nbsp;") >= 0)
             {
                 repl = repl.Replace("&#194;&nbsp;", " ");
             }
             // The "&#194;" entity inserted earlier is removed here; the combination with &nbsp; is
             // handled first so that pair becomes a single space.
-            if (repl.IndexOf("&#194;") > 0)
+            if (repl.IndexOf("&#194;") >= 0)
             {
                 repl = repl.Replace("&#194;", "");
             }
-            if (repl.IndexOf("&apos;™") > 0)
+            if (repl.IndexOf("&apos;™") >= 0)
             {
                 repl = repl.Replace("&apos;™", "&apos;");
             }
-            if (repl.IndexOf("\\'") > 0)
+            if (repl.IndexOf("\\'") >= 0)
             {
                 repl = repl.Replace("\\'", "&apos;");
             }
