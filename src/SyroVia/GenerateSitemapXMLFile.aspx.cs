@@ -586,7 +586,7 @@ namespace SyroVia
                             string fname = "";
                             string encoded_url = "";
 
-                            if (fileurl.Length > 0)
+                            if (fileurl != null && fileurl.Length > 0)
                             {
                                 if (!fileurl.Contains("http") && fileurl.Contains("//"))
                                 {
