@@ -235,7 +235,7 @@ namespace SyroVia
 
                             if (it.subgenre_list.Count < 1)
                             {
-                                content += "<!-- NO SUBGENRE RELATED TO VIDEO ID: " + it.id + " NAME: " + it.display_name_headline + " -->";
+                                System.Diagnostics.Trace.WriteLine("NO SUBGENRE RELATED TO VIDEO ID: " + it.id + " NAME: " + it.display_name_headline);
 
                                 
                                 
@@ -262,7 +262,7 @@ namespace SyroVia
                                 lp = db.GetRelatedItemsWithWebsite(ListingPage.Category, subGenreItem.id,websiteID, -1).ToListingPage();
                                 if (lp == null)
                                 {
-                                    content += "<!-- NO SUBGENRE LISTING PAGE RELATED TO SUBGENRE ID: " + subGenreItem.id + " NAME: " + subGenreItem.display_name_headline + " -->";
+                                    System.Diagnostics.Trace.WriteLine("NO SUBGENRE LISTING PAGE RELATED TO SUBGENRE ID: " + subGenreItem.id + " NAME: " + subGenreItem.display_name_headline);
 
                                     
                                     //pull genres for portals                                
@@ -311,9 +311,9 @@ namespace SyroVia
                             if (website.website_type.ToLower() == "network")
                                 videolink = "/videosbygenre/" + _ListingPageID + "?vid=" + it.id;                            
                             else videolink = "/videodetail/" + helper.CleanUpFriendlyURL(it.friendly_url, it.display_name_headline) + "/" + _ListingPageID + "/" + it.id;
-                            if (!(item_index == item_count))
+                            if (item_index > 1)
                             {
-                                jsontxt = ",";
+                                content += ",";
                             }
 
                             if (it.thumbnail_image_url != null)
@@ -356,7 +356,7 @@ namespace SyroVia
             catch (System.Exception ex)
             {
                 log.Exception(ex, Request.QueryString + " " + ex.Message);
-                Response.Write(string.Format("<!-- See more caused an error path {0}-->", HttpUtility.HtmlEncode(Request.QueryString + " :: " + ex.Message + " :: " + ex.StackTrace)));
+                Response.Write("<!-- See more caused an error -->");
             }
 
         }
