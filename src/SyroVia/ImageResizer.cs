@@ -122,7 +122,7 @@ namespace SyroVia
                 // On répète l'appel pour que la photo revienne dans le bon sens
 
                 float nPercent = 0;
-                if (sourceWidth > sourceHeight)
+                if ((long)sourceWidth * maxHeight > (long)sourceHeight * maxWidth)
                 {
                     nPercent = (float)sourceWidth / (float)sourceHeight;
                     sourceWidth = maxWidth;
