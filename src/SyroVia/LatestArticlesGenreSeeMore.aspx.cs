@@ -136,10 +136,11 @@ namespace SyroVia
                         }
                         else
                         {
-                            // This key leaves out start, so listings fetched with different start
-                            // values share one cached entry for 300 seconds.
+                            // This key includes start, so listings fetched with different start
+                            // values are cached separately for 300 seconds. It ends in "/genres" so
+                            // that it differs from EditorialSeeMore's key, whose entry has no genres.
                             var zKey = "api/listingpage/full/" + websiteID.ToString() + "/"
-                                          + listingID.ToString() + "/" + page.ToString() + "/" + take.ToString();
+                                          + listingID.ToString() + "/" + page.ToString() + "/" + take.ToString() + "/" + start.ToString() + "/genres";
 
                             listingPage = (ListingPage)cache.Get(zKey);
                             if (listingPage == null)
