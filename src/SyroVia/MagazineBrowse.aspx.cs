@@ -156,8 +156,8 @@ public class MagazineBrowse : BasePage
                     List<PremiumMagazineFeed> pmfSorted = pmf.OrderBy(x => x.ReleaseDigital).ToList();
                     foreach (PremiumMagazineFeed issue in pmfSorted)
                     {
-                        // Feed values are plugged into the markup as they arrive, without HTML
-                        // encoding.
+                        // Feed values are HTML encoded before they are plugged into the
+                        // markup.
                         finalHTML += 
                             @"<div class='col-xs-4 col-sm-2'>
 				                <a href='{0}' class='item-link read-now' aria-label='article'>
@@ -169,13 +169,13 @@ public class MagazineBrowse : BasePage
 					                </figure>
 				                </a>
                                 <div class='list-cta' aria-label='video link list'>
-		                            ".Plug(issue.twxpath,issue.coverimg,issue.cover);
-                        finalHTML += @"<a href='{0}' class='read-now'><span aria-hidden='true' class='icon-arrow-right'></span> Read Now</a>".Plug(issue.twxpath);
+		                            ".Plug(System.Web.HttpUtility.HtmlEncode(issue.twxpath), System.Web.HttpUtility.HtmlEncode(issue.coverimg), System.Web.HttpUtility.HtmlEncode(issue.cover));
+                        finalHTML += @"<a href='{0}' class='read-now'><span aria-hidden='true' class='icon-arrow-right'></span> Read Now</a>".Plug(System.Web.HttpUtility.HtmlEncode(issue.twxpath));
                         // The "Add to My Library" link is emitted inside an HTML comment, so it
                         // reaches the page but is not rendered.
                         finalHTML += @"<!--<a href='' class='add-to-list' data-id='{0}' data-type='video'><span aria-hidden='true' class='icon-close'></span> Add to My Library</a>-->
 	                            </div>
-			                </div>".Plug(issue.issueid);
+			                </div>".Plug(System.Web.HttpUtility.HtmlEncode(Convert.ToString(issue.issueid)));
                     }
                 }
                 finalHTML += "</div></div>";
