@@ -185,7 +185,7 @@ namespace SyroVia
                                 // Menu items are read fresh from the database for the tertiary
                                 // menu. The first headline containing "host", without case,
                                 // becomes the hosts link.
-                                List<MenuItems> menuItems = db.GetRelated(MenuItems.Category, tertiary_menu.id).ToMenuItemss();
+                                List<MenuItems> menuItems = tertiary_menu != null ? db.GetRelated(MenuItems.Category, tertiary_menu.id).ToMenuItemss() : new List<MenuItems>();
                                 foreach (MenuItems menuitem in menuItems)
                                 {
                                     if (menuitem.display_name_headline.ToLowerInvariant().Contains("host"))
@@ -411,7 +411,7 @@ namespace SyroVia
                         List<MenuItems> mple = ms.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id);
 
                         // The tertiary control takes its active sub name from sub_menu.
-                        TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
+                        TertiaryMenuControl.SubActive = listingPage.sub_menu != null ? listingPage.sub_menu.display_name_headline : null;
                         TertiaryMenuControl.TertActive = listingPage.tertiary_menu.display_name_headline;
                         // The chained assignment overwrites the children loaded two lines above
                         // with the content-related list, so the control and listingPage hold the
