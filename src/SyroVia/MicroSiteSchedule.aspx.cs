@@ -183,8 +183,8 @@ namespace SyroVia
                             else strClass = "";
 
                             string url = "/micro/{0}/schedule/{1}/{2}".Plug(listingWebsiteName, listingID, ls.id);
-                            // display_name_headline is written into the HTML exactly as stored.
-                            StoryLiteral.Text += "<li><a href='{0}' class='{1}' onclick=\"window.location.href='{0}'\">{2}</a></li>".Plug(url, strClass, ls.display_name_headline);
+                            // display_name_headline is HTML-encoded before it is written.
+                            StoryLiteral.Text += "<li><a href='{0}' class='{1}' onclick=\"window.location.href='{0}'\">{2}</a></li>".Plug(url, strClass, HttpUtility.HtmlEncode(ls.display_name_headline));
 
 
                         }
@@ -222,10 +222,9 @@ namespace SyroVia
                         // This second pass repeats the ad setup with a different precedence: the
                         // listing page's tags, then the schedule page's tags, then the site
                         // defaults. Because it runs after the first pass, its header and top ads
-                        // are the ones that remain. Unlike the first pass, it reads
-                        // ad_tag_list.Count without a null check.
-                        List<AdTagsDisplay> tagList1 = listingPage.ad_tag_list.Count > 0 ? listingPage.ad_tag_list
-                                                                               : schedule_listingPage.ad_tag_list.Count > 0 ? schedule_listingPage.ad_tag_list
+                        // are the ones that remain. A null tag list is skipped like an empty one.
+                        List<AdTagsDisplay> tagList1 = (listingPage.ad_tag_list != null && listingPage.ad_tag_list.Count > 0) ? listingPage.ad_tag_list
+                                                                               : (schedule_listingPage.ad_tag_list != null && schedule_listingPage.ad_tag_list.Count > 0) ? schedule_listingPage.ad_tag_list
                                                                                : website.ad_tag_display_defaults;
                         if (tagList1 != null && tagList1.Count > 0)
                         {
@@ -287,9 +286,9 @@ namespace SyroVia
                     {
                         listingPage.tertiary_menu.child_menu_items = db.GetRelated(Elsavel.Data.MenuItems.Category, listingPage.tertiary_menu.id, -1).ToMenuItemss();
                         List<MenuItems> tertiary = ms.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id, -1);
-                        // The tertiary menu's active sub entry reads listingPage.sub_menu, so it
-                        // assumes a sub menu exists whenever a tertiary menu does.
-                        TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
+                        // The tertiary menu's active sub entry reads listingPage.sub_menu when
+                        // one exists.
+                        if (listingPage.sub_menu != null) TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
                         TertiaryMenuControl.TertActive = listingPage.tertiary_menu.display_name_headline;
                         // The related-content list replaces the child items loaded from
                         // db.GetRelated just above, both on the page and on the control.
@@ -359,6 +358,7 @@ namespace SyroVia
             List<Episode> eps = new List<Episode>();
             var episodeCacheKey = "listing/episodelist/" + schedule_listingPage.id;
             eps = (List<Episode>)cache.Get(episodeCacheKey);
+            bool fromCache = eps != null && eps.Count > 0;
             // A cached list that is empty is treated as a miss, so a show with no episodes goes to
             // the database on every request.
             if (eps == null || eps.Count == 0)
@@ -373,7 +373,7 @@ namespace SyroVia
                         // Only a list whose first entry is not a "FAILED" placeholder is cached,
                         // for 1200 seconds (20 minutes). A failed load is never stored, so the
                         // next request queries the database again.
-                        cache.Set(episodeCacheKey, eps, DateTime.UtcNow.AddSeconds(1200));
+                        if (!fromCache) cache.Set(episodeCacheKey, eps, DateTime.UtcNow.AddSeconds(1200));
                         //order by datestarttime
                         var OrderBy = eps.OrderBy(d => d.airdatestarttime).ToList();
                         // Only the DayOfWeek of each air time is used. Episodes from different
