@@ -152,10 +152,20 @@ namespace SyroVia
                 // Dates in year 1900 or earlier, including DateTime.MinValue, are replaced by 1
                 // January 2015.
                 if (PublishDate.Year > 1900)
-                    return PublishDate.ToString("ddd, dd MMM yyyy hh:mm -0500");
+                    return formatPublishDate(PublishDate);
                 else
-                    return new DateTime(2015, 1, 1).ToString("ddd, dd MMM yyyy hh:mm -0500");
+                    return formatPublishDate(new DateTime(2015, 1, 1));
             }
+        }
+
+        /// <summary>
+        /// Formats a date with a 24-hour time and the UTC offset that applies to it.
+        /// </summary>
+        private static string formatPublishDate(DateTime date)
+        {
+            TimeSpan offset = date.Kind == DateTimeKind.Utc ? TimeSpan.Zero : TimeZoneInfo.Local.GetUtcOffset(date);
+            string sign = offset < TimeSpan.Zero ? "-" : "+";
+            return date.ToString("ddd, dd MMM yyyy HH:mm ") + sign + offset.Duration().ToString("hhmm");
         }
 
         #region Video
