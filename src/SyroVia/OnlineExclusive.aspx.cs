@@ -291,7 +291,7 @@ namespace SyroVia
                             else
                             {                                                               
                                 var tempvideos = (db.GetRelated(Video.Category, showID, 6)).ToVideosPremiumFilter();
-                                if (tempvideos != null || tempvideos.Count>0)
+                                if (tempvideos != null && tempvideos.Count>0)
                                 {
                                     // Network sites order episodes newest first: by season, then
                                     // episode, then air date, all descending. Only the top 8 are
