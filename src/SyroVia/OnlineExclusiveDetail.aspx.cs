@@ -289,13 +289,13 @@ namespace SyroVia
                         var season = "";
                         //Create Season/Episode select list
                         var vc = new Web.VideoController();
+                        //Get Video Item
                         if (videoID > 0)
-                        {
-                            //Get Video Item
                             videoItem = vc.Get(videoID);
-                            // Keeps videoID as the id the lookup returned. If vc.Get returns null
-                            // for an unknown id, this line throws, and the catch below logs and
-                            // rethrows.
+                        if (videoItem != null && videoItem.cms_name != "FAILED")
+                        {
+                            // Keeps videoID as the id the lookup returned. An unknown id
+                            // falls through to the first-episode path below.
                             videoID = videoItem.id;
 
                             // The label order depends on site type: "Season 2 Episode 5" on
@@ -381,9 +381,9 @@ namespace SyroVia
                             if (website.website_type.ToLowerInvariant() == "network")
                             {
                                 // Network sites play the lowest season and then lowest episode. An
-                                // empty video_list makes videoList[0] throw.
+                                // empty video_list leaves videoItem null.
                                 var videoList = OnlineExclusiveShow.video_list.OrderBy(x => x.season_number).ThenBy(x => x.episode_number).ToList();
-                                videoItem = videoList[0];
+                                videoItem = videoList.FirstOrDefault();
                             }
 
                             videoCategory = "";
