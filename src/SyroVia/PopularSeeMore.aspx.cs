@@ -66,10 +66,9 @@ namespace SyroVia
                     // Cards are numbered from zero, so page p with take t starts at (p - 1) * t.
                     // With take 5, page 3 starts at index 10.
                     int ii = (page - 1) * take;
-                    // Page 2 always starts at index 5, whatever take is, so a take other than 5
-                    // makes page 2 overlap or skip cards. With take 10, page 2 starts at 5 and
-                    // ends before 15.
-                    if (page == 2) ii = 5;
+                    // Page 2 starts at index take, the same as the formula above. With take 10,
+                    // page 2 starts at 10 and ends before 20.
+                    if (page == 2) ii = take;
                     int i = ii;
                     // Nothing reads this end index; the batch size comes from Take(take).
                     int end = ii + take;
@@ -186,10 +185,9 @@ namespace SyroVia
                                 else
                                 {
                                     truncated = a.teaser.Substring(0, 95);
-                                    // A 95-character cut with no space in it makes LastIndexOf
-                                    // return -1, Substring throws, and the whole batch is dropped
-                                    // by the empty catch.
-                                    string clean_truncated = truncated.Substring(0, truncated.LastIndexOf(" ")) + "...";
+                                    // A 95-character cut with no space in it is kept whole before
+                                    // "..." is added.
+                                    string clean_truncated = truncated.Substring(0, truncated.LastIndexOf(" ") >= 0 ? truncated.LastIndexOf(" ") : truncated.Length) + "...";
                                     truncated = clean_truncated;
                                 }
                                 byline = hp.SetUpBylineAndPostedDate(a);
