@@ -348,7 +348,7 @@ namespace SyroVia
                     string heroImageURL = articleListings[i].hero_image_url;
                     // A protocol-relative image url is given https so that feed readers outside
                     // the site can load it.
-                    if (heroImageURL.StartsWith("//"))
+                    if (heroImageURL != null && heroImageURL.StartsWith("//"))
                     {
                         heroImageURL = "https:" + heroImageURL;
                     }
