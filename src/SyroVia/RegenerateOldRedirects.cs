@@ -101,7 +101,7 @@ namespace SyroVia
 						(!oldurl.StartsWith("~")))
 					{
 						x++;
-						output += StringExtensions.Plug(@"<add key=""{0}"" value=""{1}"" />", oldurl.Trim(), forwardSlash + newurl.Trim());
+						output += StringExtensions.Plug(@"<add key=""{0}"" value=""{1}"" />", System.Security.SecurityElement.Escape(oldurl.Trim()), System.Security.SecurityElement.Escape(forwardSlash + newurl.Trim()));
 					}
 				}
 			}
