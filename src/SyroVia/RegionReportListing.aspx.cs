@@ -118,7 +118,7 @@ namespace SyroVia
 
                 // Display Forecast Articles
                 ArticleContentType forecastContentType = listingPage.contenttypes_list.Find(x => x.display_name_headline.ToLower() == "forecasts");
-                if (forecastContentType != null)
+                if (forecastContentType != null && listingPage.region_list != null && listingPage.region_list.Count > 0)
                 {
                     var forecastContentTypes = new List<ArticleContentType>();
                     forecastContentTypes.Add(forecastContentType);
@@ -310,7 +310,7 @@ namespace SyroVia
                 }
 
                 // TertiaryMenuControl
-                if (listingPage.tertiary_menu != null)
+                if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                 {
                     listingPage.tertiary_menu.child_menu_items = (db.GetRelated(MenuItems.Category, listingPage.tertiary_menu.id, -1)).ToMenuItemss();
                     List<MenuItems> ternaryItems = menuService.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id, -1);
