@@ -136,9 +136,9 @@ namespace SyroVia
                         adtaglist = PageFull.ad_tag_list;
                     }
 
-                    // Count is read directly, so this throws if both the site defaults and the
+                    // Nothing is set up here if both the site defaults and the
                     // page-level list were empty and adtaglist was never assigned.
-                    if (adtaglist.Count > 0)
+                    if (adtaglist.Safe().Any())
                     {
                         foreach (var ad in adtaglist)
                         {
@@ -200,7 +200,7 @@ namespace SyroVia
                     {
                         adtaglist = PageFull.ad_tag_list;
                     }
-                    if (adtaglist.Count > 0)
+                    if (adtaglist.Safe().Any())
                     {
                         foreach (var ad in adtaglist)
                         {
