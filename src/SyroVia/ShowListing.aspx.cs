@@ -70,9 +70,8 @@ namespace SyroVia
 			{
 				ListingPageController listingPageController = new SyroVia.Web.ListingPageController();
 				this.listingPage = listingPageController.GetFull(this.listingID, this.page, listingPageTake);
-				// The "FAILED" cms_name is checked before the null test, so a null listingPage
-				// throws here and lands in the empty catch.
-				if(this.listingPage.cms_name == "FAILED" || this.listingPage == null) Response.Redirect("/default.aspx");
+				// A null listingPage or a "FAILED" cms_name sends the visitor home.
+				if(this.listingPage == null || this.listingPage.cms_name == "FAILED") Response.Redirect("/default.aspx");
 
 				if (this.listingPage.keywords.IsSet()) this.metaTags.Keywords = this.listingPage.keywords;
 
@@ -246,6 +245,7 @@ namespace SyroVia
             }
 			catch (Exception)
 			{
+				throw;
 			}
 		}
     }
