@@ -123,6 +123,17 @@ namespace SyroVia
                         
                         cache.Set(cacheString, showList, DateTime.UtcNow.AddSeconds(7000));
                     }
+                    else
+                    {
+                        TotalEntries = listingPage.listing_type.ToLowerInvariant() == "relatedshows"
+                            ? controller2.GetShowCountRelatedToListing(webSite.id, listingID, 1, 99999999, filterSubGenre, filterLetter, listingPage.listing_order)
+                            : controller2.GetShows(webSite.id, listingID, 1, 9999999, filterSubGenre, filterLetter).Count;
+                        if (showList.Count < take)
+                        {
+                            TotalEntries = showList.Count;
+                            ShowPosCount = 0;
+                        }
+                    }
 
                     if (listingPage.cms_name.ToLowerInvariant().Contains("watch by show"))
                     {//if listing type is watch by show get only shows with videos
@@ -205,6 +216,7 @@ namespace SyroVia
             }
             catch (Exception EX)
             {
+                LogFactory.Create().Exception(EX, EX.Message);
             }
         }
         internal void SetupAd(AdTagsDisplay _AdTag, AdControl _AdControl, int id)
