@@ -114,7 +114,7 @@ namespace SyroVia
 
                 try
                 {
-                    Show showItem = new Elsavel.Data.Show();
+                    Show showItem = null;
                     ShowsController fc = new ShowsController();
 
                     //if there is an item which contains the show ID, get it
@@ -191,7 +191,7 @@ namespace SyroVia
                     // This builds a comma-separated ID list; for example, genres 5, 9 and 12 give
                     // "5,9,12", with no leading comma because the separator is added only once the
                     // list is non-empty.
-                    foreach (Elsavel.Data.Genre g in showGenres)
+                    foreach (Elsavel.Data.Genre g in showGenres ?? new List<Elsavel.Data.Genre>())
                     {
                         genreIDList += genreIDList.Length > 0 ? "," + g.id : g.id.ToString();
                     }
@@ -302,7 +302,7 @@ namespace SyroVia
                     {
                         categoryName = videoItem.subgenre_list[0].display_name_headline;
                     }
-                    else if (genreName.Length > 0)
+                    else if (!string.IsNullOrEmpty(genreName))
                     {
                         categoryName = genreName;
                     }
