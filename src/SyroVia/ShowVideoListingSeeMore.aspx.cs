@@ -120,11 +120,11 @@ namespace SyroVia
                 take = Convert.ToInt32(Request.QueryString["take"]);
                 page = Convert.ToInt32(Request.QueryString["page"]);
                 int start = Convert.ToInt32(Request.QueryString["start"]);
-                // A start beyond one page is shifted up by one. Example: take 12, page 3 gives
-                // start 25 here, 24 otherwise.
+                // A start beyond one page is not shifted. Example: take 12, page 3 gives
+                // start 24 either way.
                 if (start > take)
                 {
-                    start = ((page - 1) * take) + 1;
+                    start = (page - 1) * take;
                 }
                 else
                 {
