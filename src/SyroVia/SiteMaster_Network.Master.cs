@@ -250,19 +250,18 @@ namespace SyroVia
                 if (groupSettings.Count > 0)
                 {
                     // Keys match case-insensitively. If "searchurl", "cookieID", "termsID" or
-                    // "privacyID" is absent, FirstOrDefault gives null and the .Value access
-                    // throws.
-                    string settingsSearchURL = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                    // "privacyID" is absent, the field keeps its default (null or 0).
+                    string settingsSearchURL = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                     searchResultsURL = settingsSearchURL;
 
                     // A value that is not a number becomes 0.
-                    int settingsCookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+                    int settingsCookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? 0;
                     cookieID = settingsCookieID;
 
-                    int settingsTermsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+                    int settingsTermsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? 0;
                     termsID = settingsTermsID;
 
-                    int settingsPrivacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+                    int settingsPrivacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? 0;
                     privacyID = settingsPrivacyID; 
                     
                     var Http_Settings = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "http_status".ToUpper());
