@@ -156,7 +156,7 @@ namespace SyroVia
                     Helper helper = new Helper();
                     string url404 = helper.GetRedirect404Path();
                     // Server.Transfer ends the current request by throwing ThreadAbortException.
-                    // The catch below swallows it, so none of the following assignments run.
+                    // The catch below rethrows it, so none of the following assignments run.
                     Server.Transfer(url404);
                 }
                 else
@@ -197,16 +197,15 @@ namespace SyroVia
                     List<GroupSetting> groupsettingsList = groupsettings.GetByGroup(webSite.settings_key);
                     if (groupsettingsList.Count > 0)
                     {
-                        // FirstOrDefault returns null when a key is missing, so searchurl,
-                        // cookieID, termsID and privacyID must all exist. Otherwise this throws,
-                        // the catch swallows the error, and the rest of the setup is skipped.
-                        string searchurl = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                        // FirstOrDefault returns null when a key is missing; searchurl, cookieID,
+                        // termsID and privacyID then keep their defaults (null or 0).
+                        string searchurl = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                         searchResultsURL = searchurl;
-                        int cookieid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+                        int cookieid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? 0;
                         cookieID = cookieid;
-                        int termsid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+                        int termsid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? 0;
                         termsID = termsid;
-                        int privacyid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+                        int privacyid = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? 0;
                         privacyID = privacyid;
                         var http_status = groupsettingsList.FirstOrDefault(f => f.Key.ToUpper() == "http_status".ToUpper());
                         var http = (http_status == null) ? "http" : http_status.Value.ToString();
@@ -239,6 +238,7 @@ namespace SyroVia
             catch (Exception ex)
             {
                 string exmsg = ex.Message;
+                throw;
             }
         }
     }
