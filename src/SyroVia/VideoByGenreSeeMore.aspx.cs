@@ -39,6 +39,7 @@ namespace SyroVia
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            log = LogFactory.Create();
             try
             {
                 websiteID = Convert.ToInt32(Request.QueryString["websiteid"]);
@@ -51,8 +52,8 @@ namespace SyroVia
                 if (listingID == 0) Response.Redirect("/default.aspx");
 
                 filterSubGenre = Request.QueryString["filterSubGenre"].ToInt(0) == 0 ? 0 : Request.QueryString["filterSubGenre"].ToInt(0);
-                take = (System.Convert.ToInt32(Request.QueryString["take"])).ToInt(7);
-                page = (System.Convert.ToInt32(Request.QueryString["page"])).ToInt(1);
+                take = Request.QueryString["take"].ToInt(7);
+                page = Request.QueryString["page"].ToInt(1);
 
 
                 trendRecommend = Request.QueryString["data-listing-type"];
@@ -159,9 +160,10 @@ namespace SyroVia
                                 show = Elsavel.Data.DataTableExtensionsShow.ToShow(database.GetReverseRelated(Elsavel.Data.Show.Category, Elsavel.Data.Video.Category, item.id, -1));
                                 if (show == null)
                                 {
-                                    show = Elsavel.Data.DataTableExtensionsShow.ToShow(database.GetReverseRelated(Elsavel.Data.Show.Category, Elsavel.Data.Video.Category, item.id, -1));
-                                    URLArg = helper.GenerateShowFriendlyURL(show);
+                                    show = new Elsavel.Data.Show();
+                                    URLArg = Elsavel.StringExtensions.Plug("/videosbygenre/{0}?vid={1}", listingID, item.id);
                                 }
+                                else URLArg = helper.GenerateShowFriendlyURL(show);
                             }
                             ShowPosCount++;
                             if (ShowPosCount == TotalEntries)
