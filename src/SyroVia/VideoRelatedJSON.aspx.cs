@@ -129,9 +129,9 @@ namespace SyroVia
                         // to the season branch.
                         if (((myAppTypeId == null || myAppTypeId == "") || myAppTypeId.ToInt(0) < 0) && show.Is_Online_Exclusive == 0)
                         {
-                            // This cache key leaves out take and page, so the first paging request
-                            // cached is served for every later page until the entry expires.
-                            cacheKeyVideos = "RelatedVideos_" + myAppId + "_" + websiteID.ToString();
+                            // This cache key includes take and page, so each paging request is
+                            // cached separately.
+                            cacheKeyVideos = "RelatedVideos_" + myAppId + "_" + take + "_" + page + "_" + websiteID.ToString();
                             VideoListingData = (List<Video>)cache.Get(cacheKeyVideos);
                             if (VideoListingData == null || VideoListingData.Count == 0)
                             {
@@ -160,7 +160,7 @@ namespace SyroVia
                             {
                                 // Season results are fetched only for magazine sites. On a network
                                 // site this branch leaves the list empty.
-                                cacheKeyVideos = "RelatedOEVideos_" + myAppId + "_" + myAppTypeId + "_" + websiteID.ToString();
+                                cacheKeyVideos = "RelatedOEVideos_" + myAppId + "_" + myAppTypeId + "_" + websiteID.ToString() + "_" + take + "_" + page;
                                 VideoListingData = (List<Video>)cache.Get(cacheKeyVideos);
                                 if (VideoListingData == null || VideoListingData.Count == 0)
                                 {
@@ -214,9 +214,9 @@ namespace SyroVia
                                             RowCnt = RowCnt + dt.Rows[0]["TotalRowCount"].ToInt(0);
 
                                         VideoListingData = dt.ToVideos();
+                                    if (VideoListingData != null)
+                                        cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                                 }
-                                if (VideoListingData != null)
-                                    cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                             }
                             if (mySubGenreList != null && mySubGenreList != "" && (VideoListingData == null || VideoListingData.Count == 0))
                             {
@@ -238,9 +238,9 @@ namespace SyroVia
                                             RowCnt = RowCnt + dt.Rows[0]["TotalRowCount"].ToInt(0);
 
                                         VideoListingData = dt.ToVideos();
+                                    if (VideoListingData != null)
+                                        cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                                 }
-                                if (VideoListingData != null)
-                                    cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                             }
                             if (myGenreList != null && myGenreList != "" && (VideoListingData == null || VideoListingData.Count == 0))
                             {
@@ -261,9 +261,9 @@ namespace SyroVia
                                             RowCnt = RowCnt + dt.Rows[0]["TotalRowCount"].ToInt(0);
 
                                         VideoListingData = dt.ToVideos();
+                                    if (VideoListingData != null)
+                                        cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                                 }
-                                if (VideoListingData != null)
-                                    cache.Set(cacheKeyVideos, VideoListingData, DateTime.UtcNow.AddSeconds(7000));//2 hours		
                             }
                         }
                     }
@@ -307,20 +307,20 @@ namespace SyroVia
 
                     objStr = objStr + objStrStart;
 
-                    // vCat is declared outside the loop. A video whose branch sets no category
-                    // inherits the previous video's value.
+                    // vCat is declared outside the loop and cleared for each video.
                     string vCat = "";
 
                     int vcnt = VideoListingData.Count();
                     int vp = 1;
-                    // lp also carries over between videos when no lookup runs. The category
-                    // lookups replace it with the listing page of the first matching topic,
-                    // subgenre or genre.
+                    // lp is also cleared for each video. The category lookups set it to the
+                    // listing page of the first matching topic, subgenre or genre.
                     ListingPage lp = new ListingPage();
                     SyroVia.Web.ListingPageController listingPageController = new SyroVia.Web.ListingPageController();
                     foreach (Video v in VideoListingData)
                     {
                         string myRelatedArticleId= "0";
+                        vCat = "";
+                        lp = null;
                         if (v.related_article != null)
                             myRelatedArticleId = v.related_article.id.ToString();
                         v.subgenretopic_list = database.GetRelatedItemsWithWebsiteCache(SubGenreTopic.Category, v.id, websiteID, DateTime.UtcNow.AddSeconds(14000)).ToSubGenreTopics();    //4 hours
@@ -456,20 +456,19 @@ namespace SyroVia
                         objStr = objStr + objItemStart;
 
 
-                                // Values are HTML-encoded, not JSON-escaped. The url and thumbnail
-                                // are not encoded at all, so a quote or backslash in them ends up
-                                // raw in the output. The author is always "". The teaser has CRLFs
-                                // and double spaces collapsed, and a null teaser throws.
+                                // Text values are HTML-encoded, and every string value is
+                                // JSON-escaped. The author is always "". The teaser has CRLFs
+                                // and double spaces collapsed, and a null teaser is written as empty.
                                 objStr = objStr + String.Format(jsonVideoTemplate,
                                     v.id,
-                                    url,
-                                    v.thumbnail_image_url,
-                                    HttpUtility.HtmlEncode(v.link_headline),
+                                    JsonText(url),
+                                    JsonText(v.thumbnail_image_url),
+                                    JsonText(HttpUtility.HtmlEncode(v.link_headline)),
                                     vp,
-                                    HttpUtility.HtmlEncode(website.display_name_headline),
+                                    JsonText(HttpUtility.HtmlEncode(website.display_name_headline)),
                                     "",
-                                    HttpUtility.HtmlEncode(v.teaser.Replace("\r\n", " ").Replace("  ", " ")),
-                                    HttpUtility.HtmlEncode(vCat),
+                                    JsonText(HttpUtility.HtmlEncode((v.teaser ?? "").Replace("\r\n", " ").Replace("  ", " "))),
+                                    JsonText(HttpUtility.HtmlEncode(vCat)),
                                     appTypeId,
                                     v.startpublishdate,
                                     app,
@@ -494,8 +493,14 @@ namespace SyroVia
             {
                 // log is created first inside try, so it is set by the time any later step throws.
                 log.Exception(ex, Request.QueryString + " " + ex.Message);
-                Response.Write("<!-- See more caused an error path {0}-->".Plug(HttpUtility.HtmlEncode(Request.QueryString + " :: " + ex.Message + " :: " + ex.StackTrace)));
+                Response.Write("<!-- See more caused an error path {0}-->".Plug(HttpUtility.HtmlEncode(Request.QueryString.ToString())));
             }
+        }
+
+        private static string JsonText(string value)
+        {
+            string quoted = JsonConvert.ToString(value ?? "");
+            return quoted.Substring(1, quoted.Length - 2);
         }
     }
 }
