@@ -103,10 +103,10 @@ namespace SyroVia
                 string videos_content = "";
                 string enddiv = "";
                 int start_num = (page - 1) * take;
-                int record_count = start_num + 1;
                 // For trending on pages 1 and 2 the start skips one extra item. Example: page 2,
                 // take 7 gives start_num 8 rather than 7.
                 if (page <= 2 && trendRecommend == "trending") start_num++;
+                int record_count = start_num;
                 int last_num = start_num + take;
                 int total_count = 0;
 
@@ -128,6 +128,8 @@ namespace SyroVia
                 }
 
                 List<Video> VideoList = (List<Video>)cache.Get(videos_cachekey);
+                object cachedTotalCount = cache.Get(videos_cachekey + "/count");
+                if (cachedTotalCount != null) total_count = (int)cachedTotalCount;
                 VideoService vs = new VideoService();
                 // An empty cached list is treated as a miss, so empty results are refetched each
                 // request.
@@ -167,11 +169,11 @@ namespace SyroVia
                     else
                     {
                         VideoList = listingPage.video_list;
-                        // total_count is only set on a cache miss; on a cache hit it stays 0, so
-                        // the end marker and load more hiding never trigger.
+                        // total_count is cached alongside the video list so cache hits keep it.
                         total_count = listingPage.video_list.Count > 0 ? listingPage.video_list[0].total_row_count : listingPage.video_list.Count;
                         cache.Set(videos_cachekey, VideoList, DateTime.UtcNow.AddSeconds(300));
                     }
+                    cache.Set(videos_cachekey + "/count", total_count, DateTime.UtcNow.AddSeconds(300));
                 }
                 
                 if (VideoList != null && VideoList.Count > 0)
