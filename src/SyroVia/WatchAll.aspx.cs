@@ -264,7 +264,7 @@ namespace SyroVia {
                                         // of the video listing URL. For example,
                                         // "/watchlisting/videos/123" gives "123", which becomes
                                         // 123.
-                                        string theListingPageID = videoAllListingURL.Substring(videoAllListingURL.LastIndexOf("/") + 1);
+                                        string theListingPageID = (videoAllListingURL != null && videoAllListingURL != "") ? videoAllListingURL.Substring(videoAllListingURL.LastIndexOf("/") + 1) : "";
                                         if (theListingPageID != null && theListingPageID != "") hLU = theListingPageID.ToInt(); else {
                                             showHeadline += "<!-- NO GENRE RELATED TO VIDEO ID: " + cat.id + " NAME: " + cat.display_name_headline + " -->";
                                             hFUrl = "";
@@ -395,7 +395,7 @@ namespace SyroVia {
                                             listPageID = topicListingPage.id;
                                         } else if (video.subgenre_list != null && video.subgenre_list.Count > 0) {
                                             var cat_list_page_list2 = db.GetRelatedItemsWithWebsite(ListingPage.Category, video.subgenre_list[0].id, websiteID, -1).ToListingPage();
-                                            listPageID = cat_list_page_list2.id;
+                                            if (cat_list_page_list2 != null) listPageID = cat_list_page_list2.id;
                                         } else {
                                             video_list_html += "<!-- NO SUBGENRE OR SUBGENRE TOPIC RELATED TO VIDEO ID: " + video.id + " NAME: " + video.display_name_headline + " -->";
                                             continue;
@@ -404,8 +404,8 @@ namespace SyroVia {
                                         var cat_list_page_list3 = db.GetRelatedItemsWithWebsite(ListingPage.Category, video.subgenre_list[0].id, websiteID, -1).ToListingPage();
                                         if (cat_list_page_list3 != null) {
                                             // subGenreItem is a page field, so it carries over to
-                                            // later cards. A card whose video has no subgenre
-                                            // shows the label from the last video that set it.
+                                            // later cards and the featured block. Each card shows
+                                            // its own video's subgenre label.
                                             subGenreItem = video.subgenre_list[0];
                                             listPageID = cat_list_page_list3.id;
                                         }
@@ -503,7 +503,7 @@ namespace SyroVia {
                                                            </div> <!-- .row padding-bottom -->
                                                         </div> <!-- .wrapper -->
                                                     </section>
-                                            ", new object[] { cat.hero_image_url, cat.id, vURL1, System.Web.HttpUtility.HtmlEncode(cat.link_headline), System.Web.HttpUtility.HtmlEncode(cat.teaser.StripCuteEditor()), vHom, website.vod_video_player.id, adtagvideoid, adtagvideoid > 0 ? "&bypassads=false" : "", subGenreItem.display_name_headline });
+                                            ", new object[] { cat.hero_image_url, cat.id, vURL1, System.Web.HttpUtility.HtmlEncode(cat.link_headline), System.Web.HttpUtility.HtmlEncode(cat.teaser.StripCuteEditor()), vHom, website.vod_video_player.id, adtagvideoid, adtagvideoid > 0 ? "&bypassads=false" : "", subGenreItem == null ? "" : subGenreItem.display_name_headline });
 
 
                                             video_list_html += @"<section class='wrapper has-grid lastest-articles clearfix'>
@@ -515,6 +515,7 @@ namespace SyroVia {
                                         // Card links have the form
                                         // "/videodetail/{slug}/{listingPageId}/{videoId}".
                                         hFUrl1 = @"/videodetail/{0}/{1}/{2}".Plug(new object[] { videoLinkHeadline, listPageID, video.id });
+                                        string cardSubGenre = (video.subgenre_list != null && video.subgenre_list.Count > 0) ? video.subgenre_list[0].display_name_headline : "";
 
                                         // Teasers longer than 110 characters are cut to the first
                                         // 110 and given "...". Shorter ones are HTML-encoded and
@@ -533,8 +534,8 @@ namespace SyroVia {
                                                             </a></h3>
                                                         </div>
                                                     
-                                                    ".Plug(new object[] { hFUrl1, "/listing/video/{0}/{1}".Plug(new object[] { helper.CleanUpFriendlyURL("", subGenreItem.display_name_headline), listPageID }),
-            subGenreItem.display_name_headline,
+                                                    ".Plug(new object[] { hFUrl1, "/listing/video/{0}/{1}".Plug(new object[] { helper.CleanUpFriendlyURL("", cardSubGenre == "" ? "-" : cardSubGenre), listPageID }),
+            cardSubGenre,
             (System.Web.HttpUtility.HtmlEncode(video.link_headline)),
             video.teaser.Length > 110 ? (System.Web.HttpUtility.HtmlEncode(video.teaser.Substring(0, 110).StripCuteEditor()) + "...") : System.Web.HttpUtility.HtmlEncode(video.teaser).StripCuteEditor(),
             video.thumbnail_image_url, video.teaser.Length > 110 ? (System.Web.HttpUtility.HtmlEncode(video.teaser.Substring(0, 110).StripCuteEditor()) + "...") : System.Web.HttpUtility.HtmlEncode(video.teaser).StripCuteEditor() });
@@ -549,7 +550,7 @@ namespace SyroVia {
                                                             <strong class='gray'>{1}</strong>
                                                             <h3><a href='{0}'>{2}</a></h3>
                                                             <p>{3}</p>
-                                                        </div>".Plug(new object[] { hFUrl1, subGenreItem.display_name_headline,
+                                                        </div>".Plug(new object[] { hFUrl1, cardSubGenre,
             (System.Web.HttpUtility.HtmlEncode(video.link_headline)),
             video.teaser.Length > 110 ? (System.Web.HttpUtility.HtmlEncode(video.teaser.Substring(0, 110).StripCuteEditor()) + "...") : System.Web.HttpUtility.HtmlEncode(video.teaser).StripCuteEditor() });
 
@@ -616,6 +617,28 @@ namespace SyroVia {
                                             video_list_html += @"<!-- ALERT: Most Recent Video selected does not have a corresponding show. Video ID: {0} -->".Plug(new object[] { video.id });
                                         }
                                     }
+                                }
+                                // A grid that ended before its last card is closed here with its
+                                // right-rail ad slot.
+                                if (website.website_type.ToLowerInvariant() == "magazine" && adsCount > 0 && adsCount < take - 1) {
+                                    string openAdPos = adsCount < 10 ? "adpos_rightA" : "adpos_rightB";
+                                    if (videoAllListingURL != null && videoAllListingURL != "") {
+                                        video_list_html += Elsavel.StringExtensions.Plug(@"<div class='col-xs-12'><a href='{0}' class='btn full-gray'>See All Videos</a></div>
+                                                    ", new object[] { videoAllListingURL });
+                                    }
+                                    video_list_html += @"</div></div>
+                <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
+                    <div class='is-fixed has-ad'>
+                        <div class='advertisement-label'>Advertisement</div>
+                        <div id='" + openAdPos + @"'>
+                            <script>
+                                googletag.cmd.push(function () { googletag.display('" + openAdPos + @"'); });
+                            </script>
+                        </div>
+                    </div>
+                </div>
+            </div>
+         </section>";
                                 }
                                 // The built HTML is stored for 20 minutes under its own key.
                                 cache.Set(cacheVideoHTML, video_list_html, DateTime.UtcNow.AddMinutes(20));
