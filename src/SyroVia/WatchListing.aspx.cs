@@ -249,7 +249,7 @@ namespace SyroVia
                                 SubMenuBreadcrumbControl.SubMenuItems = listingPage.sub_menu.child_menu_items;
                             }
 
-                            if (listingPage.tertiary_menu != null)
+                            if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                             {
                                 TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items;
                                 TertiaryMenuControl.SubActive =
@@ -539,7 +539,7 @@ namespace SyroVia
 
                                     //Cache hmml part of result
                                     //CMS 161 include page in the cache key
-                                    string htmlkey = "videos/{0}/{1}/{2}/{3}/{4}/{5}".Plug(websiteID, listingPage.id, page, take, genreItem.id, page);
+                                    string htmlkey = "videos/{0}/{1}/{2}/{3}/{4}/{5}/{6}".Plug(websiteID, listingPage.id, page, take, genreItem.id, page, FeaturedVid != 0);
                                     string htmlitemcache = (string)cache.Get(htmlkey);
                                     if (htmlitemcache != null) allgenrevideos = htmlitemcache;
                                     else
@@ -975,7 +975,7 @@ namespace SyroVia
                                     int listingPagePerRow = 0;
 
                                     //Cache hmml part of result
-                                    string htmlkey = "videos/{0}/{1}/{2}/{3}/{4}/{5}".Plug(websiteID, listingPage.id, page, take, subgenreItem.id, page);
+                                    string htmlkey = "videos/{0}/{1}/{2}/{3}/{4}/{5}/{6}".Plug(websiteID, listingPage.id, page, take, subgenreItem.id, page, FeaturedVid != 0);
                                     string htmlitemcache = (string)cache.Get(htmlkey);
                                     if (htmlitemcache != null) allgenrevideos = htmlitemcache;
                                     else
