@@ -36,8 +36,9 @@ namespace SyroVia.Web
             var rsp = (K2DATA)o;
             // Provider names come back URL-encoded, for example "Dish%20Network", which is decoded
             // to "Dish Network". A reply without PROVIDER elements may leave this list null.
-            foreach (var provider in rsp.PROVIDER)
-                provider.NAME = System.Web.HttpUtility.UrlDecode(provider.NAME);
+            if (rsp.PROVIDER != null)
+                foreach (var provider in rsp.PROVIDER)
+                    provider.NAME = System.Web.HttpUtility.UrlDecode(provider.NAME);
 
             return rsp;
         }
