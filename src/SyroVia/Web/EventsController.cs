@@ -196,6 +196,8 @@ namespace SyroVia.Web
                 // This calls a BaseController overload that takes the list to fill. It is not a
                 // recursive call.
                 event_list = this.GetRelated(event_list, category, id);
+                if (start > 0) event_list = event_list.Skip(start).ToList();
+                if (take > 0) event_list = event_list.Take(take).ToList();
 
 
                 return event_list;
