@@ -476,7 +476,8 @@ namespace SyroVia.Web
                 }
                 else if (p.listing_type == "PersonAndContentTypeAndSubContentType")
                 {
-                    a1 = aps.GetByListingPageRelatedContentTypeAndPersonID(p.id, p.personalities_list[0].id, take, page);
+                    if (p.personalities_list != null && p.personalities_list.Count > 0)
+                        a1 = aps.GetByListingPageRelatedContentTypeAndPersonID(p.id, p.personalities_list[0].id, take, page);
                 }
                 else if (p.listing_type == "RelatedRegionContentType")
                 {
@@ -1045,7 +1046,8 @@ namespace SyroVia.Web
                     StateProvince sp = db.GetRelated(StateProvince.Category, p.id, (int)StateProvince.SubCategories.Venue).ToStateProvince();
                     // The state is taken from the Venue relation here. The content type branches
                     // below use SourceState.
-                    a1 = aps.GetByListingPageRelatedState(p.id, sp.id, 0, take, page);
+                    if (sp != null)
+                        a1 = aps.GetByListingPageRelatedState(p.id, sp.id, 0, take, page);
                 }
                 else if (p.listing_type == "RelatedStateAndContentType")
                 {
@@ -1056,7 +1058,8 @@ namespace SyroVia.Web
                         cid = p.contenttypes_list[0].id.ToInt(0);
                     }
                     // This is the only branch of this method that forwards `start` to the service.
-                    a1 = aps.GetByListingPageRelatedStateAndContentType(p.id, cid, sp.id, p.website, take, page, start);
+                    if (sp != null)
+                        a1 = aps.GetByListingPageRelatedStateAndContentType(p.id, cid, sp.id, p.website, take, page, start);
                 }
                 else if (p.listing_type == "RelatedStateAndContentTypeSub")
                 {
@@ -1067,16 +1070,20 @@ namespace SyroVia.Web
                         cid = p.contenttypes_list[0].id.ToInt(0);
                     }
                     int cidsub = 0;
-                    if ((p.contenttypes_list ?? new List<ArticleContentType>()).Any())
+                    if ((p.subcontenttypes_list ?? new List<ArticleSubContentType>()).Any())
                     {
                         cidsub = p.subcontenttypes_list[0].id.ToInt(0);
                     }
-                    a1 = aps.GetByListingPageRelatedStateAndContentTypeSub(p.id, cid, cidsub, sp.id, p.website, take, page);
+                    if (sp != null)
+                        a1 = aps.GetByListingPageRelatedStateAndContentTypeSub(p.id, cid, cidsub, sp.id, p.website, take, page);
                 }
                 else if (p.listing_type == "ArticlesByRelatedGenre")
                 {
-                    int gd = p.genre_list[0].id;
-                    a1 = aps.GetByGenre(p.id, gd, p.website, take, page);
+                    if (p.genre_list != null && p.genre_list.Count > 0)
+                    {
+                        int gd = p.genre_list[0].id;
+                        a1 = aps.GetByGenre(p.id, gd, p.website, take, page);
+                    }
                 }
 
                 // row_count comes from the first listing item, where the services put the total
@@ -1241,7 +1248,7 @@ namespace SyroVia.Web
                         }
 
                         int cid_lo2 = 0;
-                        if ((p.contenttypes_list ?? new List<ArticleContentType>()).Any())
+                        if ((p.subcontenttypes_list ?? new List<ArticleSubContentType>()).Any())
                         {
                             cid_lo2 = p.subcontenttypes_list[0].id.ToInt(0);
                         }
@@ -1291,7 +1298,7 @@ namespace SyroVia.Web
                         }
 
                         int cid_lo2 = 0;
-                        if ((p.contenttypes_list ?? new List<ArticleContentType>()).Any())
+                        if ((p.subcontenttypes_list ?? new List<ArticleSubContentType>()).Any())
                         {
                             cid_lo2 = p.subcontenttypes_list[0].id.ToInt(0);
                         }
@@ -1422,7 +1429,7 @@ namespace SyroVia.Web
                         }
 
                         int cidsub = 0;
-                        if ((p.contenttypes_list ?? new List<ArticleContentType>()).Any())
+                        if ((p.subcontenttypes_list ?? new List<ArticleSubContentType>()).Any())
                         {
                             cidsub = p.subcontenttypes_list[0].id.ToInt(0);
                         }
@@ -1446,7 +1453,8 @@ namespace SyroVia.Web
                 }
                 else if (p.listing_type == "PersonAndContentTypeAndSubContentType")
                 {
-                    a1 = aps.GetByListingPageRelatedContentTypeAndPersonID(p.id, p.personalities_list[0].id, take, page);
+                    if (p.personalities_list != null && p.personalities_list.Count > 0)
+                        a1 = aps.GetByListingPageRelatedContentTypeAndPersonID(p.id, p.personalities_list[0].id, take, page);
                 }
 
                 if (a1 != null && a1.Count > 0)
