@@ -35,9 +35,9 @@ namespace SyroVia.Web
                     publication_code = rw[9].ToString(),
                     issue_code = rw[10].ToString(),
                     issue_title = rw[11].ToString(),
-                    issue_year = rw[12].ToInt(),
-                    on_sale_date = rw[13].ToDate(),
-                    damid = rw[14].ToInt()
+                    issue_year = rw[13].ToInt(),
+                    on_sale_date = rw[14].ToDate(),
+                    damid = rw[15].ToInt()
 
 
                 };
