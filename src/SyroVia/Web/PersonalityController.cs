@@ -88,7 +88,7 @@ namespace SyroVia.Web
                     temp.tertiary_menu = menu_one;
                 }
 
-                MenuItems menu_items_tertiary = ms.GetMenuItemsRelatedToContent(personality_id, 8);
+                MenuItems menu_items_tertiary = ms.GetMenuItemsRelatedToContent(personality_id, 9);
                 if (menu_items_tertiary != null)
                 {
                     temp.tertiary_menu_item = menu_items_tertiary;
@@ -153,6 +153,10 @@ namespace SyroVia.Web
                                     {
                                         listing.AddRange(sm.GetByRelatedContentTypeAndPersonID(ct.id, subct.id, temp.id, take, start));
                                     }
+                                }
+                                else
+                                {
+                                    listing.AddRange(sm.GetByRelatedContentTypeAndPersonID(ct.id, 0, temp.id, take, start));
                                 }
                             }
                         }
