@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Http;
@@ -49,13 +50,22 @@ namespace SyroVia.Web
 		{
 			var returnValue = new List<PodCast>();
 
-			WebRequest request = WebRequest.Create(feed_url);
+			Uri feedUri;
+			if (!Uri.TryCreate(feed_url, UriKind.Absolute, out feedUri) || !IsPublicHttpUrl(feedUri))
+				throw new ArgumentException("Feed URL is not allowed.", "feed_url");
+
+			WebRequest request = WebRequest.Create(feedUri);
 
 			request.Method = "GET";
 			request.ContentType = "application/rss+xml";
 			request.Timeout = 1999999999;
 
 			HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+			if (!IsPublicHttpUrl(response.ResponseUri))
+			{
+				response.Close();
+				throw new ArgumentException("Feed URL is not allowed.", "feed_url");
+			}
 			string results = "";
 
 			using (var streamReader = new System.IO.StreamReader(response.GetResponseStream()))
@@ -131,6 +141,42 @@ namespace SyroVia.Web
 				}
 			}
 			return returnValue;
+		}
+
+		private static bool IsPublicHttpUrl(Uri uri)
+		{
+			if (uri == null || !uri.IsAbsoluteUri || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+				return false;
+
+			IPAddress[] addresses;
+			try
+			{
+				addresses = Dns.GetHostAddresses(uri.DnsSafeHost);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+			if (addresses.Length == 0)
+				return false;
+
+			foreach (var address in addresses)
+			{
+				var ip = address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address;
+				if (IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal || ip.Equals(IPAddress.Any) || ip.Equals(IPAddress.IPv6Any))
+					return false;
+				byte[] b = ip.GetAddressBytes();
+				if (ip.AddressFamily == AddressFamily.InterNetwork)
+				{
+					if (b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 172 && b[1] >= 16 && b[1] <= 31) || (b[0] == 192 && b[1] == 168) || (b[0] == 169 && b[1] == 254) || (b[0] == 100 && b[1] >= 64 && b[1] <= 127))
+						return false;
+				}
+				else if ((b[0] & 0xFE) == 0xFC)
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		[HttpGet]
