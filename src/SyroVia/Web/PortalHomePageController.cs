@@ -36,6 +36,7 @@ namespace SyroVia.Web
                 {
                     // The message lands in cms_description through the catch block below, so
                     // callers see it in the response body.
+                    portalHomePage = new PortalHomePage();
                     throw new Exception("Content was not returned.");
                 }
 
