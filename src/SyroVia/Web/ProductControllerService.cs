@@ -78,7 +78,7 @@ namespace SyroVia.Web
             System.Data.DataSet data = db.Query("Exec GetRelatedByCategoryIdByOffset @CategoryId, @Subcontent, @RecentOffset"
                         , new
                         {
-                            CategoryId = 2,
+                            CategoryId = id,
                             Subcontent = -1,
                             RecentOffset = 12000,
                             Start = 0
@@ -88,6 +88,7 @@ namespace SyroVia.Web
             if (data.Tables.Count > 0)
             {
                 Products = data.Tables[0].ToProducts();
+                Products = (take > 0 ? Products.Skip(start).Take(take) : Products.Skip(start)).ToList();
             }
 
 
