@@ -27,8 +27,8 @@ namespace SyroVia.Web
                 {
                     id = fields[0].ToInt()
                   , display_name_headline = (fields[1]).ToString()
-                  , page_title = (fields[4]).ToString()
-                  , description = (fields[5]).ToString()
+                  , page_title = (fields[2]).ToString()
+                  , description = (fields[3]).ToString()
                   , background_image_url = ""
                   , logo_image_url = ""
                   , link_text = ""
