@@ -22,7 +22,7 @@ namespace SyroVia.Web
         {
             Show shows = new Show();
             var cache = new AspNetCache();
-            var key = "show_" + showid;
+            var key = "show_" + showid + "_" + websiteid;
             shows = (Show)cache.Get(key);
             if (shows == null)
             {
@@ -124,7 +124,7 @@ namespace SyroVia.Web
         {
             Show shows = new Show();
             var cache = new AspNetCache();
-            var key = "show_" + showid;
+            var key = "show_network_" + showid + "_" + networkwebsiteid + "_" + showwebsiteid + "_" + website_schedule_rss;
             shows = (Show)cache.Get(key);
             //Get the website of that our show belongs to this is the original website
             //If a show belongs to one website but publishes to another then we need to use the network website id
@@ -230,7 +230,7 @@ namespace SyroVia.Web
         public int GetShowsFilterCount(int website, int listingID, int page, int take, int filterSubGenre = 0, string filterLetter = "")
         {
             //Get the full count
-            var blank_table = db.Sproc("get_shows_with_website_v3").Parameter("@website", website).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@page", page).Parameter("@take", take).GetTable();
+            var blank_table = db.Sproc("get_shows_with_website_v3").Parameter("@website", website).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@page", 1).Parameter("@take", 9999).GetTable();
             return blank_table.Rows.Count;
             
         }
@@ -241,7 +241,13 @@ namespace SyroVia.Web
         }
         public int GetTotalShowWithVideoCount(int websiteid)
         {
-            int actualTotal = db.Query("select count(*) from stories where category=306 AND intdata2={0} AND StartPublishDate <= GETDATE() AND EndPublishDate >= GETDATE() AND Active = 1 AND Archived = 1".Plug(websiteid)).GetTable().Rows[0][0].ToInt();
+            var show_table = db.Query("select id from stories where category=306 AND intdata2={0} AND StartPublishDate <= GETDATE() AND EndPublishDate >= GETDATE() AND Active = 1 AND Archived = 1".Plug(websiteid)).GetTable();
+            int actualTotal = 0;
+            foreach (DataRow row in show_table.Rows)
+            {
+                if (GetTotalVideoCountForShow(websiteid, row[0].ToInt()) > 0)
+                    actualTotal++;
+            }
 
             return actualTotal;
         }
@@ -493,7 +499,7 @@ namespace SyroVia.Web
         }
         public List<ContentPage> GetRelatedSponsors(int showID)
         {
-            var sponsors = db.GetRelated(ContentPage.Category, showID, -1).ToContentPages();
+            var sponsors = db.GetRelated(ContentPage.Category, showID, 9).ToContentPages();
             return sponsors;
         }
         public List<Show> GetRelatedShows(int showID)
@@ -503,7 +509,7 @@ namespace SyroVia.Web
         }
         public List<ContentPage> GetRelatedSocial(int showID)
         {
-            var socials = db.GetRelated(ContentPage.Category, showID, -1).ToContentPages();
+            var socials = db.GetRelated(ContentPage.Category, showID, 11).ToContentPages();
             return socials;
         }
         public List<Promo> GetRelatedPromos(int showID)
