@@ -206,9 +206,9 @@ namespace SyroVia.Web
             try
             {
                 var videos = new List<Video>();
-                // filteroutVideos is not part of the key, so two requests differing only in that
-                // filter share one cached page.
-                string cacheKey = "recentvideos{0}_{1}_{2}_{3}_{4}_{5}".Plug(website.id, take, page, genreID, subgenreID, subgenretopicID);
+                // filteroutVideos is part of the key, so requests with different filters cache
+                // their pages separately.
+                string cacheKey = "recentvideos{0}_{1}_{2}_{3}_{4}_{5}_{6}".Plug(website.id, take, page, genreID, subgenreID, subgenretopicID, filteroutVideos);
                 videos = (List<Video>)cache.Get(cacheKey);
                 // Empty lists are also refetched, so a query that legitimately returns nothing
                 // hits the database on every call.
