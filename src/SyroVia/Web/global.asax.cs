@@ -26,6 +26,7 @@ namespace SyroVia.Web
         public ElsavelApiController(ICache cache = null)
         {
             if (cache == null) cache = new AspNetCache();
+            this.cache = cache;
             log = LogFactory.Create();
             db = new Database(null, cache);
         }
