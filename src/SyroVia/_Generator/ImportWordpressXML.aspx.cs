@@ -67,6 +67,8 @@ namespace SyroVia._Generator
                 {
                     foreach (DataRow row in q.Rows)
                     {
+                      try
+                      {
                         int id = row["id"].ToInt();
                         string story = row["story"].ToString();
                         int childWBID = row["intdata2"].ToInt();
@@ -96,14 +98,19 @@ namespace SyroVia._Generator
                                 var u = Database.Execute(s);
                             }
                         }
+                      }
+                      catch (Exception rowEx)
+                      {
+                        Response.Write(Server.HtmlEncode("Row " + row["id"].ToString() + " failed: " + rowEx.ToString()));
+                      }
                     }
                 }
             }
             catch (Exception ex)
             {
-                // The exception is captured but nothing is written out, so one failing row ends
-                // the loop without any visible error.
+                // The exception is written out so a failure outside the row loop is visible.
                 string stackTrace = ex.StackTrace;
+                Response.Write(Server.HtmlEncode(ex.ToString()));
             }
 
             Response.Write("Reading with XmlReader");
@@ -425,11 +432,11 @@ select
   FROM [dbo].[stories] where orig_id={12} and category=302 and intdata2={11}".Plug(
                 row["linkline"].ToString().Replace("'", "\""),
                 "",
-                photourl2old,
+                photourl2old.Replace("'", "''"),
                 row["linkline"].ToString().Replace("'", "\""),
-                photoURLold,
+                photoURLold.Replace("'", "''"),
                 row["linkline"].ToString().Replace("'", "\""),
-                photourl3old,
+                photourl3old.Replace("'", "''"),
                 row["linkline"].ToString().Replace("'", "\""),
                 row["linkline"].ToString().Replace("'", "\""),
                 row["keywords"].ToString().Replace("'", "\""),
@@ -479,7 +486,7 @@ and o.category=302".Plug( oldrow["id"].ToString(), row["intdata2"].ToString());
                 SqlConnection cn4 = new SqlConnection(connectionString: ConfigurationManager.AppSettings["ConnectionString"]);
                 // The photo's link line is 'OC - ' plus the article link line with quotes
                 // replaced. It must match the value written in q2 exactly, or the id comes back 0.
-                String q6 = @"select ID from stories where linkline='{0}'".Plug("OC - " + row["linkline"].ToString().Replace("'", "\""));
+                String q6 = @"select top 1 ID from stories where linkline='{0}' and category=200 and orig_id={1} and intdata2={2} order by ID desc".Plug("OC - " + row["linkline"].ToString().Replace("'", "\""), oldrow["id"], row["intdata2"]);
 
                 using (SqlCommand com = new SqlCommand(q6, cn4))
                 {
