@@ -167,9 +167,10 @@ WHEN[Byline] = 'admin' then ''
                         foreach (var i in indexes)
                         {
                             string link = origstory.Substring(i, origstory.Length - i);
-                            link = link.Substring(0, link.IndexOf("\""));
+                            int end = link.IndexOfAny(new[] { '"', '\'' });
+                            link = end >= 0 ? link.Substring(0, end) : "";
                             if (link.Length == 0)
-                                link = link.Substring(0, origstory.IndexOf('"'));
+                                continue;
                             if (link.Length > 0)
                             {
                                 string oldlink = baseURL + link;
@@ -249,9 +250,10 @@ WHEN[Byline] = 'admin' then ''
                         foreach (var i in indexes)
                         {
                             string link = origstory.Substring(i, origstory.Length - i);
-                            link = link.Substring(0, link.IndexOf("\""));
+                            int end = link.IndexOfAny(new[] { '"', '\'' });
+                            link = end >= 0 ? link.Substring(0, end) : "";
                             if (link.Length == 0)
-                                link = link.Substring(0, origstory.IndexOf('"'));
+                                continue;
                             if (link.Length > 0)
                             {
                                 string oldlink = baseURL + link;
@@ -339,9 +341,9 @@ WHEN[Byline] = 'admin' then ''
 
                             if (link.Length > 0)
                             {
-                                // Paths already on the content host are skipped, so the host
-                                // prefix is never added twice to those.
-                                if (!link.StartsWith("//content.media-cdn.example"))
+                                // Paths already on the content host, and absolute URLs on any
+                                // other host, are skipped, so the host prefix is never added to those.
+                                if (!link.StartsWith("//content.media-cdn.example") && !link.StartsWith("//") && !link.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !link.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                                 {
                                     var oldimg = link;
                                     newlink = baseURL + oldimg;
@@ -732,9 +734,9 @@ and o.category=302";
                     if (oConnection.State == ConnectionState.Open) oConnection.Close();
                 }
                 using (SqlConnection oConnection = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
-                using (SqlCommand oCommand = new SqlCommand("select ID from stories where linkline=@p0", oConnection))
+                using (SqlCommand oCommand = new SqlCommand("select top 1 ID from stories where linkline=@p0 and category=200 and orig_id=@p1 and intdata2=@p2 order by ID desc", oConnection))
                 {
-                    AddParameters(oCommand, "TORRIRIA - " + row["linkline"].ToString().Replace("'", "\""));
+                    AddParameters(oCommand, "TORRIRIA - " + row["linkline"].ToString().Replace("'", "\""), oldrow["id"], row["intdata2"]);
                     oConnection.Open();
                     var linkID = oCommand.ExecuteScalar().ToInt(0);
                     id = linkID;
