@@ -88,7 +88,7 @@ namespace SyroVia._Generator
                         foreach (DataRow photos in dtStoryArticlePhotos.Rows)
                         {
                             int photo_id = photos["photo_id"].ToInt();
-                            if (photo_id != photoId)
+                            if (photo_id != photoId && photos["intData2"].ToInt() == WebsiteID)
                             {
                                 Database.Sproc("relate").Parameter("@RelatedId", photo_id)
                                  .Parameter("@RelatedCategory", 200)
