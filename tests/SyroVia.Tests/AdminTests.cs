@@ -542,11 +542,13 @@ namespace SyroVia.Tests
             int n = U(), single = Add(302, "LinkLine, intData2, orig_id, Story", "archery-" + n, archery, 5000000 + n, "<p>No image</p>");
             int photo = Add(200, "LinkLine, intData2, orig_id", "archery-photo-" + n, archery, 5000000 + n);
             int p1 = Add(200, "LinkLine, intData2, orig_id", "bow-1-" + n, archery, 6000000 + n), p2 = Add(200, "LinkLine, intData2, orig_id", "bow-2-" + n, archery, 6000000 + n);
+            int foreign = Add(200, "LinkLine, intData2, orig_id", "bow-3-" + n, archery + 1, 6000000 + n);
             int named = Add(302, "LinkLine, intData2, orig_id, Story", "bows-" + n, archery, 6000000 + n, "<p><img class=\"size-full wp-image-" + p2 + "\" src=\"b.jpg\" /></p>");
             Assert.Contains("IMPORT COMPLETE", site.GetText("/_Generator/RelatePhotosToArticles.aspx"));
             Assert.Equal("1/1", Related(single, photo, 200, 2));
             Assert.Equal("1/1", Related(named, p2, 200, 2));   // the photo its story shows comes first
             Assert.Equal("1/2", Related(named, p1, 200, 2));
+            Assert.Equal("0/", Related(named, foreign, 200, 2));   // a photo of another website
         }
 
         [Fact]

@@ -288,6 +288,18 @@ namespace SyroVia.Tests
             Assert.Equal(new[] { "Bass News 3", "Bass News 2" }, json["listing_set"]["article_listing"].Select(a => (string)a["link_headline"]));
         }
 
+        [Theory]
+        [InlineData("ArticlesByRelatedGenre")]
+        [InlineData("PersonAndContentTypeAndSubContentType")]
+        [InlineData("RelatedStateAndContentTypeSub")]
+        public void ListingPage_without_the_item_its_listing_type_names_answers_the_page_with_no_articles(string type)
+        {
+            int page = Add(ListingPage.Category, "bare-listing", "intData2, PhotoCaption, City", Add(Website.Category, "bare-site"), type, "articleall");
+            var json = Json("/api/listingpage/getfull?id=" + page + "&page=1&take=2");
+            Assert.Equal("bare-listing", (string)json["cms_name"]);
+            Assert.Empty(json["listing_set"]["article_listing"]);
+        }
+
         [Fact]
         public void ListingPage_videos_answers_a_page_of_the_listings_websites_videos()
         {
@@ -348,13 +360,14 @@ namespace SyroVia.Tests
         public void MagazineIssue_search_answers_the_published_issues_holding_every_word()
         {
             string word = "issue" + Unique();
-            Add(MagazineIssue.Category, "spring-issue", "Keywords, StringData8, StartPublishDate, EndPublishDate", word + " Bass Spring", "Spring", "2020-01-01", "2099-01-01");
+            Add(MagazineIssue.Category, "spring-issue", "Keywords, StringData8, StartPublishDate, EndPublishDate, intData3", word + " Bass Spring", "Spring", "2020-01-01", "2099-01-01", 2024);
             Add(MagazineIssue.Category, "fall-issue", "Keywords, StartPublishDate, EndPublishDate", word + " Bass Fall", "2020-01-01", "2099-01-01");
             Add(MagazineIssue.Category, "old-issue", "Keywords, StartPublishDate, EndPublishDate", word + " Bass Spring", "2020-01-01", "2021-01-01");
             var json = Json("/api/magazineissue/getbysearch?query=" + word + "%20spring");
             Assert.Equal(1, (int)json["total"]);
             Assert.Equal("spring-issue", (string)json["_magIssueList"].Single()["cms_name"]);
             Assert.Equal("Spring", (string)json["_magIssueList"].Single()["issue_title"]);
+            Assert.Equal(2024, (int)json["_magIssueList"].Single()["issue_year"]);
         }
 
         [Fact]

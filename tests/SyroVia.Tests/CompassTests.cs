@@ -237,6 +237,14 @@ namespace SyroVia.Tests
             Assert.Equal(new[] { "show", "6", "/show/y/6", website.ToString() }, Row("SELECT newtemplate, newcompassid, newurl, websiteid FROM redirects_new WHERE id = @id", "@id", id));
         }
 
+        [Fact]
+        public void RedirectEdit_shows_a_redirect_whose_category_and_website_are_not_listed()
+        {
+            int id = Id(site.Sql("INSERT INTO redirects_new (active, oldurl, newtemplate, newcompassid, newcompasscategory, newurl, websiteid, redirect_type, redirect_source) " +
+                "VALUES (1, '/old/unlisted', 'show', 5, @t, '/show/z/5', 0, 'manual', 'test'); SELECT SCOPE_IDENTITY()", "@t", Unique()));
+            Assert.Contains("value=\"/show/z/5\"", site.GetText("/Admin/redirectEdit.aspx?id=" + id));
+        }
+
         /// <summary>An item of its own type (an infotype, with the info row titling its Headline) and two history rows, the headline
         /// Before and After; answers the item, the type and the ids of the two rows.</summary>
         int[] History(int website, int user)
@@ -312,6 +320,7 @@ namespace SyroVia.Tests
                     "VALUES (@id, @w, 'C1', @d, '20:30', @s, 'Old Title', '1:00', 'Repeat')", "@id", id, "@w", website, "@d", day, "@s", "Show " + n);
             string path = "/Admin/ScheduleEpisodeEdit.aspx?action=editepisode&episodeID=ep" + n + "&isTemp=0&websiteID=" + website, page = site.GetText(path);
             Assert.Contains("value=\"03/04/2024\"", page);
+            Assert.Contains("value=\"03/04/2024\"", site.GetText(path.Replace("&isTemp=0", "")));
             string body = Body(PostBack(path, page, "sch_episodetitle", "New Title", "sch_duration", "1:45", "sch_showselect", show, "sch_isnew", "on", "submitEditEpisode", "Save"));
             Assert.Contains("Episode Updated.", body);
             Assert.Equal(new[] { "New Title", "MON", "Premiere", show.ToString(), "10:15", "EST" },
@@ -368,6 +377,18 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void VideoListing_shows_the_requested_page_of_a_search_and_its_last_page()
+        {
+            string word = "zp" + Unique();
+            int website = Website();
+            for (int i = 0; i < 13; i++) Video(website, "Pike " + word + " " + i, "pike " + word);
+            string body = Post("/Admin/video_listing.aspx?take=2&page=4", "keywords", word, "submit", "Search");
+            Assert.Contains("of 13 videos", body);
+            Assert.Equal(2, Regex.Matches(body, "<div class='grid-item'").Count);
+            Assert.Contains("page=7\">7</a>", body);
+        }
+
+        [Fact]
         public void VideoDetail_shows_the_video_with_its_show_articles_and_genres()
         {
             int website = Website(), video = Video(website, "Detail " + Unique()), genre = Add(112, "genre"), article = Add(302, "article"), show = Add(306, "show", "Title", "Bass Show");
@@ -396,6 +417,7 @@ namespace SyroVia.Tests
             int user = SignIn(), website = Website(), video = Video(website, "Capture " + Unique());
             string path = "/Admin/VideoThumbnail.aspx?video-id=" + video + "&website-id=" + website + "&compass-user-id=" + user, page = site.GetText(path);
             Assert.Equal("1", Value("SELECT Locked FROM stories WHERE ID = @id", "@id", video));
+            Assert.Equal(Value("SELECT userid FROM users WHERE ID = @id", "@id", user), Value("SELECT LockedBy FROM stories WHERE ID = @id", "@id", video));
             var response = PostBack(path, page, "videoThumbnail", Png, "SaveonClick", "Save");
             Assert.Equal("/Admin/content_manager.asp?process_type=202", response.Headers.Location?.OriginalString);
             var row = Row("SELECT Locked, PhotoUrl, PhotoUrl1 FROM stories WHERE ID = @id", "@id", video);

@@ -103,6 +103,15 @@ namespace SyroVia.Tests
             Assert.Contains("<p>Hair rigs " + n + ".</p>", body);
         }
 
+        /// <summary>A story's player iframe whose source has only the video id (vid=) plays that video in the preview.</summary>
+        [Fact]
+        public void Editorial_Preview_plays_the_video_of_an_iframe_with_only_its_id()
+        {
+            int n = Unique(), video = Add(202, "clip", "Headline, LargeSubhead, StringData5", "Clip " + n, "Clip " + n, "https://127.0.0.1/videos/frame-" + n + ".mp4");
+            int id = Article("Frame Tips " + n, "<p>Intro " + n + ".</p><iframe src=\"/video_iframeV9.aspx?vid=" + video + "\"></iframe><p>After " + n + ".</p>");
+            Assert.Contains("</iframe><!-- /videos/frame-" + n + ".mp4 -->", site.GetText("/editorial_preview.aspx?article-id=" + id));
+        }
+
         /// <summary>
         /// The shortcodes that both article pages expand in a story between two paragraphs: a caption, a slideshow of the gallery whose old id
         /// it names, an Akamai player of a video, [[gallery]] with a gallery related to the article; a story without one has the video related
@@ -126,6 +135,17 @@ namespace SyroVia.Tests
             if (shortcode == "") Relate(id, video, 202, 8);
             foreach (string page in new[] { "/Editorial_Single.aspx", "/Editorial_Preview.aspx" })
                 Assert.Matches(string.Format(expected, n, gallery, video), site.GetText(page + "?article-id=" + id));
+        }
+
+        /// <summary>An article on the magazine whose video has only an HLS stream and no MP4 address: Editorial_Single still builds the
+        /// rest of the page, the reveal ad after the 5th paragraph included.</summary>
+        [Fact]
+        public void Editorial_Single_builds_the_article_whose_video_has_no_mp4()
+        {
+            int n = Unique(), id = Article("Stream Story " + n, string.Concat(Enumerable.Range(1, 6).Select(i => "<p>Para " + i + " " + n + ".</p>")), Deployment);
+            Relate(id, Add(106, "ad-tags", "Byline, Story", "headerscript_editorial", "<script>/* reveal */</script>"), 106);
+            Relate(id, Add(202, "stream-clip", "Headline, LargeSubhead, StringData3", "Stream " + n, "Stream " + n, "https://127.0.0.1/videos/stream-" + n + ".m3u8"), 202, 8);
+            Assert.Contains("<p>Para 5 " + n + ".</p><div id='reveal'>", OnMagazine("/Editorial_Single.aspx?article-id=" + id));
         }
 
         /// <summary>
@@ -292,6 +312,19 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void LiveListing_shows_its_sub_menu_without_the_items_of_a_show()
+        {
+            int n = Unique(), listing = Listing("Menu Cams " + n, "PhotoCaption", "RelatedLiveStreamListing"), menu = Add(102, "sub-menu", "Headline", "Watch " + n);
+            Relate(listing, Add(104, "watch-item", "Headline", "Watch"), 104);
+            Relate(listing, menu, 102, 8);
+            Relate(menu, Add(104, "cams-item", "Headline, URL", "Watch Live Cams", "/cams-" + n), 104, 0, 0);
+            Relate(menu, Add(104, "photos-item", "Headline, URL", "Photos", "/photos-" + n), 104, 0, 1);
+            string body = site.GetText("/LiveListing.aspx?listing-id=" + listing);
+            Assert.Contains("<li class='active'><a href='/cams-" + n + "' title='Watch Live Cams'", body);
+            Assert.DoesNotContain("/photos-" + n, body);
+        }
+
+        [Fact]
         public void MicroSiteSchedule_shows_the_episodes_of_the_schedule()
         {
             int n = Unique(), micro = Listing("Micro " + n), schedule = Listing("Micro Schedule " + n);
@@ -310,6 +343,18 @@ namespace SyroVia.Tests
             Assert.Contains("<h3>Micro Promo " + n + "</h3>", body);
         }
 
+        /// <summary>A listing with a tertiary menu and no sub menu: both micro site pages still show it.</summary>
+        [Fact]
+        public void MicroSite_pages_show_a_listing_with_a_tertiary_menu_and_no_sub_menu()
+        {
+            int n = Unique(), listing = Listing("Micro Tertiary " + n), schedule = Listing("Micro Tertiary Schedule " + n);
+            Relate(listing, Add(306, "micro-show", "Title, intData2", "Micro Show " + n, 1), 306, 10);
+            Relate(listing, Add(102, "tertiary-menu", "Headline", "Tertiary " + n), 102, 9);
+            Relate(schedule, Add(308, "episode", "Headline, Date1", "Friday Bass " + n, "2024-06-07 20:00"), 308);
+            Assert.Contains("<title>Micro Tertiary " + n + "</title>", site.GetText("/MicroSiteLanding.aspx?listing-id=" + listing));
+            Assert.Contains("Friday Bass " + n, site.GetText("/micro/syrovia/schedule/" + listing + "/" + schedule));
+        }
+
         [Fact]
         public void Listing_shows_the_articles_of_its_content_type_on_the_magazine()
         {
@@ -320,6 +365,20 @@ namespace SyroVia.Tests
             string body = OnMagazine("/listing/how-to/" + listing);
             Assert.Contains("<title>How To " + n + "</title>", body);
             Assert.Contains("Jig Tricks " + n, body);
+        }
+
+        [Fact]
+        public void Listing_of_all_content_types_shows_the_articles_of_each_on_the_magazine()
+        {
+            int n = Unique(), bass = Add(138, "bass-type"), pike = Add(138, "pike-type");
+            int listing = Add(300, "all-gear", "Headline, Title, intData2, City, PhotoCaption", "All Gear " + n, "All Gear " + n, Deployment, "ArticleAll", "ContentType");
+            Relate(listing, bass, 138);
+            Relate(listing, pike, 138);
+            Article("Bass Rods " + n, "x", Deployment, "intData8", bass);
+            Article("Pike Lures " + n, "x", Deployment, "intData8", pike);
+            string body = OnMagazine("/listing/all-gear/" + listing);
+            Assert.Contains("Bass Rods " + n, body);
+            Assert.Contains("Pike Lures " + n, body);
         }
 
         [Fact]
@@ -374,6 +433,15 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void EditorialSeeMore_json_keeps_a_byline_with_quotes()
+        {
+            int mag = Magazine(out _), n = Unique();
+            Article("Quoted Carp " + n, "x", mag, "Byline", "Tom \"Tiny\" Lee " + n);
+            var items = JObject.Parse(site.GetText("/EditorialSeeMore.aspx?websiteid=" + mag + "&format=json"))["items"];
+            Assert.Equal("Tom \"Tiny\" Lee " + n, (string)items[0]["author"]);
+        }
+
+        [Fact]
         public void EditorialAjax_lists_the_latest_articles_of_the_website()
         {
             int mag = Magazine(out _), n = Unique();
@@ -398,6 +466,8 @@ namespace SyroVia.Tests
             int n = Unique(), mag = Magazine(out int home);
             Relate(home, Add(202, "rec-video", "Headline, LargeSubhead", "Recommended " + n, "Recommended " + n), 202, 14);
             Assert.Contains("Recommended " + n, site.GetText("/HomepageVideoRecommendation.aspx?websiteid=" + mag));
+            // As JSON, the video without a sub genre is left out and the answer still parses.
+            Assert.Empty(JObject.Parse(site.GetText("/HomepageVideoRecommendation.aspx?websiteid=" + mag + "&format=json"))["items"]);
         }
 
         [Fact]
@@ -454,6 +524,9 @@ namespace SyroVia.Tests
             foreach (int a in articles) Relate(a, product, 416);
             foreach (string q in new[] { "pid=SKU-" + n, "mid=MODEL-" + n, "pid=SKU-" + n + "&mid=MODEL-" + n })
                 Assert.Equal(articles, JObject.Parse(site.GetText("/ArticleSearch.aspx?ast=local-search-token&" + q))["articles"].Select(a => (int)a["article-id"]).OrderBy(i => i));
+            // a byline with quotes stays valid JSON
+            Relate(Article("Reel Notes " + n, "x", 1, "intData8, Byline", type, "Ann \"Reel\" Lee"), Add(416, "reel", "StringData3", "SKU-Q-" + n), 416);
+            Assert.Equal("Ann \"Reel\" Lee", (string)JObject.Parse(site.GetText("/ArticleSearch.aspx?ast=local-search-token&pid=SKU-Q-" + n))["articles"].Single()["author"]);
         }
 
         [Fact]

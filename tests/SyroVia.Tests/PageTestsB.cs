@@ -169,6 +169,13 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void ShowVideoDetail_shows_the_video_of_a_show_without_a_genre()
+        {
+            int n = Unique(), show = Show("Plain Show " + n), video = Video(show, "Plain Clip " + n);
+            Assert.Contains("Plain Clip " + n, Text("/show/show/videos/" + show + "/1/" + video));
+        }
+
+        [Fact]
         public void showcontent_shows_the_content_page_of_the_show()
         {
             int n = Unique(), show = Show("Content Show " + n), content = Add(304, "sponsor", "Headline, LargeSubhead, Story, intData2", "Sponsor", "Sponsors", "Sponsor story " + n, 1);
@@ -532,7 +539,12 @@ namespace SyroVia.Tests
             Relate(genre, subListing, 300, -1);
             foreach (int video in Videos(genre)) Relate(video, sub, 114, -1);
             Assert.Contains("<a href=\"/listing/video/deer-" + n + "/" + subListing + "\" class=\"tag btn\" alt=\"Watch Listed " + n + "\"", Text("/watchall/" + listing, site.Magazine));
+            // A grid shorter than its 18 cards is still closed with its ad slot.
+            Assert.Contains("<div id='adpos_rightA'>", Text("/watchall/" + listing, site.Magazine));
         }
+
+        [Fact]
+        public void Search_Results_opens_on_the_magazine() => Assert.Contains("<title>", Text("/Search-Results.aspx", site.Magazine));
 
         [Fact]
         public void VideoListingByPersonality_shows_the_person_with_a_link_to_watch_their_video()

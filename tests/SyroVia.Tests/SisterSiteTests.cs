@@ -215,6 +215,12 @@ namespace SyroVia.Tests
             var row = CallbackRow(file);
             Assert.Equal("failed", row["status"]);
             Assert.IsType<DBNull>(row["video"]);
+            // a notice without a derivatives list, as a queued or failed transcode may send
+            string queued = "queued" + Guid.NewGuid().ToString("N");
+            var notice = JObject.Parse(Callback("failed", "Web Transcoding", queued));
+            notice.Remove("derivatives");
+            Assert.Equal(HttpStatusCode.OK, Post(handler, notice.ToString()).StatusCode);
+            Assert.Equal("failed", CallbackRow(queued)["status"]);
 
             string junk = "status=completed&file=" + file;
             Assert.Equal(HttpStatusCode.InternalServerError, Post(handler, junk).StatusCode);
