@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SyroVia.Controls.FourthLevelDropDownMenu" %>
-<%= fourth_html %>
+<%= menu_html %>
