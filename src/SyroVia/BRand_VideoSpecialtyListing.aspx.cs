@@ -82,7 +82,7 @@ namespace SyroVia
                             SubMenuBreadcrumbControl.TertiaryMenu = top;
                         }
                     }
-                    if (listingPage.tertiary_menu != null)
+                    if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                     {
                         listingPage.tertiary_menu.child_menu_items = db.GetRelated(MenuItems.Category, listingPage.tertiary_menu.id).ToMenuItemss();
                         var tertiarymenuitems = menuService.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id);

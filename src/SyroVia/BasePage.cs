@@ -190,17 +190,17 @@ namespace SyroVia
 				show_personalities_listingID = ShowsAllPersonalitiesListingIdSetting == null ? 0 : ShowsAllPersonalitiesListingIdSetting.Value.ToInt(0);
 
 
-				var searchresultsurl = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+				var searchresultsurl = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? searchResultsURL;
 
 				searchResultsURL = searchresultsurl;
 
 
-				int cookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+				int cookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? this.cookieID;
 				this.cookieID = cookieID;
 
-				int termsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+				int termsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? this.termsID;
 				this.termsID = termsID;
-				int privacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+				int privacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? this.privacyID;
 				this.privacyID = privacyID;
 
 				// Only "network" websites get a schedule feed URL. GetGroupSettings sets the same
@@ -844,7 +844,7 @@ namespace SyroVia
 				string oldurl = r["oldurl"].ToStringOrNull();
 				string newurl = r["newurl"].ToStringOrNull();
 				int compassID = r["newcompassid"].ToInt(0);
-				if (newurl.Trim() != null)
+				if (!string.IsNullOrWhiteSpace(newurl))
 				{
 					return newurl.Trim();
 				}

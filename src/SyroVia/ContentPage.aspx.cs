@@ -266,9 +266,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                         if (website.website_type.ToLowerInvariant() == "portal" && contentItem.tertiary_menu.child_menu_items != null && contentItem.tertiary_menu.child_menu_items.Count > 0)
                         {
                             PortalTertiaryMenuControl.MenuItems = contentItem.tertiary_menu.child_menu_items;
-                            // This reads sub_menu's headline, so a tertiary menu is expected to
-                            // come with a sub menu.
-                            PortalTertiaryMenuControl.SubActive = contentItem.sub_menu.display_name_headline;
+                            PortalTertiaryMenuControl.SubActive = contentItem.sub_menu != null ? contentItem.sub_menu.display_name_headline : null;
                             PortalTertiaryMenuControl.TertActive = contentItem.link_headline;
 
                             PortalMenuPanel.Visible = true;
@@ -288,7 +286,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                         else
                         {
                             TertiaryMenuControl.MenuItems = contentItem.tertiary_menu.child_menu_items;
-                            TertiaryMenuControl.SubActive = contentItem.sub_menu.display_name_headline;
+                            TertiaryMenuControl.SubActive = contentItem.sub_menu != null ? contentItem.sub_menu.display_name_headline : null;
                             MagazinePremiumPanel.Visible = false;
                         }
                             
@@ -318,8 +316,8 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                                 TertiaryMenuControlPremium.SubActive = contentItem.display_name_headline;
                                 // When the sub menu has more than two children, the tertiary
                                 // headline is shown as active; otherwise the sub-menu headline is.
-                                // This reads sub_menu.child_menu_items, so both must be set.
-                                TertiaryMenuControlPremium.TertActive = contentItem.sub_menu.child_menu_items.Count > 2
+                                // With no sub menu, the tertiary headline is shown as active.
+                                TertiaryMenuControlPremium.TertActive = contentItem.sub_menu == null || contentItem.sub_menu.child_menu_items.Count > 2
                                     ? contentItem.tertiary_menu.display_name_headline
                                     : contentItem.sub_menu.display_name_headline;
                                 // The fetched list is also written back onto the content item's
@@ -449,10 +447,10 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                         {
 
                             SetupMainmenuitem(contentItem.main_menu_item, MainNavigationControl);
-                            SubMenuBreadcrumbControl.SubActive = contentItem.sub_menu.display_name_headline;
-                            SetupSubmenuBreadcrumb(contentItem.sub_menu.child_menu_items, SubMenuBreadcrumbControl);
+                            SubMenuBreadcrumbControl.SubActive = contentItem.sub_menu?.display_name_headline;
+                            SetupSubmenuBreadcrumb(contentItem.sub_menu?.child_menu_items, SubMenuBreadcrumbControl);
                             SubMenuBreadcrumbControl.SubMenu = contentItem.sub_menu;
-                            SubMenuBreadcrumbControl.SubMenuItems = contentItem.sub_menu.child_menu_items;
+                            SubMenuBreadcrumbControl.SubMenuItems = contentItem.sub_menu?.child_menu_items;
                             MagazinePremiumPanel.Visible = false;
                             PortalMenuPanel.Visible = false;
                             NetworkSubmenuPanel.Visible = false;

@@ -609,7 +609,7 @@ namespace SyroVia
                                     this.PortalSubMenuBreadcrumbMag.SubMenuItems = listingPage.sub_menu.child_menu_items;
                                     this.PortalSubMenuBreadcrumbMag.Visible = true;
                                 }
-                                if (listingPage.tertiary_menu != null)
+                                if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                                 {
                                     listingPage.tertiary_menu.child_menu_items = db.GetRelated(Elsavel.Data.MenuItems.Category, listingPage.tertiary_menu.id, -1).ToMenuItemss();
 
@@ -891,7 +891,7 @@ namespace SyroVia
                                 {
                                     this.TertiaryMenuControlPremium.MenuItems = listingPage.tertiary_menu.child_menu_items;
                                     this.TertiaryMenuControlPremium.SubMenu = listingPage.sub_menu;
-                                    this.TertiaryMenuControlPremium.SubActive = listingPage.sub_menu.display_name_headline;
+                                    this.TertiaryMenuControlPremium.SubActive = listingPage.sub_menu != null ? listingPage.sub_menu.display_name_headline : null;
 
                                     if (listingPage.sub_menu == null)
                                     {

@@ -281,13 +281,13 @@ namespace SyroVia
                     SubMenuBreadcrumbControl.SubMenuItems = listingPage.sub_menu.child_menu_items;
                 }
 
-                if (listingPage.tertiary_menu != null)
+                if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                 {
                     listingPage.tertiary_menu.child_menu_items = db.GetRelated(Elsavel.Data.MenuItems.Category, listingPage.tertiary_menu.id, -1).ToMenuItemss();
 
                     var tertiarytmp = menuservice.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id, -1);
-                    // This block reads listingPage.sub_menu, so a tertiary menu is expected to
-                    // come with a sub menu.
+                    // This block reads listingPage.sub_menu, so it runs only when a sub menu
+                    // comes with the tertiary menu.
                     TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
                     // The tertiary name is marked active only when the sub menu has more than 2
                     // children. Otherwise the sub menu's name is marked active.

@@ -177,12 +177,16 @@ namespace SyroVia
         protected void ProsRepeater_ItemCreated(Object sender, RepeaterItemEventArgs e)
         {
             var mi = (Personality_Host)e.Item.DataItem;
+            if (mi == null)
+                return;
             var ffu = helper.CleanUpFriendlyURL(mi.friendly_url, mi.display_name_headline);
             mi.friendly_url = ffu;
         }
         protected void OtherRepeater_ItemCreated(Object sender, RepeaterItemEventArgs e)
         {
             var mi = (Personality_Host)e.Item.DataItem;
+            if (mi == null)
+                return;
             var ffu = helper.CleanUpFriendlyURL(mi.friendly_url, mi.display_name_headline);
             mi.friendly_url = ffu;
         }

@@ -84,13 +84,13 @@ namespace SyroVia
                     }
                     ///*************** END  SUBNAV HANDLING ***********************
 
-                    if (listingPage.tertiary_menu != null)
+                    if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                     {
                         TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items;
                         if (TertiaryMenuControl.MenuItems != null)
                         {
-                            // This reads sub_menu without a null check, so a tertiary menu on a
-                            // listing without a sub menu throws here.
+                            // This reads sub_menu, so the tertiary menu is set up only on a
+                            // listing that has a sub menu as well.
                             TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
                             TertiaryMenuControl.TertActive = listingPage.tertiary_menu.display_name_headline;
                             TertiaryMenuControl.SubMenu = listingPage.sub_menu;

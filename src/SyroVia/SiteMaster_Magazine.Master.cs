@@ -237,19 +237,18 @@ namespace SyroVia
                 List<GroupSetting> gsList = gs.GetByGroup(webSite.settings_key);
                 if (gsList.Count > 0)
                 {
-                    // FirstOrDefault returns null when a key is absent; only "http_status" is
-                    // null-checked, so the searchurl, cookieID, termsID and privacyID keys must
-                    // all exist.
-                    string url = gsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                    // FirstOrDefault returns null when a key is absent; a missing searchurl,
+                    // cookieID, termsID or privacyID keeps its default (null or 0).
+                    string url = gsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                     searchResultsURL = url;
 
-                    int cookies = gsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+                    int cookies = gsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? 0;
                     cookieID = cookies;
 
-                    int terms = gsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+                    int terms = gsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? 0;
                     termsID = terms;
 
-                    int privacy = gsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+                    int privacy = gsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? 0;
                     privacyID = privacy;
 
                     GroupSetting GS = gsList.FirstOrDefault(f => f.Key.ToUpper() == "http_status".ToUpper());

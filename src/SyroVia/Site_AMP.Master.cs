@@ -167,19 +167,18 @@ namespace SyroVia
                 if (settingslist.Count > 0)
                 {
 
-                    // Key matching ignores case. If a required key such as this one is missing,
-                    // FirstOrDefault returns null and reading .Value throws. Only http_status,
-                    // use_amp_pages and ga4AccountID are checked for null first.
-                    string searchresults = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                    // Key matching ignores case. A missing searchurl, cookieID, termsID or
+                    // privacyID keeps its default (null or 0).
+                    string searchresults = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                     this.searchResultsURL = searchresults;
 
-                    int cookieid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+                    int cookieid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? 0;
                     this.cookieID = cookieid;
 
-                    int termsid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+                    int termsid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? 0;
                     this.termsID = termsid;
 
-                    int privacyid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+                    int privacyid = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? 0;
                     this.privacyID = privacyid;
 
                     var protocol = settingslist.FirstOrDefault(f => f.Key.ToUpper() == "http_status".ToUpper());

@@ -246,19 +246,18 @@ namespace SyroVia
 
                 if (settingsList.Count > 0)
                 {
-                    // Each lookup compares keys case-insensitively by upper-casing both sides, and
-                    // assumes the key is present; a missing searchurl, cookieID, termsID or
-                    // privacyID throws on .Value.
-                    var searchSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                    // Each lookup compares keys case-insensitively by upper-casing both sides; a
+                    // missing searchurl, cookieID, termsID or privacyID keeps its default (null or 0).
+                    var searchSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                     searchResultsURL = searchSetting;
 
-                    var cookieIDSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt();
+                    var cookieIDSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt() ?? 0;
                     cookieID = cookieIDSetting;
 
-                    var termsDocSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt();
+                    var termsDocSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt() ?? 0;
                     termsID = termsDocSetting;
 
-                    var privacyDocSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt();
+                    var privacyDocSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt() ?? 0;
                     privacyID = privacyDocSetting;
 
                     GroupSetting httpsSetting = settingsList.FirstOrDefault(f => f.Key.ToUpper() == "http_status".ToUpper());

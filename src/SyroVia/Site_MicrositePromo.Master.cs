@@ -122,16 +122,16 @@ namespace SyroVia
 
                 if (settings.Count > 0)
                 {
-                    var searchurl = settings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper()).Value.ToString();
+                    var searchurl = settings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString();
                     searchResultsURL = searchurl;
-                    var cookie = settings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper()).Value.ToInt(0);
+                    var cookie = settings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? 0;
 
                     cookieID = cookie;
 
-                    var terms = settings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper()).Value.ToInt(0);
+                    var terms = settings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? 0;
                     termsID = terms;
 
-                    var privacy = settings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper()).Value.ToInt(0);
+                    var privacy = settings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? 0;
                     privacyID = privacy;
                 }
 

@@ -192,7 +192,7 @@ namespace SyroVia
 
 
                 //tertiary menu (Control)
-                if (listingPage.tertiary_menu != null)
+                if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                 {
                     //setup the menu items for below
                     listingPage.tertiary_menu.child_menu_items = db.GetRelated(MenuItems.Category, listingPage.tertiary_menu.id).ToMenuItemss();
@@ -200,8 +200,8 @@ namespace SyroVia
                     //Save this for later if necessary----
                     List<MenuItems> tert_menus = mservice.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id);
 
-                    // The tertiary block reads sub_menu, so it expects a sub menu whenever a
-                    // tertiary menu is present.
+                    // The tertiary block reads sub_menu, so it runs only when the listing has a
+                    // sub menu as well.
                     TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
                     // With more than two sub-menu items the tertiary name is shown as active;
                     // otherwise the sub menu name is used.

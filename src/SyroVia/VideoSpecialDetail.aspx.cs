@@ -231,13 +231,13 @@ namespace SyroVia
                             }
                         }
 
-                        if (listingPage.tertiary_menu != null)
+                        if (listingPage.tertiary_menu != null && listingPage.sub_menu != null)
                         {
                             listingPage.tertiary_menu.child_menu_items = db.GetRelated(MenuItems.Category, listingPage.tertiary_menu.id, -1).ToMenuItemss();
                             var childmenu_items = menuService.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id, -1);
 
-                            // This reads sub_menu without a null check, so a tertiary menu without
-                            // a sub menu throws and goes to the error page.
+                            // This reads sub_menu, so the tertiary menu is set up only when the
+                            // listing has a sub menu as well.
                             TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
                             TertiaryMenuControl.TertActive = listingPage.tertiary_menu.display_name_headline;
                             TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items = childmenu_items;

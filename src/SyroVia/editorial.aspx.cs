@@ -1471,7 +1471,7 @@ namespace SyroVia
                         if (Elsavel.ObjectExtensions.IsSet(articleItem.keywords))
                             metaTags.Keywords = articleItem.keywords;
                         metaTags.Template = "/editorial.aspx?article-id={0}".Plug(articleId);
-                        metaTags.CanonicalURL = http_or_https_website + ":" + (articleItem.parent_website_url.StartsWith("http") ? articleItem.parent_website_url.Substring(4) : articleItem.parent_website_url);
+                        metaTags.CanonicalURL = http_or_https_website + "://" + Regex.Replace(articleItem.parent_website_url, "^(https?:)?//", "", RegexOptions.IgnoreCase);
                         metaTags.URL = metaTags.CanonicalURL;
                         metaTags.Description = articleItem.meta_description;
                         metaTags.Teaser = (articleItem.teaser.ToLowerInvariant() == articleItem.meta_description.ToLowerInvariant()) ? "" : articleItem.teaser;
@@ -2675,9 +2675,9 @@ namespace SyroVia
             string newstory = "";
             string cvidString = "";
             string matchString = "";
-            // (.*) is greedy up to the last "]" on the line, so the captured id can take in text
-            // after the first closing bracket on that line.
-            string pattern3 = @"\[bcplayerfish id=(.*)]";
+            // The group stops at the first "]", so text after the shortcode on the same line is
+            // not captured with the id.
+            string pattern3 = @"\[bcplayerfish id=([^\]]*)\]";
             System.Text.RegularExpressions.RegexOptions RegexOptions3 = System.Text.RegularExpressions.RegexOptions.Multiline;
             System.Text.RegularExpressions.Regex tagRegex = new System.Text.RegularExpressions.Regex(pattern3, RegexOptions3);
 

@@ -20,8 +20,8 @@ namespace SyroVia
         /// <summary>
         /// Turns a [bcplayerfish id=...] shortcode into video markup and reports whether a playable
         /// video was found. With Multiline, ^ and $ only change meaning; '.' still stops at a
-        /// newline, so each match stays on one line. The greedy (.*) runs to the last ']' on that
-        /// line. So "[bcplayerfish id=123] text]" captures "123] text" as the ID.
+        /// newline, so each match stays on one line. The group stops at the first ']', so
+        /// "[bcplayerfish id=123] text]" captures "123" as the ID.
         /// </summary>
         public static VideoStringAndExists ReplaceBrightCoveShortcodeFish(string story, string type, bool showVideoIframe)
         {
@@ -31,7 +31,7 @@ namespace SyroVia
             string BrightCoveID = "";
             string shortCodeInvalid = "";
             string regularExpressionXmlPattern =
-                @"\[bcplayerfish id=(.*)\]";
+                @"\[bcplayerfish id=([^\]]*)\]";
             RegexOptions options = RegexOptions.Multiline;
             Regex regex = new Regex(regularExpressionXmlPattern, options);
             // Each pass overwrites BrightCoveID, so only the last shortcode's ID is looked up.
@@ -387,7 +387,7 @@ namespace SyroVia
             string AkamaiID = "";
             string shortCodeInvalid = "";
             string regularExpressionXmlPattern =
-                @"\[bc_video.*akamai_id=\""(.+?)\"".*?\]";
+                @"\[bc_video[^\]]*akamai_id=\""(.+?)\""[^\]]*\]";
             RegexOptions options = RegexOptions.Multiline;
             Regex regex = new Regex(regularExpressionXmlPattern, options);
             bool isVidFound = false;
@@ -434,6 +434,12 @@ namespace SyroVia
                                     PlayerResults.AkamaiVideoExists = true;
                                     PlayerResults.VideoToPlay = videoToPlay;
                                 }
+                            }
+                            else if (!isVidFound)
+                            {
+                                isVidFound = true;
+                                PlayerResults.AkamaiVideoExists = true;
+                                PlayerResults.VideoToPlay = videoToPlay;
                             }
                             // string.Replace swaps every identical copy. Two identical shortcodes
                             // both get the first one's markup, and the second match then finds

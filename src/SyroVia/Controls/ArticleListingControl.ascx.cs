@@ -204,7 +204,7 @@ namespace SyroVia.Controls
                         // The 95-character cut is taken after ToNonSpecialCharacters, so the
                         // length measured above and the text cut here may differ.
                         string str = ritem.teaser.ToNonSpecialCharacters().Substring(0, 95);
-                        string show_ending_text = str.ToNonSpecialCharacters().Substring(0, str.LastIndexOf(" "));
+                        string show_ending_text = str.ToNonSpecialCharacters().Substring(0, str.LastIndexOf(" ") >= 0 ? str.LastIndexOf(" ") : str.Length);
                         ((Literal)(e.Item.FindControl("SponsorTeaserText"))).Text = string.Format("<p class='clamp-me' data-lines='2'>{0}</p>", show_ending_text);
                     }
                 }

@@ -67,9 +67,9 @@ namespace SyroVia.Controls
                     // stays unbound and renders nothing.
                     if (SocialMenu != null)
                     {
-                        // ArrayOfMenuItems must be non-null once SocialMenu is set. An empty array
-                        // leaves the repeater unbound.
-                        if (SocialMenu.ArrayOfMenuItems.Count() > 0)
+                        // A null or empty ArrayOfMenuItems (a menu with id 0 has none) leaves the
+                        // repeater unbound.
+                        if (SocialMenu.ArrayOfMenuItems != null && SocialMenu.ArrayOfMenuItems.Count() > 0)
                         {
                             RepeaterNav.DataSource = SocialMenu.ArrayOfMenuItems;
                             RepeaterNav.DataBind();
