@@ -461,14 +461,14 @@ namespace SyroVia
                                 // and double spaces collapsed, and a null teaser is written as empty.
                                 objStr = objStr + String.Format(jsonVideoTemplate,
                                     v.id,
-                                    JsonText(url),
-                                    JsonText(v.thumbnail_image_url),
-                                    JsonText(HttpUtility.HtmlEncode(v.link_headline)),
+                                    HttpUtility.JavaScriptStringEncode(url),
+                                    HttpUtility.JavaScriptStringEncode(v.thumbnail_image_url),
+                                    HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(v.link_headline)),
                                     vp,
-                                    JsonText(HttpUtility.HtmlEncode(website.display_name_headline)),
+                                    HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(website.display_name_headline)),
                                     "",
-                                    JsonText(HttpUtility.HtmlEncode((v.teaser ?? "").Replace("\r\n", " ").Replace("  ", " "))),
-                                    JsonText(HttpUtility.HtmlEncode(vCat)),
+                                    HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode((v.teaser ?? "").Replace("\r\n", " ").Replace("  ", " "))),
+                                    HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(vCat)),
                                     appTypeId,
                                     v.startpublishdate,
                                     app,
@@ -497,10 +497,5 @@ namespace SyroVia
             }
         }
 
-        private static string JsonText(string value)
-        {
-            string quoted = JsonConvert.ToString(value ?? "");
-            return quoted.Substring(1, quoted.Length - 2);
-        }
     }
 }
