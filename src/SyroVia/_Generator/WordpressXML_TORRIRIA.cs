@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using System.Globalization;
 using System.IO;
 
 using Elsavel;
@@ -44,10 +45,10 @@ namespace SyroVia._Generator
         [XmlIgnore()]
         public DateTime PostedDatetoDisplayDF { get; set; }
         /// <summary>
-        /// Written as yyyyMMdd but read with DateTime.Parse, which follows the current culture and
-        /// throws on text it cannot read, so a written value may not read back.
+        /// Written as yyyyMMdd and read back as yyyyMMdd; other text is read with DateTime.Parse, which
+        /// follows the current culture and throws on text it cannot read.
         /// </summary>
-        public string PostedDatetoDisplay { get { return PostedDatetoDisplayDF.ToString("yyyyMMdd"); } set { PostedDatetoDisplayDF = DateTime.Parse(value); } }
+        public string PostedDatetoDisplay { get { return PostedDatetoDisplayDF.ToString("yyyyMMdd"); } set { PostedDatetoDisplayDF = ParseStoredDate(value); } }
 
         [XmlIgnore()]
         public int lockedDF { get; set; }
@@ -62,14 +63,21 @@ namespace SyroVia._Generator
         [XmlIgnore()]
         public DateTime ModifyDateDF { get; set; }
         /// <summary>
-        /// Same one-way yyyyMMdd pattern as PostedDatetoDisplay.
+        /// Same yyyyMMdd pattern as PostedDatetoDisplay.
         /// </summary>
-        public string ModifyDate { get { return ModifyDateDF.ToString("yyyyMMdd"); } set { ModifyDateDF = DateTime.Parse(value); } }
+        public string ModifyDate { get { return ModifyDateDF.ToString("yyyyMMdd"); } set { ModifyDateDF = ParseStoredDate(value); } }
 
         //StartPublishDate
         [XmlIgnore()]
         public DateTime StartPublishDateDF { get; set; }
-        public string StartPublishDate { get { return StartPublishDateDF.ToString("yyyyMMdd"); } set { StartPublishDateDF = DateTime.Parse(value); } }
+        public string StartPublishDate { get { return StartPublishDateDF.ToString("yyyyMMdd"); } set { StartPublishDateDF = ParseStoredDate(value); } }
+
+        private static DateTime ParseStoredDate(string value)
+        {
+            DateTime d;
+            if (DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out d)) return d;
+            return DateTime.Parse(value);
+        }
 
         
         public string CanonicalURL { get; set; }
