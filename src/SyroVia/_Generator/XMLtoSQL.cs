@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml.XPath;
 using Elsavel;
 using System.Xml.Serialization;
+using System.Globalization;
 
 namespace SyroVia._Generator
 {
@@ -51,10 +52,10 @@ namespace SyroVia._Generator
         public DateTime PostedDatetoDisplayDF { get; set; }
         public String PostedDatetoDisplay
         {
-            // Serializes the date as yyyyMMdd. The setter reads it back with DateTime.Parse, so a
-            // value written here only round-trips if Parse accepts that compact form.
+            // Serializes the date as yyyyMMdd. The setter reads that compact form back, and falls
+            // back to DateTime.Parse for other date text.
             get { return this.PostedDatetoDisplayDF.ToString("yyyyMMdd"); }
-            set { this.PostedDatetoDisplayDF = DateTime.Parse(value); }
+            set { this.PostedDatetoDisplayDF = ParseDate(value); }
         }
      
         [XmlIgnore]
@@ -73,17 +74,24 @@ namespace SyroVia._Generator
         public DateTime ModifyDateDF { get; set; }
         public String ModifyDate
         {
-            // Same yyyyMMdd out and DateTime.Parse in as PostedDatetoDisplay. A date of 2018-12-04
+            // Same yyyyMMdd out and parsing in as PostedDatetoDisplay. A date of 2018-12-04
             // is written as 20181204.
             get { return this.ModifyDateDF.ToString("yyyyMMdd"); }
-            set { this.ModifyDateDF = DateTime.Parse(value); }
+            set { this.ModifyDateDF = ParseDate(value); }
         }
         [XmlIgnore]
         public DateTime StartPublishDateDF { get; set; }
         public String StartPublishDate
         {
             get { return this.StartPublishDateDF.ToString("yyyyMMdd"); }
-            set { this.StartPublishDateDF = DateTime.Parse(value); }
+            set { this.StartPublishDateDF = ParseDate(value); }
+        }
+        private static DateTime ParseDate(String value)
+        {
+            DateTime d;
+            if (DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+                return d;
+            return DateTime.Parse(value);
         }
         public String CanonicalURL { get; set; }
         [XmlIgnore]
