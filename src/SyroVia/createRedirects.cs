@@ -96,9 +96,9 @@ order by s.orig_id";
 
 						if (episodes.Count > 0)
 						{
-							// Sets the episode-guide URLs but never calls InsertRedirect, and
-							// template keeps the "showabout" value from above.
-							oldurl = StringExtensions.Plug("/shows/{0}/episode-guide", orig_id); newurl = StringExtensions.Plug("/show/{0}/{1}", friendlyurl, newcompassid);
+							// The episode guide redirects to the show page, so it uses the show template.
+							template = "show"; oldurl = StringExtensions.Plug("/shows/{0}/episode-guide", orig_id); newurl = StringExtensions.Plug("/show/{0}/{1}", friendlyurl, newcompassid);
+							InsertRedirect();
 						}
 
 						if (gallery.Count > 0)
