@@ -233,12 +233,10 @@ namespace SyroVia
                 if (listingPage.tertiary_menu != null)
                 {
                     var ter = _menu.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id);
-                    // This reads sub_menu whenever a tertiary menu exists, so the two are expected
-                    // to be set together.
-                    TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
-                    // The tertiary headline is marked active only when the sub menu has more than
-                    // two children. Otherwise the sub menu headline is used.
-                    TertiaryMenuControl.TertActive = listingPage.sub_menu.child_menu_items.Count > 2 ? listingPage.tertiary_menu.display_name_headline : listingPage.sub_menu.display_name_headline;
+                    TertiaryMenuControl.SubActive = listingPage.sub_menu?.display_name_headline;
+                    // The tertiary headline is marked active when there is no sub menu or the sub
+                    // menu has more than two children. Otherwise the sub menu headline is used.
+                    TertiaryMenuControl.TertActive = listingPage.sub_menu == null || listingPage.sub_menu.child_menu_items.Count > 2 ? listingPage.tertiary_menu.display_name_headline : listingPage.sub_menu.display_name_headline;
                     // This replaces the child items loaded earlier with the MenuService result,
                     // both on the page data and on the control.
                     TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items = ter;
@@ -267,7 +265,7 @@ namespace SyroVia
 
                 // The ad list is chosen again here, after adtaglist was already set above. The
                 // header ad is set up a second time, now with the listing's javascript passed in.
-                var _adtaglist = listingPage.ad_tag_list.Count > 0 ? listingPage.ad_tag_list : website.ad_tag_display_defaults;
+                var _adtaglist = listingPage.ad_tag_list.Safe().Any() ? listingPage.ad_tag_list : website.ad_tag_display_defaults;
 
                 if (_adtaglist.Safe().Any())
                 {
