@@ -172,10 +172,10 @@ public class MagazineSubscribeListing : BasePage
                                                            listingPage.tertiary_menu.id, -1).ToMenuItemss();
 
                     var lstItems = objMenuService.GetMenuItemsListRelatedToContent(listingPage.tertiary_menu.id, -1);
-                    TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
-                    // With more than two submenu children the tertiary headline is shown as
-                    // active, otherwise the submenu headline is.
-                    TertiaryMenuControl.TertActive = listingPage.sub_menu.child_menu_items.Count > 2 ? listingPage.tertiary_menu.display_name_headline : listingPage.sub_menu.display_name_headline;
+                    TertiaryMenuControl.SubActive = listingPage.sub_menu?.display_name_headline;
+                    // With no submenu or more than two submenu children the tertiary headline is
+                    // shown as active, otherwise the submenu headline is.
+                    TertiaryMenuControl.TertActive = listingPage.sub_menu == null || listingPage.sub_menu.child_menu_items.Count > 2 ? listingPage.tertiary_menu.display_name_headline : listingPage.sub_menu.display_name_headline;
                     TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items = lstItems;
                     TertiaryMenuControl.SubMenu = listingPage.sub_menu;
                 }
@@ -328,7 +328,7 @@ public class MagazineSubscribeListing : BasePage
                             lstMagazines = lstFiltered;
                         }
                     //filteration end
-                    SubscribeLiteral.Text = "<h2>{0}</h2>".Plug(objMagazineHomePage.genre_magazine_label);
+                    SubscribeLiteral.Text = "<h2>{0}</h2>".Plug(objMagazineHomePage?.genre_magazine_label);
                     MagazineSubscribeRepeater.DataSource = lstMagazines.ToList();
                     MagazineSubscribeRepeater.DataBind();
                     OtherMagazineSubscribeSection.Visible = true;
@@ -345,7 +345,7 @@ public class MagazineSubscribeListing : BasePage
             SpecialInterestMagazineSubscribeSection.Visible = false;
             string feedUrlBuy = "";
 
-            NewsStandURL = objMagazineHomePage.newsstand_url;
+            NewsStandURL = objMagazineHomePage?.newsstand_url;
             if (NewsStandURL == null || NewsStandURL == "")
             {
                 // When the home page has no newsstand URL, the group setting key is matched
@@ -385,15 +385,15 @@ public class MagazineSubscribeListing : BasePage
                                     {
                                         if (arrLstGenre[i].ToLowerInvariant() == Genre.display_name_headline.ToLowerInvariant())
                                         {
-                                            var lstDupFree = lstFiltered.Where(m => m.title == magfeed.title).ToList();
+                                            var lstDupFree = lstFilteredBuy.Where(m => m.title == magfeed.title).ToList();
                                             if (lstDupFree == null || lstDupFree.Count == 0)
                                                 lstFilteredBuy.Add(magfeed);
                                         }
                                     }
                                 }
                             }
-                    BuyMagazinesLiteral.Text = "<h2>{0}</h2>".Plug(objMagazineHomePage.specalized_magazine_label);
-                    MagazineType = objMagazineHomePage.specalized_magazine_label;
+                    BuyMagazinesLiteral.Text = "<h2>{0}</h2>".Plug(objMagazineHomePage?.specalized_magazine_label);
+                    MagazineType = objMagazineHomePage?.specalized_magazine_label;
                     // The order is shuffled before the first five are taken, so each request can
                     // show a different set of up to five special-interest magazines.
                     lstFilteredBuy.Shuffle();
