@@ -264,12 +264,10 @@ namespace SyroVia
                      //get the auto menu items
                     var mnuTertiaryMenuItems = svcMenu.GetMenuItemsListRelatedToContent(issueItem.tertiary_menu.id, -1);
 
-                    // Reads sub_menu inside the tertiary branch, so a tertiary menu is expected to
-                    // come with a sub menu.
-                    TertiaryMenuControl.SubActive = issueItem.sub_menu.display_name_headline;
-                    // With more than two sub menu children the tertiary name is shown as active,
-                    // otherwise the sub menu name.
-                    TertiaryMenuControl.TertActive=issueItem.sub_menu.child_menu_items.Count > 2 ? issueItem.tertiary_menu.display_name_headline: issueItem.sub_menu.display_name_headline;
+                    TertiaryMenuControl.SubActive = issueItem.sub_menu?.display_name_headline;
+                    // With no sub menu or more than two sub menu children the tertiary name is shown
+                    // as active, otherwise the sub menu name.
+                    TertiaryMenuControl.TertActive=(issueItem.sub_menu == null || issueItem.sub_menu.child_menu_items.Count > 2) ? issueItem.tertiary_menu.display_name_headline: issueItem.sub_menu.display_name_headline;
                     // The chained assignment replaces the child items loaded from the database
                     // with the auto menu items, and the control gets the same list.
                     TertiaryMenuControl.MenuItems  = issueItem.tertiary_menu.child_menu_items = mnuTertiaryMenuItems;
@@ -303,9 +301,9 @@ namespace SyroVia
                 var obj = new AdTagsDisplay();
 
 
-                // When the issue has its own ad tag list, the magazine home page list is used;
-                // otherwise the website defaults.
-                var itemAdTags = (issueItem.ad_tag_list != null && issueItem.ad_tag_list.Count > 0) ? itemHomePage.ad_tag_list : website.ad_tag_display_defaults;
+                // When the issue has its own ad tag list, that list is used; otherwise the website
+                // defaults.
+                var itemAdTags = (issueItem.ad_tag_list != null && issueItem.ad_tag_list.Count > 0) ? issueItem.ad_tag_list : website.ad_tag_display_defaults;
 
 
                 if (itemAdTags.Safe().Any())
