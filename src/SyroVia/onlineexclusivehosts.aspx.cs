@@ -173,9 +173,9 @@ namespace SyroVia
                         var personalitymenuitems = menuservice.GetMenuItemsListRelatedToContent(personalitymenu.id, -1);
                         SubMenuBreadcrumbControl.SubActive = personalitymenu.display_name_headline;
                         // The fetched items are stored on the show's sub_menu and also on the
-                        // breadcrumb. If sub_menu is null, this throws and the request ends as a
-                        // 404.
-                        SubMenuBreadcrumbControl.SubMenuItems = OnlineExclusiveShow.sub_menu.child_menu_items = personalitymenuitems;
+                        // breadcrumb. If sub_menu is null, only the breadcrumb gets them.
+                        SubMenuBreadcrumbControl.SubMenuItems = personalitymenuitems;
+                        if (OnlineExclusiveShow.sub_menu != null) OnlineExclusiveShow.sub_menu.child_menu_items = personalitymenuitems;
 
                         if (website.website_type.ToLowerInvariant() == "magazine")
                            {
