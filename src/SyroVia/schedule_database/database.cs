@@ -29,7 +29,7 @@ namespace SyroVia.schedule_database
             int show_found = 0;
             try
 			{
-				Show curr_show = new Show();
+				Show curr_show = null;
 				ShowsController ShowsCont = new ShowsController();
 				
 				cn.Open();
@@ -41,6 +41,7 @@ namespace SyroVia.schedule_database
                 {
                     records++;
 					Schedule episode = new Schedule();
+					curr_show = null;
 					episode.airdatestarttime = Convert.ToDateTime(dr["AirDateTime"]);
                     curr_show_id = ((IDataRecord)dr)["ShowKey"].ToInt(0);
                     episode.ScheduleTitle = ((IDataRecord)dr)["Show"].ToString().Trim();
@@ -110,7 +111,7 @@ namespace SyroVia.schedule_database
                 
             }
             catch (Exception)
-            { }
+            { throw; }
 			finally
 			{
 				if (cn.State != ConnectionState.Closed)
@@ -261,6 +262,7 @@ namespace SyroVia.schedule_database
 	        catch (Exception ex)
 	        {
 		        var strtrc = ex.StackTrace;
+		        throw;
 	        }
 	        finally
 	        {
