@@ -77,6 +77,7 @@ namespace SyroVia
 				}
 				else
 				{
+					Days = null;
 					loadDays();
 					loadShowData();
 
@@ -86,8 +87,8 @@ namespace SyroVia
 					Cache.Insert(string.Format("GetScheduleXml_Showings_{0}", websiteID), Showings, null, DateTime.Today.AddHours(2), System.Web.Caching.Cache.NoSlidingExpiration);
 					Cache.Insert(string.Format("GetScheduleXml_Genres_{0}", websiteID), Genres, null, DateTime.Today.AddHours(2), System.Web.Caching.Cache.NoSlidingExpiration);
 					Cache.Insert(string.Format("GetScheduleXml_Unmatched_{0}", websiteID), Unmatched, null, DateTime.Today.AddHours(2), System.Web.Caching.Cache.NoSlidingExpiration);
-					// Days lives for seven days from midnight, so it can outlast the lists and
-					// keep weekday names from an earlier start date.
+					// Days lives for seven days from midnight, so it can outlast the lists; it is
+					// rebuilt with them, starting today.
 					Cache.Insert(string.Format("GetScheduleXml_Days_{0}", websiteID), Days, null, DateTime.Today.AddDays(7), System.Web.Caching.Cache.NoSlidingExpiration);
 
 				}
@@ -245,7 +246,6 @@ namespace SyroVia
 											eCompassTitle = s.ScheduleTitle;
 											gURL = "";
 											gName = s.Title;
-											eNew = "";
 											gID = 0;
 											eCompassTitle = "";
 											eMetaLocation = "";
@@ -291,9 +291,10 @@ namespace SyroVia
 				}
 				catch (Exception ex)
 				{
-					// Any failure while loading resets showData, so the passes below see no rows,
-					// though compassShows and Genres may already be partly set.
+					// Any failure while loading resets showData and is passed on to the caller,
+					// so no partial lists are cached.
 					showData = new DataTable();
+					throw;
 				}
 
 				try
@@ -333,7 +334,6 @@ namespace SyroVia
 											eCompassTitle = s.ScheduleTitle;
 											gURL = "";
 											gName = s.Title;
-											eNew = "";
 											gID = 0;
 											eCompassTitle = "";
 											eMetaLocation = "";
@@ -550,6 +550,7 @@ namespace SyroVia
 			{
 				string msg = ex.Message;
 				string g = msg;
+				throw;
 			}
 		}
 
@@ -665,7 +666,7 @@ namespace SyroVia
 		}
 		/// <summary>
 		/// Returns only catalogued shows with a non-empty ScheduleTitle, since only those can be
-		/// matched; on any error it returns what it has so far.
+		/// matched; any error is passed on to the caller.
 		/// </summary>
 		protected List<Show> GetCompassShows()
 		{
@@ -709,7 +710,7 @@ namespace SyroVia
 
 			catch (Exception ex)
 			{
-
+				throw;
 
 			}
 			return shows;
