@@ -115,8 +115,8 @@ namespace SyroVia
                         if (settings.Count > 0)
                         {
                             // A missing "network_website_id" key makes FirstOrDefault return null,
-                            // which throws here and is turned into a 404 by the catch.
-                            NetworkWebsiteID = settings.Where(f => f.Key.ToUpper() == "network_website_id".ToUpper()).FirstOrDefault().Value.ToInt(0);
+                            // and the id then stays 0.
+                            NetworkWebsiteID = settings.Where(f => f.Key.ToUpper() == "network_website_id".ToUpper()).FirstOrDefault()?.Value.ToInt(0) ?? 0;
                         }
 
                         WebsiteService webservice = new WebsiteService();
@@ -378,6 +378,10 @@ namespace SyroVia
                         }
                     }
 
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    throw;
                 }
                 catch (Exception er)
                 {
