@@ -111,8 +111,8 @@ namespace SyroVia
                     if (settings.Count > 0)
                     {
                         // FirstOrDefault returns null when no "network_website_id" key exists, so
-                        // .Value then throws before the try block. The key match ignores case.
-                        NetworkWebsiteID = settings.Where(f => f.Key.ToUpper() == "network_website_id".ToUpper()).FirstOrDefault().Value.ToInt(0);
+                        // the id then stays 0. The key match ignores case.
+                        NetworkWebsiteID = settings.Where(f => f.Key.ToUpper() == "network_website_id".ToUpper()).FirstOrDefault()?.Value.ToInt(0) ?? 0;
                     }
                     
                     WebsiteService webservice = new WebsiteService();
