@@ -287,8 +287,9 @@ namespace SyroVia
                         {
                             urlString = urlString.Replace("http:", "https:");
                         }
-                        // Social, app store, subscription and corporate links are left out. The
-                        // show expansion below still runs for them.
+                        // Social, app store, subscription and corporate links are left out, and so
+                        // are show templates, which the show expansion below fills in. That
+                        // expansion still runs for all of them.
                         if (!urlString.Contains("https://www.facebook.com/") &&
                             !urlString.Contains("https://www.instagram.com/") &&
                             !urlString.Contains("https://www.twitter.com/") &&
@@ -301,7 +302,8 @@ namespace SyroVia
                             !urlString.Contains("https://itunes.apple.com/") &&
                             !urlString.Contains("apps.apple.com/") &&
                             !urlString.Contains("apps.apple.com") &&
-                            !urlString.Contains("https://www.corporate.example/advertise/")
+                            !urlString.Contains("https://www.corporate.example/advertise/") &&
+                            !(urlString.Contains("show") && urlString.Contains("{"))
 
                             )
                         {
@@ -517,7 +519,7 @@ namespace SyroVia
                         string imgNameTicker = "";
                         string imgNameTickerEncoded = "";
                         
-                        if (imageValue.Length > 0)
+                        if (imageValue != null && imageValue.Length > 0)
                         {
                             if (!imageValue.Contains("http") && imageValue.Contains("//"))
                             {
