@@ -130,7 +130,7 @@ namespace SyroVia
                     string content_loc_value = dr[7].ToStringOrNull();
 
                     // Rows without a video file URL are dropped.
-                    if (content_loc_value.Length > 0)
+                    if (!string.IsNullOrEmpty(content_loc_value))
                     {
                         video_node.content_loc = content_loc_value;
 
