@@ -218,7 +218,7 @@ public class VideoDetailMagazine : BasePage
                 // sites.
                 if (website.website_type.ToLowerInvariant() != "portal")
                 {
-                    if (listingPage.website != website.id)
+                    if (listingID > 0 && listingPage.website != website.id)
                     {
                         throw new Exception("Website and listing page id mismatch, content is not correct for this site.");
                     }
@@ -693,7 +693,7 @@ public class VideoDetailMagazine : BasePage
                             if (listingPage != null && listingPage.cms_name != "FAILED" && listingPage.sub_menu != null)
                                 helper.SetupTertiartyMenu(TertiaryMenuControl1, listingPage, videoItem, "Videos", listingPage.sub_menu.display_name_headline);
                             else
-                                helper.SetupTertiartyMenu(TertiaryMenuControl1, listingPage, videoItem, listingPage.link_headline);
+                                helper.SetupTertiartyMenu(TertiaryMenuControl1, listingPage, videoItem, listingPage != null ? listingPage.link_headline : null);
                             if (listingPage != null && listingPage.cms_name != "FAILED" && listingPage.forth_menu != null)
                             {
                                 TertiaryMenuControl1.FourthActive = listingPage.display_name_headline;
@@ -749,7 +749,7 @@ public class VideoDetailMagazine : BasePage
                                 // The tertiary menu's children come from the menu related to the
                                 // listing's main menu item. When that relation is missing, the
                                 // menu is shown with its own items.
-                                if (relatedMagazineMenu != null)
+                                if (menu != null && relatedMagazineMenu != null)
                                     menu.child_menu_items = service.GetMenuItemsListRelatedToContent(relatedMagazineMenu.id);
 
                                 SubMenuBreadcrumbControl.TertiaryMenu = menu;
