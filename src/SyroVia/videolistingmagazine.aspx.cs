@@ -222,7 +222,7 @@ namespace SyroVia
                                     Menu m = db.Get(listingPage.main_menu_item.id).ToMenu();
                                     Menu tm = new Menu();
                                     if (m != null) tm = db.GetRelated(Menu.Category, m.id, -1).ToMenu();
-                                    if (tm != null) m.child_menu_items = menuService.GetMenuItemsListRelatedToContent(tm.id, -1);
+                                    if (m != null && tm != null) m.child_menu_items = menuService.GetMenuItemsListRelatedToContent(tm.id, -1);
                                     SubMenuBreadcrumbControl.TertiaryMenu = m;
                                     // A fourth-level menu is passed to the listing controls only
                                     // for the two related-genre listing types, and only when it
@@ -477,7 +477,7 @@ namespace SyroVia
 
                 // Trending videos come from the homepage of the site's type. Each one is reloaded
                 // in full through vc.Get.
-                if (website.website_type.ToLower() == "magazine" && magazineHomePage.Trending_Videos.Safe().Any())
+                if (website.website_type.ToLower() == "magazine" && magazineHomePage != null && magazineHomePage.Trending_Videos.Safe().Any())
                 {
                     trending_videos = magazineHomePage.Trending_Videos;
                 }
