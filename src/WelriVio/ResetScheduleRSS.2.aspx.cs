@@ -75,7 +75,7 @@ namespace WelriVio
 						req.ContentType = "application/json";
 						System.Net.HttpWebResponse httpresponse = (System.Net.HttpWebResponse)req.GetResponse();
 						string scheduleJsonText = "";
-						using (System.IO.StreamReader reader = new System.IO.StreamReader(httpresponse.GetResponseStream(), System.Text.Encoding.ASCII))
+						using (System.IO.StreamReader reader = new System.IO.StreamReader(httpresponse.GetResponseStream(), System.Text.Encoding.UTF8))
 						{
 							scheduleJsonText = reader.ReadToEnd().Trim();
 							var scheduleJson = scheduleJsonText;
@@ -100,7 +100,7 @@ namespace WelriVio
 								// missing dow throws here and the outer handler returns "[]".
 								var schedule = schedulerdy.FindAll(a => a.src.ToUpperInvariant().Contains(dow.ToUpperInvariant())).ToList();
 								json_schedule = build_schedule_json(schedule, websiteID, schedulerdy);
-								_jsonDoc = System.Text.RegularExpressions.Regex.Unescape(json_schedule);
+								_jsonDoc = json_schedule;
 								// Entries expire two hours after being set, so schedule changes
 								// can take up to that long to appear.
 								cache.Set(cacheKey, _jsonDoc, DateTime.UtcNow.AddSeconds(7200));
