@@ -34,8 +34,8 @@ namespace SyroVia
                 @"\[bcplayerfish id=([^\]]*)\]";
             RegexOptions options = RegexOptions.Multiline;
             Regex regex = new Regex(regularExpressionXmlPattern, options);
-            // Each pass overwrites BrightCoveID, so only the last shortcode's ID is looked up.
-            // Every matched shortcode then gets the same player markup for that one video.
+            // Each pass overwrites BrightCoveID, so the last shortcode's ID is the main video.
+            // Shortcodes for other videos get their own iframe when the story is rewritten.
             foreach (Match m in regex.Matches(story))
             {
 
@@ -89,8 +89,8 @@ namespace SyroVia
                         }
 
                     }
-                    // Regex.Replace swaps every match, not just the one whose ID was used.
-                    newStory = regex.Replace(story, finalplaceholder);
+                    // Matches with the main ID get the player markup; others get their own iframe.
+                    newStory = regex.Replace(story, mm => mm.Groups[1].Value == BrightCoveID ? finalplaceholder : BrightCoveIframeOrNotFound(mm.Groups[1].Value));
                     PlayerResults.AkamaiVideoExists = true;
                     PlayerResults.VideoToPlay = videoToPlay;
                 }
@@ -184,7 +184,7 @@ namespace SyroVia
                         }
 
                     }
-                    newStory = regex.Replace(story, finalplaceholder);
+                    newStory = regex.Replace(story, mm => mm.Groups[2].Value == AkamaiID ? finalplaceholder : AkamaiIframeOrNotFound(mm.Groups[2].Value));
                     PlayerResults.AkamaiVideoExists = true;
                     PlayerResults.VideoToPlay = videoToPlay;
                 }
@@ -270,7 +270,7 @@ namespace SyroVia
                         }
 
                     }
-                    newStory = regex.Replace(story, finalplaceholder);
+                    newStory = regex.Replace(story, mm => mm.Groups[2].Value == BrightCoveID ? finalplaceholder : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     PlayerResults.AkamaiVideoExists = true;
                     PlayerResults.VideoToPlay = videoToPlay;
                 }
@@ -353,7 +353,7 @@ namespace SyroVia
                         }
 
                     }
-                    newStory = regex.Replace(story, finalplaceholder);
+                    newStory = regex.Replace(story, mm => mm.Groups[2].Value == BrightCoveID ? finalplaceholder : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     PlayerResults.AkamaiVideoExists = true;
                     PlayerResults.VideoToPlay = videoToPlay;
                 }
@@ -377,7 +377,7 @@ namespace SyroVia
         }
         /// <summary>
         /// Handles [bc_video ... akamai_id="..."]. Unlike the other video methods, each shortcode
-        /// is replaced one at a time with its own video. The first one becomes the player div and
+        /// is replaced one at a time. The first one becomes the player div and
         /// any later ones become iframes, since the page holds only one akamai-media-player.
         /// </summary>
         public static VideoStringAndExists ReplaceBrightCoveAkamaiShortcode(string story, string type, bool showVideoIframe)
@@ -834,6 +834,26 @@ namespace SyroVia
         }
 
 
+
+        private static string BrightCoveIframeOrNotFound(string brightCoveID)
+        {
+            Video video = getCompassVideoByBrightcoveID(brightCoveID);
+            if (video.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return "<div class='wrapper'><div class='full-video'><iframe width=\"100%\" border=\"0\" src=\"/video_iframeV9.aspx?vid={0} \"></iframe></div></div>".Plug(video.id.ToString());
+            }
+            return "<!-- Video not found in Compass Brightcoveid:" + brightCoveID + " -->";
+        }
+
+        private static string AkamaiIframeOrNotFound(string akamaiID)
+        {
+            Video video = getCompassVideo(akamaiID.ToInt(0));
+            if (video.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return "<div class='wrapper'><div class='full-video'><iframe width=\"100%\" border=\"0\" src=\"/video_iframeV9.aspx?vid={0} \"></iframe></div></div>".Plug(video.id.ToString());
+            }
+            return "<!-- THE VIDEO REFERENCED IS NOT ACTIVE OR COULD NOT BE FOUND. VIDEO ID:{0} -->".Plug(akamaiID);
+        }
 
         public void HideVideoParts()
         {
