@@ -10,8 +10,8 @@ namespace SyroVia
     {
         /// <summary>
         /// Finds [bcplayerfish id=...] shortcodes and resolves the last id found to a Compass video
-        /// via its Brightcove id. Every matching shortcode is replaced with the same HTML, so a
-        /// story with several gets the player for the last id in each spot.
+        /// via its Brightcove id. Shortcodes with that id get its player HTML; shortcodes for other
+        /// videos get their own iframe, or a not-found comment.
         /// </summary>
         public static VideoStringAndExists ReplaceBrightCoveShortcodeFish(string story, string type, bool showVideoIframe)
         {
@@ -25,7 +25,7 @@ namespace SyroVia
             RegexOptions options = RegexOptions.Multiline;
             Regex BrightCoveShortCodeSC = new Regex(pattern, options);
             // Matches returns only successful matches, so the else branch below never runs; each
-            // pass overwrites videoidstring, so the last shortcode wins.
+            // pass overwrites videoidstring, so the last shortcode's video is the one played.
             foreach (Match m in BrightCoveShortCodeSC.Matches(story))
             {
                 if (m.Success)
@@ -60,7 +60,7 @@ namespace SyroVia
                     // iframe to the video page and other types get the div the JS player mounts
                     // into.
                     if (!showVideoIframe) { showbc = BCPlayerSC; if (type == "base") { showbc = iframe2; } }
-                    newstring = BrightCoveShortCodeSC.Replace(story, showbc);
+                    newstring = BrightCoveShortCodeSC.Replace(story, mm => mm.Groups[1].Value == videoidstring ? showbc : BrightCoveIframeOrNotFound(mm.Groups[1].Value));
                     OBJ.AkamaiVideoExists = true;
                     OBJ.VideoToPlay = v;
                 }
@@ -129,7 +129,7 @@ namespace SyroVia
                                                 </div>");
                     string showbc = "";
                     if (!showVideoIframe) { showbc = BCPlayerSC; if (type == "base") { showbc = iframe2; } }
-                    newstring = BrightCoveShortCodeSC.Replace(story, showbc);
+                    newstring = BrightCoveShortCodeSC.Replace(story, mm => mm.Groups[2].Value == videoidstring ? showbc : AkamaiIframeOrNotFound(mm.Groups[2].Value));
                     OBJ.AkamaiVideoExists = true;
                     OBJ.VideoToPlay = v;
                 }
@@ -192,7 +192,7 @@ namespace SyroVia
                                                 </div>");
                     string showbc = "";
                     if (!showVideoIframe) { showbc = BCPlayerSC; if (type == "base") { showbc = iframe2; } }
-                    newstring = BrightCoveShortCodeSC.Replace(story, showbc);
+                    newstring = BrightCoveShortCodeSC.Replace(story, mm => mm.Groups[2].Value == videoidstring ? showbc : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     OBJ.AkamaiVideoExists = true;
                     OBJ.VideoToPlay = v;
                 }
@@ -253,7 +253,7 @@ namespace SyroVia
                                                 </div>");
                     string showbc = "";
                     if (!showVideoIframe) { showbc = BCPlayerSC; if (type == "base") { showbc = iframe2; } }
-                    newstring = BrightCoveShortCodeSC.Replace(story, showbc);
+                    newstring = BrightCoveShortCodeSC.Replace(story, mm => mm.Groups[2].Value == videoidstring ? showbc : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     OBJ.AkamaiVideoExists = true;
                     OBJ.VideoToPlay = v;
                 }
@@ -272,6 +272,26 @@ namespace SyroVia
             }
             OBJ.VideoHTMLString = newstring;
             return OBJ;
+        }
+
+        private static string BrightCoveIframeOrNotFound(string videoidstring)
+        {
+            Video v = getCompassVideoByBrightcoveID(videoidstring);
+            if (v.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return "<div class='wrapper'><div class='full-video'><iframe width=\"100%\" border=\"0\" src=\"/video_iframeV9.aspx?vid={0} \"></iframe></div></div>".Plug(v.id);
+            }
+            return "<!-- Video not found in Compass Brightcoveid:" + videoidstring + " -->";
+        }
+
+        private static string AkamaiIframeOrNotFound(string videoidstring)
+        {
+            Video v = getCompassVideo(videoidstring.ToInt());
+            if (v.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return "<div class='wrapper'><div class='full-video'><iframe width=\"100%\" border=\"0\" src=\"/video_iframeV9.aspx?vid={0} \"></iframe></div></div>".Plug(v.id);
+            }
+            return "<!-- THE VIDEO REFERENCED IS NOT ACTIVE OR COULD NOT BE FOUND. VIDEO ID:{0} -->".Plug(videoidstring);
         }
 
         /// <summary>

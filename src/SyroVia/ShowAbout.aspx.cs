@@ -82,9 +82,8 @@ namespace SyroVia
                         if (networkKeyValPairs.Count > 0)
                         {
                             // The key is compared case-insensitively. If it is absent,
-                            // FirstOrDefault gives a default pair and reading Value throws, which
-                            // the catch turns into 404.
-                            var NetWebSiteID = networkKeyValPairs.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt();
+                            // FirstOrDefault gives null and the id stays 0.
+                            var NetWebSiteID = networkKeyValPairs.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt() ?? 0;
                             NetworkWebsiteID = NetWebSiteID;
                         }
 
@@ -262,6 +261,10 @@ namespace SyroVia
                             }
                         }
                     }
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    throw;
                 }
                 catch (Exception ex)
                 {

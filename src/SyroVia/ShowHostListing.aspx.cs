@@ -113,9 +113,8 @@ namespace SyroVia
                         if(settings.Count > 0)
                         {
                             // The setting key is matched without regard to case. If the group has
-                            // settings but none with this key, FirstOrDefault returns null and
-                            // reading Value throws, which the catch below turns into a 404.
-                            int networkwebid = settings.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt(0);
+                            // settings but none with this key, the id stays 0.
+                            int networkwebid = settings.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt(0) ?? 0;
                             network_website_id = networkwebid;
                         }
 
@@ -466,6 +465,10 @@ namespace SyroVia
                     if (ad.ad_type.ToLowerInvariant().Equals("adpos_bottom")) this.SetupAd(ad, leaderboard2);
                 }
                 SetupHeaderAd(adTag.adtagDFP, headerscript, adTag.id, jscript, adTag.ad_type);
+            }
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
             }
             catch (Exception ex)
             {

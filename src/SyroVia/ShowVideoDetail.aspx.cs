@@ -143,9 +143,8 @@ namespace SyroVia
                         if (list.Count > 0)
                         {
                             // FirstOrDefault returns null when no network_website_id key exists,
-                            // so reading Value then throws; the exception is caught below and ends
-                            // in a 404.
-                            int network_website_id = list.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt();
+                            // and the id then stays 0.
+                            int network_website_id = list.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt() ?? 0;
 
                             networkSiteID = network_website_id;
                         }
@@ -584,6 +583,10 @@ namespace SyroVia
                         ((dynamic)Master).HasPlayer = false;
                     }
 
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    throw;
                 }
                 catch (Exception ex)
                 {

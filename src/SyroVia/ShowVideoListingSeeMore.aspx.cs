@@ -89,9 +89,9 @@ namespace SyroVia
                     List<GroupSetting> settings = gs.GetByGroup(website.settings_key);
                     if (settings.Count > 0)
                     {
-                        // FirstOrDefault yields null when the key is absent, which would throw
-                        // here and end in the empty catch.
-                        websiteId = settings.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt(0);
+                        // FirstOrDefault yields null when the key is absent, and the id then
+                        // stays 0.
+                        websiteId = settings.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt(0) ?? 0;
 
                     }
                     WebsiteService wss = new WebsiteService();

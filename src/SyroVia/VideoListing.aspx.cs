@@ -205,9 +205,7 @@ namespace SyroVia
                         if (Object.Equals(listingPage.tertiary_menu, null) == false)
                         {
                             TertiaryMenuControl.MenuItems = listingPage.tertiary_menu.child_menu_items;
-                            // This reads sub_menu without a null check, so a tertiary menu is only
-                            // expected together with a sub menu.
-                            TertiaryMenuControl.SubActive = listingPage.sub_menu.display_name_headline;
+                            TertiaryMenuControl.SubActive = listingPage.sub_menu?.display_name_headline;
                             TertiaryMenuControl.TertActive = listingPage.tertiary_menu.display_name_headline;
                             TertiaryMenuControl.SubMenu = listingPage.sub_menu;
                         }

@@ -2716,7 +2716,7 @@ namespace SyroVia
                     {
                         cv_placechosen = cv_iframe_font;
                     }
-                    newstory = tagRegex.Replace(story, cv_placechosen);
+                    newstory = tagRegex.Replace(story, mm => mm.Groups[1].Value == cvidString ? cv_placechosen : BrightCoveIframeOrNotFound(mm.Groups[1].Value));
                     vs.AkamaiVideoExists = true;
                     vs.VideoToPlay = v;
 
@@ -2792,7 +2792,7 @@ namespace SyroVia
                     {
                         cv_placechosen = cv_iframe_font;
                     }
-                    newstory = tagRegex2.Replace(story, cv_placechosen);
+                    newstory = tagRegex2.Replace(story, mm => mm.Groups[2].Value == videoid ? cv_placechosen : AkamaiIframeOrShortcode(mm));
                     vs.AkamaiVideoExists = true;
                     vs.VideoToPlay = v;
 
@@ -2816,7 +2816,8 @@ namespace SyroVia
 
         /// <summary>
         /// The quoted-id brightcove form: [bcplayer id="N"]. The flow is the same as
-        /// ReplaceBrightCoveUrl, and all matches get the markup for the last id found.
+        /// ReplaceBrightCoveUrl, but only matches of the last id found get its markup; others get
+        /// an iframe of their own video.
         /// </summary>
         public static VideoStringAndExists ReplaceBrightCoveShortcode(string story, string type)
         {
@@ -2866,7 +2867,7 @@ namespace SyroVia
                         cv_placechosen = cv_iframe_font;
                     }
 
-                    newstory = tagRegex2.Replace(story, cv_placechosen);
+                    newstory = tagRegex2.Replace(story, mm => mm.Groups[2].Value == bcidString ? cv_placechosen : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     vs.AkamaiVideoExists = true;
                     vs.VideoToPlay = v;
 
@@ -2942,7 +2943,7 @@ namespace SyroVia
                         cv_placechosen = cv_iframe_font;
                     }
 
-                    newstory = tagRegex2.Replace(story, cv_placechosen);
+                    newstory = tagRegex2.Replace(story, mm => mm.Groups[2].Value == bcidString ? cv_placechosen : BrightCoveIframeOrNotFound(mm.Groups[2].Value));
                     vs.AkamaiVideoExists = true;
                     vs.VideoToPlay = v;
 
@@ -2964,6 +2965,26 @@ namespace SyroVia
             }
             vs.VideoHTMLString = newstory;
             return vs;
+        }
+
+        private static string BrightCoveIframeOrNotFound(string bcidString)
+        {
+            Video v = getCompassVideoByBrightcoveID(bcidString);
+            if (v.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return @"<div class='wrapper'><div class='full-video'><iframe width=""100%"" border=""0"" src=""/video_iframe.aspx?vid={0} ""></iframe></div></div>".Plug(v.id.ToString());
+            }
+            return "<!-- Video not found in Compass Brightcoveid:" + bcidString + " -->";
+        }
+
+        private static string AkamaiIframeOrShortcode(System.Text.RegularExpressions.Match m2)
+        {
+            Video v = getCompassVideo(m2.Groups[2].Value.ToInt(0));
+            if (v.friendly_url != "<!-- There is not an MP4, HLS or HDS URL for Video: {0} -->")
+            {
+                return @"<div class='wrapper'><div class='full-video'><iframe width=""100%"" border=""0"" src=""/video_iframe.aspx?vid={0} ""></iframe></div></div>".Plug(v.id.ToString());
+            }
+            return m2.Value;
         }
         /// <summary>
         /// Converts WordPress [caption] shortcodes to &lt;figure&gt; blocks. Newlines are removed

@@ -185,7 +185,7 @@ namespace SyroVia
                             // The key is compared case-insensitively, so "NETWORK_WEBSITE_ID" and
                             // "network_website_id" both match. If the value does not parse,
                             // network_websiteId stays 0.
-                            var nwId = groupSettingsCollection.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt(0);
+                            var nwId = groupSettingsCollection.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt(0) ?? 0;
                             network_websiteId = nwId;
                         }
 

@@ -116,7 +116,7 @@ namespace SyroVia
                         if (network_settings.Count > 0)
                         {
                             int newnetwork_website_id = network_settings.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())
-                                                                                .Value.ToInt(0);
+                                                                                ?.Value.ToInt(0) ?? 0;
                             network_website_id = newnetwork_website_id;
                         }
                         var _service = new Web.WebsiteService();
@@ -398,6 +398,10 @@ namespace SyroVia
 
                         ValnoTixShows.showItem = showsitem;
                     }
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    throw;
                 }
                 catch (Exception exc)
                 {

@@ -150,9 +150,9 @@ namespace SyroVia
                         if (gSettingList.Count > 0)
                         {
                             // If no group setting has this key, FirstOrDefault returns null and
-                            // reading Value throws, which the catch below turns into a 404. The
-                            // key comparison ignores case because both sides are upper-cased.
-                            int iTemp = gSettingList.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper()).Value.ToInt(0);
+                            // the id stays 0. The key comparison ignores case because both sides
+                            // are upper-cased.
+                            int iTemp = gSettingList.FirstOrDefault(f => f.Key.ToUpper() == "network_website_id".ToUpper())?.Value.ToInt(0) ?? 0;
                             netWebsiteID = iTemp;
                         }
 
@@ -442,6 +442,10 @@ namespace SyroVia
                     // reflects every video for the show on this website.
                     VideoListingControl.totalvideos = count;
                     #endregion
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    throw;
                 }
                 catch (Exception caughtEx)
                 {

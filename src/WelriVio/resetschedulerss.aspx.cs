@@ -68,9 +68,7 @@ namespace WelriVio
                         request.ContentType = "application/json";
                         HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                         string jsonString = "";
-                        // The feed is decoded as ASCII, so any non-ASCII characters in titles or
-                        // descriptions become '?'.
-                        using (StreamReader sr = new StreamReader(response.GetResponseStream(), System.Text.Encoding.ASCII))
+                        using (StreamReader sr = new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8))
                         {
                             jsonString = sr.ReadToEnd().Trim();
                             string json = jsonString;
@@ -86,7 +84,7 @@ namespace WelriVio
                                 // match "TUE" entries.
                                 var ScheduleByDOW = schedule.FindAll(a => a.src.ToUpperInvariant().Contains(dow.ToUpperInvariant()));
                                 results = build_schedule_json(ScheduleByDOW.ToList(), websiteID);
-                                _jsonDoc = Regex.Unescape(results);
+                                _jsonDoc = results;
                             }
                         }
                     }
@@ -182,8 +180,7 @@ namespace WelriVio
                     oitem.SeriesTitle = episode.SeriesTitle;
                     oitem.ScheduleTitle = show.ScheduleTitle;
                     oitem.EpisodeTitle = episode.EpisodeTitle;
-                    // Double quotes become apostrophes so the later Regex.Unescape of the JSON
-                    // does not break string boundaries.
+                    // Double quotes become apostrophes.
                     oitem.EpisodeDescription = episode.EpisodeDescription.Replace("\"", "'");
                     oitem.newweek = episode.newweek;
                     // newweek is read as yyyyMMdd, e.g. "20240501" becomes "2024-05-01"; a shorter
