@@ -58,7 +58,9 @@ namespace SyroVia.Tests
         {
             int n = Unique(), issue = Add(412, "spring-issue", "Headline, LargeSubhead, Title, Byline, intData1, Date1, intData2",
                 "Spring " + n, "Spring " + n, "Spring Issue " + n, "Ann Lee", 1, "2024-03-05", MagazineSite);
+            Relate(issue, Add(106, "ad-tags", "Byline, Story", "adpos_top", "<!-- issue top ad " + n + " -->"), 106, 4);
             string body = Text(site.Magazine, "/magazine-issue/spring/" + issue);
+            Assert.Contains("<!-- issue top ad " + n + " -->", body);
             Assert.Contains("<title>Spring Issue " + n + "</title>", body);
             Assert.Matches("content='March 05, 2024'>March 05, 2024</span>\\s*<span[^>]*><span itemprop='name'>By Ann Lee</span>", body);
         }
@@ -95,14 +97,18 @@ namespace SyroVia.Tests
             Feeds();
             int n = Unique(), listing = Listing("Subscribe " + n, MagazineSite);
             Relate(listing, Add(112, "bass-genre", "Headline", "Bass"), 112);
+            Relate(listing, Add(112, "boats-genre", "Headline", "Boats"), 112);
+            Relate(listing, Add(102, "tertiary-menu", "Headline", "Tertiary " + n), 102, 9); // and no sub menu
             string body = Text(site.Magazine, "/magazine-listing/" + listing);
             Assert.Contains("<title>Subscribe " + n + "</title>", body);
             Assert.Contains("<h2>Our Other Magazines</h2>", body);
             Assert.Contains("Bass Monthly", body);
             Assert.Contains("Trout Weekly", body);
             Assert.Contains("<h2>Special Interest Magazines</h2>", body);
-            Assert.Contains("Bass Boats Annual", body);
+            Assert.Single(Regex.Matches(body, "Bass Boats Annual"));
             Assert.DoesNotContain("Fly Tying Annual", body);
+            // the network site, which has no magazine home page
+            Assert.Contains("<title>Network Subscribe " + n + "</title>", site.GetText("/magazine-listing/" + Listing("Network Subscribe " + n, 1)));
         }
 
         [Theory]

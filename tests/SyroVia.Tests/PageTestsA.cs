@@ -74,13 +74,17 @@ namespace SyroVia.Tests
             return body;
         }
 
-        [Fact]
-        public void Editorial_shows_the_article()
+        /// <summary>With two Akamai shortcodes of different videos, the last takes the player and the first an iframe of its own video.</summary>
+        [Theory]
+        [InlineData("", "<p>Use wire leaders {0}.</p>")]
+        [InlineData("[akamaiplayer video-id=\"{1}\"]<p>Mid.</p>[akamaiplayer video-id=\"59\"]", "<p>Use wire leaders {0}.</p><div class='wrapper'><div class='full-video'><iframe width=\"100%\" border=\"0\" src=\"/video_iframe.aspx?vid={1} \"></iframe></div></div><p>Mid.</p><div class='video-container margin-bottom'>")]
+        public void Editorial_shows_the_article(string shortcodes, string expected)
         {
-            int n = Unique(), id = Article("Pike Tips " + n, "<p>Use wire leaders " + n + ".</p>");
+            int n = Unique(), video = Add(202, "clip", "StringData5", "https://127.0.0.1/videos/pike-" + n + ".mp4");
+            int id = Article("Pike Tips " + n, "<p>Use wire leaders " + n + ".</p>" + string.Format(shortcodes, n, video));
             string body = site.GetText("/editorial/pike-tips/" + id);
             Assert.Contains("Pike Tips " + n, body);
-            Assert.Contains("<p>Use wire leaders " + n + ".</p>", body);
+            Assert.Contains(string.Format(expected, n, video), body);
         }
 
         [Theory]
@@ -112,9 +116,24 @@ namespace SyroVia.Tests
             Assert.Contains("</iframe><!-- /videos/frame-" + n + ".mp4 -->", site.GetText("/editorial_preview.aspx?article-id=" + id));
         }
 
+        /// <summary>Two video shortcodes of different videos (by Compass id {0} or Brightcove id {1}): the last takes the player, the first an iframe of its own video.</summary>
+        [Theory]
+        [InlineData("[akamaiplayer video-id=\"{0}\"]")]
+        [InlineData("[bcplayer id=\"{1}\"]")]
+        [InlineData("[bcplayer id={1}]")]
+        [InlineData("[bcplayerfish id={1}]")]
+        public void Editorial_Preview_plays_each_video_shortcode_its_own_video(string shortcode)
+        {
+            int n = Unique();
+            int[] v = new[] { 1, 2 }.Select(i => Add(202, "clip", "Headline, LargeSubhead, StringData5, StringData11", "Clip " + n, "Clip " + n, "https://127.0.0.1/videos/two-" + n + ".mp4", n + "0" + i)).ToArray();
+            int id = Article("Two Clips " + n, "<p>Intro " + n + ".</p>" + string.Format(shortcode, v[0], n + "01") + "<p>Mid.</p>" + string.Format(shortcode, v[1], n + "02"));
+            Assert.Matches("(?s)<p>Intro " + n + ".</p><div class='wrapper'><div class='full-video'><iframe [^>]*src=\"/video_iframeV9.aspx\\?vid=" + v[0] + " \".*<p>Mid.</p>(<!--[^>]*-->\\s*)?<div class='video-container margin-bottom'>\\s*<div class='full-video'>\\s*<div id='akamai-media-player'>",
+                site.GetText("/editorial_preview.aspx?article-id=" + id));
+        }
+
         /// <summary>
         /// The shortcodes that both article pages expand in a story between two paragraphs: a caption, a slideshow of the gallery whose old id
-        /// it names, an Akamai player of a video, [[gallery]] with a gallery related to the article; a story without one has the video related
+        /// it names, an Akamai player of a video (of two videos, the first gets an iframe of its own), [[gallery]] with a gallery related to the article; a story without one has the video related
         /// to it (slot 8), which the page plays. Each article has an ad tag: the pages take their ad section from it before they play a video.
         /// </summary>
         [Theory]
@@ -122,6 +141,7 @@ namespace SyroVia.Tests
             "<p>Intro {0}.</p>\\s*<figure class=\"story-image no-margin-top no-margin-bottom\">\\s*<div style=\"text-align: center;\"><img src=\"/img/bass-{0}.jpg\" /></div>\\s*<figcaption>Big bass {0}</figcaption>\\s*</figure>")]
         [InlineData("[imo-slideshow gallery={0}]", "<p>Intro {0}.</p><!-- Gallery: {1} --><div class='slick-slider caro in-read'><div><h4>Photo {0}</h4><div><img class='lazy' data-src=\"/img/photo-{0}.jpg\" title=\"Photo {0}\"></div><div>Dawn bite {0}</div></div></div><p>After.</p>")]
         [InlineData("[akamaiplayer video-id=\"{2}\"]", "<p>Intro {0}.</p><!-- video containter sc -->\\s*<div class='video-container margin-bottom'>\\s*<div class='full-video'>\\s*<div id='akamai-media-player'></div>")]
+        [InlineData("[akamaiplayer video-id=\"59\"][akamaiplayer video-id=\"{2}\"]", "<p>Intro {0}.</p><div class='wrapper'><div class='full-video'><iframe [^>]*src=\"/video_iframeV9.aspx\\?vid=59 \"></iframe>(<!--[^>]*-->)?</div></div><!-- video containter sc -->")]
         [InlineData("[[gallery]]", "<p>Intro {0}.</p><!-- Gallery: {1} --><div class='slick-slider caro in-read'><div><h4>Photo {0}</h4><div><img class='lazy' data-src=\"/img/photo-{0}.jpg\" title=\"Photo {0}\"></div><div>Dawn bite {0}</div></div></div><p>After.</p>")]
         [InlineData("", "src: \"https://127.0.0.1/videos/clip-{0}.mp4\"")]
         public void Article_pages_expand_the_shortcodes_of_the_story(string shortcode, string expected)
@@ -399,6 +419,7 @@ namespace SyroVia.Tests
         {
             int n = Unique(), type = Add(138, "forecast-type"), listing = Listing("Forecasts " + n, "City, PhotoCaption", "ArticleAll", "ContentType");
             Relate(listing, type, 138);
+            Relate(listing, Add(102, "tertiary-menu", "Headline", "Tertiary " + n), 102, 9); // and no sub menu
             Article("Old Forecast " + n, "x", 1, "Largesubhead1, intData8, StartPublishDate", "Teaser old " + n, type, "2024-02-01");
             Article("New Forecast " + n, "x", 1, "Largesubhead1, intData8, StartPublishDate", "Teaser new " + n, type, "2024-02-02");
             string body = site.GetText("/forecastlisting.aspx?listing-id=" + listing);
@@ -482,10 +503,15 @@ namespace SyroVia.Tests
         public void createRedirects_writes_redirects_for_the_imported_shows()
         {
             int n = Unique(), show = Add(306, "old-show", "Title, intData2, orig_id", "Old Show " + n, 1263, n);
+            int guide = Add(306, "guide-show", "Title, intData2, orig_id", "Guide Show " + n, 1263, n + 1000000);
+            Relate(guide, Add(308, "episode", "Headline", "Guide Episode " + n), 308, 7);
             site.GetText("/createRedirects.aspx");
             var rows = site.Sql("SELECT oldurl, newurl FROM redirects_for_torriria WHERE newcompassid = @s ORDER BY id", "@s", show).Rows.Cast<System.Data.DataRow>()
                 .Select(r => r[0] + " " + r[1]).Distinct().ToArray();
             Assert.Equal(new[] { "/show.aspx?show-id=" + n + " /show/old-show-" + n + "/" + show, "/showabout.aspx?show-id=" + n + " /show/old-show-" + n + "/about/" + show }, rows);
+            // a show with episodes also gets its old episode guide's redirect, to the show page
+            Assert.Contains("/shows/" + (n + 1000000) + "/episode-guide /show/guide-show-" + n + "/" + guide + " show", site.Sql("SELECT oldurl || ' ' || newurl || ' ' || newtemplate "
+                + "FROM redirects_for_torriria WHERE newcompassid = @s", "@s", guide).Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
         }
 
         [Theory]

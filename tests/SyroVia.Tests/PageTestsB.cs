@@ -117,8 +117,9 @@ namespace SyroVia.Tests
         [InlineData("/showhostlisting.aspx?show-id={0}")]
         public void Host_pages_show_the_hosts_of_the_show(string path)
         {
-            int n = Unique(), show = Show("Host Show " + n);
-            Relate(show, Person("Hank Host " + n), 312, 3);
+            int n = Unique(), show = Show("Host Show " + n), host = Person("Hank Host " + n);
+            Relate(show, host, 312, 3);
+            Relate(host, Add(102, "personality-menu", "Headline", "Hank Menu " + n), 102, 6); // and the show has no sub menu
             Assert.Contains("Hank Host " + n, Text(string.Format(path, show)));
         }
 
@@ -184,12 +185,18 @@ namespace SyroVia.Tests
             Relate(show, social, 304, 11, 2);
             Assert.Contains("Sponsor story " + n, Text("/showcontent.aspx?show-id=" + show));
             Assert.Contains("Social story " + n, Text("/showcontent.aspx?show-id=" + show + "&content-id=" + social));
+            site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, websiteid) VALUES (1, @o, @n, 1)", "@o", "/showcontent.aspx?show-id=" + show + "&old=1", "@n", "/show/moved/" + show);
+            var moved = Get("/showcontent.aspx?show-id=" + show + "&old=1");
+            Assert.Equal(HttpStatusCode.Found, moved.StatusCode);
+            Assert.Equal("/show/moved/" + show, Location(moved));
         }
 
         [Theory]
         [InlineData("/showhosts.aspx?show-id={0}")]
         [InlineData("/show/moved-show/hosts/{0}")]
         [InlineData("/showvideos.aspx?show-id={0}")]
+        [InlineData("/show/moved-show/about/{0}")]
+        [InlineData("/show/moved-show/videos/{0}/1/1")]
         public void Old_show_pages_redirect_to_the_new_address(string path)
         {
             int n = Unique(), show = Show("Moved Show " + n);
@@ -279,6 +286,13 @@ namespace SyroVia.Tests
             string xml = Text("/sitemap.aspx");
             Assert.Contains("<loc>http://127.0.0.1:8080/fishing-" + n + "</loc>", xml);
             Assert.Matches("<loc>http://127.0.0.1:8080/show/[^/]+/about/" + show + "\\?n=" + n + "</loc>", xml);
+            // a site of another type lists a show template that names its show by the show's address, not as the template
+            int item = Add(104, "item", "Headline, URL, intData2", "Map Show", "/show/{showname}/" + show, 1);
+            site.Sql("UPDATE stories SET SubTitle = 'Portal' WHERE ID = 1");
+            try { xml = Text("/sitemap.aspx"); }
+            finally { site.Sql("UPDATE stories SET SubTitle = 'Network' WHERE ID = 1; UPDATE stories SET Archived = 0 WHERE ID = @i", "@i", item); }
+            Assert.Matches("<loc>http://127.0.0.1:8080/show/[^/{]+/" + show + "</loc>", xml);
+            Assert.DoesNotContain("{showname}", xml);
         }
 
         [Fact]
@@ -305,12 +319,17 @@ namespace SyroVia.Tests
             int n = Unique();
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             site.Sql("INSERT INTO stories (ID, Category, Headline, SubTitle, URL) VALUES (1262, 100, 'DalmeDex', 'Network', '127.0.0.1:8080')");
+            site.Sql("INSERT INTO stories (ID, Category, Headline, SubTitle, URL) VALUES (1263, 100, 'BelviTro', 'Network', '127.0.0.1:8080')");
             Add(306, "show", "Title, StringData14, intData2, URL", "Sched Show " + n, "Sched Show " + n, 1262, "sched-show");
             site.Sql("INSERT INTO Schedule (websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle, sch_Description) VALUES (1262, @d, '20:00:00', @s, @e, 'x'), (1262, @d, '21:00', @u, 'Lost', 'x')",
                 "@d", today, "@s", "Sched Show " + n, "@e", "Spawning " + n, "@u", "Unknown Show " + n);
             string xml = Text("/schedulepage.aspx?websiteid=1262&reset=1");
             Assert.Matches("<showing><showTime>[^<]* 20:00:00</showTime>.*?<title>Sched Show " + n + "</title><new></new><episodeTitle>Spawning " + n + "</episodeTitle>", xml);
             Assert.Matches("<unmatched><showTime>[^<]* 21:00:00</showTime>.*?<title>Unknown Show " + n + "</title>.*?<reason>Could not match keys</reason>", xml);
+            // site 1263 keeps the airing's first-airing flag on a matched showing
+            site.Sql("UPDATE Schedule SET sch_IsFirstAiring = 1 WHERE sch_EpisodeTitle = @e", "@e", "Spawning " + n);
+            Add(306, "show", "Title, StringData14, intData2, URL", "Sched Show " + n, "Sched Show " + n, 1263, "sched-show");
+            Assert.Matches("<showing><showTime>[^<]* 20:00:00</showTime>.*?<title>Sched Show " + n + "</title><new>True</new><episodeTitle>Spawning " + n + "</episodeTitle>", Text("/schedulepage.aspx?websiteid=1263&reset=1"));
         }
 
         [Fact]
@@ -517,12 +536,15 @@ namespace SyroVia.Tests
         {
             int n = Unique(), listing = GenreListing("Mag Detail " + n, out int genre, MagazineSite, "Mag Detail Clip " + n, "Mag Other Clip " + n);
             Assert.Contains("Mag Detail Clip " + n, Text("/videodetailmagazine.aspx?video-id=" + Videos(genre)[0] + "&listing-id=" + listing, site.Magazine));
+            // The listing is optional: without one the video is shown as well.
+            Assert.Contains("Mag Detail Clip " + n, Text("/videodetailmagazine.aspx?video-id=" + Videos(genre)[0], site.Magazine));
         }
 
         [Fact]
         public void VideoListing_lists_the_trending_videos_of_the_magazine_home_page()
         {
             int n = Unique(), listing = Listing("Trending", "PhotoCaption, City, intData2", "Videos", "video", MagazineSite);
+            Relate(listing, Add(102, "tertiary-menu", "Headline", "Tertiary " + n), 102, 9); // and no sub menu
             foreach (var (title, i) in new[] { ("Trend One " + n, 1), ("Trend Two " + n, 2) })
                 Relate(MagazineHome, Add(202, "trend", "Headline, LargeSubhead, intData2, Active", title, title, MagazineSite, 1), 202, 19, i);
             ContainsAll(Text("/listing/video/trending/" + listing, site.Magazine), "Trend One " + n, "Trend Two " + n);

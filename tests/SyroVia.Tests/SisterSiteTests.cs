@@ -155,6 +155,19 @@ namespace SyroVia.Tests
         }
 
         [Theory]
+        [InlineData("schedulerss.aspx")]
+        [InlineData("resetschedulerss.aspx")]
+        public void WelriVio_schedule_feeds_keep_the_feeds_accents_and_quotes(string page)
+        {
+            WithFeed((file, url) =>
+            {
+                int website = WelriSite("schedule_json_url", url), show = Show(website, "Welri-P\u00eache");
+                File.WriteAllText(file, new JArray(FeedEntry("Welri-P\u00eache", Tomorrow, "Trout \"rainbow\"", Tomorrow.ToString("yyyyMMdd"))).ToString());
+                AssertAiring(Assert.Single(Feed("/WelriVio/" + page + "?websiteid=" + website + "&dow=" + Dow)), show, "Welri-P\u00eache", "Trout \"rainbow\"");
+            });
+        }
+
+        [Theory]
         [InlineData("resetschedulerss.aspx", "schedule_json_url")]
         [InlineData("resetschedulerss.aspx", "other_setting")]
         [InlineData("schedulerss.aspx", "schedule_json_url")]
