@@ -564,26 +564,7 @@ namespace SyroVia {
                                         // adds "See All Videos" when a listing URL exists, and
                                         // adds the adpos_rightB slot.
                                         if (adsCount == take - 1) {
-                                            if (videoAllListingURL != null && videoAllListingURL != "") {
-                                                video_list_html += Elsavel.StringExtensions.Plug(@"<div class='col-xs-12'><a href='{0}' class='btn full-gray'>See All Videos</a></div>
-                                                    ", new object[] { videoAllListingURL });
-                                            }
-
-                                            video_list_html += @"</div></div> <!-- END col-xs-12 col-sm-8 col-md-9 last 9 -->";
-                                            video_list_html += @"<!-- Sidebar second -->
-                <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
-                    <!--hardcoded AdTagDisplay   AdPosition = adpos_rightB-->
-                    <div class='is-fixed has-ad'>
-                        <div class='advertisement-label'>Advertisement</div>
-                        <div id='adpos_rightB'>
-                            <script>
-                                googletag.cmd.push(function () { googletag.display('adpos_rightB'); });
-                            </script>
-                        </div>
-                    </div>
-                </div>
-            </div>
-         </section>";
+                                            video_list_html += CloseGrid("adpos_rightB");
 
                                         }
                                     }
@@ -621,24 +602,7 @@ namespace SyroVia {
                                 // A grid that ended before its last card is closed here with its
                                 // right-rail ad slot.
                                 if (website.website_type.ToLowerInvariant() == "magazine" && adsCount > 0 && adsCount < take - 1) {
-                                    string openAdPos = adsCount < 10 ? "adpos_rightA" : "adpos_rightB";
-                                    if (videoAllListingURL != null && videoAllListingURL != "") {
-                                        video_list_html += Elsavel.StringExtensions.Plug(@"<div class='col-xs-12'><a href='{0}' class='btn full-gray'>See All Videos</a></div>
-                                                    ", new object[] { videoAllListingURL });
-                                    }
-                                    video_list_html += @"</div></div>
-                <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
-                    <div class='is-fixed has-ad'>
-                        <div class='advertisement-label'>Advertisement</div>
-                        <div id='" + openAdPos + @"'>
-                            <script>
-                                googletag.cmd.push(function () { googletag.display('" + openAdPos + @"'); });
-                            </script>
-                        </div>
-                    </div>
-                </div>
-            </div>
-         </section>";
+                                    video_list_html += CloseGrid(adsCount < 10 ? "adpos_rightA" : "adpos_rightB");
                                 }
                                 // The built HTML is stored for 20 minutes under its own key.
                                 cache.Set(cacheVideoHTML, video_list_html, DateTime.UtcNow.AddMinutes(20));
@@ -793,6 +757,35 @@ namespace SyroVia {
             }
         }
 
+
+        /// <summary>
+        /// Closes a grid of cards: "See All Videos" when a listing URL exists, then the right-rail
+        /// ad slot adPos.
+        /// </summary>
+        string CloseGrid(string adPos) {
+            string html = "";
+            if (videoAllListingURL != null && videoAllListingURL != "") {
+                html += Elsavel.StringExtensions.Plug(@"<div class='col-xs-12'><a href='{0}' class='btn full-gray'>See All Videos</a></div>
+                                                    ", new object[] { videoAllListingURL });
+            }
+
+            html += @"</div></div> <!-- END col-xs-12 col-sm-8 col-md-9 last 9 -->";
+            html += @"<!-- Sidebar second -->
+                <div class='col-xs-12 col-sm-4 col-md-3 is-sidebar'>
+                    <!--hardcoded AdTagDisplay   AdPosition = " + adPos + @"-->
+                    <div class='is-fixed has-ad'>
+                        <div class='advertisement-label'>Advertisement</div>
+                        <div id='" + adPos + @"'>
+                            <script>
+                                googletag.cmd.push(function () { googletag.display('" + adPos + @"'); });
+                            </script>
+                        </div>
+                    </div>
+                </div>
+            </div>
+         </section>";
+            return html;
+        }
 
         /// <summary>
         /// Renders one episode card. Free episodes get a "Free" label and a hover that shows to
