@@ -109,8 +109,6 @@ namespace SyroVia
                 var GroupSetKey = "GroupSettings" + websiteID;
                 _gsList = GetGroupSettings(GroupSetKey);
 
-                var itemHomePage = GetMagazineHomePageFromCache(cacheKeyHomePage, website.magazine_homepage.id, website.id);
-
                 rightrail_coverImgage = issueItem.issue_cover_image;
 
                 rightrail_btn_1 = issueItem.button_1_label;
