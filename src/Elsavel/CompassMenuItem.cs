@@ -201,8 +201,7 @@ order by menu.intdata2
 
         public DataTable GetByWebsite(int websiteid)
         {
-            var settings = repository.GetByWebsite(websiteid);
-            return settings;
+            return repository.GetByWebsite(websiteid);
         }
 
         #endregion

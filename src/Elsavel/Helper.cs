@@ -93,20 +93,20 @@ namespace Elsavel
         {
             string sURL = "/listing/";
 
-            string _in = "not-set";
-            string _hl = "hl-not-set";
+            string friendlyUrl = "not-set";
+            string headline = "hl-not-set";
             if (lp.friendly_url != null)
             {
-                _in = lp.friendly_url;
+                friendlyUrl = lp.friendly_url;
             }
             if (lp.link_headline != null)
             {
-                _hl = lp.link_headline;
+                headline = lp.link_headline;
             }
 
-            string friendlyurlstring = CleanUpFriendlyURL(_in, _hl);
-            string magID = lp.id.ToString();
-            sURL = sURL + friendlyurlstring + "/" + magID;
+            string friendlyurlstring = CleanUpFriendlyURL(friendlyUrl, headline);
+            string listingPageID = lp.id.ToString();
+            sURL = sURL + friendlyurlstring + "/" + listingPageID;
             return sURL;
         }
 
@@ -194,16 +194,14 @@ namespace Elsavel
             string _title = CleanUpFriendlyURL(sh.FriendlyUrl, sh.Title);
             string showID = sh.ID.ToString();
 
-            string sURL = "/onlineexclusive/{0}/{1}".Plug(_title, showID);
-            return sURL;
+            return "/onlineexclusive/{0}/{1}".Plug(_title, showID);
         }
 
         public string GenerateOnlineExclusivePremiumFriendlyURL(Elsavel.Data.Show sh)
         {
             string _title = CleanUpFriendlyURL(sh.FriendlyUrl, sh.Title);
             string showID = sh.ID.ToString();
-            string sURL = "/onlineexclusivepremium/{0}/{1}".Plug(_title, showID);
-            return sURL;
+            return "/onlineexclusivepremium/{0}/{1}".Plug(_title, showID);
         }
 
         public string GenerateOnlineExclusivePremiumFriendlyVideoURL(Elsavel.Data.Show sh, Elsavel.Data.Video vid)
@@ -212,9 +210,7 @@ namespace Elsavel
             string showID = sh.ID.ToString();
             string vidFriendly = CleanUpFriendlyURL(vid.friendly_url, vid.link_headline);
             string vidID = vid.id.ToString();
-            string sURL = "/onlineexclusivepremium/{0}/videos/{1}/{2}/{3}".Plug(_title, showID, vidFriendly, vidID);
-
-            return sURL;
+            return "/onlineexclusivepremium/{0}/videos/{1}/{2}/{3}".Plug(_title, showID, vidFriendly, vidID);
         }
 
         /// <summary>
@@ -344,8 +340,7 @@ namespace Elsavel
         /// </summary>
         public string ReplaceAdTagDynamicArticleIdString(string orig_AdTagDFP, string article_id_string)
         {
-            string finalTag = orig_AdTagDFP.Replace("{{article_id_dynamic}}", article_id_string);
-            return finalTag;
+            return orig_AdTagDFP.Replace("{{article_id_dynamic}}", article_id_string);
         }
 
         /// <summary>
@@ -356,24 +351,19 @@ namespace Elsavel
         {
             AdTagsDisplay displayAdTag = adtag;
 
-            string stil = adtag.adtagDFP;
-            string stil1 = stil.Replace("{{sect_value_dynamic}}", dynamic_sections);
-
-            displayAdTag.adtagDFP = stil1;
+            displayAdTag.adtagDFP = adtag.adtagDFP.Replace("{{sect_value_dynamic}}", dynamic_sections);
 
             return displayAdTag;
         }
 
         public string ReplaceAdTagDynamicSectionString(string orig_AdTagDFP, string dynamic_sections)
         {
-            string finalTag = orig_AdTagDFP.Replace("{{sect_value_dynamic}}", dynamic_sections);
-            return finalTag;
+            return orig_AdTagDFP.Replace("{{sect_value_dynamic}}", dynamic_sections);
         }
 
         public string ReplaceAdTagDynamicShowString(string orig_AdTagDFP, string dynamic_sections)
         {
-            string finalTag = orig_AdTagDFP.Replace("{{show_value_dynamic}}", dynamic_sections);
-            return finalTag;
+            return orig_AdTagDFP.Replace("{{show_value_dynamic}}", dynamic_sections);
         }
 
         /// <summary>
@@ -383,10 +373,7 @@ namespace Elsavel
         {
             AdTagsDisplay displayAdTag = adtag;
 
-            string stil = adtag.adtagDFP;
-            string stil1 = stil.Replace("{{show_value_dynamic}}", dynamic_sections);
-
-            displayAdTag.adtagDFP = stil1;
+            displayAdTag.adtagDFP = adtag.adtagDFP.Replace("{{show_value_dynamic}}", dynamic_sections);
 
             return displayAdTag;
         }
@@ -398,18 +385,14 @@ namespace Elsavel
         {
             AdTagsDisplay displayAdTag = adtag;
 
-            string stil = adtag.adtagDFP;
-            string stil1 = stil.Replace("{{camp_value_dynamic}}", dynamic_sections);
-
-            displayAdTag.adtagDFP = stil1;
+            displayAdTag.adtagDFP = adtag.adtagDFP.Replace("{{camp_value_dynamic}}", dynamic_sections);
 
             return displayAdTag;
         }
 
         public string ReplaceAdTagDynamicCampString(string orig_AdTagDFP, string dynamic_sections)
         {
-            string finalTag = orig_AdTagDFP.Replace("{{camp_value_dynamic}}", dynamic_sections);
-            return finalTag;
+            return orig_AdTagDFP.Replace("{{camp_value_dynamic}}", dynamic_sections);
         }
 
         /// <summary>
@@ -489,9 +472,7 @@ namespace Elsavel
         {
             var section = (CustomErrorsSection)System.Configuration.ConfigurationManager.GetSection("system.web/customErrors");
 
-            string redirect404 = section.Errors.Get("404").Redirect;
-
-            return redirect404;
+            return section.Errors.Get("404").Redirect;
         }
 
         /// <summary>
@@ -560,8 +541,7 @@ namespace Elsavel
             {
                 links.Add(link);
             }
-            List<string> links2 = links;
-            return links2;
+            return links;
         }
 
         /// <summary>
@@ -595,29 +575,25 @@ namespace Elsavel
         public string FormatEditorialLink(ArticleListing a)
         {
             Helper h = new Helper();
-            string sURL = h.GenerateEditorialFriendlyURL(a);
-            return sURL;
+            return h.GenerateEditorialFriendlyURL(a);
         }
 
         public string FormatByline(ArticleListing a)
         {
             Helper h = new Helper();
-            string sbyline = h.SetUpBylineAndPostedDate(a);
-            return sbyline;
+            return h.SetUpBylineAndPostedDate(a);
         }
 
         public string FormatVideoLink(Video v)
         {
             Helper h = new Helper();
 
-            string friendlyurlstring = h.CleanUpFriendlyURL(v.friendly_url, v.display_name_headline);
-            return friendlyurlstring;
+            return h.CleanUpFriendlyURL(v.friendly_url, v.display_name_headline);
         }
 
         public string FormatVideoGenre(Video v)
         {
-            string genrestring = v.genre_list[0].link_url;
-            return genrestring;
+            return v.genre_list[0].link_url;
         }
 
         /// <summary>
@@ -1015,17 +991,14 @@ namespace Elsavel
                     {
                         using (var ResponseReader = new StreamReader(ResponseStream, Encoding.UTF8))
                         {
-                            var Result = ResponseReader.ReadToEnd();
-
-                            return Result;
+                            return ResponseReader.ReadToEnd();
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                var errorStr = "<exception>" + ex.ToString() + "</exception>";
-                return errorStr;
+                return "<exception>" + ex.ToString() + "</exception>";
             }
 
         }

@@ -167,10 +167,10 @@ namespace Elsavel
             base.OnInit(e);
 
             var websiteID = System.Convert.ToString(Request.QueryString["websiteID"]);
-            var isTemper = System.Convert.ToString(Request.QueryString["isTemp"]);
+            var isTempValue = System.Convert.ToString(Request.QueryString["isTemp"]);
             // Copied into a hidden field so that the click handler reads the staging flag from the
             // posted form.
-            this.isTemp.Value = isTemper ?? "";
+            this.isTemp.Value = isTempValue ?? "";
             this.getShowData(websiteID);
         }
 

@@ -948,7 +948,7 @@ namespace Elsavel
                 if (SelectedContentType != "0")
                 {
                     object listingPageCategory = new object();
-                    listingPageCategory = 138;
+                    listingPageCategory = ArticleContentType.Category;
                     db.Sproc("relate")
                         .Parameter("@RelatedId", SelectedContentType)
                         .Parameter("@RelatedCategory", listingPageCategory)
@@ -960,7 +960,7 @@ namespace Elsavel
                 if (SelectedSubContentType != "0")
                 {
                     object listingPageCategory = new object();
-                    listingPageCategory = 140;
+                    listingPageCategory = ArticleSubContentType.Category;
                     db.Sproc("relate")
                         .Parameter("@RelatedId", SelectedSubContentType)
                         .Parameter("@RelatedCategory", listingPageCategory)
@@ -983,7 +983,7 @@ namespace Elsavel
                 if (txtMainMenuItem.Text.Length > 0)
                 {
                     object MenuCategory = new object();
-                    MenuCategory = 104;
+                    MenuCategory = MenuItems.Category;
                     db.Sproc("relate")
                         .Parameter("@RelatedId", txtMainMenuItem.Text.Trim())
                         .Parameter("@RelatedCategory", MenuCategory)

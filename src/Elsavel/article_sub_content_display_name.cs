@@ -68,8 +68,7 @@ namespace Elsavel
                 from stories 
                 where category=140
 and intdata2=@WebsiteId";
-            DataTable stories = CompassDatabase.Query(sqlQuery).Parameter("@WebsiteId", WebsiteID).GetTable();
-            return stories;
+            return CompassDatabase.Query(sqlQuery).Parameter("@WebsiteId", WebsiteID).GetTable();
         }
 
         protected void BindListingPageRepeater(int WebsiteID)

@@ -160,8 +160,8 @@ and intdata2=@WebsiteId";
                 TextBox listingorder = e.Item.FindControl("listingorder") as TextBox;
                 TextBox listinglayout = e.Item.FindControl("listinglayout") as TextBox;
 
-                Database sqlUpdateQuery = new Database(ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
-                sqlUpdateQuery.Query(
+                Database database = new Database(ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
+                database.Query(
                 @"UPDATE stories Set 
                 [filename] = @friendlyurl,
                 [PhotoCaption] = @listingtype,

@@ -105,7 +105,7 @@ ORDER BY img.post_date";
                         foreach (DataRow dr in table.Rows)
                         {
                             var article = dr.ToArticles();
-                            database.Relate(200, photoid, article.id, 2);
+                            database.Relate(Photo.Category, photoid, article.id, Photo.ObjectSubType.Article);
                         }
                     }
                 }
@@ -115,9 +115,9 @@ ORDER BY img.post_date";
                 foreach (var gallery in galleries)
                 {
                     var wpgid = gallery.orig_id;
-                    var gallerid = gallery.id;
+                    var galleryId = gallery.id;
                     var slug = gallery.sub_title;
-                    if (gallerid > 0)
+                    if (galleryId > 0)
                     {
                         var galleryPhotos = database.Query(@"select gid, slug, pid, cast(sortorder as int) as sortorder, friendlyurl, img_url, thumbnail, alttext, photo_desc from flsgalleries_import
                     where gid=@gid and slug=@slug
@@ -133,36 +133,36 @@ ORDER BY img.post_date";
                                          and photourl=@photoUrl").Parameter("@origId", dr["pid"].ToString()).Parameter("@photoUrl", newImgUrl).GetTable().ToPhoto();
                             if (photo == null)
                             {
-                                var phto = new Photo();
-                                phto.website = 325957;
-                                phto.cms_name = dr["alttext"].ToString()==""?(gallery.display_name_headline +" - "+slug):dr["alttext"].ToString();
-                                phto.cms_description = dr["photo_desc"].ToString() + " - Gallery WPID:" + dr["gid"].ToString() + " Photo WPID: " + dr["pid"].ToString();
-                                phto.keywords = dr["alttext"].ToString() + ", " + dr["photo_desc"].ToString() + " - Gallery WPID:" + dr["gid"].ToString() + " Photo WPID: " + dr["pid"].ToString();
-                                phto.display_name_headline = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
-                                phto.sub_title = "";
-                                phto.meta_page_title = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
-                                phto.meta_description = dr["photo_desc"].ToString();
-                                phto.link_headline = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
-                                phto.teaser = dr["photo_desc"].ToString();
-                                phto.story = dr["photo_desc"].ToString();
-                                phto.orginal_image_url = "//www.magazine-site.example" + dr["img_url"].ToString();
-                                phto.hero_image_url = newImgUrl;
-                                phto.large_thumbnail_image_url = newThumbnail;
-                                phto.small_thumbnail_image_url = newThumbnail;
-                                phto.in_page_crop_url = newThumbnail;
-                                phto.is_active = 1;
-                                phto.startpublishdate = DateTime.Now.AddYears(-1);
-                                phto.endpublishdate = DateTime.Now.AddYears(55);
-                                phto.orig_id = dr["pid"].ToInt();
-                                newphotoid = database.Insert(phto);
+                                var newPhoto = new Photo();
+                                newPhoto.website = 325957;
+                                newPhoto.cms_name = dr["alttext"].ToString()==""?(gallery.display_name_headline +" - "+slug):dr["alttext"].ToString();
+                                newPhoto.cms_description = dr["photo_desc"].ToString() + " - Gallery WPID:" + dr["gid"].ToString() + " Photo WPID: " + dr["pid"].ToString();
+                                newPhoto.keywords = dr["alttext"].ToString() + ", " + dr["photo_desc"].ToString() + " - Gallery WPID:" + dr["gid"].ToString() + " Photo WPID: " + dr["pid"].ToString();
+                                newPhoto.display_name_headline = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
+                                newPhoto.sub_title = "";
+                                newPhoto.meta_page_title = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
+                                newPhoto.meta_description = dr["photo_desc"].ToString();
+                                newPhoto.link_headline = dr["alttext"].ToString() == "" ? (gallery.display_name_headline + " - " + slug) : dr["alttext"].ToString();
+                                newPhoto.teaser = dr["photo_desc"].ToString();
+                                newPhoto.story = dr["photo_desc"].ToString();
+                                newPhoto.orginal_image_url = "//www.magazine-site.example" + dr["img_url"].ToString();
+                                newPhoto.hero_image_url = newImgUrl;
+                                newPhoto.large_thumbnail_image_url = newThumbnail;
+                                newPhoto.small_thumbnail_image_url = newThumbnail;
+                                newPhoto.in_page_crop_url = newThumbnail;
+                                newPhoto.is_active = 1;
+                                newPhoto.startpublishdate = DateTime.Now.AddYears(-1);
+                                newPhoto.endpublishdate = DateTime.Now.AddYears(55);
+                                newPhoto.orig_id = dr["pid"].ToInt();
+                                newphotoid = database.Insert(newPhoto);
                                 if (newphotoid > 0)
                                 {
-                                    database.Relate(200, newphotoid, gallerid, 3);
+                                    database.Relate(Photo.Category, newphotoid, galleryId, (int)Photo.SubCategories.Image);
                                 }
                             }
                             else
                             {
-                                database.Relate(200, photo.id, gallerid, 3);
+                                database.Relate(Photo.Category, photo.id, galleryId, (int)Photo.SubCategories.Image);
                             }
                         }
 

@@ -68,8 +68,7 @@ namespace Elsavel
                 from stories 
                 where category=114
                     and intdata2=@WebsiteId";
-            DataTable stories = db.Query(sqlQuery).Parameter("@WebsiteId", WebsiteID).GetTable();
-            return stories;
+            return db.Query(sqlQuery).Parameter("@WebsiteId", WebsiteID).GetTable();
         }
 
 
