@@ -434,7 +434,7 @@ namespace Elsavel.Data
 		/// </summary>
 		public int Update(AdTagsDisplay AdTagsDisplay)
 		{
-			var result = this.Sproc("update_AdTagsDisplay")
+			return this.Sproc("update_AdTagsDisplay")
 				.Parameter("@id", AdTagsDisplay.id)
 				.Parameter("@website", AdTagsDisplay.website)
 				.Parameter("@cms_name", AdTagsDisplay.cms_name)
@@ -450,8 +450,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", AdTagsDisplay.startpublishdate)
 				.Parameter("@endpublishdate", AdTagsDisplay.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // AdTagsDisplay
@@ -486,7 +484,7 @@ namespace Elsavel.Data
 
 		public int Update(AdTagsVideo AdTagsVideo)
 		{
-			var result = this.Sproc("update_AdTagsVideo")
+			return this.Sproc("update_AdTagsVideo")
 				.Parameter("@id", AdTagsVideo.id)
 				.Parameter("@website", AdTagsVideo.website)
 				.Parameter("@cms_name", AdTagsVideo.cms_name)
@@ -499,8 +497,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", AdTagsVideo.startpublishdate)
 				.Parameter("@endpublishdate", AdTagsVideo.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // AdTagsVideo
@@ -535,7 +531,7 @@ namespace Elsavel.Data
 
 		public int Update(ArticleContentType articlecontenttype)
 		{
-			var result = this.Sproc("update_articlecontenttype")
+			return this.Sproc("update_articlecontenttype")
 				.Parameter("@id", articlecontenttype.id)
 				.Parameter("@website", articlecontenttype.website)
 				.Parameter("@cms_name", articlecontenttype.cms_name)
@@ -547,8 +543,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", articlecontenttype.startpublishdate)
 				.Parameter("@endpublishdate", articlecontenttype.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ArticleContentType
@@ -583,7 +577,7 @@ namespace Elsavel.Data
 
 		public int Update(ArticleMediaType articlemediatype)
 		{
-			var result = this.Sproc("update_articlemediatype")
+			return this.Sproc("update_articlemediatype")
 				.Parameter("@id", articlemediatype.id)
 				.Parameter("@website", articlemediatype.website)
 				.Parameter("@cms_name", articlemediatype.cms_name)
@@ -596,8 +590,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", articlemediatype.startpublishdate)
 				.Parameter("@endpublishdate", articlemediatype.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ArticleMediaType
@@ -662,7 +654,7 @@ namespace Elsavel.Data
 		{
 			// Sends the full field list, so every column the procedure writes is replaced with the
 			// object's current values.
-			var result = this.Sproc("update_Articles")
+			return this.Sproc("update_Articles")
 				.Parameter("@id", Articles.id)
 				.Parameter("@website", Articles.website)
 				.Parameter("@cms_name", Articles.cms_name)
@@ -699,8 +691,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Articles.startpublishdate)
 				.Parameter("@endpublishdate", Articles.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Articles
@@ -733,7 +723,7 @@ namespace Elsavel.Data
 
 		public int Update(ArticleSubContentType articlesubcontenttype)
 		{
-			var result = this.Sproc("update_articlesubcontenttype")
+			return this.Sproc("update_articlesubcontenttype")
 				.Parameter("@id", articlesubcontenttype.id)
 				.Parameter("@website", articlesubcontenttype.website)
 				.Parameter("@cms_name", articlesubcontenttype.cms_name)
@@ -745,8 +735,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", articlesubcontenttype.startpublishdate)
 				.Parameter("@endpublishdate", articlesubcontenttype.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ArticleSubContentType
@@ -779,7 +767,7 @@ namespace Elsavel.Data
 
 		public int Update(ArticleSubContentTypeTopic ArticleSubContentTypeTopic)
 		{
-			var result = this.Sproc("update_ArticleSubContentTypeTopic")
+			return this.Sproc("update_ArticleSubContentTypeTopic")
 				.Parameter("@id", ArticleSubContentTypeTopic.id)
 				.Parameter("@website", ArticleSubContentTypeTopic.website)
 				.Parameter("@cms_name", ArticleSubContentTypeTopic.cms_name)
@@ -791,8 +779,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ArticleSubContentTypeTopic.startpublishdate)
 				.Parameter("@endpublishdate", ArticleSubContentTypeTopic.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ArticleSubContentTypeTopic
@@ -826,7 +812,7 @@ namespace Elsavel.Data
 
 		public int Update(AutoTextLink AutoTextLink)
 		{
-			var result = this.Sproc("update_AutoTextLink")
+			return this.Sproc("update_AutoTextLink")
 				.Parameter("@id", AutoTextLink.id)
 				.Parameter("@website", AutoTextLink.website)
 				.Parameter("@cms_name", AutoTextLink.cms_name)
@@ -839,8 +825,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", AutoTextLink.startpublishdate)
 				.Parameter("@endpublishdate", AutoTextLink.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // AutoTextLink
@@ -887,7 +871,7 @@ namespace Elsavel.Data
 
 		public int Update(ContentPage ContentPage)
 		{
-			var result = this.Sproc("update_ContentPage")
+			return this.Sproc("update_ContentPage")
 				.Parameter("@id", ContentPage.id)
 				.Parameter("@website", ContentPage.website)
 				.Parameter("@cms_name", ContentPage.cms_name)
@@ -913,8 +897,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ContentPage.startpublishdate)
 				.Parameter("@endpublishdate", ContentPage.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ContentPage
@@ -948,7 +930,7 @@ namespace Elsavel.Data
 
 		public int Update(Country Country)
 		{
-			var result = this.Sproc("update_Country")
+			return this.Sproc("update_Country")
 				.Parameter("@id", Country.id)
 				.Parameter("@keywords", Country.keywords)
 				.Parameter("@cms_name", Country.cms_name)
@@ -960,8 +942,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Country.startpublishdate)
 				.Parameter("@endpublishdate", Country.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Country
@@ -1006,7 +986,7 @@ namespace Elsavel.Data
 
 		public int Update(Email Email)
 		{
-			var result = this.Sproc("update_Email")
+			return this.Sproc("update_Email")
 				.Parameter("@id", Email.id)
 				.Parameter("@website", Email.website)
 				.Parameter("@cms_name", Email.cms_name)
@@ -1030,8 +1010,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Email.startpublishdate)
 				.Parameter("@endpublishdate", Email.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Email
@@ -1075,7 +1053,7 @@ namespace Elsavel.Data
 
 		public int Update(Episode Episode)
 		{
-			var result = this.Sproc("update_Episode")
+			return this.Sproc("update_Episode")
 				.Parameter("@id", Episode.id)
 				.Parameter("@website", Episode.website)
 				.Parameter("@cms_name", Episode.cms_name)
@@ -1098,8 +1076,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Episode.startpublishdate)
 				.Parameter("@endpublishdate", Episode.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Episode
@@ -1150,7 +1126,7 @@ namespace Elsavel.Data
 
 		public int Update(Event Event)
 		{
-			var result = this.Sproc("update_Event")
+			return this.Sproc("update_Event")
 				.Parameter("@ID", Event.ID)
 				.Parameter("@website", Event.website)
 				.Parameter("@cms_name", Event.cms_name)
@@ -1179,8 +1155,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Event.startpublishdate)
 				.Parameter("@endpublishdate", Event.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Event
@@ -1224,7 +1198,7 @@ namespace Elsavel.Data
 
 		public int Update(Gallery Gallery)
 		{
-			var result = this.Sproc("update_Gallery")
+			return this.Sproc("update_Gallery")
 				.Parameter("@id", Gallery.id)
 				.Parameter("@website", Gallery.website)
 				.Parameter("@cms_name", Gallery.cms_name)
@@ -1246,8 +1220,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Gallery.startpublishdate)
 				.Parameter("@endpublishdate", Gallery.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Gallery
@@ -1287,7 +1259,7 @@ namespace Elsavel.Data
 
 		public int Update(Genre Genre)
 		{
-			var result = this.Sproc("update_Genre")
+			return this.Sproc("update_Genre")
 				.Parameter("@id", Genre.id)
 				.Parameter("@website", Genre.website)
 				.Parameter("@cms_name", Genre.cms_name)
@@ -1306,8 +1278,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Genre.startpublishdate)
 				.Parameter("@endpublishdate", Genre.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Genre
@@ -1353,7 +1323,7 @@ namespace Elsavel.Data
 
 		public int Update(ListingPage ListingPage)
 		{
-			var result = this.Sproc("update_ListingPage")
+			return this.Sproc("update_ListingPage")
 				.Parameter("@id", ListingPage.id)
 				.Parameter("@website", ListingPage.website)
 				.Parameter("@cms_name", ListingPage.cms_name)
@@ -1378,8 +1348,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ListingPage.startpublishdate)
 				.Parameter("@endpublishdate", ListingPage.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ListingPage
@@ -1431,7 +1399,7 @@ namespace Elsavel.Data
 
 		public int Update(LiveStream LiveStream)
 		{
-			var result = this.Sproc("update_LiveStream")
+			return this.Sproc("update_LiveStream")
 				.Parameter("@ID", LiveStream.ID)
 				.Parameter("@Filename", LiveStream.Filename)
 				.Parameter("@Keywords", LiveStream.Keywords)
@@ -1462,8 +1430,6 @@ namespace Elsavel.Data
 				.Parameter("@StartPublishDate", LiveStream.StartPublishDate)
 				.Parameter("@EndPublishDate", LiveStream.EndPublishDate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // LiveStream
@@ -1512,7 +1478,7 @@ namespace Elsavel.Data
 
 		public int Update(MagazineHomePage MagazineHomePage)
 		{
-			var result = this.Sproc("update_MagazineHomePage")
+			return this.Sproc("update_MagazineHomePage")
 				.Parameter("@id", MagazineHomePage.id)
 				.Parameter("@website", MagazineHomePage.website)
 				.Parameter("@cms_name", MagazineHomePage.cms_name)
@@ -1540,8 +1506,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", MagazineHomePage.startpublishdate)
 				.Parameter("@endpublishdate", MagazineHomePage.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // MagazineHomePage
@@ -1620,7 +1584,7 @@ namespace Elsavel.Data
 
 		public int Update(MagazineIssue MagazineIssue)
 		{
-			var result = this.Sproc("update_MagazineIssue")
+			return this.Sproc("update_MagazineIssue")
 				.Parameter("@id", MagazineIssue.id)
 				.Parameter("@website", MagazineIssue.website)
 				.Parameter("@cms_name", MagazineIssue.cms_name)
@@ -1676,8 +1640,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", MagazineIssue.startpublishdate)
 				.Parameter("@endpublishdate", MagazineIssue.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // MagazineIssue
@@ -1711,7 +1673,7 @@ namespace Elsavel.Data
 
 		public int Update(Menu Menu)
 		{
-			var result = this.Sproc("update_Menu")
+			return this.Sproc("update_Menu")
 				.Parameter("@id", Menu.id)
 				.Parameter("@website", Menu.website)
 				.Parameter("@cms_name", Menu.cms_name)
@@ -1724,8 +1686,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Menu.startpublishdate)
 				.Parameter("@endpublishdate", Menu.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Menu
@@ -1762,7 +1722,7 @@ namespace Elsavel.Data
 
 		public int Update(MenuItems MenuItems)
 		{
-			var result = this.Sproc("update_MenuItems")
+			return this.Sproc("update_MenuItems")
 				.Parameter("@id", MenuItems.id)
 				.Parameter("@website", MenuItems.website)
 				.Parameter("@cms_name", MenuItems.cms_name)
@@ -1778,8 +1738,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", MenuItems.startpublishdate)
 				.Parameter("@endpublishdate", MenuItems.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // MenuItems
@@ -1822,7 +1780,7 @@ namespace Elsavel.Data
 
 		public int Update(ZALTEREX_Angler_Statistics ZALTEREX_Angler_Statistics)
 		{
-			var result = this.Sproc("update_ZALTEREX_Angler_Statistics")
+			return this.Sproc("update_ZALTEREX_Angler_Statistics")
 				.Parameter("@id", ZALTEREX_Angler_Statistics.id)
 				.Parameter("@website", ZALTEREX_Angler_Statistics.website)
 				.Parameter("@cms_name", ZALTEREX_Angler_Statistics.cms_name)
@@ -1844,8 +1802,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ZALTEREX_Angler_Statistics.startpublishdate)
 				.Parameter("@endpublishdate", ZALTEREX_Angler_Statistics.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ZALTEREX_Angler_Statistics
@@ -1907,7 +1863,7 @@ namespace Elsavel.Data
 		{
 			// Does not send @category, @createdate or @modifydate, so those values set at insert
 			// are not written again here.
-			var result = this.Sproc("update_ZALTEREX_Event")
+			return this.Sproc("update_ZALTEREX_Event")
 				.Parameter("@id", ZALTEREX_Event.id)
 				.Parameter("@website", ZALTEREX_Event.website)
 				.Parameter("@cms_name", ZALTEREX_Event.cms_name)
@@ -1939,8 +1895,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ZALTEREX_Event.startpublishdate)
 				.Parameter("@endpublishdate", ZALTEREX_Event.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ZALTEREX_Event
@@ -1983,7 +1937,7 @@ namespace Elsavel.Data
 
 		public int Update(ZALTEREX_Lake ZALTEREX_Lake)
 		{
-			var result = this.Sproc("update_ZALTEREX_Lake")
+			return this.Sproc("update_ZALTEREX_Lake")
 				.Parameter("@id", ZALTEREX_Lake.id)
 				.Parameter("@website", ZALTEREX_Lake.website)
 				.Parameter("@cms_name", ZALTEREX_Lake.cms_name)
@@ -2005,8 +1959,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ZALTEREX_Lake.startpublishdate)
 				.Parameter("@endpublishdate", ZALTEREX_Lake.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ZALTEREX_Lake
@@ -2051,7 +2003,7 @@ namespace Elsavel.Data
 
 		public int Update(NetworkHomePage NetworkHomePage)
 		{
-			var result = this.Sproc("update_NetworkHomePage")
+			return this.Sproc("update_NetworkHomePage")
 				.Parameter("@id", NetworkHomePage.id)
 				.Parameter("@website", NetworkHomePage.website)
 				.Parameter("@cms_name", NetworkHomePage.cms_name)
@@ -2075,8 +2027,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", NetworkHomePage.startpublishdate)
 				.Parameter("@endpublishdate", NetworkHomePage.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // NetworkHomePage
@@ -2123,7 +2073,7 @@ namespace Elsavel.Data
 
 		public int Update(Newsletter Newsletter)
 		{
-			var result = this.Sproc("update_Newsletter")
+			return this.Sproc("update_Newsletter")
 				.Parameter("@id", Newsletter.id)
 				.Parameter("@website", Newsletter.website)
 				.Parameter("@cms_name", Newsletter.cms_name)
@@ -2148,8 +2098,6 @@ namespace Elsavel.Data
 				.Parameter("@endpublishdate", Newsletter.endpublishdate)
 				.Parameter("@Archived", Newsletter.Archived)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Newsletter
@@ -2189,7 +2137,7 @@ namespace Elsavel.Data
 
 		public int Update(NewsletterItems NewsletterItems)
 		{
-			var result = this.Sproc("update_NewsletterItems")
+			return this.Sproc("update_NewsletterItems")
 				.Parameter("@id", NewsletterItems.id)
 				.Parameter("@website", NewsletterItems.website)
 				.Parameter("@cms_name", NewsletterItems.cms_name)
@@ -2207,8 +2155,6 @@ namespace Elsavel.Data
 				.Parameter("@endpublishdate", NewsletterItems.endpublishdate)
 				.Parameter("@Archived", NewsletterItems.Archived)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // NewsletterItems
@@ -2241,7 +2187,7 @@ namespace Elsavel.Data
 
 		public int Update(Parent_Region Parent_Region)
 		{
-			var result = this.Sproc("update_Parent_Region")
+			return this.Sproc("update_Parent_Region")
 				.Parameter("@id", Parent_Region.id)
 				.Parameter("@website", Parent_Region.website)
 				.Parameter("@cms_name", Parent_Region.cms_name)
@@ -2253,8 +2199,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Parent_Region.startpublishdate)
 				.Parameter("@endpublishdate", Parent_Region.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Parent_Region
@@ -2300,7 +2244,7 @@ namespace Elsavel.Data
 
 		public int Update(Personality_Host Personality_Host)
 		{
-			var result = this.Sproc("update_Personality_Host")
+			return this.Sproc("update_Personality_Host")
 				.Parameter("@id", Personality_Host.id)
 				.Parameter("@website", Personality_Host.website)
 				.Parameter("@cms_name", Personality_Host.cms_name)
@@ -2325,8 +2269,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Personality_Host.startpublishdate)
 				.Parameter("@endpublishdate", Personality_Host.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Personality_Host
@@ -2393,7 +2335,7 @@ namespace Elsavel.Data
 
 		public int Update(Photo Photo)
 		{
-			var result = this.Sproc("update_Photo")
+			return this.Sproc("update_Photo")
 				.Parameter("@id", Photo.id)
 				.Parameter("@website", Photo.website)
 				.Parameter("@cms_name", Photo.cms_name)
@@ -2437,8 +2379,6 @@ namespace Elsavel.Data
 				.Parameter("@endpublishdate", Photo.endpublishdate)
 				.Parameter("@created_by", Photo.created_by)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Photo
@@ -2481,7 +2421,7 @@ namespace Elsavel.Data
 
 		public int Update(PodCast PodCast)
 		{
-			var result = this.Sproc("update_PodCast")
+			return this.Sproc("update_PodCast")
 				.Parameter("@id", PodCast.id)
 				.Parameter("@website", PodCast.website)
 				.Parameter("@cms_name", PodCast.cms_name)
@@ -2503,8 +2443,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", PodCast.startpublishdate)
 				.Parameter("@endpublishdate", PodCast.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // PodCast
@@ -2550,7 +2488,7 @@ namespace Elsavel.Data
 
 		public int Update(PortalHomePage PortalHomePage)
 		{
-			var result = this.Sproc("update_PortalHomePage")
+			return this.Sproc("update_PortalHomePage")
 				.Parameter("@id", PortalHomePage.id)
 				.Parameter("@website", PortalHomePage.website)
 				.Parameter("@cms_name", PortalHomePage.cms_name)
@@ -2575,8 +2513,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", PortalHomePage.startpublishdate)
 				.Parameter("@endpublishdate", PortalHomePage.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // PortalHomePage
@@ -2619,7 +2555,7 @@ namespace Elsavel.Data
 
 		public int Update(PressRelease PressRelease)
 		{
-			var result = this.Sproc("update_PressRelease")
+			return this.Sproc("update_PressRelease")
 				.Parameter("@id", PressRelease.id)
 				.Parameter("@website", PressRelease.website)
 				.Parameter("@cms_name", PressRelease.cms_name)
@@ -2641,8 +2577,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", PressRelease.startpublishdate)
 				.Parameter("@endpublishdate", PressRelease.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // PressRelease
@@ -2677,7 +2611,7 @@ namespace Elsavel.Data
 
 		public int Update(Product Product)
 		{
-			var result = this.Sproc("update_Product")
+			return this.Sproc("update_Product")
 				.Parameter("@id", Product.id)
 				.Parameter("@cms_name", Product.cms_name)
 				.Parameter("@cms_description", Product.cms_description)
@@ -2690,8 +2624,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Product.startpublishdate)
 				.Parameter("@endpublishdate", Product.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Product
@@ -2740,7 +2672,7 @@ namespace Elsavel.Data
 
 		public int Update(ProgramBlock ProgramBlock)
 		{
-			var result = this.Sproc("update_ProgramBlock")
+			return this.Sproc("update_ProgramBlock")
 				.Parameter("@ID", ProgramBlock.ID)
 				.Parameter("@website", ProgramBlock.website)
 				.Parameter("@Filename", ProgramBlock.Filename)
@@ -2765,8 +2697,6 @@ namespace Elsavel.Data
 				.Parameter("@StartPublishDate", ProgramBlock.StartPublishDate)
 				.Parameter("@EndPublishDate", ProgramBlock.EndPublishDate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ProgramBlock
@@ -2802,7 +2732,7 @@ namespace Elsavel.Data
 
 		public int Update(ProgrammingInfo ProgrammingInfo)
 		{
-			var result = this.Sproc("update_ProgrammingInfo")
+			return this.Sproc("update_ProgrammingInfo")
 				.Parameter("@id", ProgrammingInfo.id)
 				.Parameter("@website", ProgrammingInfo.website)
 				.Parameter("@cms_name", ProgrammingInfo.cms_name)
@@ -2817,8 +2747,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", ProgrammingInfo.startpublishdate)
 				.Parameter("@endpublishdate", ProgrammingInfo.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // ProgrammingInfo
@@ -2867,7 +2795,7 @@ namespace Elsavel.Data
 
 		public int Update(Promo Promo)
 		{
-			var result = this.Sproc("update_Promo")
+			return this.Sproc("update_Promo")
 				.Parameter("@id", Promo.id)
 				.Parameter("@website", Promo.website)
 				.Parameter("@cms_name", Promo.cms_name)
@@ -2895,8 +2823,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Promo.startpublishdate)
 				.Parameter("@endpublishdate", Promo.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Promo
@@ -2929,7 +2855,7 @@ namespace Elsavel.Data
 
 		public int Update(Region Region)
 		{
-			var result = this.Sproc("update_Region")
+			return this.Sproc("update_Region")
 				.Parameter("@id", Region.id)
 				.Parameter("@website", Region.website)
 				.Parameter("@cms_name", Region.cms_name)
@@ -2941,8 +2867,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Region.startpublishdate)
 				.Parameter("@endpublishdate", Region.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Region
@@ -2995,7 +2919,7 @@ namespace Elsavel.Data
 
 		public int Update(Show Show)
 		{
-			var result = this.Sproc("update_Show")
+			return this.Sproc("update_Show")
 				.Parameter("@ID", Show.ID)
 				.Parameter("@website", Show.website)
 				.Parameter("@Filename", Show.Filename)
@@ -3027,8 +2951,6 @@ namespace Elsavel.Data
 				.Parameter("@StartPublishDate", Show.StartPublishDate)
 				.Parameter("@EndPublishDate", Show.EndPublishDate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Show
@@ -3073,7 +2995,7 @@ namespace Elsavel.Data
 
 		public int Update(Sponsor Sponsor)
 		{
-			var result = this.Sproc("update_Sponsor")
+			return this.Sproc("update_Sponsor")
 				.Parameter("@ID", Sponsor.ID)
 				.Parameter("@Website", Sponsor.Website)
 				.Parameter("@Filename", Sponsor.Filename)
@@ -3096,8 +3018,6 @@ namespace Elsavel.Data
 				.Parameter("@StartPublishDate", Sponsor.StartPublishDate)
 				.Parameter("@EndPublishDate", Sponsor.EndPublishDate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Sponsor
@@ -3131,7 +3051,7 @@ namespace Elsavel.Data
 
 		public int Update(StateProvince StateProvince)
 		{
-			var result = this.Sproc("update_StateProvince")
+			return this.Sproc("update_StateProvince")
 				.Parameter("@id", StateProvince.id)
 				.Parameter("@website", StateProvince.website)
 				.Parameter("@cms_name", StateProvince.cms_name)
@@ -3144,8 +3064,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", StateProvince.startpublishdate)
 				.Parameter("@endpublishdate", StateProvince.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // StateProvince
@@ -3184,7 +3102,7 @@ namespace Elsavel.Data
 
 		public int Update(SubGenre SubGenre)
 		{
-			var result = this.Sproc("update_SubGenre")
+			return this.Sproc("update_SubGenre")
 				.Parameter("@id", SubGenre.id)
 				.Parameter("@website", SubGenre.website)
 				.Parameter("@cms_name", SubGenre.cms_name)
@@ -3202,8 +3120,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", SubGenre.startpublishdate)
 				.Parameter("@endpublishdate", SubGenre.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // SubGenre
@@ -3242,7 +3158,7 @@ namespace Elsavel.Data
 
 		public int Update(SubGenreTopic SubGenreTopic)
 		{
-			var result = this.Sproc("update_SubGenreTopic")
+			return this.Sproc("update_SubGenreTopic")
 				.Parameter("@id", SubGenreTopic.id)
 				.Parameter("@website", SubGenreTopic.website)
 				.Parameter("@cms_name", SubGenreTopic.cms_name)
@@ -3260,8 +3176,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", SubGenreTopic.startpublishdate)
 				.Parameter("@endpublishdate", SubGenreTopic.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // SubGenreTopic
@@ -3294,7 +3208,7 @@ namespace Elsavel.Data
 
 		public int Update(Vendor Vendor)
 		{
-			var result = this.Sproc("update_Vendor")
+			return this.Sproc("update_Vendor")
 				.Parameter("@id", Vendor.id)
 				.Parameter("@website", Vendor.website)
 				.Parameter("@cms_name", Vendor.cms_name)
@@ -3306,8 +3220,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Vendor.startpublishdate)
 				.Parameter("@endpublishdate", Vendor.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Vendor
@@ -3340,7 +3252,7 @@ namespace Elsavel.Data
 
 		public int Update(VideoCategory VideoCategory)
 		{
-			var result = this.Sproc("update_VideoCategory")
+			return this.Sproc("update_VideoCategory")
 				.Parameter("@id", VideoCategory.id)
 				.Parameter("@website", VideoCategory.website)
 				.Parameter("@cms_name", VideoCategory.cms_name)
@@ -3352,8 +3264,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", VideoCategory.startpublishdate)
 				.Parameter("@endpublishdate", VideoCategory.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // VideoCategory
@@ -3431,7 +3341,7 @@ namespace Elsavel.Data
 		{
 			// Every transcode field is sent too. An object loaded before a transcode changed would
 			// write its older values back.
-			var result = this.Sproc("update_Video")
+			return this.Sproc("update_Video")
 				.Parameter("@id", Video.id)
 				.Parameter("@website", Video.website)
 				.Parameter("@cms_name", Video.cms_name)
@@ -3483,8 +3393,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Video.startpublishdate)
 				.Parameter("@endpublishdate", Video.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Video
@@ -3540,7 +3448,7 @@ namespace Elsavel.Data
 
 		public int Update(VideoPlayer VideoPlayer)
 		{
-			var result = this.Sproc("update_VideoPlayer")
+			return this.Sproc("update_VideoPlayer")
 				.Parameter("@id", VideoPlayer.id)
 				.Parameter("@website", VideoPlayer.website)
 				.Parameter("@cms_name", VideoPlayer.cms_name)
@@ -3575,8 +3483,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", VideoPlayer.startpublishdate)
 				.Parameter("@endpublishdate", VideoPlayer.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // VideoPlayer
@@ -3641,7 +3547,7 @@ namespace Elsavel.Data
 		{
 			// Sends api_token, settings_key and k2_key on every update, so an object saved with
 			// these empty replaces the stored values.
-			var result = this.Sproc("update_Website")
+			return this.Sproc("update_Website")
 				.Parameter("@id", Website.id)
 				.Parameter("@cms_name", Website.cms_name)
 				.Parameter("@cms_description", Website.cms_description)
@@ -3681,8 +3587,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Website.startpublishdate)
 				.Parameter("@endpublishdate", Website.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Website
@@ -3719,7 +3623,7 @@ namespace Elsavel.Data
 
 		public int Update(Wiki Wiki)
 		{
-			var result = this.Sproc("update_Wiki")
+			return this.Sproc("update_Wiki")
 				.Parameter("@id", Wiki.id)
 				.Parameter("@website", Wiki.website)
 				.Parameter("@cms_name", Wiki.cms_name)
@@ -3735,8 +3639,6 @@ namespace Elsavel.Data
 				.Parameter("@startpublishdate", Wiki.startpublishdate)
 				.Parameter("@endpublishdate", Wiki.endpublishdate)
 				.Execute();
-
-			return result;
 		}
 
 		#endregion // Wiki

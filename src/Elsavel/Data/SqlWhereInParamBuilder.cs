@@ -10,8 +10,7 @@ namespace Elsavel.Data {
 		public static string BuildWhereInClause<T>(string partialClause, string paramPrefix, IEnumerable<T> parameters) {
 			String[] paramArray = parameters.Select((paramText, paramNumber) => "@" + paramPrefix + paramNumber).ToArray();
 			String inClause = string.Join(",", paramArray);
-			string retClause = string.Format(partialClause.Trim(), inClause);
-			return retClause;
+			return string.Format(partialClause.Trim(), inClause);
 		}
 
 		public static void AddParamsToCommand<T>(this SqlCommand cmd, string paramPrefix, IEnumerable<T> parameters) {

@@ -117,7 +117,6 @@ namespace Elsavel.Data
             int websiteID = ConfigurationManager.AppSettings["WebsiteId"].ToInt();
             // The cache key is per site, e.g. site 5 uses "api/website/full/5".
             string key = string.Format("api/website/full/{0}", websiteID);
-            string magkey = key + "/home";
             w = (Website)cache.Get(key);
 
             // A cached record named "FAILED" counts as a cache miss, so the site is fetched again.
