@@ -27,8 +27,7 @@ namespace SyroVia.Admin
 
             if (itemId > 0)
             {
-                int nodeId = itemId;
-                Copier copier = new Copier(global::System.Configuration.ConfigurationManager.AppSettings["ConnectionString"], ConnectionString.Production, string.Format("SELECT * FROM Stories WHERE Id = {0}", nodeId), "Stories");
+                Copier copier = new Copier(global::System.Configuration.ConfigurationManager.AppSettings["ConnectionString"], ConnectionString.Production, string.Format("SELECT * FROM Stories WHERE Id = {0}", itemId), "Stories");
                 copier.Copy();
             }
         }

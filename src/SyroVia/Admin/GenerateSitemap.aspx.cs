@@ -236,8 +236,7 @@ namespace SyroVia.Admin
             String websiteurl = websiteURLSelect.SelectedItem.Value;
             // The domain fills both the sitemap host and the file name, so the file must be
             // published at /magazine/sitemap/ on that host under the name sitemap_<url>.xml.
-            String google = "<a href='https://www.google.com/ping?sitemap=https://{0}/magazine/sitemap/sitemap_{0}.xml' target='_blank' style='text-decoration:underline' > >> Cick to Ping Google to index new sitemap for {0}</a>".Plug(websiteurl);
-            googleurl = google;
+            googleurl = "<a href='https://www.google.com/ping?sitemap=https://{0}/magazine/sitemap/sitemap_{0}.xml' target='_blank' style='text-decoration:underline' > >> Cick to Ping Google to index new sitemap for {0}</a>".Plug(websiteurl);
         }
 
         

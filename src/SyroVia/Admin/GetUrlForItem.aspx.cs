@@ -27,8 +27,7 @@ namespace SyroVia.Admin
 
 
                 JavaScriptSerializer ser = new JavaScriptSerializer();
-                string jsonHeroesList = ser.Serialize(items);
-                Response.Write(jsonHeroesList);
+                Response.Write(ser.Serialize(items));
             }
         }
 
@@ -56,11 +55,10 @@ namespace SyroVia.Admin
             ";
 
 
-            List<CompassItem> result = db.Query(sql)
+            return db.Query(sql)
                                     .Parameter("@id", id)
                                     .GetTable()
                                     .ToCompassItems();
-            return result;
         }
     }
 

@@ -34,7 +34,7 @@ namespace SyroVia.Admin
                 int galleryId = items[0].gallery_id;
 
                 var db = new Database(System.Configuration.ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
-                var photoPackMedia = db.GetRelatedTableActive(Photo.Category, galleryId,3).ToRelatedContents();
+                var photoPackMedia = db.GetRelatedTableActive(Photo.Category, galleryId,(int)Photo.SubCategories.Image).ToRelatedContents();
              
                 foreach (RelatedContent _r in photoPackMedia)
                 {

@@ -482,7 +482,7 @@ namespace SyroVia.Admin
 
                                     if (compassUserId > 0) { var res = _HELPER.Insert_Compass_History(_photo_PK, compassUserId, "update"); }
 
-                                    DB.Relate(200, _photo.id, _gallery.id, 3);
+                                    DB.Relate(Photo.Category, _photo.id, _gallery.id, (int)Photo.SubCategories.Image);
 
                                     _isSuccessful = true;
 

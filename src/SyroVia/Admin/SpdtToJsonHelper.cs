@@ -20,7 +20,7 @@ namespace SyroVia.Admin
             };
         }
 
-        public static CompassItem ToGroupSetting(this DataTable table)
+        public static CompassItem ToCompassItem(this DataTable table)
         {
             if (table.Rows.Count == 0)
                 return null;

@@ -21,8 +21,7 @@ namespace SyroVia.Admin
         {
             try
             {
-                int rtn = handler.Identified(guid, title, fileName, fileSize, width, height, videoCodec, audioCodec, videoBitrate, audioBitrate, containerFormat, duration, thumbnailUrl, downloadUrl, hlsUrl, hdsUrl, "Identified");
-                return rtn;
+                return handler.Identified(guid, title, fileName, fileSize, width, height, videoCodec, audioCodec, videoBitrate, audioBitrate, containerFormat, duration, thumbnailUrl, downloadUrl, hlsUrl, hdsUrl, "Identified");
             }
             catch (Exception ex)
             {
@@ -36,8 +35,7 @@ namespace SyroVia.Admin
         {
             try
             {
-                string rtn = handler.Transcoded(guid);
-                return rtn;
+                return handler.Transcoded(guid);
             }
             catch (Exception ex)
             {
@@ -51,8 +49,7 @@ namespace SyroVia.Admin
         {
             try
             {
-                string rtn = handler.Errored(guid, fileName, message);
-                return rtn;
+                return handler.Errored(guid, fileName, message);
             }
             catch (Exception ex)
             {

@@ -56,7 +56,7 @@ namespace SyroVia.Admin
                     photo.created_by = userid;
 
                     int photoId = db.Insert(photo);
-                    db.Relate(200, photoId, articleRecord.id, 2);
+                    db.Relate(Photo.Category, photoId, articleRecord.id, Photo.ObjectSubType.Article);
 
                     herophoto.Text = string.Concat(photo.link_headline, "(", photoId, ")");
                     message.Text = "Hero Photo was created from the video and related to the article";

@@ -53,7 +53,7 @@ namespace SyroVia._Generator
  and s.owner='imported - jdoe - 12/4/2018 - oc' and s.story like '%video_iframe.aspx?vid=%' and s.intdata2=181647
  order by s.id";
 
-            // This result is replaced at line 174 before it is ever read.
+            // This result is replaced in the try block below before it is ever read.
             DataTable q = contentDatabase.Query(queryoc).GetTable();
 
             try
@@ -94,7 +94,7 @@ namespace SyroVia._Generator
                                 // Plug fills the numbered placeholders in order. This links
                                 // article row["id"] to the new photo with content type 200, sub
                                 // type 2 and sequence 1.
-                                s = @"insert into [RelatedContent] select {0} as contenttype, {1} as subcontenttype, {2} as contentid, {3} as relatedid, {4} as sequence, getdate() as datetime".Plug(200, 2, row["id"].ToInt(), photoID, 1);
+                                s = @"insert into [RelatedContent] select {0} as contenttype, {1} as subcontenttype, {2} as contentid, {3} as relatedid, {4} as sequence, getdate() as datetime".Plug(Photo.Category, Photo.ObjectSubType.Article, row["id"].ToInt(), photoID, 1);
                                 var u = Database.Execute(s);
                             }
                         }

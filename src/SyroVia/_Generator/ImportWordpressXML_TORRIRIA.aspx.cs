@@ -137,7 +137,7 @@ WHEN[Byline] = 'admin' then ''
  order by s.id";
 
                 
-                string sql29 = "";
+                string photoSql = "";
                 System.Data.DataTable articlestoRelate = mycon.Query(query).GetTable();
                 if (articlestoRelate.Rows.Count > 0)
                 {
@@ -365,11 +365,11 @@ WHEN[Byline] = 'admin' then ''
                     
                 }
                 //photos
-                sql29 = "select * from stories where owner = 'imported - jsmith - 12/4/2018 - torriria'";
+                photoSql = "select * from stories where owner = 'imported - jsmith - 12/4/2018 - torriria'";
                 // Photo pass. It selects every row with the import owner, including photo rows
                 // inserted by insertphoto2 on earlier loads, since that method writes the same
                 // owner value.
-                articlestoRelate = mycon.Query(sql29).GetTable();
+                articlestoRelate = mycon.Query(photoSql).GetTable();
                 if (articlestoRelate.Rows.Count > 0)
                 {
                     foreach (System.Data.DataRow story in articlestoRelate.Rows)
@@ -400,7 +400,7 @@ WHEN[Byline] = 'admin' then ''
                                 // The RelatedContent row links the article as contentid to the new
                                 // photo as relatedid, with content type 200, sub type 2 and
                                 // sequence 1.
-                                sql = "insert into [RelatedContent] select {0} as contenttype, {1} as subcontenttype, {2} as contentid, {3} as relatedid, {4} as sequence, getdate() as datetime".Plug(200, 2, story["id"].ToInt(0), photoid, 1);
+                                sql = "insert into [RelatedContent] select {0} as contenttype, {1} as subcontenttype, {2} as contentid, {3} as relatedid, {4} as sequence, getdate() as datetime".Plug(Photo.Category, Photo.ObjectSubType.Article, story["id"].ToInt(0), photoid, 1);
                                 var results = db.Execute(sql);
 
                             }
@@ -549,7 +549,7 @@ select
                 oConnection.Open();
                 // An INSERT ... SELECT returns no result set, so the new id is read back with a
                 // separate query.
-                var linkID = oCommand.ExecuteScalar();
+                oCommand.ExecuteScalar();
                 if (oConnection.State == ConnectionState.Open) oConnection.Close();
             }
             using (SqlConnection oConnection = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
@@ -557,8 +557,7 @@ select
             {
                 AddParameters(oCommand, "TORRIRIA - " + row["photoname"].ToString().Replace("'", "\""));
                 oConnection.Open();
-                var linkID = oCommand.ExecuteScalar().ToInt(0);
-                id = linkID;
+                id = oCommand.ExecuteScalar().ToInt(0);
                 if (oConnection.State == ConnectionState.Open) oConnection.Close();
             }
             return id;
@@ -716,8 +715,7 @@ and o.category=302";
                 oConnection.Open();
                 // ToInt(0) turns a missing result into 0, so "not found" and id 0 are treated the
                 // same.
-                var linkID = oCommand.ExecuteScalar().ToInt(0);
-                id = linkID;
+                id = oCommand.ExecuteScalar().ToInt(0);
                 if (oConnection.State == ConnectionState.Open) oConnection.Close();
             }
             if (id == 0)
@@ -730,7 +728,7 @@ and o.category=302";
                     // yields 0.
                     AddParameters(oCommand, values);
                     oConnection.Open();
-                    var linkID = oCommand.ExecuteScalar();
+                    oCommand.ExecuteScalar();
                     if (oConnection.State == ConnectionState.Open) oConnection.Close();
                 }
                 using (SqlConnection oConnection = new SqlConnection(ConfigurationManager.AppSettings["ConnectionString"]))
@@ -738,8 +736,7 @@ and o.category=302";
                 {
                     AddParameters(oCommand, "TORRIRIA - " + row["linkline"].ToString().Replace("'", "\""), oldrow["id"], row["intdata2"]);
                     oConnection.Open();
-                    var linkID = oCommand.ExecuteScalar().ToInt(0);
-                    id = linkID;
+                    id = oCommand.ExecuteScalar().ToInt(0);
                     if (oConnection.State == ConnectionState.Open) oConnection.Close();
                 }
 

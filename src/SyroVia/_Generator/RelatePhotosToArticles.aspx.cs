@@ -47,9 +47,9 @@ namespace SyroVia._Generator
                     if (websiteid == WebsiteID)
                     {
                         Database.Sproc("relate").Parameter("@RelatedId", photo_id)
-                           .Parameter("@RelatedCategory", 200)
+                           .Parameter("@RelatedCategory", Photo.Category)
                            .Parameter("@ContentId", i.article_id)
-                           .Parameter("@SubcontentType", 2).Execute();
+                           .Parameter("@SubcontentType", Photo.ObjectSubType.Article).Execute();
                     }
                 }
                 else
@@ -68,9 +68,9 @@ namespace SyroVia._Generator
                             if (websiteid == WebsiteID)
                             {
                                 Database.Sproc("relate").Parameter("@RelatedId", photo_id)
-                               .Parameter("@RelatedCategory", 200)
+                               .Parameter("@RelatedCategory", Photo.Category)
                                .Parameter("@ContentId", i.article_id)
-                               .Parameter("@SubcontentType", 2).Execute();
+                               .Parameter("@SubcontentType", Photo.ObjectSubType.Article).Execute();
                                 Response.Write("<br>Article: " + i.article_id + " photo: " + photo_id);
 
                             }
@@ -82,18 +82,18 @@ namespace SyroVia._Generator
                         // the other branches, and before the remaining candidates so it is related
                         // first.
                         Database.Sproc("relate").Parameter("@RelatedId", photoId)
-                               .Parameter("@RelatedCategory", 200)
+                               .Parameter("@RelatedCategory", Photo.Category)
                                .Parameter("@ContentId", i.article_id)
-                               .Parameter("@SubcontentType", 2).Execute();
+                               .Parameter("@SubcontentType", Photo.ObjectSubType.Article).Execute();
                         foreach (DataRow photos in dtStoryArticlePhotos.Rows)
                         {
                             int photo_id = photos["photo_id"].ToInt();
                             if (photo_id != photoId && photos["intData2"].ToInt() == WebsiteID)
                             {
                                 Database.Sproc("relate").Parameter("@RelatedId", photo_id)
-                                 .Parameter("@RelatedCategory", 200)
+                                 .Parameter("@RelatedCategory", Photo.Category)
                                  .Parameter("@ContentId", i.article_id)
-                                 .Parameter("@SubcontentType", 2).Execute();
+                                 .Parameter("@SubcontentType", Photo.ObjectSubType.Article).Execute();
                             }
                         }
                     }

@@ -147,8 +147,7 @@ namespace SyroVia.Admin.PhotoPack
 
             using (var webResponse = webRequest.GetResponse())
             {
-                string fileSize = webResponse.Headers.Get("Content-Length");
-                return fileSize;
+                return webResponse.Headers.Get("Content-Length");
             }
         }
 
@@ -242,8 +241,7 @@ namespace SyroVia.Admin.PhotoPack
             ";
 
             var database = new Database(System.Configuration.ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
-            var imageFiles = database.Query(sql).GetTable().ToImageFiles();
-            return imageFiles;
+            return database.Query(sql).GetTable().ToImageFiles();
         }
     }
     public class ImageSizeInfo
@@ -263,7 +261,7 @@ namespace SyroVia.Admin.PhotoPack
     {
         public static ImageFile ToImageFile(this DataRow row)
         {
-            var imagefile = new ImageFile
+            return new ImageFile
             {
 
                 story_id = row["story_id"].ToInt(),
@@ -274,11 +272,8 @@ namespace SyroVia.Admin.PhotoPack
                 image_url = row["image_url"].ToStringOrNull(),
                 file_server_path = row["file_server_path"].ToStringOrNull()
             };
-
-
-            return imagefile;
         }
-        public static ImageFile ToGroupSetting(this DataTable table)
+        public static ImageFile ToImageFile(this DataTable table)
         {
             if (table.Rows.Count == 0)
                 return null;

@@ -117,7 +117,7 @@ namespace SyroVia.Admin.PhotoPack
                             database.Update(photodata);
 
                             //relate Photo to photopack
-                            database.Relate(200, photodata.id, photopack.id, 3);
+                            database.Relate(Photo.Category, photodata.id, photopack.id, (int)Photo.SubCategories.Image);
                         }
                         else
                             success = false;
@@ -128,21 +128,18 @@ namespace SyroVia.Admin.PhotoPack
 
         public string getImageName(string image_orginal_name, string type)
         {
-            var nimeaname = image_orginal_name + "_" + type;
-            return nimeaname;
+            return image_orginal_name + "_" + type;
         }
 
         public string getUploadImagePath(string upload_image_name, string photopack_cdn_base_url, string gallery_folder_name)
         {
-            var path = photopack_cdn_base_url + gallery_folder_name + upload_image_name;
-            return path;
+            return photopack_cdn_base_url + gallery_folder_name + upload_image_name;
         }
 
 
         public string getViewImagePath(string upload_image_name, string photopack_fully_qualified_base_url, string gallery_folder_name)
         {
-            var path = photopack_fully_qualified_base_url + gallery_folder_name + upload_image_name;
-            return path;
+            return photopack_fully_qualified_base_url + gallery_folder_name + upload_image_name;
         }
     }
 }

@@ -332,8 +332,7 @@ select count(*) as cnt
             Database db = new Database(null, null);
             // The sum is NULL when no group matches; the conversion of that value decides what is
             // returned in that case.
-            int cnt = db.Query(cntsql).GetTable().Rows[0][0].ToInt();
-            return cnt;
+            return db.Query(cntsql).GetTable().Rows[0][0].ToInt();
         }
         /// <summary>
         /// Sends the video list as a CSV download and ends the response, so nothing else is

@@ -43,7 +43,7 @@ namespace SyroVia.Admin.reports
             var list = new List<VideoReportView>();
             foreach (DataRow row in table.Rows)
             {
-                var payment = new VideoReportView
+                var view = new VideoReportView
                 {
                     video_id = row["video_id"].ToInt(),
                     Enable_Closed_Captioning = row["Enable_Closed_Captioning"].ToInt(),
@@ -76,7 +76,7 @@ namespace SyroVia.Admin.reports
 
                 };
 
-                list.Add(payment);
+                list.Add(view);
             }
             return list;
         }
