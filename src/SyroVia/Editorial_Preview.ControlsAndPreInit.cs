@@ -362,20 +362,16 @@ namespace SyroVia
 
                 // A site whose settings lack "searchurl", "cookieID", "termsID" or "privacyID"
                 // keeps the current value for that setting.
-                var formatted_search_url = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? this.searchResultsURL;
-                searchResultsURL = formatted_search_url;
+                searchResultsURL = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? this.searchResultsURL;
                 searchResultsURL = this.searchResultsURL;
 
-                var cookieIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt() ?? this.cookieID;
-                cookieID = cookieIDitem;
+                cookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt() ?? this.cookieID;
                 cookieID = this.cookieID;
 
-                var termsIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt() ?? this.termsID;
-                termsID = termsIDitem;
+                termsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt() ?? this.termsID;
                 termsID = this.termsID;
 
-                var privacyIDitem = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt() ?? this.privacyID;
-                privacyID = privacyIDitem;
+                privacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt() ?? this.privacyID;
                 privacyID = this.privacyID;
 
                 // Only "network" sites read the schedule feed setting; website_type is compared

@@ -40,38 +40,38 @@ namespace SyroVia
                 // If on SitePayout and Article Override Site payout, need to be sure the article loads up the
                 // same payout as the Site has
                 // Takes Precedent over following Site Payouts
-                string adUrl = hh.getAdTagUrl(108, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                string adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                 // The id is always fetched with its URL, so it comes from the same level as the
                 // URL that is used.
-                int adID = hh.getVideoAdTagID(108, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                int adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                 if (!adUrl.IsSet())
                 {
                     // ArticleSubContentTypeID
-                    adUrl = hh.getAdTagUrl(108, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adID = hh.getVideoAdTagID(108, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 if (!adUrl.IsSet())
                 {
                     // ArticleContentTypeID
-                    adUrl = hh.getAdTagUrl(108, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adID = hh.getVideoAdTagID(108, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 // Only one homepage level is tried, picked by website_type. A type other than
                 // magazine or portal skips straight to the website level.
                 if (!adUrl.IsSet() && this.website.website_type.ToLowerInvariant() == "magazine")
                 {
-                    adUrl = hh.getAdTagUrl(108, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                    adID = hh.getVideoAdTagID(108, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 else if (!adUrl.IsSet() && this.website.website_type.ToLowerInvariant() == "portal")
                 {
-                    adUrl = hh.getAdTagUrl(108, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                    adID = hh.getVideoAdTagID(108, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 if (!adUrl.IsSet())
                 {
-                    adUrl = hh.getAdTagUrl(108, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adID = hh.getVideoAdTagID(108, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adID = hh.getVideoAdTagID(AdTagsVideo.Category, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
                 // Hide the image if the iframe is on
@@ -115,8 +115,7 @@ namespace SyroVia
                             // Formats an ISO 8601 duration, so 3725 seconds becomes "PT1H2M5S".
                             // Whole days are dropped from the hours, so a run of 25 hours or more
                             // is under-reported.
-                            String worktimePublish = "PT{0}H{1}M{2}S".Plug(timeSpent.Hours, timeSpent.Minutes, timeSpent.Seconds);
-                            metaTags.VideoDuration = worktimePublish;
+                            metaTags.VideoDuration = "PT{0}H{1}M{2}S".Plug(timeSpent.Hours, timeSpent.Minutes, timeSpent.Seconds);
                         }
                     }
 
@@ -155,20 +154,20 @@ namespace SyroVia
                 // If on SitePayout and Article Override Site payout, need to be sure the article loads up the
                 // same payout as the Site has
                 // Takes Precedent over following Site Payouts
-                string adUrl = hh.getAdTagUrl(108, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                string adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adUrl.IsSet())
                     // ArticleSubContentTypeID
-                    adUrl = hh.getAdTagUrl(108, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 if (!adUrl.IsSet())
                     // ArticleContentTypeID
-                    adUrl = hh.getAdTagUrl(108, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 if (!adUrl.IsSet() && this.website.website_type.ToLowerInvariant() == "magazine")
-                    adUrl = hh.getAdTagUrl(108, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 else if (!adUrl.IsSet() && this.website.website_type.ToLowerInvariant() == "portal")
-                    adUrl = hh.getAdTagUrl(108, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 if (!adUrl.IsSet())
-                    adUrl = hh.getAdTagUrl(108, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adUrl = hh.getAdTagUrl(AdTagsVideo.Category, this.websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 this.VideoPlayerJSControl1.videoPlayer = this.website.vod_video_player;
                 this.VideoPlayerJSControl1.videoToPlay = v;

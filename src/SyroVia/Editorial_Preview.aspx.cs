@@ -2110,10 +2110,10 @@ WHERE
                         articleItem.story = articleItem.story.Replace("[adpos_rightE]", "");
                     }
 
-                    var sCM = articleItem.story.IndexOf("<blockquote");
+                    var blockquoteIndex = articleItem.story.IndexOf("<blockquote");
                     // An index of 0 is skipped, so a story that opens with a blockquote keeps its
                     // plain style.
-                    if (sCM > 0)
+                    if (blockquoteIndex > 0)
                     {
                         articleItem.story = articleItem.story.Replace("<blockquote>", "<blockquote class='lg-pull-quote'><div class='pull-quote-inner'><span>");
                         articleItem.story = articleItem.story.Replace("</blockquote>", "</span></div></blockquote>");

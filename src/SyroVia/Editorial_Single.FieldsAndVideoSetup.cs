@@ -46,40 +46,40 @@ namespace SyroVia
 
                 var helper = new Helper();
 
-                var adTag = helper.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                var adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                 // The tag URL and the ad video id are always read from the same source, so the two
                 // stay paired at every fallback step.
-                int adVideoID = helper.getVideoAdTagID(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                int adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTag.IsSet())
                 {
-                    adTag = helper.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adVideoID = helper.getVideoAdTagID(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
                 if (!adTag.IsSet())
                 {
-                    adTag = helper.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adVideoID = helper.getVideoAdTagID(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
                 // Only one of the two homepage lookups runs, chosen by website type. Any other
                 // type goes straight to the website-level fallback.
                 if (!adTag.IsSet() && website.website_type.ToLowerInvariant() == "magazine")
                 {
-                    adTag = helper.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                    adVideoID = helper.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 else if (!adTag.IsSet() && website.website_type.ToLowerInvariant() == "portal")
                 {
-                    adTag = helper.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                    adVideoID = helper.getVideoAdTagID(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
                 if (!adTag.IsSet())
                 {
-                    adTag = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                    adVideoID = helper.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adVideoID = helper.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
                 hero_photo.Visible = false;
@@ -176,21 +176,21 @@ namespace SyroVia
 
                 var helper = new Elsavel.Helper();
 
-                var adTag = helper.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                var adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTag.IsSet())
-                    adTag = helper.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTag.IsSet())
-                    adTag = helper.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTag.IsSet() && website.website_type.ToLowerInvariant() == "magazine")
-                    adTag = helper.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 else if (!adTag.IsSet() && website.website_type.ToLowerInvariant() == "portal")
-                    adTag = helper.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTag.IsSet())
-                    adTag = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTag = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 VideoPlayerJSControl1.videoPlayer = website.vod_video_player;
                 VideoPlayerJSControl1.videoToPlay = v;

@@ -55,7 +55,7 @@ namespace SyroVia
                     // URLs built from the template path such as
                     // "/editorial_single.aspx?article-id=123". If both are missing, articleId
                     // stays 0, and that forces the redirect check below to run with no article.
-                    articleId = (int)(Page.RouteData.Values["id"]).ToInt(0);
+                    articleId = (Page.RouteData.Values["id"]).ToInt(0);
                     // Convert.ToInt32 returns 0 for a null string but throws on text that is not a
                     // number. Such an exception is caught by the outer catch, and the page renders
                     // empty.
@@ -1468,8 +1468,7 @@ namespace SyroVia
                     if (IframeVideoExists.VideoToPlay != null && IframeVideoExists.VideoToPlay.cms_name != null && IframeVideoExists.VideoToPlay.mp4_url_no_flash != null)
                     {
                         string parthtovideo = IframeVideoExists.VideoToPlay.mp4_url_no_flash.Replace("https://", "");
-                        String pathtoendofrecomendedvidworkfun = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
-                        videoMPfilepath = pathtoendofrecomendedvidworkfun;
+                        videoMPfilepath = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
                     }
 
                     //<CLEANUPSHORTCODES AND VIDEO)>
@@ -1565,8 +1564,7 @@ namespace SyroVia
                         // Same path extraction as above, for the related video. This one overrides
                         // any path taken from the story.
                         string parthtovideo = (articleItem.video.mp4_url_no_flash ?? "").Replace("https://", "");
-                        String pathtoendofrecomendedvidworkfun = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
-                        videoMPfilepath = pathtoendofrecomendedvidworkfun;
+                        videoMPfilepath = parthtovideo.IndexOf("/") >= 0 ? parthtovideo.Substring(parthtovideo.IndexOf("/")) : "";
                     }
 
                     //BYPASS RECOMMENDED
@@ -1857,11 +1855,11 @@ namespace SyroVia
                     {
                         // The domain column is compared with the parent website's display name, so
                         // the display name must match that column exactly.
-                        DataTable addyorits = db.Sproc("CompassDropdown_GetlistOfParentWebsites").GetTable();
+                        DataTable parentWebsites = db.Sproc("CompassDropdown_GetlistOfParentWebsites").GetTable();
                         string _domainname = "";
                         string geturlprefix = "http";
                         int websitecounter = 0;
-                        foreach (DataRow dr in addyorits.Rows)
+                        foreach (DataRow dr in parentWebsites.Rows)
                         {
                             if (dr["domain"].ToString() == articleItem.parent_website)
                             {
@@ -2247,8 +2245,8 @@ namespace SyroVia
                                             "                                    </div>\r\n" +
                                             "                                </div>\r\n" +
                                             "                                </div>";
-                        string adpostglitch = "</p>";
-                        articleItem.story = InsertInArticleAdTags(adpos_righta_mobile_div, adpostglitch, "", 1, articleItem.story);
+                        string paragraphEnd = "</p>";
+                        articleItem.story = InsertInArticleAdTags(adpos_righta_mobile_div, paragraphEnd, "", 1, articleItem.story);
 
                         //the adpost_C tag is before the insertion so we dont do 0
                         string adpos_rightc_div = "<div class='center adpos_rightC' v-if=\"auth == 'anon'\" id='mp_adpos_rightC' >\r\n" +
@@ -2263,9 +2261,9 @@ namespace SyroVia
                                             "                                    </div>\r\n" +
                                             "                                        <br>";
 
-                        adpostglitch = "</p>";
+                        paragraphEnd = "</p>";
                         var realadpostingloc = "[adpos_rightC]";
-                        articleItem.story = InsertInArticleAdTags(adpos_rightc_div, adpostglitch, realadpostingloc, 4, articleItem.story);
+                        articleItem.story = InsertInArticleAdTags(adpos_rightc_div, paragraphEnd, realadpostingloc, 4, articleItem.story);
 
                         //the adpos_rightD tag is before the insertion point so we dont do 0
                         string adpos_rightd_div = "<div class='center adpos_rightD' v-if=\"auth == 'anon'\" id='mp_adpos_rightD'>\r\n" +
@@ -2279,9 +2277,9 @@ namespace SyroVia
                                             "                                    </div>\r\n" +
                                             "                                    </div>\r\n" +
                                             "                                        <br>";
-                        adpostglitch = "</p>";
+                        paragraphEnd = "</p>";
                         realadpostingloc = "[adpos_rightD]";
-                        articleItem.story = InsertInArticleAdTags(adpos_rightd_div, adpostglitch, realadpostingloc, 8, articleItem.story);
+                        articleItem.story = InsertInArticleAdTags(adpos_rightd_div, paragraphEnd, realadpostingloc, 8, articleItem.story);
 
                         articleItem.story = articleItem.story.Replace("[teads]", "");
                         articleItem.story = articleItem.story.Replace("[revealad]", "");
@@ -2309,7 +2307,7 @@ namespace SyroVia
                                             "                                    googletag.cmd.push(function() { googletag.display('div-gpt-ad-1633457242956-0'); });\r\n" +
                                             "                                    </script>\r\n" +
                                             "                                    </div><br>";
-                        var adpostglitch = "</p>";
+                        var paragraphEnd = "</p>";
 
                         var realadpostingloc = "[teads]";
                         // Stories with an in-page gallery slider get ad slots only where the
@@ -2317,9 +2315,9 @@ namespace SyroVia
                         if (!articleItem.story.Contains("<div class='slick-slider caro sync-images in-page-gallery'>") || articleItem.story.Contains(realadpostingloc))
                         {
                             if (control != null && control.Story.Contains("teads"))
-                                articleItem.story = InsertInArticleAdTags(adpos_rightA_div, adpostglitch, realadpostingloc, 4, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags(adpos_rightA_div, paragraphEnd, realadpostingloc, 4, articleItem.story);
                             else
-                                articleItem.story = InsertInArticleAdTags("", adpostglitch, realadpostingloc, 4, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags("", paragraphEnd, realadpostingloc, 4, articleItem.story);
                         }
                         //inject in Article Ad Left_B * Reveal*
                         string adpos_rightB_div = "<div id='reveal'>\r\n" +
@@ -2342,14 +2340,14 @@ namespace SyroVia
                                 }
                             }
                         }
-                        adpostglitch = "</p>";
+                        paragraphEnd = "</p>";
                         realadpostingloc = "[revealad]";
                         if (!articleItem.story.Contains("<div class='slick-slider caro sync-images in-page-gallery'>") || articleItem.story.Contains(realadpostingloc))
                         {
                             if (control != null && control.Story.Contains("reveal"))
-                                articleItem.story = InsertInArticleAdTags(adpos_rightB_div, adpostglitch, realadpostingloc, 5, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags(adpos_rightB_div, paragraphEnd, realadpostingloc, 5, articleItem.story);
                             else
-                                articleItem.story = InsertInArticleAdTags("", adpostglitch, realadpostingloc, 5, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags("", paragraphEnd, realadpostingloc, 5, articleItem.story);
                         }
                         //inject video player or  in Article Ad Left_C
                         string adpos_rightC_div = "";
@@ -2416,14 +2414,14 @@ namespace SyroVia
                         {
                             if (control != null && control.Story.Contains("adpos_rightC"))
                             {
-                                articleItem.story = InsertInArticleAdTags(adpos_rightC_div, adpostglitch, realadpostingloc, 9, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags(adpos_rightC_div, paragraphEnd, realadpostingloc, 9, articleItem.story);
                                 if (adpos_rightC_div.Contains("full-video popout"))
                                 {
                                     VideoPlayerJSControl1.Visible = true;
                                 }
                             }
                             else
-                                articleItem.story = InsertInArticleAdTags("", adpostglitch, realadpostingloc, 9, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags("", paragraphEnd, realadpostingloc, 9, articleItem.story);
                         }
                         //inject in Article Ad Left_D *Right Rail Sticky*
                         //reinsert if Rail Left pops it off story
@@ -2463,14 +2461,14 @@ namespace SyroVia
                                 }
 
 
-                                articleItem.story = InsertInArticleAdTags(adpos_rightD_div, adpostglitch, realadpostingloc, 12, articleItem.story);
+                                articleItem.story = InsertInArticleAdTags(adpos_rightD_div, paragraphEnd, realadpostingloc, 12, articleItem.story);
                             }
                             else
                             {
                                 if (recommendInStory != null && recommendInStory != "0")
-                                    articleItem.story = InsertInArticleAdTags(recapts_div, adpostglitch, realadpostingloc, 12, articleItem.story);
+                                    articleItem.story = InsertInArticleAdTags(recapts_div, paragraphEnd, realadpostingloc, 12, articleItem.story);
                                 else
-                                    articleItem.story = InsertInArticleAdTags("", adpostglitch, realadpostingloc, 12, articleItem.story);
+                                    articleItem.story = InsertInArticleAdTags("", paragraphEnd, realadpostingloc, 12, articleItem.story);
                             }
                         }
                         /*****/
@@ -2496,8 +2494,8 @@ namespace SyroVia
                                                 "                                        </script>\r\n" +
                                                 "                                    </div>\r\n" +
                                                 "                                </div>";
-                                    daIndex = adpostglitch.Length;
-                                    pCount = IndexOfOccurence(articleItem.story, adpostglitch, i);
+                                    daIndex = paragraphEnd.Length;
+                                    pCount = IndexOfOccurence(articleItem.story, paragraphEnd, i);
 
                                     if (pCount > 0 && video_entry < 0)
                                     {
@@ -2510,7 +2508,7 @@ namespace SyroVia
                                     }
                                     else if (pCount <= 0 || video_entry > 0)
                                     {
-                                        articleItem.story = InsertInArticleAdTags(inStEl, adpostglitch, "[adpos_right" + alpha[counter].ToString() + "]", video_entry, articleItem.story);
+                                        articleItem.story = InsertInArticleAdTags(inStEl, paragraphEnd, "[adpos_right" + alpha[counter].ToString() + "]", video_entry, articleItem.story);
                                     }
                                     else
                                     {

@@ -407,24 +407,24 @@ namespace SyroVia
                 // The link runs up to the next "<br". If no break follows, the rest of the story
                 // is used. A break right at the link start gives an empty string, and that is
                 // written as a "could not be replaced" comment.
-                int pointy = story2.IndexOf("https://youtu.be/");
-                string story3 = story2.Substring(pointy, story2.Length - pointy);
-                int pointy2 = story3.IndexOf("<br");
-                if (pointy2 > 0)
+                int index = story2.IndexOf("https://youtu.be/");
+                string story3 = story2.Substring(index, story2.Length - index);
+                int end = story3.IndexOf("<br");
+                if (end > 0)
                 {
-                    vidtoreplace = story2.Substring(pointy, pointy2);
+                    vidtoreplace = story2.Substring(index, end);
                 }
                 else
                 {
                     // After the search above fails, this "<br " search cannot find anything, so
                     // the rest of the story is always used.
-                    pointy2 = story3.IndexOf("<br ");
-                    if (pointy2 < 0)
+                    end = story3.IndexOf("<br ");
+                    if (end < 0)
                     {
                         vidtoreplace = story3;
                     }
                     else
-                        vidtoreplace = story2.Substring(pointy, pointy2);
+                        vidtoreplace = story2.Substring(index, end);
                 }
 
                 string newvidtoreplace = "";
@@ -460,33 +460,33 @@ namespace SyroVia
             else if ( story2.IndexOf("https://www.youtube.com/") > 0 && websiteID == 325957)
             {
                 string vidtoreplace = "";
-                int pointy = story2.IndexOf("https://www.youtube.com/");
-                string story3 = story2.Substring(pointy, story2.Length - pointy);
-                int pointy2 = story3.IndexOf("<br");
-                if (pointy2 > 0)
+                int index = story2.IndexOf("https://www.youtube.com/");
+                string story3 = story2.Substring(index, story2.Length - index);
+                int end = story3.IndexOf("<br");
+                if (end > 0)
                 {
-                    vidtoreplace = story2.Substring(pointy, pointy2);
+                    vidtoreplace = story2.Substring(index, end);
                 }
                 else
                 {
-                    pointy2 = story3.IndexOf("<br ");
-                    if (pointy2 < 0)
+                    end = story3.IndexOf("<br ");
+                    if (end < 0)
                     {
                         // Without a break, the link is cut off at the first double quote plus 9
                         // more characters. For example, a quote at offset 40 gives 49 characters
                         // taken from the link start.
-                        pointy2 = story3.IndexOf("\"");
-                        if(pointy2 < 0)
+                        end = story3.IndexOf("\"");
+                        if(end < 0)
                         {
                             vidtoreplace = story3;
                         }
                         else
                         {
-                            vidtoreplace = story2.Substring(pointy, pointy2 + 9);
+                            vidtoreplace = story2.Substring(index, end + 9);
                         }
                     }
                     else
-                        vidtoreplace = story2.Substring(pointy, pointy2);
+                        vidtoreplace = story2.Substring(index, end);
                 }
 
                 string newvidtoreplace = "";
@@ -1006,8 +1006,8 @@ namespace SyroVia
                 {
                     // Plug binds only to the closing literal, which holds no placeholder, so the
                     // ID is added by concatenation.
-                    string stoerStr = "<!-- Video not found in Compass Brightcoveid:" + videoid.ToString() + " -->".Plug(videoid);
-                    replaceStr = r.Replace(story, stoerStr);
+                    string notFoundComment = "<!-- Video not found in Compass Brightcoveid:" + videoid.ToString() + " -->".Plug(videoid);
+                    replaceStr = r.Replace(story, notFoundComment);
                     vs.AkamaiVideoExists = false;
                 }
             }

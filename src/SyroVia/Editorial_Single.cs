@@ -693,10 +693,10 @@ namespace SyroVia
         {
             extraContentCSS = "";
             Helper myHelper = new Helper();
-            // 108 is passed to every lookup in this cascade; the cache expiry is cacheSeconds from
+            // AdTagsVideo.Category is passed to every lookup in this cascade; the cache expiry is cacheSeconds from
             // now.
-            string adTagUrl = myHelper.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
-            int videoAdTagId = myHelper.getVideoAdTagID(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+            string adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+            int videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
             // The order runs from most to least specific: the article, then its sub content type
             // listing, then its content type listing, then the site's home page, then the whole
@@ -704,15 +704,15 @@ namespace SyroVia
             if (!adTagUrl.IsSet())
             {
                 //content type id
-                adTagUrl = myHelper.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                videoAdTagId = myHelper.getVideoAdTagID(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
             }
 
             if (!adTagUrl.IsSet())
             {
-                adTagUrl = myHelper.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                videoAdTagId = myHelper.getVideoAdTagID(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
 
             }
@@ -722,15 +722,15 @@ namespace SyroVia
             if (!adTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine")
             {
                 //use home page
-                adTagUrl = myHelper.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                videoAdTagId = myHelper.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
             }
             else if (!adTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal")
             {
                 //use home page
-                adTagUrl = myHelper.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                videoAdTagId = myHelper.getVideoAdTagID(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
             }
 
@@ -738,8 +738,8 @@ namespace SyroVia
 
             if (!adTagUrl.IsSet())
             {
-                adTagUrl = myHelper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                videoAdTagId = myHelper.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                adTagUrl = myHelper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                videoAdTagId = myHelper.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
             }
             if (showVideoIframe) 
             {

@@ -1533,8 +1533,8 @@ namespace SyroVia
                                 string where_its_linked_to = FormatEditorialLink(articleItem);
                                 // "{where-linked-from}" in the promo text is replaced with this
                                 // article's friendly URL, so each article gets its own link back.
-                                string srryzzz = promo.description.Replace("{where-linked-from}", where_its_linked_to);
-                                articleItem.story = articleItem.story + "<!-- append listing page promo to end of each story -->" + srryzzz;
+                                string promoHtml = promo.description.Replace("{where-linked-from}", where_its_linked_to);
+                                articleItem.story = articleItem.story + "<!-- append listing page promo to end of each story -->" + promoHtml;
                             }
                         }
                         else
@@ -1713,7 +1713,7 @@ namespace SyroVia
                                     // notes: gallery_number, Gallery_H1, GalleryStory, hero_image_dynamic.ascx
                                     int prev_page = 0;
                                     int next_page = 0;
-                                    int total_photo_count = (int)gallery.photos.Count();
+                                    int total_photo_count = gallery.photos.Count();
                                     // For example, with 5 photos on page 5, next_page stays 0 and
                                     // no next link is rendered. On page 1, prev_page stays 0, so
                                     // there is no prev link and the headline story shows.
@@ -1830,7 +1830,7 @@ namespace SyroVia
             int indexAt = 0;
             int galleryIndex = story_html.IndexOf("<!-- Gallery:");
             bool notinArticleGallery = true;
-            int IndexOfCOunt = 0;
+            int insertAt = 0;
 
             // IndexOf > 0 ignores a shortcode at the very start of the story. From here on,
             // replacetext becomes the shortcode, so the length used to cut the string is the
@@ -1839,14 +1839,14 @@ namespace SyroVia
             {
                 replacetext = shortcode;
                 replacetextlength = replacetext.Length;
-                IndexOfCOunt = story_html.IndexOf(shortcode);
-                if (IndexOfCOunt > 0)
+                insertAt = story_html.IndexOf(shortcode);
+                if (insertAt > 0)
                 {
-                    string startStory = story_html.Substring(0, IndexOfCOunt);
-                    // Cutting at IndexOfCOunt + replacetextlength drops the shortcode from the
+                    string startStory = story_html.Substring(0, insertAt);
+                    // Cutting at insertAt + replacetextlength drops the shortcode from the
                     // output. For example, "[teads]" is 7 characters, so the text resumes 7
                     // characters after its start.
-                    string endStory = story_html.Substring(IndexOfCOunt + replacetextlength);
+                    string endStory = story_html.Substring(insertAt + replacetextlength);
                     returnhtml = startStory + adHtml + endStory;
                 }
             }
@@ -1854,31 +1854,31 @@ namespace SyroVia
             // This branch runs only when no shortcode was used and no "<!-- Gallery:" marker sits
             // past position 0. A marker at exactly position 0 or 1 falls into neither this branch
             // nor the next, so no positional ad is added in that case.
-            if (IndexOfCOunt <= 0 && galleryIndex < 1)
+            if (insertAt <= 0 && galleryIndex < 1)
             {
-                IndexOfCOunt = IndexOfOccurence(story_html, replacetext, replaceindex);
-                if (IndexOfCOunt > 0)
+                insertAt = IndexOfOccurence(story_html, replacetext, replaceindex);
+                if (insertAt > 0)
                 {
                     // Unlike the shortcode path, the cut keeps the matched "</p>" in startStory,
                     // so the ad lands after the closing tag and not in place of it.
-                    string startStory = story_html.Substring(0, IndexOfCOunt + replacetextlength);
-                    string endStory = story_html.Substring(IndexOfCOunt + replacetextlength);
+                    string startStory = story_html.Substring(0, insertAt + replacetextlength);
+                    string endStory = story_html.Substring(insertAt + replacetextlength);
                     returnhtml = startStory + adHtml + endStory;
                 }
             }
-            else if (IndexOfCOunt <= 0 && galleryIndex > 1)
+            else if (insertAt <= 0 && galleryIndex > 1)
             {
-                IndexOfCOunt = IndexOfOccurence(story_html, replacetext, replaceindex);
-                // The galleryIndex > IndexOfCOunt check keeps the ad above the gallery slider. For
+                insertAt = IndexOfOccurence(story_html, replacetext, replaceindex);
+                // The galleryIndex > insertAt check keeps the ad above the gallery slider. For
                 // example, with a gallery marker at 900 and the fourth "</p>" at 1200, no ad is
                 // inserted.
-                if (IndexOfCOunt > 0 && galleryIndex > IndexOfCOunt)
+                if (insertAt > 0 && galleryIndex > insertAt)
                 {
-                    string startStory = story_html.Substring(0, IndexOfCOunt + replacetextlength);
-                    string endStory = story_html.Substring(IndexOfCOunt + replacetextlength);
+                    string startStory = story_html.Substring(0, insertAt + replacetextlength);
+                    string endStory = story_html.Substring(insertAt + replacetextlength);
                     // The trailing HTML comment records which occurrence was used and where, so
                     // the position can be checked in the page source.
-                    returnhtml = startStory + adHtml + "<!-- replaceindex: " + replaceindex.ToString() + " insertAdsAt: " + IndexOfCOunt.ToString() + "-->" + endStory;
+                    returnhtml = startStory + adHtml + "<!-- replaceindex: " + replaceindex.ToString() + " insertAdsAt: " + insertAt.ToString() + "-->" + endStory;
                 }
             }
 
@@ -2444,11 +2444,9 @@ namespace SyroVia
             Website redirectedWebsite = db.Get(r.website).ToWebsite();
             ((Literal)e.Item.FindControl("websiteName")).Text = redirectedWebsite.display_name_headline;
             Elsavel.Helper h = new Elsavel.Helper();
-            Literal lfile = (Literal)e.Item.FindControl("articleURL");
             ((Literal)e.Item.FindControl("articleURL")).Text = h.FormatEditorialLink(myel);
             ((Literal)e.Item.FindControl("link_headline")).Text = myel.link_headline;
 
-            Literal tfile = (Literal)e.Item.FindControl("byLine");
             ((Literal)e.Item.FindControl("byLine")).Text = h.FormatByline(myel);
         }//repeater item data bound
 
@@ -3045,8 +3043,8 @@ namespace SyroVia
                         int l = m.Index;
                         // The image URL has its quotes stripped and the caption text has its HTML
                         // removed, so only plain text lands in <figcaption>.
-                        string otting = newcaptionsformat.Plug(matchString3.Replace("\"", ""), matchString6.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsformat.Plug(matchString3.Replace("\"", ""), matchString6.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
 
                     }
@@ -3073,8 +3071,8 @@ namespace SyroVia
                         matchString7 = m.Groups[7].Value;
                         int ks = m.Length;
                         int l = m.Index;
-                        string otting = newcaptionsformat.Plug(matchString4.Replace("\"", ""), matchString7.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsformat.Plug(matchString4.Replace("\"", ""), matchString7.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
                     }
                     else
@@ -3101,8 +3099,8 @@ namespace SyroVia
                         matchString7 = m.Groups[7].Value;
                         int ks = m.Length;
                         int l = m.Index;
-                        string otting = newcaptionsformat.Plug(matchString3.Replace("\"", ""), matchString4.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsformat.Plug(matchString3.Replace("\"", ""), matchString4.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
                     }
                     else
@@ -3128,8 +3126,8 @@ namespace SyroVia
                         matchString7 = m.Groups[7].Value;
                         int ks = m.Length;
                         int l = m.Index;
-                        string otting = newcaptionsformat.Plug(matchString4.Replace("\"", ""), matchString7.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsformat.Plug(matchString4.Replace("\"", ""), matchString7.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
                     }
                     else
@@ -3159,8 +3157,8 @@ namespace SyroVia
                         // them keep the attribute text from joining the tag name or the closing
                         // slash.
                         string imgtage = "<img " + matchString2 + " />";//ADD IN SPACES AROUND
-                        string otting = newcaptionsnosrc.Plug(imgtage, matchString3.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsnosrc.Plug(imgtage, matchString3.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
                     }
                     else
@@ -3215,8 +3213,8 @@ namespace SyroVia
                         int ks = m.Length;
                         int l = m.Index;
 
-                        string otting = newcaptionsformat.Plug(matchString2.Replace("\"", ""), matchString3.RemoveHtml());
-                        fixedstory = fixedstory.Replace(matchString, otting);
+                        string replacement = newcaptionsformat.Plug(matchString2.Replace("\"", ""), matchString3.RemoveHtml());
+                        fixedstory = fixedstory.Replace(matchString, replacement);
                         aCaptionCaught = true;
                     }
                     else
@@ -3324,12 +3322,12 @@ namespace SyroVia
         {
             extraContentCSS = "";
             Elsavel.Helper h = new Elsavel.Helper();
-            string AdTagUrl = h.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
-            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-            if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-            else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+            string AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+            if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+            else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+            if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
             {
                 if (v != null)
@@ -3366,12 +3364,12 @@ namespace SyroVia
             {
                 extraContentCSS = "";
                 Elsavel.Helper h = new Elsavel.Helper();
-                string AdTagUrl = h.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                string AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 string jsonpath = this.Page.AppRelativeVirtualPath;
                 hero_photo.Visible = false;
                 VideoPlayerDiv.Visible = true;
@@ -3399,12 +3397,12 @@ namespace SyroVia
             {
                 extraContentCSS = "";
                 Elsavel.Helper h = new Elsavel.Helper();
-                string AdTagUrl = h.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                string AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "magazine") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                else if (!AdTagUrl.IsSet() && website.website_type.ToLowerInvariant() == "portal") AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!AdTagUrl.IsSet()) AdTagUrl = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 VideoPlayerJSControl1.videoPlayer = website.vod_video_player;
                 VideoPlayerJSControl1.videoToPlay = v;
