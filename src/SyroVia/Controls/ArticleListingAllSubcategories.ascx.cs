@@ -37,7 +37,7 @@ namespace SyroVia.Controls
                 {
                     foreach (ArticleContentType act in actList)
                     {
-                        List<ArticleSubContentType> subcontent_type_list = db.GetRelatedCached(140, act.id, DateTime.Now.AddSeconds(1200)).ToArticleSubContentTypes();
+                        List<ArticleSubContentType> subcontent_type_list = db.GetRelatedCached(ArticleSubContentType.Category, act.id, DateTime.Now.AddSeconds(1200)).ToArticleSubContentTypes();
                         act.subcontent_type_list = subcontent_type_list;
                     }
                     if (asctList.Safe().Any())
@@ -45,7 +45,7 @@ namespace SyroVia.Controls
                         foreach (ArticleSubContentType asct in asctList)
                         {
                             ArticleContentType act = new ArticleContentType();
-                            act = db.GetReverseRelated(138, 140, asct.id, 0).ToArticleContentType();
+                            act = db.GetReverseRelated(ArticleContentType.Category, ArticleSubContentType.Category, asct.id, 0).ToArticleContentType();
                             if (act == null)
                                 continue;
                             List<ArticleListing> arti = new List<ArticleListing>();

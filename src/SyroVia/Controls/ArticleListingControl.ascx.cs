@@ -783,8 +783,7 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             Helper h = new Helper();
-            string articleurl = h.GenerateEditorialFriendlyURL(a);
-            return articleurl;
+            return h.GenerateEditorialFriendlyURL(a);
         }
 
         /// <summary>
@@ -800,8 +799,7 @@ namespace SyroVia.Controls
         public static string TruncateTeaser(ArticleListing a)
         {
             Helper h = new Helper();
-            string t = h.TruncateTeaser(a);
-            return t;
+            return h.TruncateTeaser(a);
         }
 
     }

@@ -56,7 +56,7 @@ namespace SyroVia.Controls
                     ArticleListingControl.ListPageNumber = ListPageNumber;
                     if (ArticleListingData[0].total_row_count <= take)
                         al_see_more.Visible = false;
-                    pagerPageCount = (int)Math.Ceiling((double)(ArticleListingData[0].total_row_count / (double)take));
+                    pagerPageCount = (int)Math.Ceiling(ArticleListingData[0].total_row_count / (double)take);
                 }
             }
             catch (Exception)

@@ -109,8 +109,8 @@ namespace SyroVia.Controls
 			{
 				// When hide_sponsor_text is 1, the "Sponsored By" label is dropped but the sponsor
 				// name is still shown.
-				string string1 = "Sponsored By";
-				((Literal)e.Item.FindControl("SponsorTeaserText")).Text = string.Format("<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>", ritem.sponsor_name, (ritem.hide_sponsor_text==1? "" : string1));
+				string sponsoredByText = "Sponsored By";
+				((Literal)e.Item.FindControl("SponsorTeaserText")).Text = string.Format("<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>", ritem.sponsor_name, (ritem.hide_sponsor_text==1? "" : sponsoredByText));
 			}
 			else
 			{
@@ -203,16 +203,16 @@ namespace SyroVia.Controls
             ((Literal)e.Item.FindControl("CssNote")).Text = CSSNote;
 
             PhotoController gpc = new PhotoController();
-            Photo tttPhoto = new Photo();
+            Photo relatedPhoto = new Photo();
             string AltText = "";
 
             //get the photo for alt text
-            var result = gpc.GetRelated(Photo.Category, ritem.id, 0, 1, 2);
+            var result = gpc.GetRelated(Photo.Category, ritem.id, 0, 1, Photo.ObjectSubType.Article);
             // With no related photo, the alt text stays empty.
             if (result != null && result.Count > 0)
             {
-                tttPhoto = result[0];
-                AltText = gpc.GetPhotoAltText(tttPhoto.id);
+                relatedPhoto = result[0];
+                AltText = gpc.GetPhotoAltText(relatedPhoto.id);
             }
             ((Literal)e.Item.FindControl("AltTextLiteral")).Text = AltText;
 
@@ -288,10 +288,10 @@ namespace SyroVia.Controls
             // 20, and item index 4 is then row 25. If that equals total_row_count, it is the last
             // row.
             int thisOffset = ListingPageCurrentPageNumber * ListingPageTake;
-            int this1 = thisOffset + e.Item.ItemIndex + 1;
+            int rowNumber = thisOffset + e.Item.ItemIndex + 1;
             bool isLastItem = false;
 
-            if (this1 == ritem.total_row_count)
+            if (rowNumber == ritem.total_row_count)
             {
                 isLastItem = true;
             }
@@ -310,22 +310,19 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.GenerateEditorialFriendlyURL(a);
-            return this1;
+            return helper.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.SetUpBylineAndPostedDate(a);
-            return this1;
+            return helper.SetUpBylineAndPostedDate(a);
         }
 
         public static string TruncateTeaser(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.TruncateTeaser(a);
-            return this1;
+            return helper.TruncateTeaser(a);
         }
 
 

@@ -164,19 +164,18 @@ namespace SyroVia.Controls
 						// load-more button; all others get the gray link chosen by showSeeMore.
 						if (AudioArticleList.Count > 8 && page.website.website_type.ToLowerInvariant() == "magazine")
 						{
-							var string2 = "<div class='load-more center padding-top margin-top'><a href='#' class='btn' data-load-to='audio-AudioArticles' data-request-from='net-see-more-AudioArticle-audio.html'>See More <span class='icon-refresh'></span></a></div>";
-							SeeMoreHtml.Text = string2;
+							SeeMoreHtml.Text = "<div class='load-more center padding-top margin-top'><a href='#' class='btn' data-load-to='audio-AudioArticles' data-request-from='net-see-more-AudioArticle-audio.html'>See More <span class='icon-refresh'></span></a></div>";
 						}
 						else 
 						{
 
-							var inner2 = "";
+							var seeMoreMarkup = "";
                             if (showSeeMore)
-							    inner2 = "<div class='load-more center padding-top margin-top'><a href='#' class='btn full-gray' data-load-to='audio-AudioArticles' data-request-from='net-see-more-AudioArticle-audio.html'>See More Audio Articles</a></div>";
+							    seeMoreMarkup = "<div class='load-more center padding-top margin-top'><a href='#' class='btn full-gray' data-load-to='audio-AudioArticles' data-request-from='net-see-more-AudioArticle-audio.html'>See More Audio Articles</a></div>";
                             else
-                                inner2 = "<div class='center padding-top margin-top'><a href='/listing/audio-articles/369726' class='btn full-gray'>See All Audio Articles</a></div>";
+                                seeMoreMarkup = "<div class='center padding-top margin-top'><a href='/listing/audio-articles/369726' class='btn full-gray'>See All Audio Articles</a></div>";
 
-							SeeMoreHtml.Text = inner2;
+							SeeMoreHtml.Text = seeMoreMarkup;
 
 
 

@@ -132,15 +132,13 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             Helper h = new Helper();
-            string link = h.GenerateEditorialFriendlyURL(a);
-            return link;
+            return h.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             Helper h = new Helper();
-            string byline = h.SetUpBylineAndPostedDate(a);
-            return byline;
+            return h.SetUpBylineAndPostedDate(a);
         }
 
     }

@@ -200,16 +200,16 @@ namespace SyroVia.Controls
                     OtherMagazineControl.Visible = false;
                     if (val_list != null && val_list.Length > 0)
                     {
-                        string dm = val_list[0];
-                        string cp = "othermag_subscribeFeed_{0}".Plug(thisPage.websiteID);
-                        otherMagazineFeed = (List<MagazineFeed>)cache.Get(cp);
+                        string listingFilter = val_list[0];
+                        string subscribeFeedCacheKey = "othermag_subscribeFeed_{0}".Plug(thisPage.websiteID);
+                        otherMagazineFeed = (List<MagazineFeed>)cache.Get(subscribeFeedCacheKey);
                         // An empty cached list is treated as a miss, so an empty feed is fetched
                         // again on every request.
                         if (otherMagazineFeed == null || otherMagazineFeed.Count == 0)
                         {
-                            otherMagazineFeed = thisPage.GetPortalMagazinesListingFeed(dm);
+                            otherMagazineFeed = thisPage.GetPortalMagazinesListingFeed(listingFilter);
                             if (otherMagazineFeed != null)
-                                cache.Set(cp, otherMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
+                                cache.Set(subscribeFeedCacheKey, otherMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
                         }
 
                         if (otherMagazineFeed == null || otherMagazineFeed.Count == 0)
@@ -221,8 +221,8 @@ namespace SyroVia.Controls
                         {
                             // Genre-filtered results get their own per-website cache key, separate
                             // from the raw feed.
-                            string dn = "genreMagIssues_{0}".Plug(thisPage.websiteID);
-                            filteredMagazineFeed = (List<MagazineFeed>)cache.Get(dn);
+                            string genreIssuesCacheKey = "genreMagIssues_{0}".Plug(thisPage.websiteID);
+                            filteredMagazineFeed = (List<MagazineFeed>)cache.Get(genreIssuesCacheKey);
                             if (filteredMagazineFeed == null || filteredMagazineFeed.Count == 0)
                             {
                                 filteredMagazineFeed = new List<MagazineFeed>();
@@ -261,7 +261,7 @@ namespace SyroVia.Controls
                                     // hidden.
                                     otherMagazineFeed = filteredMagazineFeed;
                                     if (filteredMagazineFeed != null)
-                                        cache.Set(dn, filteredMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
+                                        cache.Set(genreIssuesCacheKey, filteredMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
                                 }
                             }
 
@@ -333,13 +333,13 @@ namespace SyroVia.Controls
                         feed_url2 = val_list[1];
                     }
 
-                    string cp1 = "othermag_buyFeed_{0}".Plug(thisPage.websiteID);
-                    specialInterstMagazineFeed = (List<MagazineFeed>)cache.Get(cp1);
+                    string buyFeedCacheKey = "othermag_buyFeed_{0}".Plug(thisPage.websiteID);
+                    specialInterstMagazineFeed = (List<MagazineFeed>)cache.Get(buyFeedCacheKey);
                     if (specialInterstMagazineFeed == null || specialInterstMagazineFeed.Count == 0)
                     {
                         specialInterstMagazineFeed = thisPage.GetPortalMagazinesListingFeed(feed_url2);
                         if (specialInterstMagazineFeed != null)
-                            cache.Set(cp1, specialInterstMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
+                            cache.Set(buyFeedCacheKey, specialInterstMagazineFeed, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
                     }
 
                     if (specialInterstMagazineFeed == null || specialInterstMagazineFeed.Count == 0)
@@ -352,8 +352,8 @@ namespace SyroVia.Controls
                     {
                         // This key has no underscore before the website id, unlike the other cache
                         // keys.
-                        string dn2 = "siMagIssues{0}".Plug(thisPage.websiteID);
-                        filteredMagazineFeedSpecInt = (List<MagazineFeed>)cache.Get(dn2);
+                        string specialInterestIssuesCacheKey = "siMagIssues{0}".Plug(thisPage.websiteID);
+                        filteredMagazineFeedSpecInt = (List<MagazineFeed>)cache.Get(specialInterestIssuesCacheKey);
                         if (filteredMagazineFeedSpecInt == null || filteredMagazineFeedSpecInt.Count == 0)
                         {
                             filteredMagazineFeedSpecInt = new List<MagazineFeed>();
@@ -382,7 +382,7 @@ namespace SyroVia.Controls
                                     }
                                 }
                                 if (filteredMagazineFeedSpecInt != null)
-                                    cache.Set(dn2, filteredMagazineFeedSpecInt, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
+                                    cache.Set(specialInterestIssuesCacheKey, filteredMagazineFeedSpecInt, DateTime.UtcNow.AddSeconds(thisPage.cacheSecondsQuery));
                             }
                         }
                         // Unlike the other-magazines list this one is not shuffled, so the first

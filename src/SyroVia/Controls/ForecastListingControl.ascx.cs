@@ -89,15 +89,13 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.GenerateEditorialFriendlyURL(a);
-            return this1;
+            return helper.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.SetUpBylineAndPostedDate(a);
-            return this1;
+            return helper.SetUpBylineAndPostedDate(a);
         }
     }
 }

@@ -391,17 +391,13 @@ namespace SyroVia.Controls
                     // show ad only for sales page.
                     if (useOnSalesPage && SalesFeaturedVideo != null)
                     {
-                        var testSub = SubGenre.Category;
-                        var testCategory = SalesFeaturedVideo.id;
-                        var test = SalesFeaturedVideo.website;
-
                         // Only the first related sub-genre is used as the tag and in the link; an
                         // empty result leaves the video HTML unset.
-                        var selectedVideo = db.GetRelatedItemsWithWebsiteCache(testSub, testCategory, test, DateTime.Now.AddSeconds(this.BasePage.cacheSecondsLong), -1).ToSubGenres();
+                        var videoSubGenres = db.GetRelatedItemsWithWebsiteCache(SubGenre.Category, SalesFeaturedVideo.id, SalesFeaturedVideo.website, DateTime.Now.AddSeconds(this.BasePage.cacheSecondsLong), -1).ToSubGenres();
 
-                        if (selectedVideo.Any())
+                        if (videoSubGenres.Any())
                         {
-                        var select = selectedVideo[0].id;
+                        var select = videoSubGenres[0].id;
                         // The link has the form /videodetail/{friendly_url}/{sub-genre id}/{video
                         // id}.
                         var videoFriendlyLink = "/videodetail/{0}/{1}/{2}".Plug(
@@ -418,7 +414,7 @@ namespace SyroVia.Controls
                                         </a></h3>
                                         <div class='trim' data-lines='4'><p>{3}</p></div>
                                     </div>".Plug(
-                                selectedVideo[0].display_name_headline, //tag name
+                                videoSubGenres[0].display_name_headline, //tag name
                                 videoFriendlyLink, // video detail link
                                 SalesFeaturedVideo.display_name_headline,  // video title
                                 SalesFeaturedVideo.teaser   // video teaser
@@ -519,22 +515,19 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             var h = new Helper();
-            var returnValue = h.GenerateEditorialFriendlyURL(a);
-            return returnValue;
+            return h.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             var h = new Helper();
-            var returnValue = h.SetUpBylineAndPostedDate(a);
-            return returnValue;
+            return h.SetUpBylineAndPostedDate(a);
         }
 
         public static string TruncateTeaser(ArticleListing a)
         {
             var h = new Helper();
-            var returnValue = h.TruncateTeaser(a);
-            return returnValue;
+            return h.TruncateTeaser(a);
         }
 
         /// <summary>
@@ -558,10 +551,10 @@ namespace SyroVia.Controls
 
             if (ritem.sponsor_id > 0)
             {
-                var SoBY = "Sponsored By";
+                var sponsoredByText = "Sponsored By";
                 ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>".Plug(
                                        ritem.sponsor_name,
-                                       ritem.hide_sponsor_text == 1 ? "" : SoBY
+                                       ritem.hide_sponsor_text == 1 ? "" : sponsoredByText
                                      );
                 //place in the thumb image, site check on error, use placeholder
                 //doing this way as needed a check for missing images
@@ -685,10 +678,10 @@ namespace SyroVia.Controls
 
             if (ritem.sponsor_id > 0)
             {
-                var SoBY = "Sponsored By";
+                var sponsoredByText = "Sponsored By";
                 ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>".Plug(
                                        ritem.sponsor_name,
-                                       ritem.hide_sponsor_text == 1 ? "" : SoBY
+                                       ritem.hide_sponsor_text == 1 ? "" : sponsoredByText
                                      );
 
             }

@@ -90,8 +90,7 @@ public partial class HomePagePortalSite : BaseUserControl {
             // Unlike the ads check, this does not guard against null groupSettings; a missing
             // newsletter key yields an empty URL.
             var news_letter_data = thisPage.groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "newsletterURL".ToUpper());
-            string news_letter = news_letter_data == null ? "" : news_letter_data.Value.ToString();
-            newslettersignupurl = news_letter;
+            newslettersignupurl = news_letter_data == null ? "" : news_letter_data.Value.ToString();
             
 	    videooftheday_genre_name = "";
             videooftheday_headline = "";

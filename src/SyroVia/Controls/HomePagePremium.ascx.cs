@@ -183,22 +183,19 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.GenerateEditorialFriendlyURL(a);
-            return this1;
+            return helper.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.SetUpBylineAndPostedDate(a);
-            return this1;
+            return helper.SetUpBylineAndPostedDate(a);
         }
 
         public static string TruncateTeaser(ArticleListing a)
         {
             Helper helper = new Helper();
-            string this1 = helper.TruncateTeaser(a);
-            return this1;
+            return helper.TruncateTeaser(a);
         }
 
 
@@ -221,8 +218,8 @@ namespace SyroVia.Controls
 
             if (ritem.sponsor_id > 0)
             {
-                string string1 = "Sponsored By";
-                ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = string.Format("<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>", ritem.sponsor_name, (ritem.hide_sponsor_text == 1 ? "" : string1));
+                string sponsoredByText = "Sponsored By";
+                ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = string.Format("<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>", ritem.sponsor_name, (ritem.hide_sponsor_text == 1 ? "" : sponsoredByText));
             }
             else
             {

@@ -167,15 +167,13 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
         {
             var help = new Helper();
-            string url = help.GenerateEditorialFriendlyURL(a);
-            return url;
+            return help.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(ArticleListing a)
         {
             var help = new Helper();
-            string url = help.SetUpBylineAndPostedDate(a);
-            return url;
+            return help.SetUpBylineAndPostedDate(a);
         }
 
     }

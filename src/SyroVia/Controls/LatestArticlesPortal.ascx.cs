@@ -178,8 +178,7 @@ namespace SyroVia.Controls
         protected static string FormatEditorialLink(ArticleListing a)
 		{
 			var myhelper = new Helper();
-			var editorialFriendlyURL = myhelper.GenerateEditorialFriendlyURL(a);
-			return editorialFriendlyURL;
+			return myhelper.GenerateEditorialFriendlyURL(a);
 		}
 
         /// <summary>
@@ -194,8 +193,7 @@ namespace SyroVia.Controls
         protected static string FormatByline(ArticleListing a)
         {
             var myhelper = new Helper();
-            var byline = myhelper.SetUpBylineAndPostedDate(a);
-            return byline;
+            return myhelper.SetUpBylineAndPostedDate(a);
         }
 
     }

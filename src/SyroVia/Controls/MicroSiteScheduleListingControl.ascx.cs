@@ -34,7 +34,7 @@ namespace SyroVia.Controls
                 Response.Cache.SetValidUntilExpires(true);
                 // Each ListingPage in listingPage_list becomes one program block, built in
                 // ScheduleRepeater_ItemDataBound.
-                ScheduleRepeater.DataSource = (List<ListingPage>)listingPage_list;
+                ScheduleRepeater.DataSource = listingPage_list;
                 ScheduleRepeater.DataBind();
             }
             catch (Exception ex)

@@ -30,17 +30,17 @@ namespace SyroVia.Controls
                 }
                 else
                 {
-                    var listOfGalleries = Elsavel.Data.DataTableExtensionsPhoto.ToPhotos(db.GetRelated(Elsavel.Data.Photo.Category, photoGalleryList.id, 3));
+                    var galleryPhotos = Elsavel.Data.DataTableExtensionsPhoto.ToPhotos(db.GetRelated(Elsavel.Data.Photo.Category, photoGalleryList.id, (int)Elsavel.Data.Photo.SubCategories.Image));
 
                     // main photo grid
-                    PhotoRepeater.DataSource = listOfGalleries;
+                    PhotoRepeater.DataSource = galleryPhotos;
                     PhotoRepeater.DataBind();
 
-                    PhotoPagerRepeater.DataSource = listOfGalleries;
+                    PhotoPagerRepeater.DataSource = galleryPhotos;
                     PhotoPagerRepeater.DataBind();
 
 
-                    if (listOfGalleries == null || listOfGalleries.Count == 0)
+                    if (galleryPhotos == null || galleryPhotos.Count == 0)
                     {
                         PhotoControlPanel.Visible = false;
                     }

@@ -298,8 +298,7 @@ namespace SyroVia.Controls {
                             videodetailurl = "/videodetail/{0}/{1}/{2}".Plug(videodetailink, 0, data.id);
                     }
                 } else {
-                    List<Genre> genrelist = this.db.GetRelated(Genre.Category, data.id).ToGenres();
-                    data.genre_list = genrelist;
+                    data.genre_list = this.db.GetRelated(Genre.Category, data.id).ToGenres();
                     if (data.genre_list != null && data.genre_list.Count > 0) {
                         Genre genre = data.genre_list.Count > 0 ? this.db.Get(data.genre_list[0].id).ToGenre() : null;
                         if (genre != null) {

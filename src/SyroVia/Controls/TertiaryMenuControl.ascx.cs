@@ -178,10 +178,10 @@ namespace SyroVia.Controls
                         {
                             string tempString = "";
                             // loop ensures only the first entry matching SubActive is expanded
-                            // with its highlighted fourth-level list. dok ensures that at most one
+                            // with its highlighted fourth-level list. activeMarked ensures that at most one
                             // third-level entry is marked active.
                             bool loop = false;
-                            bool dok = false;
+                            bool activeMarked = false;
                             string sub_class = "";
                             MagazinePremiumPanel.Visible = false;
 
@@ -220,11 +220,11 @@ namespace SyroVia.Controls
                                     // but not expanded.
                                     if ((SubActive != null) &&
                                         (menuitem.display_name_headline.ToLowerInvariant()
-                                             .Equals(SubActive.ToLowerInvariant()) && !dok))
+                                             .Equals(SubActive.ToLowerInvariant()) && !activeMarked))
                                     {
                                         extra_css = "active";
                                         menuitem.css_class = "active";
-                                        dok = true;
+                                        activeMarked = true;
                                     }
                                     else
                                     {
@@ -255,10 +255,10 @@ namespace SyroVia.Controls
                                             {
                                                 extra_css = "active";
                                                 menuitem2.css_class = "active";
-                                                // Setting dok here means a matching fourth-level
+                                                // Setting activeMarked here means a matching fourth-level
                                                 // item also prevents any later third-level item from
                                                 // being marked active.
-                                                dok = true;
+                                                activeMarked = true;
                                             }
                                             else
                                             {
@@ -319,11 +319,11 @@ namespace SyroVia.Controls
                                     // SubActive.
                                     if ((TertActive != null) &&
                                         (menuitem.display_name_headline.ToLowerInvariant()
-                                             .Equals(TertActive.ToLowerInvariant()) && !dok))
+                                             .Equals(TertActive.ToLowerInvariant()) && !activeMarked))
                                     {
                                         extra_css = "active";
                                         menuitem.css_class = "active";
-                                        dok = true;
+                                        activeMarked = true;
                                     }
                                     else
                                     {
@@ -376,7 +376,7 @@ namespace SyroVia.Controls
 
                         if (basepage.website.website_type.ToLowerInvariant() == "magazine")
                         {
-                            // The magazine layout mirrors the portal one but has no dok flag.
+                            // The magazine layout mirrors the portal one but has no activeMarked flag.
                             // Every entry whose name matches is marked active, not just the first.
                             string tempString = "";
                             bool loop = false;

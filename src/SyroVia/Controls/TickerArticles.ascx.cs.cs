@@ -129,8 +129,7 @@ namespace SyroVia.Controls
         public static string FormatEditorialLink(ArticleListing a)
         {
             Helper helper = new Helper();
-            string EditorialURL = helper.GenerateEditorialFriendlyURL(a);
-            return EditorialURL;
+            return helper.GenerateEditorialFriendlyURL(a);
         }
 
 

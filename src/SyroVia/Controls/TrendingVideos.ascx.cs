@@ -172,14 +172,14 @@ namespace SyroVia.Controls
                 // tag.
                 if (TrendingSubGenre != null)
                 {
-                    Elsavel.Data.ListingPage GetUpdatedFriendlyURL = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
+                    Elsavel.Data.ListingPage listingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
 
 
-                    if (GetUpdatedFriendlyURL != null)
+                    if (listingPage != null)
                     {
-                        ((Literal)e.Item.FindControl("VideoGenreURLMicro")).Text = "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL(GetUpdatedFriendlyURL.friendly_url, GetUpdatedFriendlyURL.link_headline.ToNonSpecialCharacters()), GetUpdatedFriendlyURL.id);
-                        ((Literal)e.Item.FindControl("VideoGenreName")).Text = GetUpdatedFriendlyURL.display_name_headline;
-                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL.id, CurrentVideo.id);
+                        ((Literal)e.Item.FindControl("VideoGenreURLMicro")).Text = "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL(listingPage.friendly_url, listingPage.link_headline.ToNonSpecialCharacters()), listingPage.id);
+                        ((Literal)e.Item.FindControl("VideoGenreName")).Text = listingPage.display_name_headline;
+                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, listingPage.id, CurrentVideo.id);
                     }
                     else
                     {
@@ -198,15 +198,15 @@ namespace SyroVia.Controls
                             Elsavel.Data.Genre genre = CurrentVideo.genre_list.Count > 0 ? db.Get(CurrentVideo.genre_list[0].id).ToGenre() : null;
                             if (genre != null)
                             {
-                                Elsavel.Data.ListingPage GetUpdatedFriendlyURL = db.GetRelated(Elsavel.Data.ListingPage.Category, genre.id).ToListingPage();
-                                if (GetUpdatedFriendlyURL != null)
+                                Elsavel.Data.ListingPage listingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, genre.id).ToListingPage();
+                                if (listingPage != null)
                                 {
-                                    ((Literal)e.Item.FindControl("VideoGenreURL")).Text = "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL(GetUpdatedFriendlyURL.friendly_url, GetUpdatedFriendlyURL.link_headline.ToNonSpecialCharacters()), GetUpdatedFriendlyURL.id);
-                                    ((Literal)e.Item.FindControl("VideoGenreName")).Text = GetUpdatedFriendlyURL.display_name_headline;
+                                    ((Literal)e.Item.FindControl("VideoGenreURL")).Text = "/watchlisting/{0}/{1}".Plug(helper.CleanUpFriendlyURL(listingPage.friendly_url, listingPage.link_headline.ToNonSpecialCharacters()), listingPage.id);
+                                    ((Literal)e.Item.FindControl("VideoGenreName")).Text = listingPage.display_name_headline;
                                     // When the genre or its listing page cannot be found, url
                                     // stays empty and the link literals below receive an empty
                                     // string.
-                                    url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL.id, CurrentVideo.id);
+                                    url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, listingPage.id, CurrentVideo.id);
                                 }
                             }
                         }
@@ -284,14 +284,14 @@ namespace SyroVia.Controls
 
                 if (CurrentVideo.genre_list != null && CurrentVideo.genre_list.Count > 0)
                 {
-                    Elsavel.Data.ListingPage GetUpdatedFriendlyURL = new Elsavel.Data.ListingPage();
-                    GetUpdatedFriendlyURL = db.GetRelated(Elsavel.Data.ListingPage.Category, CurrentVideo.genre_list[0].id).ToListingPage();
+                    Elsavel.Data.ListingPage listingPage = new Elsavel.Data.ListingPage();
+                    listingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, CurrentVideo.genre_list[0].id).ToListingPage();
 
-                    if (GetUpdatedFriendlyURL != null)
+                    if (listingPage != null)
                     {
 
-                        ((Literal)e.Item.FindControl("Pill2")).Text = "<a href='/watchlisting/{0}/{1}' class='tag btn'>{2}</a>".Plug(helper.CleanUpFriendlyURL(GetUpdatedFriendlyURL.friendly_url, GetUpdatedFriendlyURL.link_headline.ToNonSpecialCharacters()), GetUpdatedFriendlyURL.id, GetUpdatedFriendlyURL.display_name_headline);
-                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL.id, CurrentVideo.id);
+                        ((Literal)e.Item.FindControl("Pill2")).Text = "<a href='/watchlisting/{0}/{1}' class='tag btn'>{2}</a>".Plug(helper.CleanUpFriendlyURL(listingPage.friendly_url, listingPage.link_headline.ToNonSpecialCharacters()), listingPage.id, listingPage.display_name_headline);
+                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, listingPage.id, CurrentVideo.id);
                     }
                     else
                     {
@@ -358,47 +358,47 @@ namespace SyroVia.Controls
                 // Related subgenre topics are read through a per-website cache that expires
                 // BasePage.cacheSecondsLong seconds from now, so a new topic link may not appear
                 // until that entry lapses.
-                var GetUpdatedFriendlyURLList = db.GetRelatedItemsWithWebsiteCache(SubGenreTopic.Category, CurrentVideo.id, thisPage.websiteID, DateTime.Now.AddSeconds(BasePage.cacheSecondsLong)).ToSubGenreTopics();
+                var subGenreTopics = db.GetRelatedItemsWithWebsiteCache(SubGenreTopic.Category, CurrentVideo.id, thisPage.websiteID, DateTime.Now.AddSeconds(BasePage.cacheSecondsLong)).ToSubGenreTopics();
 
-                if (GetUpdatedFriendlyURLList != null && GetUpdatedFriendlyURLList.Count > 0)
+                if (subGenreTopics != null && subGenreTopics.Count > 0)
                 {
-                    Elsavel.Data.ListingPage GetUpdatedFriendlyURL = new Elsavel.Data.ListingPage();
-                    GetUpdatedFriendlyURL = db.GetRelated(Elsavel.Data.ListingPage.Category, GetUpdatedFriendlyURLList[0].id).ToListingPage();
+                    Elsavel.Data.ListingPage listingPage = new Elsavel.Data.ListingPage();
+                    listingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, subGenreTopics[0].id).ToListingPage();
 
-                    if (GetUpdatedFriendlyURL != null)
+                    if (listingPage != null)
                     {
 
-                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL.id, CurrentVideo.id);
+                        url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, listingPage.id, CurrentVideo.id);
                         // The Mag and Net literals are filled only if present, so one handler
                         // serves templates that have either.
                         if ((Literal)e.Item.FindControl("VideoGenreURLMag") != null)
-                            ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL.display_name_headline);
+                            ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, listingPage.display_name_headline);
                         if ((Literal)e.Item.FindControl("VideoGenreURLNet") != null)
-                            ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL.display_name_headline);
+                            ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, listingPage.display_name_headline);
 
-                        genreName = GetUpdatedFriendlyURL.display_name_headline;
+                        genreName = listingPage.display_name_headline;
                     }
                     else
                     {
                         var subGenreList = db.GetRelatedItemsWithWebsiteCache(SubGenre.Category, CurrentVideo.id, thisPage.websiteID, DateTime.Now.AddSeconds(BasePage.cacheSecondsLong)).ToSubGenres();
                         if (subGenreList != null && subGenreList.Count > 0)
                         {
-                            Elsavel.Data.ListingPage GetUpdatedFriendlyURL2 = new Elsavel.Data.ListingPage();
+                            Elsavel.Data.ListingPage subGenreListingPage = new Elsavel.Data.ListingPage();
                             if (TrendingSubGenre != null)
-                                GetUpdatedFriendlyURL2 = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
+                                subGenreListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
                             else
-                                GetUpdatedFriendlyURL2 = db.GetRelated(Elsavel.Data.ListingPage.Category, subGenreList[0].id).ToListingPage();
+                                subGenreListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, subGenreList[0].id).ToListingPage();
 
 
-                            if (GetUpdatedFriendlyURL2 != null)
+                            if (subGenreListingPage != null)
                             {
-                                url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL2.id, CurrentVideo.id);
+                                url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, subGenreListingPage.id, CurrentVideo.id);
                                 if ((Literal)e.Item.FindControl("VideoGenreURLMag") != null)
-                                    ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL2.display_name_headline);
+                                    ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, subGenreListingPage.display_name_headline);
                                 if ((Literal)e.Item.FindControl("VideoGenreURLNet") != null)
-                                    ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL2.display_name_headline);
+                                    ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, subGenreListingPage.display_name_headline);
 
-                                genreName = GetUpdatedFriendlyURL2.display_name_headline;
+                                genreName = subGenreListingPage.display_name_headline;
                             }
                             else
                             {
@@ -425,22 +425,22 @@ namespace SyroVia.Controls
                     // no subgenres of its own.
                     if (TrendingSubGenre != null || (subGenreList != null && subGenreList.Count > 0))
                     {
-                        Elsavel.Data.ListingPage GetUpdatedFriendlyURL2 = new Elsavel.Data.ListingPage();
+                        Elsavel.Data.ListingPage subGenreListingPage = new Elsavel.Data.ListingPage();
                         if (TrendingSubGenre != null)
-                            GetUpdatedFriendlyURL2 = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
+                            subGenreListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, TrendingSubGenre.id).ToListingPage();
                         else
-                            GetUpdatedFriendlyURL2 = db.GetRelated(Elsavel.Data.ListingPage.Category, subGenreList[0].id).ToListingPage();
+                            subGenreListingPage = db.GetRelated(Elsavel.Data.ListingPage.Category, subGenreList[0].id).ToListingPage();
 
 
-                        if (GetUpdatedFriendlyURL2 != null)
+                        if (subGenreListingPage != null)
                         {
-                            url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, GetUpdatedFriendlyURL2.id, CurrentVideo.id);
+                            url = "/videodetail/{0}/{1}/{2}".Plug(linkTitle, subGenreListingPage.id, CurrentVideo.id);
                             if ((Literal)e.Item.FindControl("VideoGenreURLMag") != null)
-                                ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL2.display_name_headline);
+                                ((Literal)e.Item.FindControl("VideoGenreURLMag")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, subGenreListingPage.display_name_headline);
                             if ((Literal)e.Item.FindControl("VideoGenreURLNet") != null)
-                                ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, GetUpdatedFriendlyURL2.display_name_headline);
+                                ((Literal)e.Item.FindControl("VideoGenreURLNet")).Text = "<a href='{0}' class='tag btn'>{1}</a>".Plug(url, subGenreListingPage.display_name_headline);
 
-                            genreName = GetUpdatedFriendlyURL2.display_name_headline;
+                            genreName = subGenreListingPage.display_name_headline;
                         }
                         else
                         {

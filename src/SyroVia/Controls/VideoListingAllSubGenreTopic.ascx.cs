@@ -71,13 +71,13 @@ namespace SyroVia.Controls
                     if (thisPage.website.website_type.ToLowerInvariant() == "magazine")
                     {
                         // video                            
-                        vAds = helper.getVideoAdTagID(108, FeaturedVideo.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        vAds = helper.getVideoAdTagID(AdTagsVideo.Category, FeaturedVideo.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         // listing
-                        if (vAds == 0) vAds = helper.getVideoAdTagID(108, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if (vAds == 0) vAds = helper.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         // home
-                        if (vAds == 0) vAds = helper.getVideoAdTagID(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if (vAds == 0) vAds = helper.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         // website
-                        if (vAds == 0) vAds = helper.getVideoAdTagID(108, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if (vAds == 0) vAds = helper.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                     }
 
                     pill = new Pill();
@@ -302,7 +302,7 @@ namespace SyroVia.Controls
                                     }
                                     string pillFriendlyURL = "/listing/video/{0}/{1}".Plug(helper.CleanUpFriendlyURL("", subgenretopic != null ? subgenretopic.display_name_headline : "-"), subgenretopic != null && subgenretopic.relatedListingPage != null ? subgenretopic.relatedListingPage.id : 0);
                                     pill.DisplayText = subgenretopic.display_name_headline;
-                                    String wt = "<a href='{1}' class='tag btn'>{0}</a>".Plug(pill.DisplayText, pillFriendlyURL);
+                                    String pillTag = "<a href='{1}' class='tag btn'>{0}</a>".Plug(pill.DisplayText, pillFriendlyURL);
                                     string vfriendlyURL = "/videodetail/{0}/{1}/{2}".Plug(helper.CleanUpFriendlyURL(v.friendly_url, v.display_name_headline), listerID, v.id);
                                     subgenretopic_video_html += @"
                                                         <div class='grid-item col-xs-12 col-sm-6 col-md-4'>       
@@ -321,7 +321,7 @@ namespace SyroVia.Controls
                                                             </div><!-- end .content -->
                                                          </div> <!-- end .grid-item col-xs-12 col-sm-6 col-md-4 -->
                                                          "
-                                                        .Plug(vfriendlyURL, v.link_headline, v.thumbnail_image_url, wt);
+                                                        .Plug(vfriendlyURL, v.link_headline, v.thumbnail_image_url, pillTag);
                                 }
 
 

@@ -327,13 +327,13 @@ namespace SyroVia.Controls
                                 if (thisPage.website.website_type.ToLowerInvariant() == "magazine")
                                 {
 
-                                    _AdPositionID = h.getVideoAdTagID(108, FeaturedVideo.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                    _AdPositionID = h.getVideoAdTagID(AdTagsVideo.Category, FeaturedVideo.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                                     if (_AdPositionID == 0)
-                                        _AdPositionID = h.getVideoAdTagID(108, listingPage.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                        _AdPositionID = h.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                                     if (_AdPositionID == 0)
-                                        _AdPositionID = h.getVideoAdTagID(108, thisPage.website.magazine_homepage.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                        _AdPositionID = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                                     if (_AdPositionID == 0)
-                                        _AdPositionID = h.getVideoAdTagID(108, thisPage.website.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                        _AdPositionID = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.id, System.DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                                 }
                                 try
                                 {
@@ -740,7 +740,7 @@ namespace SyroVia.Controls
                                             videoList = gDT.ToVideosPremiumFilter();
 
                                             List<Elsavel.Data.Video> VideoList2 = new List<Elsavel.Data.Video>();
-                                            Web.VideoController IController = new Web.VideoController();
+                                            Web.VideoController videoController = new Web.VideoController();
                                             foreach (var v in videoList)
                                             {
                                                 // Videos already collected from an earlier genre of
@@ -754,7 +754,7 @@ namespace SyroVia.Controls
                                                 // The procedure's rows are used only for their ids.
                                                 // Each video is loaded again in full through the
                                                 // controller before rendering.
-                                                Elsavel.Data.Video vdo = IController.Get(v.id);
+                                                Elsavel.Data.Video vdo = videoController.Get(v.id);
                                                 VideoList2.Add(vdo);
                                             }
                                             videoFinalList.AddRange(VideoList2);

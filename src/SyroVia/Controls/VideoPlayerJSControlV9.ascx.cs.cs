@@ -230,9 +230,9 @@ namespace SyroVia.Controls
                             additionalDimensions = "";
                             
                             // Plugin name and value here
-                            string SHOW_PLUGADIDDLE = @"show:""{0}""";
-                            string CATEGORY_PLUGADIDDLE = @"category:""{0}""";
-                            string SUBCATEGORY_PLUGADIDDLE = @"subCategory:""{0}""";
+                            string SHOW_DIMENSION_FORMAT = @"show:""{0}""";
+                            string CATEGORY_DIMENSION_FORMAT = @"category:""{0}""";
+                            string SUBCATEGORY_DIMENSION_FORMAT = @"subCategory:""{0}""";
 
                             Database db = new Database(null, null);
 
@@ -250,7 +250,7 @@ namespace SyroVia.Controls
                             {
                                 // Each dimension starts with a comma so the markup can append it
                                 // after existing fields.
-                                additionalDimensions += "," + SHOW_PLUGADIDDLE.Plug(thisShowName);
+                                additionalDimensions += "," + SHOW_DIMENSION_FORMAT.Plug(thisShowName);
                             }
 
                             // Related genre is cached for 7200 seconds.
@@ -261,7 +261,7 @@ namespace SyroVia.Controls
                                 // Assumes display_name_headline is non-null once IsSet passes.
                                 if (thisGenre.display_name_headline.Length > 0)
                                 {
-                                    additionalDimensions += "," + CATEGORY_PLUGADIDDLE.Plug(thisGenre.display_name_headline); 
+                                    additionalDimensions += "," + CATEGORY_DIMENSION_FORMAT.Plug(thisGenre.display_name_headline); 
                                 }
                             }
 
@@ -271,7 +271,7 @@ namespace SyroVia.Controls
                             {
                                 if (thisSubGenre.display_name_headline.Length > 0)
                                 {
-                                    additionalDimensions += "," + SUBCATEGORY_PLUGADIDDLE.Plug(thisSubGenre.display_name_headline);
+                                    additionalDimensions += "," + SUBCATEGORY_DIMENSION_FORMAT.Plug(thisSubGenre.display_name_headline);
                                 }
                             }
 
@@ -327,20 +327,20 @@ namespace SyroVia.Controls
                             AddMoreAkamaiMetrics = true;
                             additionalDimensions = "";
                             // Plugin name and value here
-                            string SHOW_PLUGADIDDLE = @"show:""{0}""";
-                            string CATEGORY_PLUGADIDDLE = @"category:""{0}""";
-                            string SUBCATEGORY_PLUGADIDDLE = @"subCategory:""{0}""";
+                            string SHOW_DIMENSION_FORMAT = @"show:""{0}""";
+                            string CATEGORY_DIMENSION_FORMAT = @"category:""{0}""";
+                            string SUBCATEGORY_DIMENSION_FORMAT = @"subCategory:""{0}""";
 
                             if (title != null && title.Length > 0)
                             {
-                                additionalDimensions += "," + SHOW_PLUGADIDDLE.Plug(title);
+                                additionalDimensions += "," + SHOW_DIMENSION_FORMAT.Plug(title);
 
                             }
                             // Podcasts get fixed category "podcast" and sub-category "video".
                             if (podcast)
                             {
-                                additionalDimensions += "," + CATEGORY_PLUGADIDDLE.Plug("podcast"); 
-                                additionalDimensions += "," + SUBCATEGORY_PLUGADIDDLE.Plug("video");
+                                additionalDimensions += "," + CATEGORY_DIMENSION_FORMAT.Plug("podcast"); 
+                                additionalDimensions += "," + SUBCATEGORY_DIMENSION_FORMAT.Plug("video");
 
                             }
                             if (mediaAnalyticsPlayerId.IsSet())

@@ -69,10 +69,10 @@ namespace SyroVia.Controls
                         // The lookup falls back from most specific to least: the video, then this
                         // listing page, then the magazine homepage, then the website. The first
                         // non-zero result is used.
-                        videoAdTagID = h.getVideoAdTagID(108, FeaturedVideo.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                        if (videoAdTagID == 0) videoAdTagID = h.getVideoAdTagID(108, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                        if(videoAdTagID == 0)videoAdTagID = h.getVideoAdTagID(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                        if (videoAdTagID == 0) videoAdTagID = h.getVideoAdTagID(108, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, FeaturedVideo.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if (videoAdTagID == 0) videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if(videoAdTagID == 0)videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        if (videoAdTagID == 0) videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                     }
                     pill = new Pill();
                     try

@@ -182,15 +182,15 @@ namespace SyroVia.Controls
                         // first that yields a URL: the video, then the listing page, then the
                         // site's home page for its type, then the website itself. The tag id is
                         // always fetched for the same owner as the URL so the two stay paired.
-                        string TopOutArticleAdUrl = h.getAdTagUrl(108, TopOutArticle.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        string TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, TopOutArticle.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
 
 
-                        TopOutArticleAdTagId = h.getVideoAdTagID(108, TopOutArticle.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                        TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, TopOutArticle.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
 
                         if (!TopOutArticleAdUrl.IsSet())
                         {
-                            TopOutArticleAdUrl = h.getAdTagUrl(108, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                            TopOutArticleAdTagId = h.getVideoAdTagID(108, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         }
                         
                        
@@ -201,36 +201,36 @@ namespace SyroVia.Controls
                         {
                             if (TopOutArticleAdTagId == 0)
                             {
-                                TopOutArticleAdUrl = h.getAdTagUrl(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                                TopOutArticleAdTagId = h.getVideoAdTagID(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                                TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                             }
                         }
 
 
                         if ((!TopOutArticleAdUrl.IsSet()) && (thisPage.website.website_type.ToLowerInvariant() == "magazinepremium"))
                         {
-                            TopOutArticleAdUrl = h.getAdTagUrl(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                            TopOutArticleAdTagId = h.getVideoAdTagID(108, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.magazine_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         }
 
                         if ((!TopOutArticleAdUrl.IsSet()) && (thisPage.website.website_type.ToLowerInvariant() == "network"))
                         {
-                            TopOutArticleAdUrl = h.getAdTagUrl(108, thisPage.website.network_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                            TopOutArticleAdTagId = h.getVideoAdTagID(108, thisPage.website.network_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, thisPage.website.network_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.network_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         }
 
                         if ((!TopOutArticleAdUrl.IsSet()) && (thisPage.website.website_type.ToLowerInvariant() == "portal"))
                         {
-                            TopOutArticleAdUrl = h.getAdTagUrl(108, thisPage.website.portal_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                            TopOutArticleAdTagId = h.getVideoAdTagID(108, thisPage.website.portal_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, thisPage.website.portal_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.portal_homepage.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         }
 
                         // Last resort is the website's own tag. The URL can still be empty after
                         // this step.
                         if (!TopOutArticleAdUrl.IsSet())
                         {
-                            TopOutArticleAdUrl = h.getAdTagUrl(108, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
-                            TopOutArticleAdTagId = h.getVideoAdTagID(108, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdUrl = h.getAdTagUrl(AdTagsVideo.Category, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
+                            TopOutArticleAdTagId = h.getVideoAdTagID(AdTagsVideo.Category, thisPage.website.id, DateTime.Now.AddSeconds(thisPage.cacheSeconds));
                         }
 
                         //Plug Ad Information to Control
