@@ -141,7 +141,7 @@ namespace BelviTro
 			{
 				if (!string.IsNullOrEmpty(Request.QueryString["dow"]))
 				{
-				dow =Request["dow"].ToString();
+				dow =Request["dow"];
 				}
 				//parse type
 				if (!string.IsNullOrEmpty(Request["type"]))
@@ -382,8 +382,8 @@ namespace BelviTro
 					string tampmtype = attime;
 					string amPmType = cur_schedule.airdatestarttime.ToString("tt");
 					string tamPmTime = attime;
-					string amPmTime = cur_schedule.airdatestarttime.ToString("mm");
-					js.AirTime = (amPmTime == "00") ? tamPmTime + amPmType : tampmtype + amPmType;
+					string airMinutes = cur_schedule.airdatestarttime.ToString("mm");
+					js.AirTime = (airMinutes == "00") ? tamPmTime + amPmType : tampmtype + amPmType;
 					js.airdatestarttime = cur_schedule.airdatestarttime;
 					if (schedulewithoutdup.Contains(js))
 					{
@@ -398,8 +398,7 @@ namespace BelviTro
 			}
 			string schedule_list = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(schedulewithoutdup.ToList());
 			string schedule_res = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(schedulewithoutdup);
-			string result = schedule_res;
-			return result;
+			return schedule_res;
 
 		}
 

@@ -32,7 +32,7 @@ namespace DalmeDex
             }
             if (!string.IsNullOrEmpty(Request.QueryString["dow"]))
             {
-                dow = Request["dow"].ToString();
+                dow = Request["dow"];
             }
             // The body is plain text holding JSON, and "[]" is written when building fails.
             _jsonDoc = getScheduleFeed(websiteID, dow);
@@ -179,8 +179,7 @@ namespace DalmeDex
                 }
             }
             var json = new JavaScriptSerializer().Serialize(listschedule.ToList<ScheduleWeekdays>());
-            var ordered = new JavaScriptSerializer().Serialize(listschedule);
-            return ordered;
+            return new JavaScriptSerializer().Serialize(listschedule);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace DalmeDex
             }
             if (!string.IsNullOrEmpty(Request.QueryString["dow"]))
             {
-                dow = Request["dow"].ToString();
+                dow = Request["dow"];
             }
             _jsonDoc = getScheduleFeed(websiteID, dow);
             this.Response.Clear();
@@ -162,8 +162,7 @@ namespace DalmeDex
                 }
             }
             var json = new JavaScriptSerializer().Serialize(listschedule.ToList<ScheduleWeekdays>());
-            var ordered = new JavaScriptSerializer().Serialize(listschedule);
-            return ordered;
+            return new JavaScriptSerializer().Serialize(listschedule);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace WelriVio
 				}
 				if (!string.IsNullOrEmpty(Request.QueryString["dow"]))
 				{
-				dow =Request["dow"].ToString();
+				dow =Request["dow"];
 				}
 				_jsonDoc = getScheduleFeed(websiteID);
 				Response.Clear();
@@ -259,8 +259,7 @@ namespace WelriVio
 			}
 			string schedule_list = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(scheduleWithoutDuplicate.ToList());
 			string schedule_res = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(scheduleWithoutDuplicate);
-			string result = schedule_res;
-			return result;
+			return schedule_res;
 		}
 	}
 }

@@ -211,8 +211,7 @@ namespace WelriVio
                 }
             }
             var json = new JavaScriptSerializer().Serialize(listschedule.ToList<ScheduleWeekdays>());
-            var ordered = new JavaScriptSerializer().Serialize(listschedule);
-            return ordered;
+            return new JavaScriptSerializer().Serialize(listschedule);
         }
     }
 }

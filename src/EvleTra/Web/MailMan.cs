@@ -30,13 +30,11 @@ namespace EvleTra.Web
 		{
 			var db = new Database(null, cache);
 
-			Email email = db.Sproc("GetEmail")
+			return db.Sproc("GetEmail")
 				.Parameter("@Key", key)
 				.GetTable()
 				.ToEmail()
 				;
-
-			return email;
 		}
 
 		public void Send(Email email)

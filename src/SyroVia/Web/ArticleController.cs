@@ -177,15 +177,14 @@ namespace SyroVia.Web
                 }
 
                 //Get Genre
-                string repeart_query2 = "select * from [vw_ArticleListing_and_Genre] where id=" + article_id;
+                string genre_query = "select * from [vw_ArticleListing_and_Genre] where id=" + article_id;
 
-                Elsavel.Data.ArticleListing feature_content_data_2 = db.Query(repeart_query2).GetTable().ToArticleListing();
+                Elsavel.Data.ArticleListing feature_content_data_2 = db.Query(genre_query).GetTable().ToArticleListing();
                 // Throws if the view has no row for this article, if ToArticleListing returns null
                 // for an empty table, which sends the whole response to the FAILED placeholder.
                 int genre_id = feature_content_data_2.genre_id;
 
-                Elsavel.Data.Genre repeat_genre_contents = db.Get(genre_id).ToGenre();
-                article.genre = repeat_genre_contents;
+                article.genre = db.Get(genre_id).ToGenre();
 
                 //Get Video Article Listing from Related
                 ArticleListingService alservice2 = new ArticleListingService();

@@ -33,9 +33,9 @@ namespace SyroVia.Web
             try
             {
                 ArticleListingService service = new ArticleListingService();
-                // Fixed arguments for the listing page lookup: category 302, an empty string, take
-                // 13, page 1.
-                return service.GetByListingPageRelated(listing_page_id, 302, "", 13, 1, 0);
+                // Fixed arguments for the listing page lookup: the article category, an empty string,
+                // take 13, page 1.
+                return service.GetByListingPageRelated(listing_page_id, Elsavel.Data.Articles.Category, "", 13, 1, 0);
             }
             catch (Exception r)
             {

@@ -44,7 +44,7 @@ namespace SyroVia.Web
                 if (listing_page != null)
                 {
                     //pull submenu by taxonomy = 8
-                    List<Menu> subMenus = menuService.GetMenuAndChildrenRelatedToContent((int)listing_page.id, 8);
+                    List<Menu> subMenus = menuService.GetMenuAndChildrenRelatedToContent(listing_page.id, (int)Menu.SubCategories.Sub);
                     Menu subMenu = subMenus.FirstOrDefault();
 
                     if (subMenu != null)
@@ -53,7 +53,7 @@ namespace SyroVia.Web
                     }
 
                     //pull subMenu by taxonomy 9
-                    List<Menu> thirdMenus = menuService.GetMenuAndChildrenRelatedToContent((int)listing_page.id, 9);
+                    List<Menu> thirdMenus = menuService.GetMenuAndChildrenRelatedToContent(listing_page.id, (int)Menu.SubCategories.Tertiary);
                     Menu thirdMenu = thirdMenus.FirstOrDefault();
 
                     if (thirdMenus != null)

@@ -33,7 +33,7 @@ namespace SyroVia.Web
                 if (listingPage != null)
                 {
 
-                    List<Menu> menuItems = service.GetMenuAndChildrenRelatedToContent(listingPage.id, 8); //sub menu
+                    List<Menu> menuItems = service.GetMenuAndChildrenRelatedToContent(listingPage.id, (int)Menu.SubCategories.Sub); //sub menu
                     Menu item = menuItems.FirstOrDefault();
 
                     if (item != null)
@@ -41,7 +41,7 @@ namespace SyroVia.Web
                         listingPage.sub_menu = item;
                     }
 
-                    List<Menu> menuItems2 = service.GetMenuAndChildrenRelatedToContent(listingPage.id, 9); //tertiary menu
+                    List<Menu> menuItems2 = service.GetMenuAndChildrenRelatedToContent(listingPage.id, (int)Menu.SubCategories.Tertiary); //tertiary menu
                     Menu item2 = menuItems2.FirstOrDefault();
 
                     if (menuItems2 != null)

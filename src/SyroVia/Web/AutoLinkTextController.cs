@@ -365,7 +365,7 @@ namespace SyroVia.Web
 
         protected string getArticleLinkTypesByArticleID(int articleid)
         {
-            string query = " SELECT distinct alt.[id]\r\n" +
+            return " SELECT distinct alt.[id]\r\n" +
 		            ",alt.[Category]\r\n" +
 		            ",alt.[Filename]\r\n" +
 		            ",alt.[LinkLine]\r\n" +
@@ -474,8 +474,6 @@ namespace SyroVia.Web
 "inner join vw_ArticleListing al on al.story like '%'+alt.headline+'%'\r\n" +
 "where alt.category=144 and al.id="+articleid.ToInt(0)+" " +
 	            " ";
-            
-    return query;
         }
     }
 }

@@ -243,8 +243,7 @@ namespace SyroVia.Web
             Type t = o.GetType();
             MethodInfo mi = t.GetMethod("EvalCode");
 
-            object s = mi.Invoke(o, null);
-            return s;
+            return mi.Invoke(o, null);
         }
         #endregion String to Code
         #region Settings

@@ -42,12 +42,11 @@ namespace SyroVia.Web
                 log.Exception(exception, "Channel Finder");
 
                 // The exception message is sent to the caller inside STATUSMESSAGE.
-                var response = new K2DATA
+                return new K2DATA
                 {
                     K2STATUS = "FAILED",
                     STATUSMESSAGE = "Exception: " + exception.Message
                 };
-                return response;
             }
         }
 
@@ -66,11 +65,10 @@ namespace SyroVia.Web
             var service = new ChannelFinderService();
             var xml = service.GetRawXml(k2ClientId, zipCode);
 
-            var response = new HttpResponseMessage
+            return new HttpResponseMessage
             {
                 Content = new System.Net.Http.StringContent(xml)
             };
-            return response;
         }
 
 

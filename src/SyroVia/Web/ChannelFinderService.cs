@@ -21,19 +21,17 @@ namespace SyroVia.Web
             var client = K2Client.For(network);
             if (client == null)
             {
-                var unApprovedClientRsp = new K2DATA
+                return new K2DATA
                 {
                     K2STATUS = "FAILED",
                     STATUSMESSAGE = "NOT-APPROVED-CLIENT"
                 };
-                return unApprovedClientRsp;
             }
 
             var rawXml = GetRawXml(client.Id, zipCode);
             
             var serializer = new XmlSerializer(typeof(K2DATA));
-            var o = serializer.Deserialize(new StringReader(rawXml));
-            var rsp = (K2DATA)o;
+            var rsp = (K2DATA)serializer.Deserialize(new StringReader(rawXml));
             // Provider names come back URL-encoded, for example "Dish%20Network", which is decoded
             // to "Dish Network". A reply without PROVIDER elements may leave this list null.
             if (rsp.PROVIDER != null)
@@ -52,8 +50,7 @@ namespace SyroVia.Web
     <CLIENT>{SecurityElement.Escape(k2ClientId)}</CLIENT>
     <ZIPCODE>{SecurityElement.Escape(zipCode)}</ZIPCODE>
 </K2DATACOLLECTOR>";
-            var rsp = WebRequest.Create(url).PostXml(reqBody).ReadToEnd();
-            return rsp;
+            return WebRequest.Create(url).PostXml(reqBody).ReadToEnd();
         }
     }
 }

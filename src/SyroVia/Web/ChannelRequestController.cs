@@ -37,12 +37,11 @@ namespace SyroVia.Web
             {
                 log.Exception(exception, "Channel Request");
 
-                var response = new K2DATARESPONSE
+                return new K2DATARESPONSE
                 {
                     K2STATUS = "FAILED",
                     STATUSMESSAGE = "Exception: " + exception.Message
                 };
-                return response;
             }
         }
 

@@ -25,21 +25,18 @@ namespace SyroVia.Web
             var client = K2Client.For(network);
             if (client == null)
             {
-                var unApprovedClientRsp = new K2DATARESPONSE
+                return new K2DATARESPONSE
                 {
                     K2STATUS = "FAILED",
                     STATUSMESSAGE = "NOT-APPROVED-CLIENT"
                 };
-                return unApprovedClientRsp;
             }
 
             var rawXml = GetRawXml(client.Id, K2UserId, firstName, lastName, emailAddress, zip, provider, optin, source, crisis, city, state);
 
             // Only K2STATUS is read from the reply, because STATUSMESSAGE is marked [XmlIgnore].
             var serializer = new XmlSerializer(typeof(K2DATARESPONSE));
-            var o = serializer.Deserialize(new StringReader(rawXml));
-            var rsp = (K2DATARESPONSE)o;
-            return rsp;
+            return (K2DATARESPONSE)serializer.Deserialize(new StringReader(rawXml));
         }
 
         public string GetRawXml(
@@ -66,8 +63,7 @@ namespace SyroVia.Web
                 <CRISIS>{SecurityElement.Escape(crisis)}</CRISIS>
             </K2DATACOLLECTOR>";
             var rspStream = WebRequest.Create(url).PostXml(reqBody);
-            var rsp = rspStream.ReadToEnd();
-            return rsp;
+            return rspStream.ReadToEnd();
         }
     }
 }

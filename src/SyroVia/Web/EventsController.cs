@@ -107,14 +107,14 @@ namespace SyroVia.Web
                 {
                     // Listing pages take their menus with codes 8 and 9, not the event's 10 and
                     // 11.
-                    List<Menu> coverage_page_menu_list = ms.GetMenuAndChildrenRelatedToContent(coverage_page.id, 8);
+                    List<Menu> coverage_page_menu_list = ms.GetMenuAndChildrenRelatedToContent(coverage_page.id, (int)Menu.SubCategories.Sub);
                     var coverage_sub_menu = coverage_page_menu_list.FirstOrDefault();
                     if (coverage_sub_menu != null)
                     {
                         coverage_page.sub_menu = coverage_sub_menu;
 
                     }
-                    List<Menu> coverage_page_menu_list1 = ms.GetMenuAndChildrenRelatedToContent(coverage_page.id, 9);
+                    List<Menu> coverage_page_menu_list1 = ms.GetMenuAndChildrenRelatedToContent(coverage_page.id, (int)Menu.SubCategories.Tertiary);
                     var coverage_tertiary_menu = coverage_page_menu_list1.FirstOrDefault();
                     if (coverage_page_menu_list1 != null)
                     {
@@ -143,14 +143,14 @@ namespace SyroVia.Web
                 if (community_page != null)
                 {
 
-                    List<Menu> community_page_menu_list = ms.GetMenuAndChildrenRelatedToContent(community_page.id, 8);
+                    List<Menu> community_page_menu_list = ms.GetMenuAndChildrenRelatedToContent(community_page.id, (int)Menu.SubCategories.Sub);
                     var community_sub_menu = community_page_menu_list.FirstOrDefault();
                     if (community_sub_menu != null)
                     {
                         community_page.sub_menu = community_sub_menu;
 
                     }
-                    List<Menu> community_page_menu_list1 = ms.GetMenuAndChildrenRelatedToContent(community_page.id, 9);
+                    List<Menu> community_page_menu_list1 = ms.GetMenuAndChildrenRelatedToContent(community_page.id, (int)Menu.SubCategories.Tertiary);
                     var community_tertiary_menu = community_page_menu_list1.FirstOrDefault();
                     if (community_page_menu_list1 != null)
                     {

@@ -33,8 +33,7 @@ namespace SyroVia.Web
                 log.Exception(ex, "Video Listing Error::" + ex.StackTrace + " :: referralurl=" + this.Request.RequestUri.AbsoluteUri);
                 // An empty object, not null, is returned on failure, so callers cannot tell a miss
                 // from a blank stream by null.
-                var video = new LiveStream();
-                return video;
+                return new LiveStream();
             }
         }
     }

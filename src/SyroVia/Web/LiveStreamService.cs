@@ -12,12 +12,12 @@ namespace SyroVia.Web
     {
         public LiveStream GetLiveStreamById(int id)
         {
-            var liveStreamss = new LiveStream();
+            var liveStream = new LiveStream();
             var db = new Database(null, null);
 
-            liveStreamss = db.Get(id).ToLiveStream();
+            liveStream = db.Get(id).ToLiveStream();
 
-            return liveStreamss;
+            return liveStream;
         }
 
         /// <summary>

@@ -15,9 +15,9 @@ namespace SyroVia.Web
         {
             var db = new Database();
             var item = new MagazineIssue();
-            var SearchTermValue = createMagazineIssueSQLString(SearchTerm);
-            DataTable dataTable = db.Query(SearchTermValue).GetTable();
-            List<MagazineIssue> MovieModels = new List<MagazineIssue>(dataTable.Rows.Count);
+            var searchSql = createMagazineIssueSQLString(SearchTerm);
+            DataTable dataTable = db.Query(searchSql).GetTable();
+            List<MagazineIssue> issueModels = new List<MagazineIssue>(dataTable.Rows.Count);
             foreach (DataRow r in dataTable.Rows)
             {
                 object[] rw = r.ItemArray;
@@ -41,12 +41,11 @@ namespace SyroVia.Web
 
 
                 };
-                MovieModels.Add(magIssue);
+                issueModels.Add(magIssue);
             }
 
             //Page, Pages, Products per page, Total, list of products
-            magIssues prodList = new magIssues { page = 1, pages = 1, stat = "ok", perpage = dataTable.Rows.Count, total = dataTable.Rows.Count, _magIssueList = MovieModels };
-            return prodList;
+            return new magIssues { page = 1, pages = 1, stat = "ok", perpage = dataTable.Rows.Count, total = dataTable.Rows.Count, _magIssueList = issueModels };
         }
 
         protected string createMagazineIssueSQLString(string search_terms_value)

@@ -60,8 +60,7 @@ namespace SyroVia.Web
 
         public AnglerEventType GetReverseAnglerEvent(int personality_id,int parent_category, int child_category, int subcontentType = -1)
         {
-            AnglerEventType newReturn = new AnglerEventType();
-            return newReturn;
+            return new AnglerEventType();
         }
 
 

@@ -19,8 +19,6 @@ namespace SyroVia.Web
         {
             Database ad = new Database();
 
-            photos hMovie = new photos();
-
             string sql = createPhotoSQLString(SearchTerm);
 
             List<photo> mt = new List<photo>();
@@ -41,7 +39,7 @@ namespace SyroVia.Web
                 mt.Add(h);
             }
 
-            hMovie = new photos
+            return new photos
             {
                 page = 1,
                 pages = 1,
@@ -50,8 +48,6 @@ namespace SyroVia.Web
                 total = dt.Rows.Count,
                 photo = mt
             };
-
-            return hMovie;
 
 
         }

@@ -138,9 +138,7 @@ namespace SyroVia.Web
                 log.Exception(e, "PremiumEpisode Count Error");
                 // Zero is returned both for a series with no episodes and for a failed query, so
                 // callers cannot tell the two apart.
-                int total = 0;
-
-                return total;
+                return 0;
             }
         }
 

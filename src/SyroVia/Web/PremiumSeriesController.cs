@@ -29,9 +29,7 @@ namespace SyroVia.Web
                 {
                     throw new Exception("A PremiumSeries was not returned.");
                 }
-                var premiumSeries_data = new PremiumSeriesControllerService().GetPremiumSeriesById(id);
-
-                return premiumSeries_data;
+                return new PremiumSeriesControllerService().GetPremiumSeriesById(id);
 
             }
             catch (Exception e)

@@ -15,10 +15,10 @@ namespace SyroVia.Web
         {
             var db = new Database();
             var item = new Product();
-            var SearchTermValue = createProductSQLString(SearchTerm);
-            DataTable dataTable = db.Query(SearchTermValue).GetTable();
+            var searchSql = createProductSQLString(SearchTerm);
+            DataTable dataTable = db.Query(searchSql).GetTable();
 
-            List<Product> MovieModels = new List<Product>(dataTable.Rows.Count);
+            List<Product> productModels = new List<Product>(dataTable.Rows.Count);
             foreach (DataRow r in dataTable.Rows)
             {
                 object[] rw = r.ItemArray;
@@ -33,12 +33,11 @@ namespace SyroVia.Web
                     product_identifier = r["StringData3"].ToString(),
                     model_number = r["StringData4"].ToString()
                 };
-                MovieModels.Add(product);
+                productModels.Add(product);
             }
 
             //Page, Pages, Products per page, Total, list of products
-            products prodList = new products { page=1, pages=1, stat="ok", perpage = dataTable.Rows.Count, total= dataTable.Rows.Count, productList = MovieModels};
-            return prodList;
+            return new products { page=1, pages=1, stat="ok", perpage = dataTable.Rows.Count, total= dataTable.Rows.Count, productList = productModels};
         }
 
         protected string createProductSQLString(string search_terms_value)

@@ -24,8 +24,8 @@ namespace SyroVia.Web
                 {
                     throw new Exception("A program block was not returned.");
                 }
-                var addService = new AdTagDisplayService();
-                var adTags = addService.GetAdTagsRelatedToContent(id);
+                var adTagService = new AdTagDisplayService();
+                var adTags = adTagService.GetAdTagsRelatedToContent(id);
 
                 if (adTags != null)
                 {
@@ -47,8 +47,7 @@ namespace SyroVia.Web
                     prog.sub_menu.child_menu_items = SubMenu.child_menu_items;
                 }
                 prog.sponsor_list = db.GetRelated(Elsavel.Data.Sponsor.Category, id, 1).ToSponsors();
-                var VPremium = db.GetRelated(Elsavel.Data.Video.Category, id, 4).ToVideosPremiumFilter();
-                prog.videoList = VPremium;
+                prog.videoList = db.GetRelated(Elsavel.Data.Video.Category, id, 4).ToVideosPremiumFilter();
                 return prog;
             }
             catch (Exception ex)

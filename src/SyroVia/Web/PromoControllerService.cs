@@ -136,11 +136,11 @@ namespace SyroVia.Web
         {
            
 
-            Elsavel.Data.Promo column = new Elsavel.Data.Promo();
+            Elsavel.Data.Promo promoItem = new Elsavel.Data.Promo();
             Database db = new Database(null, null);
-            column = db.Get(id).ToPromo();
+            promoItem = db.Get(id).ToPromo();
 
-            return column;
+            return promoItem;
         }
 
         /// <summary>

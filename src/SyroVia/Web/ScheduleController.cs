@@ -354,9 +354,7 @@ namespace SyroVia.Web
                 bool service = true;
 
                 var scheduleController = new ScheduleController();
-                var returnList = scheduleController.GetScheduleList(websiteID, scheduleurl, page, take, dow);
-
-                return returnList;
+                return scheduleController.GetScheduleList(websiteID, scheduleurl, page, take, dow);
             }
 
         }

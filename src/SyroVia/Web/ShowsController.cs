@@ -201,9 +201,8 @@ namespace SyroVia.Web
                 }
                 else
                 {
-                    var test_all_schedule_list = new List<ScheduleWeekdays>();
                     shows.schedule_rss_feed_url = "";
-                    shows.schedule_week_days = test_all_schedule_list;
+                    shows.schedule_week_days = new List<ScheduleWeekdays>();
                 }
 
                 //Set the cache seconds
@@ -230,14 +229,12 @@ namespace SyroVia.Web
         public int GetShowsFilterCount(int website, int listingID, int page, int take, int filterSubGenre = 0, string filterLetter = "")
         {
             //Get the full count
-            var blank_table = db.Sproc("get_shows_with_website_v3").Parameter("@website", website).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@page", 1).Parameter("@take", 9999).GetTable();
-            return blank_table.Rows.Count;
+            return db.Sproc("get_shows_with_website_v3").Parameter("@website", website).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@page", 1).Parameter("@take", 9999).GetTable().Rows.Count;
             
         }
         public int GetTotalShowCount(int websiteid)
         {
-            int actualTotal = db.Query("select count(*) from stories where category=306 AND intdata2={0} AND StartPublishDate <= GETDATE() AND EndPublishDate >= GETDATE() AND Active = 1 AND Archived = 1".Plug(websiteid)).GetTable().Rows[0][0].ToInt();
-            return actualTotal;
+            return db.Query("select count(*) from stories where category=306 AND intdata2={0} AND StartPublishDate <= GETDATE() AND EndPublishDate >= GETDATE() AND Active = 1 AND Archived = 1".Plug(websiteid)).GetTable().Rows[0][0].ToInt();
         }
         public int GetTotalShowWithVideoCount(int websiteid)
         {
@@ -253,10 +250,7 @@ namespace SyroVia.Web
         }
         public int GetTotalVideoCountForShow(int websiteid, int showid)
         {
-            var m_video_list = db.GetRelated(Video.Category, showid, 6).ToVideosPremiumFilter();
-            int m_total = m_video_list.Count;
-
-            return m_total;
+            return db.GetRelated(Video.Category, showid, 6).ToVideosPremiumFilter().Count;
         }
         public List<Show> GetShowsRelatedToListing(int website, int listingID, int page, int take, int filterSubGenre = 0, string filterLetter = "", string orderby = "sequence")
         {
@@ -401,8 +395,7 @@ namespace SyroVia.Web
         }
         public MenuItems GetRelatedMainMenuItems(int showID)
         {
-            var menu_items = db.GetRelated(MenuItems.Category, showID, -1).ToMenuItems();
-            return menu_items;
+            return db.GetRelated(MenuItems.Category, showID, -1).ToMenuItems();
         }
         public Menu GetRelatedSubMenu(int showID)
         {
@@ -451,81 +444,66 @@ namespace SyroVia.Web
         }
         public List<AdTagsDisplay> GetRelatedAdTagsDisplay(int showID)
         {
-            var ad_tags = db.GetRelated(AdTagsDisplay.Category, showID, -1).ToAdTagsDisplays();
-            return ad_tags;
+            return db.GetRelated(AdTagsDisplay.Category, showID, -1).ToAdTagsDisplays();
         }
         public List<Genre> GetRelatedGenres(int showID)
         {
-            var genres = db.GetRelated(Genre.Category, showID, -1).ToGenres();
-            return genres;
+            return db.GetRelated(Genre.Category, showID, -1).ToGenres();
 
         }
         public List<SubGenre> GetRelatedSubGenres(int showID)
         {
-            var subgenres = db.GetRelated(SubGenre.Category, showID, -1).ToSubGenres();
-            return subgenres;
+            return db.GetRelated(SubGenre.Category, showID, -1).ToSubGenres();
 
         }
         public List<Personality_Host> GetRelatedPersonalities(int showID)
         {
-            var personalityHosts = db.GetRelated(Personality_Host.Category, showID, -1).ToPersonality_Hosts();
-            return personalityHosts;
+            return db.GetRelated(Personality_Host.Category, showID, -1).ToPersonality_Hosts();
 
         }
         public List<Photo> GetRelatedPhotos(int showID)
         {
-            var photos = db.GetRelated(Photo.Category, showID, -1).ToPhotos();
-            return photos;
+            return db.GetRelated(Photo.Category, showID, -1).ToPhotos();
         }
         public List<Gallery> GetRelatedGalleries(int showID)
         {
-            var galleries = db.GetRelated(Gallery.Category, showID, -1).ToGallerys();
-            return galleries;
+            return db.GetRelated(Gallery.Category, showID, -1).ToGallerys();
         }
         public List<Video> GetRelatedVideos(int showID)
         {
-            var videos = db.GetRelated(Video.Category, showID, -1).ToVideosPremiumFilter();
-            return videos;
+            return db.GetRelated(Video.Category, showID, -1).ToVideosPremiumFilter();
         }
         public List<Episode> GetRelatedEpisodes(int showID)
         {
-            var episodes = db.GetRelated(Episode.Category, showID, -1).ToEpisodes();
-            return episodes;
+            return db.GetRelated(Episode.Category, showID, -1).ToEpisodes();
         }
         public List<PodCast> GetRelatedPodcasts(int showID)
         {
-            var podcasts = db.GetRelated(PodCast.Category, showID, -1).ToPodCasts();
-            return podcasts;
+            return db.GetRelated(PodCast.Category, showID, -1).ToPodCasts();
         }
         public List<ContentPage> GetRelatedSponsors(int showID)
         {
-            var sponsors = db.GetRelated(ContentPage.Category, showID, 9).ToContentPages();
-            return sponsors;
+            return db.GetRelated(ContentPage.Category, showID, 9).ToContentPages();
         }
         public List<Show> GetRelatedShows(int showID)
         {
-            var shows = db.GetRelated(Show.Category, showID, -1).ToShows();
-            return shows;
+            return db.GetRelated(Show.Category, showID, -1).ToShows();
         }
         public List<ContentPage> GetRelatedSocial(int showID)
         {
-            var socials = db.GetRelated(ContentPage.Category, showID, 11).ToContentPages();
-            return socials;
+            return db.GetRelated(ContentPage.Category, showID, 11).ToContentPages();
         }
         public List<Promo> GetRelatedPromos(int showID)
         {
-            var promos = db.GetRelated(Promo.Category, showID, -1).ToPromos();
-            return promos;
+            return db.GetRelated(Promo.Category, showID, -1).ToPromos();
         }
         public List<LiveStream> GetRelatedLiveStream(int showID)
         {
-            var live_streams = db.GetRelated(LiveStream.Category, showID, -1).ToLiveStreams();
-            return live_streams;
+            return db.GetRelated(LiveStream.Category, showID, -1).ToLiveStreams();
         }
         public List<AdTagsVideo> GetRelatedAdTagVideo(int showID)
         {
-            var livestream = db.GetRelated(AdTagsVideo.Category, showID, -1).ToAdTagsVideos();
-            return livestream;
+            return db.GetRelated(AdTagsVideo.Category, showID, -1).ToAdTagsVideos();
         }
     }
 }

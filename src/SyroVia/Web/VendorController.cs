@@ -13,10 +13,8 @@ namespace SyroVia.Web
         private ILog log = LogFactory.Create();
         public vendors GetBySearch(string query)
         {
-            vendors test = new vendors();
             VendorControllerService s = new VendorControllerService();
-            test = s.SearchVendorsByKeyword(query);
-            return test;
+            return s.SearchVendorsByKeyword(query);
         }
         public Elsavel.Data.Vendor Get(int id)
         {

@@ -15,9 +15,9 @@ namespace SyroVia.Web
         {
             var db = new Database();
             var item = new Vendor();
-            var SearchTermValue = createVendorSQLString(SearchTerm);
-            DataTable dataTable = db.Query(SearchTermValue).GetTable();
-            List<Vendor> MovieModels = new List<Vendor>(dataTable.Rows.Count);
+            var searchSql = createVendorSQLString(SearchTerm);
+            DataTable dataTable = db.Query(searchSql).GetTable();
+            List<Vendor> vendorModels = new List<Vendor>(dataTable.Rows.Count);
             foreach (DataRow r in dataTable.Rows)
             {
                 object[] rw = r.ItemArray;
@@ -32,12 +32,11 @@ namespace SyroVia.Web
                     vendor_name = rw[5].ToString(),
                     product_list = list
                 };
-                MovieModels.Add(vendor);
+                vendorModels.Add(vendor);
             }
 
             //Page, Pages, Products per page, Total, list of products
-            vendors prodList = new vendors { page = 1, pages = 1, stat = "ok", perpage = dataTable.Rows.Count, total = dataTable.Rows.Count, vendorList = MovieModels };
-            return prodList;
+            return new vendors { page = 1, pages = 1, stat = "ok", perpage = dataTable.Rows.Count, total = dataTable.Rows.Count, vendorList = vendorModels };
         }
 
         protected string createVendorSQLString(string search_terms_value)

@@ -277,33 +277,26 @@ namespace SyroVia.Web
         [ActionName("GetRelatedMainMenuItems")]
         public MenuItems GetRelatedMainMenuItems(int videoID)
         {
-            var videosERelatedContent = db.GetRelated(MenuItems.Category, videoID).ToMenuItems();
-
-            return videosERelatedContent;
+            return db.GetRelated(MenuItems.Category, videoID).ToMenuItems();
         }
 
         [ActionName("GetRelatedSubMenu")]
         public Menu GetRelatedSubMenu(int videoID)
         {
-            var rliveStreamelatedContent = db.GetRelated(Menu.Category, videoID).ToMenu();
-
-            return rliveStreamelatedContent;
+            return db.GetRelated(Menu.Category, videoID).ToMenu();
         }
 
         [ActionName("GetRelatedAdTagsDisplay")]
         public List<AdTagsDisplay> GetRelatedAdTagsDisplay(int videoID)
         {
-            var rliveStreamelatedContent = db.GetRelated(AdTagsDisplay.Category, videoID).ToAdTagsDisplays();
-
-            return rliveStreamelatedContent;
+            return db.GetRelated(AdTagsDisplay.Category, videoID).ToAdTagsDisplays();
         }
 
         [ActionName("GetRelatedVideos")]
         public List<Video> GetRelatedVideos(int showID, int take, int page)
         {
             // Parameter names here have no @ prefix, unlike the other procedure calls.
-            var list = db.Sproc("get_video_related_to_show").Parameter("showid", showID).Parameter("take", take).Parameter("page", page).GetTable().ToVideosPremiumFilter();
-            return list;
+            return db.Sproc("get_video_related_to_show").Parameter("showid", showID).Parameter("take", take).Parameter("page", page).GetTable().ToVideosPremiumFilter();
         }
 
         /// <summary>
@@ -339,8 +332,7 @@ namespace SyroVia.Web
                 // websiteid is an int, so the concatenated value can only be a number.
                 string sqlget = "select count(*) from vw_active_videos_related_to_shows where intdata2=" + websiteid;
                 // count(*) always returns exactly one row, so Rows[0][0] is present.
-                int totalow = Convert.ToInt32(db.Query(sqlget).GetTable().Rows[0][0]);
-                return totalow;
+                return Convert.ToInt32(db.Query(sqlget).GetTable().Rows[0][0]);
             }
             else
             {

@@ -89,8 +89,7 @@ namespace SyroVia.Web
             WebsiteController websiteController = new WebsiteController();
             List<Website> websites = new List<Website>();
             string sql = "select * from stories where category=100 and SubTitle='{0}'".Plug(EscapeSql(websiteType));
-            List<Website> lisOfWebsites = db.Query(sql).GetTable().ToWebsites();
-            return lisOfWebsites;
+            return db.Query(sql).GetTable().ToWebsites();
         }
 
         /// <summary>

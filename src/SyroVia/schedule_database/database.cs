@@ -295,10 +295,7 @@ namespace SyroVia.schedule_database
 		private IDbConnection create_connection(int websiteid)
 		{
             string pProfile = ConfigurationManager.AppSettings.Get("DBConn_BelviTro2");
-            SqlConnection cn = new SqlConnection(pProfile);
-                
-
-			return cn;
+            return new SqlConnection(pProfile);
 		}
 
         

@@ -18,7 +18,7 @@ namespace EvleTra.Web.admin
             Compass c = new Compass();
             Compass.akamai_access aa = new Compass.akamai_access();
             aa.id = 0;
-            aa.Info = pData.ToString();
+            aa.Info = pData;
             aa.date_created = DateTime.Now;
             aa.IP = context.Request.RequestType + " " + context.Request.UrlReferrer;
             c.modify_db_akamai_access(aa);
@@ -27,7 +27,7 @@ namespace EvleTra.Web.admin
             AkamaiCallbackStatus jsstatus = js.Deserialize<AkamaiCallbackStatus>(pData);
 
             Compass.akamai_callback ac = new Compass.akamai_callback();
-            ac.data_dump = pData.ToString();
+            ac.data_dump = pData;
             ac.date_created = DateTime.Now;
             ac.action = jsstatus.action;
             ac.collectionName = jsstatus.collectionName;
@@ -70,9 +70,9 @@ namespace EvleTra.Web.admin
 
             if (ac.status == "completed")
             {
-              int chars_at_end =  (ac.deliveryBaseURL.ToString()).LastIndexOf("/");
-              string delivery_url = (ac.deliveryBaseURL.ToString()).Substring(0, chars_at_end);
-              string[] source_file_name = ac.sourceFileName.ToString().Split('.');
+              int chars_at_end =  ac.deliveryBaseURL.LastIndexOf("/");
+              string delivery_url = ac.deliveryBaseURL.Substring(0, chars_at_end);
+              string[] source_file_name = ac.sourceFileName.Split('.');
               string file_prefix = source_file_name[0];
 
                 string check_collection_name = "https://webimages.cdn.example/Website/Thumbnails/";
@@ -98,38 +98,38 @@ namespace EvleTra.Web.admin
                 //prepare an insert statement for Video
                 Video v = new Video();
 
-                v.cms_name = System.Convert.ToString(" Imported video " + ac.sourceFileName);
-                v.display_name_headline = System.Convert.ToString(" Imported video " + ac.sourceFileName);
-                v.cms_description = System.Convert.ToString(" Imported video " + ac.sourceFileName);
+                v.cms_name = " Imported video " + ac.sourceFileName;
+                v.display_name_headline = " Imported video " + ac.sourceFileName;
+                v.cms_description = " Imported video " + ac.sourceFileName;
                 v.friendly_url = "";
-                v.large_thumbnail_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg");
-                v.small_thumbnail_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_400x224_00h.00m.07s.jpg");
+                v.large_thumbnail_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg";
+                v.small_thumbnail_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_400x224_00h.00m.07s.jpg";
                 v.story = "";
                 v.sub_title = "";
-                v.id = System.Convert.ToInt32(0);
-                v.source_file_name = System.Convert.ToString(jsstatus.sourceFileName);
-                v.keywords = System.Convert.ToString(" Imported video " + ac.sourceFileName);
-                v.link_headline = System.Convert.ToString(" Imported video " + ac.sourceFileName);
-                v.teaser = System.Convert.ToString(" Imported video " + ac.sourceFileName);
-                v.hero_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg");
-                v.thumbnail_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_400x224_00h.00m.07s.jpg");
-                v.hero_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg");
-                v.hero_image_url = System.Convert.ToString(check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg");
-                v.hls_url_apple = System.Convert.ToString(check_collection_name_hls_url_iphone + ac.deliveryBaseURL + ".csmil/master.m3u8");
-                v.hds_url_flash = System.Convert.ToString(check_collection_name_hds_url_flash + ac.deliveryBaseURL + ".csmil/manifest.f4m");
-                v.mp4_url_no_flash = System.Convert.ToString(check_collection_name_mp4_url_no_flash + delivery_url + "/" + file_prefix + "_720k.mp4");
-                v.season_number = System.Convert.ToInt32(0);
-                v.episode_number = System.Convert.ToInt32(0);
-                v.episode_year = System.Convert.ToString("");
-                v.akamai_callback_id_ = System.Convert.ToString(akamai_callback_id.ToString());
-                v.rating = System.Convert.ToString("");
-                v.duration_ = System.Convert.ToString("");
-                v.enable_closed_captioning_ = System.Convert.ToInt32(0);
-                v.closed_captioning_url = System.Convert.ToString("https://webimages.cdn.example/Website/Captions/");
-                v.is_active = System.Convert.ToInt32(0);
+                v.id = 0;
+                v.source_file_name = jsstatus.sourceFileName;
+                v.keywords = " Imported video " + ac.sourceFileName;
+                v.link_headline = " Imported video " + ac.sourceFileName;
+                v.teaser = " Imported video " + ac.sourceFileName;
+                v.hero_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg";
+                v.thumbnail_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_400x224_00h.00m.07s.jpg";
+                v.hero_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg";
+                v.hero_image_url = check_collection_name + delivery_url + "/" + file_prefix + "_1280x720_00h.00m.07s.jpg";
+                v.hls_url_apple = check_collection_name_hls_url_iphone + ac.deliveryBaseURL + ".csmil/master.m3u8";
+                v.hds_url_flash = check_collection_name_hds_url_flash + ac.deliveryBaseURL + ".csmil/manifest.f4m";
+                v.mp4_url_no_flash = check_collection_name_mp4_url_no_flash + delivery_url + "/" + file_prefix + "_720k.mp4";
+                v.season_number = 0;
+                v.episode_number = 0;
+                v.episode_year = "";
+                v.akamai_callback_id_ = akamai_callback_id.ToString();
+                v.rating = "";
+                v.duration_ = "";
+                v.enable_closed_captioning_ = 0;
+                v.closed_captioning_url = "https://webimages.cdn.example/Website/Captions/";
+                v.is_active = 0;
                 //formal definition
-                v.definition = System.Convert.ToString("");
-                v.source_file_name = System.Convert.ToString(ac.sourceFileName);
+                v.definition = "";
+                v.source_file_name = ac.sourceFileName;
                //run save
                Database db = new Database(System.Configuration.ConfigurationManager.AppSettings["CompassConnectionStringASPNET"]);
                db.Save(v);

@@ -13,10 +13,9 @@ namespace SyroVia.ViewLift.PagesApi
         {
             string siteUrl = System.Configuration.ConfigurationManager.AppSettings["ViewLiftPagesApi"];
             string httpUrl = string.Format("{0}{1}", siteUrl,moduleId);
-            var response = Http.Get(httpUrl)
+            return Http.Get(httpUrl)
                 .ReadResponse(false)
                 .As<Response>();
-            return response;
         }
     }
     /// <summary>

@@ -13,12 +13,12 @@ namespace SyroVia.affiliates.bingo {
         /// from rendering.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e) {
-            string fullPathOfFIle = "BingoCard.pdf";
+            string fileName = "BingoCard.pdf";
             HttpResponse response = HttpContext.Current.Response;
             response.ClearContent();
             response.Clear();
             response.ContentType = "application/pdf";
-            response.AddHeader("Content-Disposition", "attachment; filename=" + fullPathOfFIle + ";");
+            response.AddHeader("Content-Disposition", "attachment; filename=" + fileName + ";");
             // This path is under ~/bingo/, not affiliates/bingo.
             response.TransmitFile(Server.MapPath("~/bingo/BIngoCard_v03.pdf"));
             response.Flush();
