@@ -23,14 +23,11 @@ namespace SyroVia
 
             base.OnLoad(e);
 
-            Database mxa = new Elsavel.Data.Database();
-            string totaRecordsFound = @"SELECT distinct [OrderBy] ,[BRAND]      ,[STYLE_DESCRIPTION]      ,[EDLP]      ,[Links]      ,[Image]      ,[Rating]	  ,[NumberofRatings] FROM [elrenor_magazine_test].[dbo].[DW_Academy_Import_v5$] order by orderby";
-            var totaRecordsFQueryResult = mxa.Query(totaRecordsFound).GetTable();
+            Database db = new Elsavel.Data.Database();
+            string sql = @"SELECT distinct [OrderBy] ,[BRAND]      ,[STYLE_DESCRIPTION]      ,[EDLP]      ,[Links]      ,[Image]      ,[Rating]	  ,[NumberofRatings] FROM [elrenor_magazine_test].[dbo].[DW_Academy_Import_v5$] order by orderby";
+            var productTable = db.Query(sql).GetTable();
 
-            var AcademyHtmlRatingResult = new List<AcademyProduct>();
-
-            AcademyHtmlRatingResult = totaRecordsFQueryResult.ToAcademyProducts();
-            AcademyHtmlRepeater.DataSource = AcademyHtmlRatingResult;
+            AcademyHtmlRepeater.DataSource = productTable.ToAcademyProducts();
             AcademyHtmlRepeater.DataBind();
 
         }
@@ -49,20 +46,20 @@ namespace SyroVia
                 ratingStarsHalfNum = int.Parse(arrRating[1]);
             }
 
-            string atingLiteralText = "<!-- {0} -->".Plug(row.rating.ToString());
+            string ratingLiteralText = "<!-- {0} -->".Plug(row.rating.ToString());
             int starsPrinted = 0;
 
             //Prints filled stars
             for (int i = 0; i < ratingStarsNum; i++)
             {
                 starsPrinted++;
-                atingLiteralText += "<span class=\"icon-star\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
+                ratingLiteralText += "<span class=\"icon-star\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
             }
 
             if (ratingStarsHalfNum > 0)
             {
                 starsPrinted++;
-                atingLiteralText += "<span class=\"icon-star-half\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
+                ratingLiteralText += "<span class=\"icon-star-half\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
             }
 
             //Prints empty stars
@@ -81,10 +78,10 @@ namespace SyroVia
             for (int i = 0; i < emptyStars; i++)
             {
                 starsPrinted++;
-                atingLiteralText += "<span class=\"icon-star-empty\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
+                ratingLiteralText += "<span class=\"icon-star-empty\"></span><!-- starsprinted: {0} -->".Plug(starsPrinted);
             }
             
-            ((Literal)e.Item.FindControl("ratingLiteral")).Text = atingLiteralText;
+            ((Literal)e.Item.FindControl("ratingLiteral")).Text = ratingLiteralText;
 
             string deals = row.EDLP.ToString();
             string[] arrDeals = deals.Split('.');

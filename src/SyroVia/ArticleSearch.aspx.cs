@@ -27,7 +27,7 @@ namespace SyroVia
    string token_requestQS = Request.QueryString["ast"].ToStringOrNull();
    string pid = Request.QueryString["pid"].ToStringOrNull();
    string mid = Request.QueryString["mid"].ToStringOrNull();
-   List<ArticleListing> aritcleListing = new List<ArticleListing>();
+   List<ArticleListing> articleListing = new List<ArticleListing>();
    
    if(token_requestQS != null && token_requestQS == token)
    {
@@ -47,7 +47,7 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
                         where rc.contenttype=416
                         and p.category=416
                         and p.StringData3 = '{0}' --product identifier SKU").Plug(pid.Replace("'", "''"));
-     aritcleListing = db.Query(query1).GetTable().ToArticleListings();
+     articleListing = db.Query(query1).GetTable().ToArticleListings();
     }
     if ((pid == null || pid == "") && (mid != null && mid != ""))
     {
@@ -65,7 +65,7 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
                         where rc.contenttype=416
                         and p.category=416
                         and p.StringData4 = '{0}' --product model#  ").Plug(mid.Replace("'", "''"));
-     aritcleListing = db.Query(query1).GetTable().ToArticleListings();
+     articleListing = db.Query(query1).GetTable().ToArticleListings();
     }
     if(pid != null && pid != "" && (mid != null && mid != "")){
      //fetch articles related to SKU and model number
@@ -83,13 +83,13 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
                         and p.category=416
                         and p.StringData3 = '{0}' --product identifier SKU
                         and p.StringData4 = '{1}' --product model#  ").Plug(pid.Replace("'", "''"), mid.Replace("'", "''"));
-     aritcleListing = db.Query(query1).GetTable().ToArticleListings();
+     articleListing = db.Query(query1).GetTable().ToArticleListings();
     }
     if((pid == null || pid == "") && (mid == null || mid == "")){
         feed.Text = ("No articles found.  Please request by product identifier or product model number");
     }
 
-    if (aritcleListing!=null && aritcleListing.Count > 0)
+    if (articleListing!=null && articleListing.Count > 0)
     {
      string json_string = @"
                                    {
@@ -106,9 +106,9 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
      string json_string_itm2 = "}";
      string json_string_itm3 = @"
                                     ] }";
-     var itmCount = aritcleListing.Count;
+     var itmCount = articleListing.Count;
      int itmNo = 1;
-     foreach(ArticleListing itm in aritcleListing)
+     foreach(ArticleListing itm in articleListing)
      {
       DataTable article_data = db.Get(itm.id);
       Articles article = article_data.ToArticles();
@@ -148,14 +148,12 @@ inner join RelatedContent  rc_act on s.intdata8=rc_act.RelatedID and rc_act.Cont
  protected static string FormatEditorialLink(ArticleListing a)
  {
   Helper h = new Helper();
-  var url = h.GenerateEditorialFriendlyURL(a);
-  return url;
+  return h.GenerateEditorialFriendlyURL(a);
  }
  protected static string FormatByline(ArticleListing a)
  {
   Helper h = new Helper();
-  var byline = h.SetUpBylineAndPostedDate(a);
-  return byline;
+  return h.SetUpBylineAndPostedDate(a);
  }
  }
 }

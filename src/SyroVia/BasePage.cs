@@ -190,18 +190,13 @@ namespace SyroVia
 				show_personalities_listingID = ShowsAllPersonalitiesListingIdSetting == null ? 0 : ShowsAllPersonalitiesListingIdSetting.Value.ToInt(0);
 
 
-				var searchresultsurl = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? searchResultsURL;
-
-				searchResultsURL = searchresultsurl;
+				searchResultsURL = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "searchurl".ToUpper())?.Value.ToString() ?? searchResultsURL;
 
 
-				int cookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? this.cookieID;
-				this.cookieID = cookieID;
+				this.cookieID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "cookieID".ToUpper())?.Value.ToInt(0) ?? this.cookieID;
 
-				int termsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? this.termsID;
-				this.termsID = termsID;
-				int privacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? this.privacyID;
-				this.privacyID = privacyID;
+				this.termsID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "termsID".ToUpper())?.Value.ToInt(0) ?? this.termsID;
+				this.privacyID = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "privacyID".ToUpper())?.Value.ToInt(0) ?? this.privacyID;
 
 				// Only "network" websites get a schedule feed URL. GetGroupSettings sets the same
 				// value when it reloads settings.
@@ -266,8 +261,7 @@ namespace SyroVia
 			// cache hits. Each result overwrites the one stored on the shared object.
 			foreach (var lp in website.article_content_types)
 			{
-				var _listing_page = db.GetRelated(ListingPage.Category, lp.id, -1).ToListingPage();
-				lp.listing_page = _listing_page;
+				lp.listing_page = db.GetRelated(ListingPage.Category, lp.id, -1).ToListingPage();
 			}
 
 			articleContentTypes = website.article_content_types;

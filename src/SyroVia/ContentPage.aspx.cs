@@ -37,7 +37,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
             var pgHelper = new Elsavel.Helper();
 
             string PgPath = pgHelper.GetRedirect404Path();
-            string redirecrURL = "";
+            string redirectURL = "";
 
             // The route value "id" wins; the query string "content-id" is the fallback. A missing
             // query value converts to 0. A non-numeric value throws here, outside the try block.
@@ -51,10 +51,10 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
             }
             // Redirect only when the lookup returns a non-empty path that differs from the current
             // one. Redirecting to the same path would loop.
-            redirecrURL = CheckForRedirect(Request.Url.PathAndQuery, contentId, 0, "", websiteID);
-            if (redirecrURL != null && redirecrURL != "" && redirecrURL != Request.Url.PathAndQuery)
+            redirectURL = CheckForRedirect(Request.Url.PathAndQuery, contentId, 0, "", websiteID);
+            if (redirectURL != null && redirectURL != "" && redirectURL != Request.Url.PathAndQuery)
             {
-                Response.Redirect(redirecrURL);
+                Response.Redirect(redirectURL);
             }
 
             MainNavigationControl.StoryID_To_Use = contentId;
@@ -85,11 +85,11 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                 if (contentItem.keywords.IsSet())
                     metaTags.Keywords = contentItem.keywords;
 
-                string getsvaedURLWithoutQueryString = Request.Url.PathAndQuery.Split("?")[0];
+                string urlWithoutQueryString = Request.Url.PathAndQuery.Split("?")[0];
                 // Template always points at the content-id form of the URL, whichever route was
                 // used.
                 metaTags.Template = "/contentpage.aspx?content-id={0}".Plug(contentId);
-                metaTags.CanonicalURL = http_or_https + "://{0}{1}".Plug(website.url, getsvaedURLWithoutQueryString);
+                metaTags.CanonicalURL = http_or_https + "://{0}{1}".Plug(website.url, urlWithoutQueryString);
                 metaTags.URL = metaTags.CanonicalURL;
                 metaTags.Description = contentItem.meta_description;
                 metaTags.Teaser = contentItem.teaser;
@@ -166,8 +166,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                         // already has it.
                         if (contentItem.sub_menu.child_menu_items == null || contentItem.sub_menu.child_menu_items.Count == 0)
                         {
-                            var menuItemsToBeShown = menuService.GetMenuItemsListRelatedToContent(contentItem.id);
-                            SubMenuBreadcrumbPremium.SubMenuItems = menuItemsToBeShown;
+                            SubMenuBreadcrumbPremium.SubMenuItems = menuService.GetMenuItemsListRelatedToContent(contentItem.id);
                         }
 
                         SubMenuBreadcrumbPremium.SubMenu = contentItem.sub_menu;
@@ -383,8 +382,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
 
                             if (contentItem.sub_menu.child_menu_items == null || contentItem.sub_menu.child_menu_items.Count == 0)
                             {
-                                var menuItemsToBeShown = menuService.GetMenuItemsListRelatedToContent(contentItem.id);
-                                SubMenuBreadcrumbPremium.SubMenuItems = menuItemsToBeShown;
+                                SubMenuBreadcrumbPremium.SubMenuItems = menuService.GetMenuItemsListRelatedToContent(contentItem.id);
                             }
 
                             SubMenuBreadcrumbPremium.SubMenu = contentItem.sub_menu;
@@ -604,19 +602,19 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
             {
                 this.extraContentCSS = "";
                 //Get SPONSORED TEXT
-                var GetAdTagUrlByPageId = new Elsavel.Helper();
+                var helper = new Elsavel.Helper();
                 // The sponsor text is looked up in order: for the article, then for the magazine
                 // homepage (magazine sites) or the network homepage (all other types), then for
                 // the website id. The first non-empty result wins. The cache time matches the
                 // page's cacheSeconds.
-                string GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108,contentItem.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
-                if (GetSponsoredTextString == null || GetSponsoredTextString == "") //revert back to Network or Magazine homepage
+                string videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, contentItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (videoAdTagUrl == null || videoAdTagUrl == "") //revert back to Network or Magazine homepage
                     if (website.website_type.ToLowerInvariant() == "magazine")
-                        GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
+                        videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                     else
-                        GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
-                if (GetSponsoredTextString == null || GetSponsoredTextString == "") //revert to global ad text
-                    GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds)); //108
+                        videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (videoAdTagUrl == null || videoAdTagUrl == "") //revert to global ad text
+                    videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 string currentPageVPath = this.Page.AppRelativeVirtualPath;
 
@@ -627,7 +625,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                 VideoPlayerJSControl1.videoToPlay = v;
                 VideoPlayerJSControl1.mediaAnalyticsBeacon = website.akamai_media_anlaytics_beacon;
                 VideoPlayerJSControl1.mediaAnalyticsPlayerId = AkamaiPlayerIdValue.StoryRelated;
-                VideoPlayerJSControl1.videoAds = GetSponsoredTextString;
+                VideoPlayerJSControl1.videoAds = videoAdTagUrl;
                 VideoPlayerJSControl1.Visible = true;
 
                 Master.HasPlayer = true;
@@ -646,15 +644,15 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
             // class set earlier.
             this.extraContentCSS = "";
             //Get SPONSORED TEXT
-            var GetAdTagUrlByPageId = new Elsavel.Helper();
-            string GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, contentItem.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
-            if (GetSponsoredTextString == null || GetSponsoredTextString == "") //revert back to Network or Magazine homepage
+            var helper = new Elsavel.Helper();
+            string videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, contentItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+            if (videoAdTagUrl == null || videoAdTagUrl == "") //revert back to Network or Magazine homepage
                 if (website.website_type.ToLowerInvariant() == "magazine")
-                    GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
+                    videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 else
-                    GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds)); //108
-            if (GetSponsoredTextString == null || GetSponsoredTextString == "") //revert to global ad text
-                GetSponsoredTextString = GetAdTagUrlByPageId.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds)); //108
+                    videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+            if (videoAdTagUrl == null || videoAdTagUrl == "") //revert to global ad text
+                videoAdTagUrl = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
            
             if (v != null)
             {
@@ -663,7 +661,7 @@ namespace SyroVia.ContentPages // not SyroVia: a page class SyroVia.ContentPage 
                 _VideoPlayerJSControl.videoToPlay = v;
                 _VideoPlayerJSControl.mediaAnalyticsBeacon = AkamaiBeacon;
                 _VideoPlayerJSControl.mediaAnalyticsPlayerId = AkamaiPlayerIdValue.StoryRelated;
-                _VideoPlayerJSControl.videoAds = GetSponsoredTextString;
+                _VideoPlayerJSControl.videoAds = videoAdTagUrl;
                 _VideoPlayerJSControl.Visible = true;
                 _VideoPlayerJSControl.Autoplay = Autoplay;
                 _VideoPlayerJSControl.Bypassads = Bypassads;

@@ -16,15 +16,15 @@ namespace SyroVia
             if (contentId == 0) contentId = Convert.ToInt32(Request.QueryString["show-id"]);
 
             var section = (System.Web.Configuration.CustomErrorsSection)System.Configuration.ConfigurationManager.GetSection("system.web/customErrors");
-            string httpext = section.Errors.Get("404").Redirect;
+            string notFoundUrl = section.Errors.Get("404").Redirect;
             // The lookup uses only the path, with the query left out.
-            String spTitle = CheckForRedirect(Request.Url.AbsolutePath, contentId, 0, "", websiteID);
+            String redirectUrl = CheckForRedirect(Request.Url.AbsolutePath, contentId, 0, "", websiteID);
             // The redirect is skipped when the target equals the current path and query, which
             // stops a request from redirecting to itself. When no target is found the page just
             // renders.
-            if (spTitle.IsSet() && spTitle !=  Request.Url.PathAndQuery)
+            if (redirectUrl.IsSet() && redirectUrl !=  Request.Url.PathAndQuery)
             {
-                Response.RedirectPermanent(spTitle, true);
+                Response.RedirectPermanent(redirectUrl, true);
             }
         }
     }

@@ -52,17 +52,17 @@ namespace SyroVia
             if (!IsPostBack)
             {
                 // Load needed Data 
-                string webCackeKey = "api/website/full/" + websiteID;
+                string websiteCacheKey = "api/website/full/" + websiteID;
 
                 // Create Website / site payout
-                website = (Elsavel.Data.Website)cache.Get(webCackeKey);
+                website = (Elsavel.Data.Website)cache.Get(websiteCacheKey);
                 if (website == null)
                 {
                     SyroVia.Web.WebsiteController WC = new Web.WebsiteController();
                     website = WC.GetFull(websiteID)[0];
                     // Website data is cached for 14000 seconds, while listings below are cached
                     // for 14400.
-                    cache.Set(webCackeKey, website, DateTime.UtcNow.AddSeconds(14000));
+                    cache.Set(websiteCacheKey, website, DateTime.UtcNow.AddSeconds(14000));
                 }
 
                 // Example: listing 5, page 2, website 7, start 0, take 12 gives
@@ -81,8 +81,7 @@ namespace SyroVia
                     if (listingID == 0)
                     {
                         SyroVia.Web.ArticleListingService ArtServ = new Web.ArticleListingService();
-                        List<Elsavel.Data.ArticleListing> _data = new List<Elsavel.Data.ArticleListing>();
-                        _data = ArtServ.GetByWebiteLatest(websiteID, take, page, 0, 0);
+                        List<Elsavel.Data.ArticleListing> _data = ArtServ.GetByWebiteLatest(websiteID, take, page, 0, 0);
                         if (_data.Safe().Any())
                         {
                             ArticleListingData = _data;
@@ -193,15 +192,13 @@ namespace SyroVia
         protected static string FormatEditorialLink(Elsavel.Data.ArticleListing a)
         {
             Helper hh = new Helper();
-            string path = hh.GenerateEditorialFriendlyURL(a);
-            return path;
+            return hh.GenerateEditorialFriendlyURL(a);
         }
 
         protected static string FormatByline(Elsavel.Data.ArticleListing a)
         {
             Helper hh = new Helper();
-            string content = hh.SetUpBylineAndPostedDate(a);
-            return content;
+            return hh.SetUpBylineAndPostedDate(a);
         }
 
         public Elsavel.Data.Promo promo { get; set; }

@@ -418,8 +418,8 @@ namespace SyroVia
                 ((Literal)e.Item.FindControl("LinkHeadline")).Text = ritem.link_headline.ToNonSpecialCharacters();
                 if (ritem.sponsor_id > 0)
                 {
-                    string sponYrcat = "Sponsored By";
-                    ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>".Plug(ritem.sponsor_name, ritem.hide_sponsor_text == 1 ? "" : sponYrcat);
+                    string sponsoredByText = "Sponsored By";
+                    ((Literal)e.Item.FindControl("SponsorTeaserText")).Text = "<div class='is-sponsored'>{1}<br /><strong>{0}</strong></div>".Plug(ritem.sponsor_name, ritem.hide_sponsor_text == 1 ? "" : sponsoredByText);
                     ((Literal)e.Item.FindControl("ThumbnailLiteral")).Text = h.MissingThumbnailCheck(ritem);
                     ((Literal)e.Item.FindControl("HeroLiteral")).Text = ritem.hero_image_url;
                 }
@@ -515,14 +515,14 @@ namespace SyroVia
         protected void ArticleListingRepeater_Premium_ItemDataBound(object sender, RepeaterItemEventArgs e)
         {
             Data.ArticleListing ritem = (Data.ArticleListing)e.Item.DataItem;
-            Data.Website artWebClob = db.Get(ritem.website_id).ToWebsite();
+            Data.Website artWeb = db.Get(ritem.website_id).ToWebsite();
             if ((Literal)e.Item.FindControl("HeadlinePremium") != null)
                 ((Literal)e.Item.FindControl("HeadlinePremium")).Text = ritem.link_headline.ToNonSpecialCharacters();
-            string PriceRur = "";
+            string premiumLabel = "";
             if (ritem.is_premium_article == 1)
-                PriceRur = "<span class='free-label'>PREMIUM</span>";
+                premiumLabel = "<span class='free-label'>PREMIUM</span>";
             if ((Literal)e.Item.FindControl("Isfree") != null)
-                ((Literal)e.Item.FindControl("Isfree")).Text = PriceRur;
+                ((Literal)e.Item.FindControl("Isfree")).Text = premiumLabel;
             string genreName = "";
             Helper listingHelper = new Helper();
             if (ritem.article_sub_content_type > 0)
@@ -620,8 +620,7 @@ namespace SyroVia
         protected static string FormatEditorialLink(Data.ArticleListing a)
         {
             Helper listingHelper = new Helper();
-            string url = listingHelper.GenerateEditorialFriendlyURL(a);
-            return url;
+            return listingHelper.GenerateEditorialFriendlyURL(a);
         }
         public static string FormatByline(Data.ArticleListing a)
         {

@@ -94,7 +94,7 @@ namespace SyroVia
 
                 // cacheSeconds is never assigned before this point in the shown code, so the page
                 // always caches for 300 seconds.
-                if (cacheSeconds.ToInt() == 0)
+                if (cacheSeconds == 0)
                 {
                     cacheSeconds = 300;
                 }
@@ -186,7 +186,7 @@ namespace SyroVia
                     articleSubContentTypeListingID = artSubContTypeList[0].id;
 
 
-                bool Q21para = false;
+                bool isGalleryFullpage = false;
                 hero_photo.EnableViewState = false;
 
                 string heroURL = "";
@@ -337,19 +337,19 @@ namespace SyroVia
                 // Ad tag lookup falls back from most to least specific: article, sub content type
                 // listing, content type listing, home page, then website. The first set value
                 // wins.
-                string adTagURL = h.getAdTagUrl(108, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                string adTagURL = h.getAdTagUrl(AdTagsVideo.Category, articleItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTagURL.IsSet())
-                    adTagURL = h.getAdTagUrl(108, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTagURL = h.getAdTagUrl(AdTagsVideo.Category, articleSubContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTagURL.IsSet())
-                    adTagURL = h.getAdTagUrl(108, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTagURL = h.getAdTagUrl(AdTagsVideo.Category, articleContentTypeListingID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTagURL.IsSet())
-                    adTagURL = h.getAdTagUrl(108, (websiteItem.website_type.ToLowerInvariant() == "magazine" ? mh.id : ph.id), DateTime.Now.AddSeconds(cacheSeconds));
+                    adTagURL = h.getAdTagUrl(AdTagsVideo.Category, (websiteItem.website_type.ToLowerInvariant() == "magazine" ? mh.id : ph.id), DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!adTagURL.IsSet())
-                    adTagURL = h.getAdTagUrl(108, websiteId, DateTime.Now.AddSeconds(cacheSeconds));
+                    adTagURL = h.getAdTagUrl(AdTagsVideo.Category, websiteId, DateTime.Now.AddSeconds(cacheSeconds));
 
 
                 // A detached player control is passed only so short code expansion has one to work
@@ -358,12 +358,12 @@ namespace SyroVia
 
                 VideoPlayerControl.ID = "_VideoPlayerJSControl_Fake";
 
-                var TranslateString = Editorial.CleanUpShortCodes(articleItem.story, articleItem.id, "bare", websiteId, websiteItem.vod_video_player,
-                    websiteItem.akamai_media_anlaytics_beacon, VideoPlayerControl, websiteItem.url, Q21para);
+                var cleanedUp = Editorial.CleanUpShortCodes(articleItem.story, articleItem.id, "bare", websiteId, websiteItem.vod_video_player,
+                    websiteItem.akamai_media_anlaytics_beacon, VideoPlayerControl, websiteItem.url, isGalleryFullpage);
 
                 // Short codes are expanded before the gallery and ad slots are spliced in, so
                 // those inserts work on the final HTML.
-                articleItem.story = TranslateString.ArticleHTMLString;
+                articleItem.story = cleanedUp.ArticleHTMLString;
 
 
                 string articleObjectType = "Article";
@@ -456,8 +456,8 @@ namespace SyroVia
 
                 // Pull-quote styling applies only when "<blockquote" is found after index 0, and
                 // only bare "<blockquote>" tags without attributes are rewritten.
-                int blockQuoteolClas = articleItem.story.IndexOf("<blockquote");
-                if (blockQuoteolClas > 0)
+                int blockQuoteIndex = articleItem.story.IndexOf("<blockquote");
+                if (blockQuoteIndex > 0)
                 {
                     articleItem.story = articleItem.story.Replace("<blockquote>", "<blockquote class='lg-pull-quote'><div class='pull-quote-inner'><span>");
                     articleItem.story = articleItem.story.Replace("</blockquote>", "</span></div></blockquote>");

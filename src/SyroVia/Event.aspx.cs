@@ -174,8 +174,8 @@ namespace SyroVia
                     {
                         iLP = asub.listing_page.id;
 
-                        string cachekeyy = cacheKey + "/event/" + website.homepage.id + "/" + page + "/" + listingPageTake;
-                        r = GetListingPageFromCache(cachekeyy, website.homepage.id, page, listingPageTake, "", 0);
+                        string listingCacheKey = cacheKey + "/event/" + website.homepage.id + "/" + page + "/" + listingPageTake;
+                        r = GetListingPageFromCache(listingCacheKey, website.homepage.id, page, listingPageTake, "", 0);
                     }
                     else 
                     {
@@ -239,20 +239,20 @@ namespace SyroVia
                         // The layout defaults to "Article" when no listing page or layout value
                         // exists. Only "Article", "ArticlePhoto", "ArticleVideo" and "Video"
                         // change the panels.
-                        var ttt = "Article";
+                        var layout = "Article";
 
                         if (r != null)
                         {
-                            ttt = r.listing_layout;
+                            layout = r.listing_layout;
                         }
 
-                        if (ttt == null)
+                        if (layout == null)
                         {
-                            ttt = "Article";
+                            layout = "Article";
 
                         }
                         // EDITORIAL STORIES
-                        if (ttt == "Article")
+                        if (layout == "Article")
                         {
                             EditorialPanel.Visible = true;
                             Panel_Article.Visible = true;
@@ -344,7 +344,7 @@ namespace SyroVia
                         }
 
                         // FEATURED PHOTOS
-                        if (ttt == "ArticlePhoto")
+                        if (layout == "ArticlePhoto")
                         {
                             Panel_Article.Visible = false;
                             Panel_FeaturedPhoto.Visible = true;
@@ -389,7 +389,7 @@ namespace SyroVia
 
 
                         // FEATURED VIDEOS
-                        if (ttt == "ArticleVideo" || ttt == "Video")
+                        if (layout == "ArticleVideo" || layout == "Video")
                         {
                             // SetupVideo replaces the panel choice only for a video with a
                             // non-zero id. Otherwise the article panels stay as set above.
@@ -446,7 +446,7 @@ namespace SyroVia
                                 // for the Article layout, which lists items without paging.
                                 SetUpPager(PagerControl, articleItem.listing_set.list_details.row_count, page, take);
 
-                                if (ttt == "Article")
+                                if (layout == "Article")
                                 {
                                     PagerControl.Visible = false;
                                 }
@@ -474,8 +474,8 @@ namespace SyroVia
                             var personaCtrl = new PersonalityController();
                             // The host breadcrumb uses the first personality on the listing page,
                             // so that list must be non-empty for host content.
-                            var persNailedIt = personaCtrl.GetById(r.personalities_list[0].id, website.id, 1, listingPageTake);
-                            SubMenuBreadcrumbControl1.SubActive = persNailedIt.link_headline;
+                            var personality = personaCtrl.GetById(r.personalities_list[0].id, website.id, 1, listingPageTake);
+                            SubMenuBreadcrumbControl1.SubActive = personality.link_headline;
                         }
 
 

@@ -319,7 +319,7 @@ namespace SyroVia
                 {
                     // Fractional seconds are converted through ToInt. Example: "01:30:00" gives
                     // 5400 seconds.
-                    retval = ((object)TimeSpan.Parse(Duration).TotalSeconds).ToInt(0);
+                    retval = TimeSpan.Parse(Duration).TotalSeconds.ToInt(0);
                 }
                 catch (Exception)
                 {

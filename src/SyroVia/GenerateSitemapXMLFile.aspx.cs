@@ -43,7 +43,7 @@ namespace SyroVia
 
             //get website id
             websiteID = Request.QueryString["websiteid"].ToInt(0);
-            Elsavel.Data.Database dbtemp = new Elsavel.Data.Database(null, null);
+            Elsavel.Data.Database db = new Elsavel.Data.Database(null, null);
             if (websiteID == 0)
             {
                 Response.Write("website not found");
@@ -52,7 +52,7 @@ namespace SyroVia
             {
 
                 //website
-                Website ws = dbtemp.Get(websiteID).ToWebsite();
+                Website ws = db.Get(websiteID).ToWebsite();
                 //homepage
                 MagazineHomePage hp = new MagazineHomePage();
                 Web.MagazineHomePageController hpController = new Web.MagazineHomePageController();
@@ -64,12 +64,12 @@ namespace SyroVia
                 // "magazinepremium" and "microsite" included, takes the network branch.
                 if (ws.website_type.ToLowerInvariant() == "magazine")
                 {
-                    hp = dbtemp.GetRelated(326, ws.id, 10).ToMagazineHomePage();
+                    hp = db.GetRelated(MagazineHomePage.Category, ws.id, 10).ToMagazineHomePage();
                     hp2 = hpController.GetFull(hp.id, ws.id, 1, 99);
                 }
                 else
                 {
-                    nhp = dbtemp.GetRelated(326, ws.id, 10).ToNetworkHomePage();
+                    nhp = db.GetRelated(326, ws.id, 10).ToNetworkHomePage();
                     nhp2 = nhp;
                 }
                 
@@ -92,7 +92,7 @@ namespace SyroVia
                     func = "get_sitemap_urls_networks";
                 
                 //query to get htm urls  
-                System.Data.DataTable dtUrls = dbtemp.Sproc(func).Parameter("@websiteID",websiteID).GetTable();
+                System.Data.DataTable dtUrls = db.Sproc(func).Parameter("@websiteID",websiteID).GetTable();
                 // Each row becomes zero, one or many sitemap entries. A continue anywhere in the
                 // outer scope drops the rest of that row.
                 foreach (System.Data.DataRow aRow in dtUrls.Rows)
@@ -269,7 +269,7 @@ namespace SyroVia
                                         if (url.ToLowerInvariant().Contains("sponsor"))
                                         {
                                             //get content count for page
-                                            show.sponsor_list = dbtemp.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
+                                            show.sponsor_list = db.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
                                             if (show.sponsor_list != null && show.sponsor_list.Count > 0)
                                             {
                                                 gene_url = gene_url.Replace("{content-id}", show.sponsor_list[0].id.ToString());
@@ -282,7 +282,7 @@ namespace SyroVia
                                         if (url.ToLowerInvariant().Contains("social"))
                                         {
                                             //get content count for page
-                                            show.social_list = dbtemp.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
+                                            show.social_list = db.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
                                             if (show.social_list != null && show.social_list.Count > 0)
                                             {
                                                 gene_url = gene_url.Replace("{content-id}", show.social_list[0].id.ToString());
@@ -382,7 +382,7 @@ namespace SyroVia
                                 // entirely.
                                 if (showID > 0)
                                 {
-                                    Show show = dbtemp.Get(showID).ToShow();
+                                    Show show = db.Get(showID).ToShow();
                                     if(show != null)
                                     {
                                         Helper h = new Helper();
@@ -470,7 +470,7 @@ namespace SyroVia
                                             if (url.ToLowerInvariant().Contains("sponsor"))
                                             {
                                                 //get content count for page
-                                                show.sponsor_list = dbtemp.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
+                                                show.sponsor_list = db.GetRelated(ContentPage.Category, show.ID, 9).ToContentPages();
                                                 if (show.sponsor_list != null && show.sponsor_list.Count > 0)
                                                 {
                                                     url = url.Replace("{content-id}", show.sponsor_list[0].id.ToString());
@@ -483,7 +483,7 @@ namespace SyroVia
                                             if (url.ToLowerInvariant().Contains("social"))
                                             {
                                                 //get content count for page
-                                                show.social_list = dbtemp.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
+                                                show.social_list = db.GetRelated(ContentPage.Category, show.ID, 11).ToContentPages();
                                                 if (show.social_list != null && show.social_list.Count > 0)
                                                 {
                                                     url = url.Replace("{content-id}", show.social_list[0].id.ToString());
@@ -518,7 +518,7 @@ namespace SyroVia
                     // Article rows: column 0 is the id, 1 the title, 2 the caption, 3 the URL, 5
                     // the image file URL, 6 and 7 the image meta title and caption, and 8 the
                     // publish date.
-                    System.Data.DataTable dtUrls_articles = dbtemp.Sproc("get_sitemap_urls_articles").Parameter("@websiteID", websiteID).GetTable();
+                    System.Data.DataTable dtUrls_articles = db.Sproc("get_sitemap_urls_articles").Parameter("@websiteID", websiteID).GetTable();
                     Helper helper = new Helper();
                     foreach (System.Data.DataRow aRow in dtUrls_articles.Rows)
                     {

@@ -109,8 +109,8 @@ namespace SyroVia
                     this.website = (Elsavel.Data.Website)cache.Get(websitecachekey);
                     if (this.website == null)
                     {
-                        SyroVia.Web.WebsiteController guard = new SyroVia.Web.WebsiteController();
-                        this.website = guard.GetFull(websiteID)[0];
+                        SyroVia.Web.WebsiteController websiteController = new SyroVia.Web.WebsiteController();
+                        this.website = websiteController.GetFull(websiteID)[0];
 
                         //add to cache
                         cache.Set(websitecachekey, this.website, DateTime.UtcNow.AddSeconds(14000));
@@ -135,7 +135,7 @@ namespace SyroVia
                             }
                             if (this.VideoListingData == null || this.VideoListingData.Count == 0)
                             {
-                                VideoListingData = (List<Video>)new Database(null).GetRelated(Video.Category, this.website.magazine_homepage.id, (int)RelatedTypes.Article_Video_Playlist).ToVideosPremiumFilter();
+                                VideoListingData = new Database(null).GetRelated(Video.Category, this.website.magazine_homepage.id, (int)RelatedTypes.Article_Video_Playlist).ToVideosPremiumFilter();
                                 if (VideoListingData != null) cache.Set(_key, VideoListingData, DateTime.UtcNow.AddSeconds(7000));
                             }
                         }

@@ -135,7 +135,7 @@ namespace SyroVia
                     }
                     cache.Set(cacheKeyWeek, scheduleForWeekday, DateTime.UtcNow.AddSeconds(14400));
                 }
-                string openLink = "";
+                string tilesHtml = "";
                 string itemAttribute = "";
                 take = Convert.ToInt32(Request.QueryString["take"]);
                 page = Convert.ToInt32(Request.QueryString["page"]);
@@ -171,7 +171,7 @@ namespace SyroVia
                         string link = helper.GenerateShowFriendlyURL(thisShow);
                         string day = scheduleForWeekday[i].airdatestarttime.ToString("ddd");
                         string time = scheduleForWeekday[i].airdatestarttime.ToString("h:mmtt");
-                        openLink += @"<div class='grid-item' {5}>
+                        tilesHtml += @"<div class='grid-item' {5}>
                                     <div class='lazy feat-img-sm' data-src='{0}'><a href = '{1}' class='article-link'></a></div>
                                     <div class='content'>
                                         <h3><a href = '{1}'>{2}</a></h3>
@@ -180,7 +180,7 @@ namespace SyroVia
                                 </div><!-- .grid-item -->".Plug(HttpUtility.HtmlAttributeEncode(scheduleForWeekday[i].ListingHeroImageUrl), HttpUtility.HtmlAttributeEncode(link), HttpUtility.HtmlEncode(scheduleForWeekday[i].SeriesTitle), HttpUtility.HtmlEncode(scheduleForWeekday[i].DOW), HttpUtility.HtmlEncode(time),itemAttribute);
                     }
                 }
-                whatsOnLiteral.Text = openLink;
+                whatsOnLiteral.Text = tilesHtml;
                 // page is incremented here, so newPage is the page the next request should ask
                 // for.
                 newPage = ++page;

@@ -94,9 +94,7 @@ namespace SyroVia
                 resizedImage = ResizeImage(Height, Height, Image);
             }
 
-            Image croppedImage = CropImage(resizedImage, Height, Width);
-
-            return croppedImage;
+            return CropImage(resizedImage, Height, Width);
 
         }
 

@@ -139,10 +139,10 @@ namespace SyroVia
                             // This key includes start, so listings fetched with different start
                             // values are cached separately for 300 seconds. It ends in "/genres" so
                             // that it differs from EditorialSeeMore's key, whose entry has no genres.
-                            var zKey = "api/listingpage/full/" + websiteID.ToString() + "/"
+                            var listingCacheKey = "api/listingpage/full/" + websiteID.ToString() + "/"
                                           + listingID.ToString() + "/" + page.ToString() + "/" + take.ToString() + "/" + start.ToString() + "/genres";
 
-                            listingPage = (ListingPage)cache.Get(zKey);
+                            listingPage = (ListingPage)cache.Get(listingCacheKey);
                             if (listingPage == null)
                             {
                                 var lc = new SyroVia.Web.ListingPageController();
@@ -150,7 +150,7 @@ namespace SyroVia
                                 var genreList = db.GetRelatedCached(Genre.Category, listingID, DateTime.UtcNow.AddSeconds(14400), -1).ToGenres(); ;
                                 if (genreList != null)
                                     listingPage.genre_list = genreList;
-                                cache.Set(zKey, listingPage, DateTime.UtcNow.AddSeconds(300));
+                                cache.Set(listingCacheKey, listingPage, DateTime.UtcNow.AddSeconds(300));
                             }
                             if (listingPage != null)
                             {
@@ -238,11 +238,11 @@ namespace SyroVia
                         // The JSON is put together by string formatting. Only the headline is
                         // escaped, so a quote in the URL, thumbnail, site name or byline makes the
                         // output invalid JSON.
-                        var start = @"
+                        var prefix = @"
                                    {
                                     ""items"":[";
                         var itemStart = @"{";
-                        var list = @"  ""article-id"":""{4}"",
+                        var itemTemplate = @"  ""article-id"":""{4}"",
                                             ""url"":""{0}"",
                                             ""rank"":{1},
                                             ""thumbnail"":""{2}"",
@@ -253,7 +253,7 @@ namespace SyroVia
                         var itemEnd = @"}";
                         var end = @"
                                     ] }";
-                        htmlJSON = htmlJSON + start;
+                        htmlJSON = htmlJSON + prefix;
                         var i = ArticleListingData.Count();
                         var j = 1;
                         foreach (var v in ArticleListingData)
@@ -283,7 +283,7 @@ namespace SyroVia
                                 thumbnail = v.hero_image_url;
                             }
                             htmlJSON = htmlJSON + itemStart;
-                            htmlJSON = htmlJSON + list.Plug(friendlyURL, j.ToString()
+                            htmlJSON = htmlJSON + itemTemplate.Plug(friendlyURL, j.ToString()
                                 , thumbnail, HttpUtility.JavaScriptStringEncode(v.link_headline.ToNonSpecialCharacters()), v.id.ToString(), website.display_name_headline, v.byline);
                             htmlJSON = htmlJSON + itemEnd;
                             htmlJSON = htmlJSON + endcharacter;
@@ -379,8 +379,7 @@ namespace SyroVia
         protected static string FormatEditorialLink(ArticleListing a)
         {
             var helper = new Helper();
-            var editoriallink = helper.GenerateEditorialFriendlyURL(a);
-            return editoriallink;
+            return helper.GenerateEditorialFriendlyURL(a);
         }
     }
 }

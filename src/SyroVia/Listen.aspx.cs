@@ -100,7 +100,7 @@ namespace SyroVia
 
 			try
 			{
-				var dc = new ListingPageController();
+				var listingPageController = new ListingPageController();
 				// Every value the listing depends on is in the key, so each page and take size
 				// caches separately. For example, id 42, page 1 and take 10 give cacheKey +
 				// "/listen/42/1/10".
@@ -111,8 +111,7 @@ namespace SyroVia
 				if (listingPage == null)
 					Response.Redirect("/default.aspx");
 
-				var cp = Elsavel.Data.DataTableExtensionsListingPage.ToListingPages(db.GetRelatedOrderSequence(ListingPage.Category, listingPage.id, 26));
-				listingPage.listing_page_list = cp;
+				listingPage.listing_page_list = Elsavel.Data.DataTableExtensionsListingPage.ToListingPages(db.GetRelatedOrderSequence(ListingPage.Category, listingPage.id, 26));
 
 				if (listingPage.keywords.IsSet())
 					metaTags.Keywords = listingPage.keywords;
@@ -134,8 +133,7 @@ namespace SyroVia
 
 				((dynamic)Master).SiteMetaTags = metaTags;
 
-				var mm = listingPage.main_menu_item;
-				this.SetupMainmenuitem(mm, MainNavigationControl);
+				this.SetupMainmenuitem(listingPage.main_menu_item, MainNavigationControl);
 				MainNavigationControl.MainActive = listingPage.link_headline;
 
 				mediaAnalyticsBeacon = website.akamai_media_anlaytics_beacon;
@@ -197,20 +195,20 @@ namespace SyroVia
 					PodcastPromoRepeater.DataSource = ps;
 					PodcastPromoRepeater.DataBind();
 				}
-				var dc2 = new ArticleListingService();
+				var articleListingService = new ArticleListingService();
 				// The arguments ask for up to 5 audio articles of this listing, page 1. An empty
 				// result leaves the listing control with an empty list.
-				var a = dc2.GetAudioArticlesByListingPageID(listingID, 5, 1);
+				var audioArticles = articleListingService.GetAudioArticlesByListingPageID(listingID, 5, 1);
 				var acs = new List<AudioArticle>();
-				foreach (var ay in a)
+				foreach (var item in audioArticles)
 				{
 					var ac = new AudioArticle();
-					ac.audio_article = ay;
-					if (ay.genre_id > 0)
+					ac.audio_article = item;
+					if (item.genre_id > 0)
 					{
 						// The lookup is cached until now plus cacheSecondsLong. Articles without a
 						// genre get a placeholder with id 0 instead, so ac.genre is never null.
-						ac.genre = DataTableExtensionsGenre.ToGenre(db.GetCached(ay.genre_id, DateTime.Now.AddSeconds(cacheSecondsLong)));
+						ac.genre = DataTableExtensionsGenre.ToGenre(db.GetCached(item.genre_id, DateTime.Now.AddSeconds(cacheSecondsLong)));
 					}
 					else
 					{
@@ -219,11 +217,11 @@ namespace SyroVia
 						ac.genre = genre;
 					}
 
-					if (ay.website_id > 0)
+					if (item.website_id > 0)
 					{
 						// An article without a website gets a placeholder with id 0, so ac.website
 						// is never null after this branch.
-						ac.website = DataTableExtensionsWebsite.ToWebsite(db.GetCached(ay.website_id, DateTime.Now.AddSeconds(cacheSecondsLong)));
+						ac.website = DataTableExtensionsWebsite.ToWebsite(db.GetCached(item.website_id, DateTime.Now.AddSeconds(cacheSecondsLong)));
 					}
 					else
 					{
@@ -235,19 +233,18 @@ namespace SyroVia
 					#region Get Article Link
 					var h = new Elsavel.Helper();
 
-					var Article = new ArticleListing();
-					Article.alt1_thumbnail_image_url = ay.alt1_thumbnail_image_url;
-					Article.friendly_url = ay.friendly_url;
+					var articleListing = new ArticleListing();
+					articleListing.alt1_thumbnail_image_url = item.alt1_thumbnail_image_url;
+					articleListing.friendly_url = item.friendly_url;
 
-					Article.link_headline = ay.link_headline.ToNonSpecialCharacters();
-					Article.id = ay.id;
+					articleListing.link_headline = item.link_headline.ToNonSpecialCharacters();
+					articleListing.id = item.id;
 					var wsurl = "";
 					if (ac.website is not null)
 					{
 						wsurl = "https://" + ac.website.url;
 					}
-					var link_to_use = wsurl + h.GenerateEditorialFriendlyURL(Article);
-					ac.article_link = link_to_use;
+					ac.article_link = wsurl + h.GenerateEditorialFriendlyURL(articleListing);
 
 					#endregion
 

@@ -1935,87 +1935,85 @@ namespace SyroVia
                 SyroVia.Controls.Footer fp = (SyroVia.Controls.Footer)Extensions.FindControlInControl("FooterNavigation", this.Page);
                 if (fp != null)
                 {
-                    Literal lisfsf = (Literal)Extensions.FindControlInControl("stickyfooternet", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
-                    lisfsf = (Literal)Extensions.FindControlInControl("stickyfootermag", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
-                    lisfsf = (Literal)Extensions.FindControlInControl("stickyfootermicro", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
+                    Literal stickyFooter = (Literal)Extensions.FindControlInControl("stickyfooternet", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermag", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermicro", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
                 }
 
 
                 SyroVia.Web.ArticleListingService artService = new SyroVia.Web.ArticleListingService();
 
-                List<Elsavel.Data.AudioArticleListing> aaLL = null;
+                List<Elsavel.Data.AudioArticleListing> audioListings = null;
 
                 
                 // A "genre" query parameter overrides the listing's own first genre.
                 if (this.listingPage.genre_list != null && this.listingPage.genre_list.Count > 0)
-                    aaLL = artService.GetAudioArticlesByGenre(this.listingID, this.genre != null ? this.genre.id : this.listingPage.genre_list[0].id, this.take, 1);
+                    audioListings = artService.GetAudioArticlesByGenre(this.listingID, this.genre != null ? this.genre.id : this.listingPage.genre_list[0].id, this.take, 1);
                 else
-                    aaLL = artService.GetAudioArticlesByListingPageID(this.listingID, this.take, 1);
+                    audioListings = artService.GetAudioArticlesByListingPageID(this.listingID, this.take, 1);
 
 
-                List<Elsavel.Data.AudioArticle> aaLLx = new List<Elsavel.Data.AudioArticle>();
+                List<Elsavel.Data.AudioArticle> audioArticles = new List<Elsavel.Data.AudioArticle>();
 
-                foreach (AudioArticleListing aaL in aaLL)
+                foreach (AudioArticleListing audioListing in audioListings)
                 {
-                    Elsavel.Data.AudioArticle aaL1 = new Elsavel.Data.AudioArticle();
-                    aaL1.audio_article = aaL;
+                    Elsavel.Data.AudioArticle audioArticle = new Elsavel.Data.AudioArticle();
+                    audioArticle.audio_article = audioListing;
 
                     // A genre or website id of 0 gets an empty object with id 0 instead of a
                     // lookup.
-                    if (aaL.genre_id > 0)
+                    if (audioListing.genre_id > 0)
                     {
-                        aaL1.genre = db.GetCached(aaL.genre_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToGenre();
+                        audioArticle.genre = db.GetCached(audioListing.genre_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToGenre();
                     }
                     else
                     {
                         Elsavel.Data.Genre g1 = new Elsavel.Data.Genre();
                         g1.id = 0;
-                        aaL1.genre = g1;
+                        audioArticle.genre = g1;
                     }
 
-                    if (aaL.website_id > 0)
+                    if (audioListing.website_id > 0)
                     {
-                        aaL1.website = db.GetCached(aaL.website_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToWebsite();
+                        audioArticle.website = db.GetCached(audioListing.website_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToWebsite();
                     }
                     else
                     {
                         Elsavel.Data.Website w1 = new Elsavel.Data.Website();
                         w1.id = 0;
-                        aaL1.website = w1;
+                        audioArticle.website = w1;
                     }
 
 
                     Elsavel.Data.ArticleListing al = new Elsavel.Data.ArticleListing();
 
-                    al.alt1_thumbnail_image_url = aaL.alt1_thumbnail_image_url;
-                    al.friendly_url = aaL.friendly_url;
-                    al.link_headline = HttpUtility.HtmlEncode(aaL.link_headline);
-                    al.id = aaL.id;
+                    al.alt1_thumbnail_image_url = audioListing.alt1_thumbnail_image_url;
+                    al.friendly_url = audioListing.friendly_url;
+                    al.link_headline = HttpUtility.HtmlEncode(audioListing.link_headline);
+                    al.id = audioListing.id;
 
                     string http = "";
-                    if (aaL1.website != null)
+                    if (audioArticle.website != null)
                     {
                         // Audio links point at the article's own website over https, so items from
                         // other sites link off-site.
-                        http = "https://" + aaL1.website.url;
+                        http = "https://" + audioArticle.website.url;
                     }
 
-                    string link = http + h.GenerateEditorialFriendlyURL(al);
-
-                    aaL1.article_link = link;
+                    audioArticle.article_link = http + h.GenerateEditorialFriendlyURL(al);
                     
-                    aaLLx.Add(aaL1);
+                    audioArticles.Add(audioArticle);
 
 
                 }
 
-                if(aaLLx != null && aaLLx.Count > 0)
+                if(audioArticles != null && audioArticles.Count > 0)
                 {
-                    this.AudioArticleListingPortal.AudioArticleList = aaLLx;
-                    this.AudioArticleGenreListingPortal.AudioArticleList = aaLLx;
+                    this.AudioArticleListingPortal.AudioArticleList = audioArticles;
+                    this.AudioArticleGenreListingPortal.AudioArticleList = audioArticles;
 
                     this.AudioArticleListingPortal.listingPage = lp;
                     this.AudioArticleListingPortal.showSeeMore = false;
@@ -2037,12 +2035,12 @@ namespace SyroVia
                 SyroVia.Controls.Footer fp = (SyroVia.Controls.Footer)Extensions.FindControlInControl("FooterNavigation", this.Page);
                 if (fp != null)
                 {
-                    Literal lisfsf = (Literal)Extensions.FindControlInControl("stickyfooternet", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
-                    lisfsf = (Literal)Extensions.FindControlInControl("stickyfootermag", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
-                    lisfsf = (Literal)Extensions.FindControlInControl("stickyfootermicro", fp);
-                    if (lisfsf != null) lisfsf.Visible = false;
+                    Literal stickyFooter = (Literal)Extensions.FindControlInControl("stickyfooternet", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermag", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermicro", fp);
+                    if (stickyFooter != null) stickyFooter.Visible = false;
                 }
 
                 // The all-sites audio page always lists 20 items, whatever the site type set.
@@ -2050,69 +2048,67 @@ namespace SyroVia
 
                 SyroVia.Web.ArticleListingService artService = new SyroVia.Web.ArticleListingService();
 
-                List<Elsavel.Data.AudioArticleListing> aaLL = null;
+                List<Elsavel.Data.AudioArticleListing> audioListings = null;
 
 
                 if (this.listingPage.genre_list != null && this.listingPage.genre_list.Count > 0)
-                    aaLL = artService.GetAudioArticlesByGenre(this.listingID, this.listingPage.genre_list[0].id, this.take, 1);
+                    audioListings = artService.GetAudioArticlesByGenre(this.listingID, this.listingPage.genre_list[0].id, this.take, 1);
                 else
-                    aaLL = artService.GetAudioArticlesByListingPageID(this.listingID, this.take, 1);
+                    audioListings = artService.GetAudioArticlesByListingPageID(this.listingID, this.take, 1);
 
 
-                List<Elsavel.Data.AudioArticle> aaLLx = new List<Elsavel.Data.AudioArticle>();
+                List<Elsavel.Data.AudioArticle> audioArticles = new List<Elsavel.Data.AudioArticle>();
 
-                foreach (AudioArticleListing aaL in aaLL)
+                foreach (AudioArticleListing audioListing in audioListings)
                 {
-                    Elsavel.Data.AudioArticle aaL1 = new Elsavel.Data.AudioArticle();
-                    aaL1.audio_article = aaL;
+                    Elsavel.Data.AudioArticle audioArticle = new Elsavel.Data.AudioArticle();
+                    audioArticle.audio_article = audioListing;
 
-                    if (aaL.genre_id > 0)
+                    if (audioListing.genre_id > 0)
                     {
-                        aaL1.genre = db.GetCached(aaL.genre_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToGenre();
+                        audioArticle.genre = db.GetCached(audioListing.genre_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToGenre();
                     }
                     else
                     {
                         Elsavel.Data.Genre g1 = new Elsavel.Data.Genre();
                         g1.id = 0;
-                        aaL1.genre = g1;
+                        audioArticle.genre = g1;
                     }
 
-                    if (aaL.website_id > 0)
+                    if (audioListing.website_id > 0)
                     {
-                        aaL1.website = db.GetCached(aaL.website_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToWebsite();
+                        audioArticle.website = db.GetCached(audioListing.website_id, DateTime.Now.AddSeconds(this.cacheSecondsLong)).ToWebsite();
                     }
                     else
                     {
                         Elsavel.Data.Website w1 = new Elsavel.Data.Website();
                         w1.id = 0;
-                        aaL1.website = w1;
+                        audioArticle.website = w1;
                     }
 
                     Elsavel.Data.ArticleListing al = new Elsavel.Data.ArticleListing();
 
-                    al.alt1_thumbnail_image_url = aaL.alt1_thumbnail_image_url;
-                    al.friendly_url = aaL.friendly_url;
-                    al.link_headline = HttpUtility.HtmlEncode(aaL.link_headline);
-                    al.id = aaL.id;
+                    al.alt1_thumbnail_image_url = audioListing.alt1_thumbnail_image_url;
+                    al.friendly_url = audioListing.friendly_url;
+                    al.link_headline = HttpUtility.HtmlEncode(audioListing.link_headline);
+                    al.id = audioListing.id;
 
                     string http = "";
-                    if (aaL1.website != null)
+                    if (audioArticle.website != null)
                     {
-                        http = "https://" + aaL1.website.url;
+                        http = "https://" + audioArticle.website.url;
                     }
 
-                    string link = http + h.GenerateEditorialFriendlyURL(al);
+                    audioArticle.article_link = http + h.GenerateEditorialFriendlyURL(al);
 
-                    aaL1.article_link = link;
-
-                    aaLLx.Add(aaL1);
+                    audioArticles.Add(audioArticle);
 
 
                 }
-                if (aaLLx != null && aaLLx.Count > 0)
+                if (audioArticles != null && audioArticles.Count > 0)
                 {
-                    this.AudioArticleListingPortal1.AudioArticleList = aaLLx;
-                    this.AudioArticleGenreListingPortal.AudioArticleList = aaLLx;
+                    this.AudioArticleListingPortal1.AudioArticleList = audioArticles;
+                    this.AudioArticleGenreListingPortal.AudioArticleList = audioArticles;
 
                     this.AudioArticleListingPortal1.listingPage = lp;
                     this.AudioArticleListingPortal1.showSeeMore = true;
@@ -2348,8 +2344,8 @@ namespace SyroVia
             SyroVia.Controls.Footer fp1 = (SyroVia.Controls.Footer)Extensions.FindControlInControl("FooterNavigation", this.Page);
             if (fp1 != null)
             {
-                Literal lisfsf = (Literal)Extensions.FindControlInControl("stickyfootermag", fp1);
-                if (lisfsf != null) lisfsf.Visible = false;
+                Literal stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermag", fp1);
+                if (stickyFooter != null) stickyFooter.Visible = false;
             }
 
             ArticleListingOneCatorSub.Visible = false;
@@ -2427,9 +2423,7 @@ namespace SyroVia
             al.link_headline = a.link_headline;
 
             Helper h = new Helper();
-            string itemViewURL = h.GenerateEditorialFriendlyURL(al);
-
-            return itemViewURL;
+            return h.GenerateEditorialFriendlyURL(al);
         }
         #endregion
     }

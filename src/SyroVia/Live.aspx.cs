@@ -79,22 +79,22 @@ namespace SyroVia
                 var FooterNavigation = (Footer)Extensions.FindControlInControl("FooterNavigation", this.Page);
                 if (FooterNavigation != null)
                 {
-                    Literal stickyfooterHT = (Literal)Extensions.FindControlInControl("stickyfooternet", FooterNavigation);
-                    if (stickyfooterHT != null)
+                    Literal stickyFooter = (Literal)Extensions.FindControlInControl("stickyfooternet", FooterNavigation);
+                    if (stickyFooter != null)
                     {
-                        stickyfooterHT.Visible = false;
+                        stickyFooter.Visible = false;
                     }
 
-                    stickyfooterHT = (Literal)Extensions.FindControlInControl("stickyfootermag", FooterNavigation);
-                    if (stickyfooterHT != null)
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermag", FooterNavigation);
+                    if (stickyFooter != null)
                     {
-                        stickyfooterHT.Visible = false;
+                        stickyFooter.Visible = false;
                     }
 
-                    stickyfooterHT = (Literal)Extensions.FindControlInControl("stickyfootermicro", FooterNavigation);
-                    if (stickyfooterHT != null)
+                    stickyFooter = (Literal)Extensions.FindControlInControl("stickyfootermicro", FooterNavigation);
+                    if (stickyFooter != null)
                     {
-                        stickyfooterHT.Visible = false;
+                        stickyFooter.Visible = false;
                     }
                 }
 
@@ -316,15 +316,15 @@ namespace SyroVia
             if (ls == null)
                 return;
 
-            Helper amlad = new Helper();
+            Helper adTagHelper = new Helper();
             // This helper-built ad tag URL is the default. A non-empty adtag on the passed-in tag
             // replaces it.
-            String ims3VideoAd = amlad.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+            String videoAdTagUrl = adTagHelper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
             if (lpAdTagVideo != null)
             {
                 if (lpAdTagVideo.adtag != string.Empty)
                 {
-                    ims3VideoAd = lpAdTagVideo.adtag;
+                    videoAdTagUrl = lpAdTagVideo.adtag;
                 }
             }
 
@@ -332,7 +332,7 @@ namespace SyroVia
             // Sites without a dedicated live player use their VOD player.
             LivePlayerJS.VideoPlayer = website.live_video_player == null ? website.vod_video_player : website.live_video_player;
             LivePlayerJS.mediaAnalyticsBeacon = website.akamai_media_anlaytics_beacon;
-            LivePlayerJS.videoAds = ims3VideoAd;
+            LivePlayerJS.videoAds = videoAdTagUrl;
             LivePlayerJS.LiveStreamToPlay = ls;
             LivePlayerJS.Visible = true;
             LivePlayerJS.offlineSlate = livestreamItem.OffSlate;

@@ -121,14 +121,14 @@ namespace SyroVia
 
             ((dynamic)this.Master).SiteMetaTags = metaTags;
 
-            FooterMagazineGlobal fotr = (FooterMagazineGlobal)Extensions.FindControlInControl("FooterMagazineGlobal", this.Page);
+            FooterMagazineGlobal footerMagazineGlobal = (FooterMagazineGlobal)Extensions.FindControlInControl("FooterMagazineGlobal", this.Page);
             if (website.website_type.ToLowerInvariant() == "magazine")
             {
-                if (fotr != null)
+                if (footerMagazineGlobal != null)
                 {
-                    fotr.ShowOtherMagazines = true;
-                    fotr.ShowSpecialInterestMagazines = true;
-                    fotr.ShowMagIssuePromo = true;
+                    footerMagazineGlobal.ShowOtherMagazines = true;
+                    footerMagazineGlobal.ShowSpecialInterestMagazines = true;
+                    footerMagazineGlobal.ShowMagIssuePromo = true;
                 }
             }
 

@@ -82,12 +82,12 @@ public class MagazineBrowse : BasePage
             #region meta
 
             // start the "setup the page" --------------
-			string pagequerystring = Request.Url.PathAndQuery.Split('?')[0];
+			string pathWithoutQuery = Request.Url.PathAndQuery.Split('?')[0];
 			// template for analytics
 			metaTags.Template = "/magazinebrowse.aspx?issue-id={0}".Plug(issueId);
 			// The canonical URL drops the query string, so every query variant of this page shares
 			// one canonical address.
-			metaTags.CanonicalURL = http_or_https + "://{0}{1}".Plug(website.url, pagequerystring);
+			metaTags.CanonicalURL = http_or_https + "://{0}{1}".Plug(website.url, pathWithoutQuery);
 			metaTags.URL = metaTags.CanonicalURL;
 			metaTags.Description = issueItem.meta_description;
             metaTags.Teaser = issueItem.teaser;

@@ -143,13 +143,13 @@ namespace SyroVia
                 }
 
                 SubscribeMagazineControl.Visible = false;
-                var feedType = website.portal_homepage.feed_url;
+                var feedUrlConfig = website.portal_homepage.feed_url;
                 // feed_url is a ";"-separated list, and only the first entry is used. It serves
                 // both as the magazine feed here and as the subscribe link further down.
-                var feedTypeArray = feedType.Split(";");
-                if (feedTypeArray != null && feedTypeArray.Length > 0)
+                var feedUrls = feedUrlConfig.Split(";");
+                if (feedUrls != null && feedUrls.Length > 0)
                 {
-                    var magazineListingFeed = feedTypeArray[0];
+                    var magazineListingFeed = feedUrls[0];
                     var magazineListingData = GetPortalMagazinesListingFeed(magazineListingFeed);
                     // With no magazines in the feed, the whole "get magazine" section is hidden,
                     // not just the control.
@@ -255,9 +255,9 @@ namespace SyroVia
 
                 // The subscribe link is the same first feed_url entry that was used for the
                 // magazine feed.
-                if (feedTypeArray != null && feedTypeArray.Length > 0)
+                if (feedUrls != null && feedUrls.Length > 0)
                 {
-                    var subscribeLink = feedTypeArray[0];
+                    var subscribeLink = feedUrls[0];
                     MainNavigationControl.subscribeLink = subscribeLink;
                 }
                
@@ -308,17 +308,17 @@ namespace SyroVia
                     TertiaryMenuControl.FourthActive = listingPage.display_name_headline;
                 }
 
-                var pagetype = "";
+                var javascript = "";
 
-                // The page's javascript value is passed to the header ad as its page type.
+                // The page's javascript value is passed to the header ad as its replacement text.
                 if (listingPage.javascript != "")
                 {
-                    pagetype = listingPage.javascript;
+                    javascript = listingPage.javascript;
 
                 }
                 else
                 {
-                    pagetype = "";
+                    javascript = "";
                 }
 
                 AdTagsDisplay header = new AdTagsDisplay();
@@ -337,7 +337,7 @@ namespace SyroVia
                         if (adtag.ad_type.ToLowerInvariant().Equals("headerscript"))
                         {
                             header = adtag;
-                            SetupHeaderAd(header.adtagDFP, headerscript, header.id, pagetype, header.ad_type);
+                            SetupHeaderAd(header.adtagDFP, headerscript, header.id, javascript, header.ad_type);
                         }
 
 
@@ -352,8 +352,8 @@ namespace SyroVia
                         {
                                 // The bottom slots live in the master page's FooterPortal. The
                                 // master must be a Site_Portal, or the cast throws.
-                                var apage = (Site_Portal)this.Page.Master;
-                                var footer = apage.FindControl("FooterPortal") as FooterPortal;
+                                var siteMaster = (Site_Portal)this.Page.Master;
+                                var footer = siteMaster.FindControl("FooterPortal") as FooterPortal;
                                 var adtagposBottom = (AdControl)footer.FindControl("adpos_bottomA");
 
                             if (adtagposBottom != null)
@@ -366,8 +366,8 @@ namespace SyroVia
 
                         if (adtag.ad_type.ToLowerInvariant().Equals("adpos_bottomb"))
                         {
-                                var apage = (Site_Portal)this.Page.Master;
-                                var footer = apage.FindControl("FooterPortal") as FooterPortal;
+                                var siteMaster = (Site_Portal)this.Page.Master;
+                                var footer = siteMaster.FindControl("FooterPortal") as FooterPortal;
                                 var adtagposBottom = (AdControl)footer.FindControl("adpos_bottomB");
 
                             if (adtagposBottom != null)
@@ -380,8 +380,8 @@ namespace SyroVia
 
                         if (adtag.ad_type.ToLowerInvariant().Equals("adpos_bottom"))
                         {
-                                var apage = (Site_Portal)this.Page.Master;
-                                var footer = apage.FindControl("FooterPortal") as FooterPortal;
+                                var siteMaster = (Site_Portal)this.Page.Master;
+                                var footer = siteMaster.FindControl("FooterPortal") as FooterPortal;
                                 var adtagposBottom = (AdControl)footer.FindControl("adpos_bottom");
 
                             if (adtagposBottom != null)

@@ -229,7 +229,7 @@ namespace SyroVia
                                 List<SubGenre> subGenres = new List<SubGenre>();
                                 // The subgenre list depends only on the listing page and website,
                                 // not on the genre. Every genre is paired with the same subgenres.
-                                subGenres = db.GetRelatedItemsWithWebsiteCache(114, listingPage.id, listingPage.website, DateTime.UtcNow.AddSeconds(cacheSecondsQuery)).ToSubGenres();
+                                subGenres = db.GetRelatedItemsWithWebsiteCache(SubGenre.Category, listingPage.id, listingPage.website, DateTime.UtcNow.AddSeconds(cacheSecondsQuery)).ToSubGenres();
 
                                 foreach (var sub in subGenres)
                                 {
@@ -279,8 +279,8 @@ namespace SyroVia
                                 Elsavel.Helper helper = new Elsavel.Helper();
                                 // The ad tag URL of the portal homepage is tried first. The
                                 // website's own tag is used only when that one is not set.
-                                string ads = helper.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                if (!ads.IsSet()) ads = helper.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                string ads = helper.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                if (!ads.IsSet()) ads = helper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                                 string videoPageView = this.Page.AppRelativeVirtualPath;
 
 

@@ -375,34 +375,34 @@ namespace SyroVia
                         // next request queries the database again.
                         if (!fromCache) cache.Set(episodeCacheKey, eps, DateTime.UtcNow.AddSeconds(1200));
                         //order by datestarttime
-                        var OrderBy = eps.OrderBy(d => d.airdatestarttime).ToList();
+                        var sortedEpisodes = eps.OrderBy(d => d.airdatestarttime).ToList();
                         // Only the DayOfWeek of each air time is used. Episodes from different
                         // weeks that fall on the same weekday land in the same list.
-                        var eps_sun = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Sunday).ToList();
+                        var eps_sun = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Sunday).ToList();
                         EpisodesRepeaterSunday.DataSource = eps_sun;
                         EpisodesRepeaterSunday.DataBind();
 
-                        var eps_mon = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Monday).ToList();
+                        var eps_mon = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Monday).ToList();
                         EpisodesRepeaterMonday.DataSource = eps_mon;
                         EpisodesRepeaterMonday.DataBind();
 
-                        var eps_tue = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Tuesday).ToList();
+                        var eps_tue = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Tuesday).ToList();
                         EpisodesRepeaterTuesday.DataSource = eps_tue;
                         EpisodesRepeaterTuesday.DataBind();
 
-                        var eps_wed = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Wednesday).ToList();
+                        var eps_wed = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Wednesday).ToList();
                         EpisodesRepeaterWednesday.DataSource = eps_wed;
                         EpisodesRepeaterWednesday.DataBind();
 
-                        var eps_thu = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Thursday).ToList();
+                        var eps_thu = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Thursday).ToList();
                         EpisodesRepeaterThursday.DataSource = eps_thu;
                         EpisodesRepeaterThursday.DataBind();
 
-                        var eps_fri = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Friday).ToList();
+                        var eps_fri = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Friday).ToList();
                         EpisodesRepeaterFriday.DataSource = eps_fri;
                         EpisodesRepeaterFriday.DataBind();
 
-                        var eps_sat = OrderBy.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Saturday).ToList();
+                        var eps_sat = sortedEpisodes.Where(x => x.airdatestarttime.DayOfWeek == DayOfWeek.Saturday).ToList();
                         EpisodesRepeaterSaturday.DataSource = eps_sat;
                         EpisodesRepeaterSaturday.DataBind();
                     }

@@ -123,9 +123,7 @@ namespace SyroVia
         /// <returns>An AdTagsVideo object containing values needed for the video player plugins.</returns>
         private AdTagsVideo setVideoAd(VideoPlayer player, Elsavel.Data.Video video = null)
         {
-            AdTagsVideo retval = new AdTagsVideo();
-            
-            return retval;
+            return new AdTagsVideo();
         }
 
         /// <summary>
@@ -231,8 +229,7 @@ namespace SyroVia
         private string generateTokenQueryString()
         {
             string token = tokenGenerator.GenerateToken();
-            string tokenQuery = "?hdnts=" + token;
-            return tokenQuery;
+            return "?hdnts=" + token;
         }
         #endregion
 

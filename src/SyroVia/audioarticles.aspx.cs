@@ -143,8 +143,7 @@ namespace SyroVia
                     urlx = "https://" + a.website.url;
                 }
                 
-                string article_link = urlx + h.GenerateEditorialFriendlyURL(myarticle);
-                a.article_link = article_link;
+                a.article_link = urlx + h.GenerateEditorialFriendlyURL(myarticle);
 
                 //Populate the List of AudioArticle
 
@@ -169,15 +168,15 @@ namespace SyroVia
 
                     results = results.FindAll(x => x.website == website.id && x.cms_name.ToLowerInvariant().Contains("listen - audio") == true);
 
-                    ListingPage bnav1 = results != null && results.Count > 0 && results.Count > 0 ? results[0] : null;
+                    ListingPage genreListingPage = results != null && results.Count > 0 && results.Count > 0 ? results[0] : null;
 
                     if (listing.genre_list != null && listing.genre_list.Count > 0 && listing.genre_list[0].id == g.id) selected = "selected";
                     else selected = "";
 
-                    if (bnav1 != null)
+                    if (genreListingPage != null)
                     {
-                        bnav1.friendly_url = helper.CleanUpFriendlyURL(bnav1.friendly_url, bnav1.link_headline);
-                        select += "<option value='{0}' {2} >{1}</option>".Plug("/listing/" + bnav1.friendly_url + "/" + bnav1.id, g.display_name_headline, selected);
+                        genreListingPage.friendly_url = helper.CleanUpFriendlyURL(genreListingPage.friendly_url, genreListingPage.link_headline);
+                        select += "<option value='{0}' {2} >{1}</option>".Plug("/listing/" + genreListingPage.friendly_url + "/" + genreListingPage.id, g.display_name_headline, selected);
                     }
                 }
 

@@ -11,24 +11,18 @@ namespace SyroVia
 		public List<Schedule> get_daily_episodes(int websiteID, string day)
 		{
 			SyroVia.schedule_database.database schedule_db = new SyroVia.schedule_database.database();
-			List<Schedule> episodes = new List<Schedule>();
-			episodes = schedule_db.get_daily_episodes(websiteID,day);
-			return episodes;
+			return schedule_db.get_daily_episodes(websiteID,day);
 		}
         public List<Schedule> get_weekly_episodes(int websiteID)
         {
             SyroVia.schedule_database.database schedule_db = new SyroVia.schedule_database.database();
-            List<Schedule> weeklychedule = new List<Schedule>();
-            weeklychedule = schedule_db.get_weekly_episodes(websiteID,"orderbyairdatetime");
-            return weeklychedule;
+            return schedule_db.get_weekly_episodes(websiteID,"orderbyairdatetime");
         }
 
         public List<Schedule> get_block_episodes(int websiteID, DateTime start, DateTime end)
         {
             SyroVia.schedule_database.database schedule_db = new SyroVia.schedule_database.database();
-            List<Schedule> episodes = new List<Schedule>();
-            episodes = schedule_db.get_block_episodes(websiteID, start, end);
-            return merge_with_compass(episodes);
+            return merge_with_compass(schedule_db.get_block_episodes(websiteID, start, end));
         }
         /// <summary>
         /// Left join of episodes to shows by schedule title, ignoring case; an episode with no

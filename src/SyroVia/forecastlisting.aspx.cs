@@ -249,19 +249,19 @@ namespace SyroVia
                     TertiaryMenuControl.FourthActive = listingPage.display_name_headline;
                 }
 
-                string tt = "";
+                string javascript = "";
 
-                // An empty javascript string leaves tt as "".
+                // An empty listing javascript leaves this as "".
                 if (listingPage.javascript != "")
                 {
-                    tt = listingPage.javascript;
+                    javascript = listingPage.javascript;
                 }
                 else
                 {
-                    tt = "";
+                    javascript = "";
                 }
 
-                var AdTagVisitor = new Elsavel.Data.AdTagsDisplay();
+                var headerAdTag = new Elsavel.Data.AdTagsDisplay();
 
                 // The ad list is chosen again here, after adtaglist was already set above. The
                 // header ad is set up a second time, now with the listing's javascript passed in.
@@ -275,8 +275,8 @@ namespace SyroVia
                         {
 
 
-                            AdTagVisitor = adtag;
-                            SetupHeaderAd(AdTagVisitor.adtagDFP, headerscript, AdTagVisitor.id, tt, AdTagVisitor.ad_type);
+                            headerAdTag = adtag;
+                            SetupHeaderAd(headerAdTag.adtagDFP, headerscript, headerAdTag.id, javascript, headerAdTag.ad_type);
                         }
                         if (adtag.ad_type.ToLowerInvariant().Equals("adpos_top"))
                         {

@@ -296,7 +296,7 @@ namespace SyroVia
                 }
 
 
-                var obj = new AdTagsDisplay();
+                var headerAdTag = new AdTagsDisplay();
 
 
                 // When the issue has its own ad tag list, that list is used; otherwise the website
@@ -311,10 +311,10 @@ namespace SyroVia
 
                         if (adtag.ad_type.ToLowerInvariant().Equals("headerscript"))
                         {
-                            obj = adtag;
+                            headerAdTag = adtag;
                             // Passes the issue's script with the header ad, so it may replace the
                             // setup done by the first loop.
-                            SetupHeaderAd(obj.adtagDFP, headerscript, obj.id, script_header_adtag, obj.ad_type);
+                            SetupHeaderAd(headerAdTag.adtagDFP, headerscript, headerAdTag.id, script_header_adtag, headerAdTag.ad_type);
                         }
                         if (adtag.ad_type.ToLowerInvariant().Equals("adpos_top"))
                         {
@@ -393,8 +393,7 @@ namespace SyroVia
 
 
             var objHelper = new Elsavel.Helper();
-            var pageurl = objHelper.GenerateEditorialFriendlyURL(objEdit);
-            return pageurl;
+            return objHelper.GenerateEditorialFriendlyURL(objEdit);
         }
 
         /// <summary>
