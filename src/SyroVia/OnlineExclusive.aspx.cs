@@ -333,12 +333,12 @@ namespace SyroVia
                         if (FirstVideo != null)
                         {
                             adtagid = cHelper.getVideoAdTagID(AdTagsVideo.Category, FirstVideo.id, DateTime.Now.AddSeconds(cacheSeconds));
-                            premiumvideoadtag = cHelper.getAdTagUrl(108, FirstVideo.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            premiumvideoadtag = cHelper.getAdTagUrl(AdTagsVideo.Category, FirstVideo.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
 
                         if (premiumvideoadtag == null || premiumvideoadtag == "")
                         {
-                            premiumvideoadtag = cHelper.getAdTagUrl(108 /* Hard Coded AdPos */, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                            premiumvideoadtag = cHelper.getAdTagUrl(AdTagsVideo.Category, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
                             adtagid = cHelper.getVideoAdTagID(AdTagsVideo.Category, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
                         }
 
@@ -347,13 +347,13 @@ namespace SyroVia
                             // this backup VAST tag is used only when the website type is a Network.
                             if (website.website_type == "Network")
                             {
-                                premiumvideoadtag = cHelper.getAdTagUrl(108 /* Hard Coded AdPos */, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                premiumvideoadtag = cHelper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                 adtagid = cHelper.getVideoAdTagID(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                         }
                         if (premiumvideoadtag == null || premiumvideoadtag == "")
                         {
-                            premiumvideoadtag = cHelper.getAdTagUrl(108 /* Hard Coded AdPos */, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            premiumvideoadtag = cHelper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                             adtagid = cHelper.getVideoAdTagID(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
 

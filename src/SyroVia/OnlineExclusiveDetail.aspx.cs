@@ -152,7 +152,6 @@ namespace SyroVia
 
                         var headerAd = new Elsavel.Data.AdTagsDisplay();
                         var adposTop = new Elsavel.Data.AdTagsDisplay();                        
-                        var boombox = new Elsavel.Data.AdTagsDisplay();
                         var bannerAd = new Elsavel.Data.AdTagsDisplay();
 
 
@@ -590,24 +589,24 @@ namespace SyroVia
                         // the current video id, the video item, the show, the site's homepage, and
                         // finally the site id. Each step runs only while nothing has been found
                         // yet.
-                        var vAdTag = adHelper.getAdTagUrl(108, videoID, DateTime.Now.AddSeconds(cacheSeconds));
+                        var vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, videoID, DateTime.Now.AddSeconds(cacheSeconds));
 
                         if (!vAdTag.IsSet()) {
                             adTagID = adHelper.getVideoAdTagID(Elsavel.Data.AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
-                            vAdTag = adHelper.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         if (vAdTag == null || vAdTag == "") {
-                            vAdTag = adHelper.getAdTagUrl(108, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                            vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
                             adTagID = adHelper.getVideoAdTagID(Elsavel.Data.AdTagsVideo.Category, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         if (!vAdTag.IsSet()) {
                             if (website.website_type.ToLowerInvariant() == "magazine")
-                                vAdTag = adHelper.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             else
-                                vAdTag = adHelper.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         if (!vAdTag.IsSet()) {
-                            vAdTag = adHelper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                            vAdTag = adHelper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                         }
 
                         var pageTemplate = this.Page.AppRelativeVirtualPath;

@@ -266,18 +266,18 @@ namespace SyroVia
                             // The ad tag is looked up from most to least specific: video, then
                             // show, then magazine homepage, then website, stopping at the first
                             // one that is set.
-                            string adTagUrl = h.getAdTagUrl(108, videoID, DateTime.Now.AddSeconds(cacheSeconds));
+                            string adTagUrl = h.getAdTagUrl(AdTagsVideo.Category, videoID, DateTime.Now.AddSeconds(cacheSeconds));
                             if ((!adTagUrl.IsSet()))
                             {
-                                adTagUrl = h.getAdTagUrl(108, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                                adTagUrl = h.getAdTagUrl(AdTagsVideo.Category, OnlineExclusiveShow.ID, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                             if ((!adTagUrl.IsSet()))
                             {
-                                adTagUrl = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                adTagUrl = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                             if ((!adTagUrl.IsSet()))
                             {
-                                adTagUrl = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                adTagUrl = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                             }
 
                             string videoPageView = Page.AppRelativeVirtualPath;

@@ -60,8 +60,8 @@ namespace SyroVia
 
                 try
                 {
-                    ProgramBlockController cleverness = new ProgramBlockController();
-                    programBlock = cleverness.Get(programBlockID);
+                    ProgramBlockController programBlockController = new ProgramBlockController();
+                    programBlock = programBlockController.Get(programBlockID);
 
                     // A block whose LinkLine is "FAILED" is handled like a missing block, and the
                     // page renders without any block content.
@@ -103,9 +103,9 @@ namespace SyroVia
 
                         // The block's own ad tags win; the site defaults apply when the block has
                         // none or a null list.
-                        List<AdTagsDisplay> odly = (programBlock.ad_tag_list != null && programBlock.ad_tag_list.Count > 0) ? programBlock.ad_tag_list : website.ad_tag_display_defaults;
-                        if (odly.Count == 0) odly = website.ad_tag_display_defaults;// default for rest of site
-                        foreach (var adtagdisplay in odly)
+                        List<AdTagsDisplay> adTagDisplays = (programBlock.ad_tag_list != null && programBlock.ad_tag_list.Count > 0) ? programBlock.ad_tag_list : website.ad_tag_display_defaults;
+                        if (adTagDisplays.Count == 0) adTagDisplays = website.ad_tag_display_defaults;// default for rest of site
+                        foreach (var adtagdisplay in adTagDisplays)
                         {
                             // Ad types are matched ignoring case, and only these three types are
                             // placed; any other type is ignored.
@@ -124,63 +124,63 @@ namespace SyroVia
                         // example a stored 19:00 to 21:00 is shown as "8:00 PM - 10:00 PM ET".
                         timespan = string.Format("{0:t}", programBlock.StartTime.AddHours(1)) + " - " + string.Format("{0:t}", programBlock.EndTime.AddHours(1)) + " ET";
 
-                        List<ProgramBlock> wordgators = cleverness.GetProgramBlocks(ProgramBlock.Category, websiteID);
+                        List<ProgramBlock> programBlocks = programBlockController.GetProgramBlocks(ProgramBlock.Category, websiteID);
 
                         string linelist = "";
 
                         // The sidebar lists blocks grouped Monday through Sunday. StartDayOfWeek
                         // must be a plural day name such as "Mondays", ignoring case; blocks with
                         // any other value never appear.
-                        List<ProgramBlock> daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "mondays").ToList();
-                        Helper Urldude = new Helper();
+                        List<ProgramBlock> daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "mondays").ToList();
+                        Helper urlHelper = new Helper();
                         string URLtoBuild = "";
 
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             // Links use the block ID, not the friendly URL.
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "tuesdays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "tuesdays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "wednesdays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "wednesdays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "thursdays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "thursdays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "fridays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "fridays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "saturdays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "saturdays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
-                        daylist = wordgators.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "sundays").ToList();
+                        daylist = programBlocks.Where(d => d.StartDayOfWeek.ToLowerInvariant() == "sundays").ToList();
                         foreach (ProgramBlock dayitem in daylist)
                         {
-                            URLtoBuild = Urldude.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
+                            URLtoBuild = urlHelper.CleanUpFriendlyURL(dayitem.FriendlyUrl, dayitem.Title);
 
                             linelist += "<li><a href='/programblock/{0}'>{1}</a></li>".Plug(dayitem.ID, dayitem.Title);
                         }
@@ -195,22 +195,22 @@ namespace SyroVia
                             AllProgramBlocks.Text = "";
 
                         // Doing the calendar stuff.
-                        SyroVia.Web.ScheduleController jimmies = new ScheduleController();
+                        SyroVia.Web.ScheduleController scheduleController = new ScheduleController();
                         // The first three letters of the start day, for example "Mon" from
                         // "Mondays", form the feed suffix and part of the cache key. A day value
                         // shorter than three characters throws here.
                         string DayOfWeek = programBlock.StartDayOfWeek.Substring(0, 3);
                         string localCacheKey = "cacheKeyShowDay" + websiteID + DayOfWeek;
-                        System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays> linebylinewords = new System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>();
+                        System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays> startDaySchedule = new System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>();
 
                         // The list was just created empty, so this is always true and the
                         // start-day feed is fetched on every page build.
-                        if (linebylinewords == null || linebylinewords.Count == 0)
+                        if (startDaySchedule == null || startDaySchedule.Count == 0)
                         {
                             try
                             {
                                 string feedurl = website.schedule_rssfeed_url + DayOfWeek;
-                                linebylinewords = jimmies.GetScheduleList(websiteID, feedurl, 1, 999, DayOfWeek);
+                                startDaySchedule = scheduleController.GetScheduleList(websiteID, feedurl, 1, 999, DayOfWeek);
                             }
                             catch (Exception ex)
                             {
@@ -219,43 +219,43 @@ namespace SyroVia
                                 string exline = ex.StackTrace;
                             }
                             // The list is stored for 300 seconds even when empty.
-                            cache.Set(localCacheKey, linebylinewords, DateTime.UtcNow.AddSeconds(300));
+                            cache.Set(localCacheKey, startDaySchedule, DateTime.UtcNow.AddSeconds(300));
                         }
                         // A block that runs past midnight also needs the next day's shows.
                         if (programBlock.StartDayOfWeek != programBlock.EndDayOfWeek)
                         {
                             DayOfWeek = programBlock.EndDayOfWeek.Substring(0, 3);
                             string localCacheKey2 = "cacheKeyShowDay2" + websiteID + DayOfWeek;
-                            System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays> linebylinewords2 = new System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>();
+                            System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays> endDaySchedule = new System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>();
 
                             // See if the data is cached and if so, use that data instead of retrieving again
-                            linebylinewords2 = (System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>)cache.Get(localCacheKey2);
+                            endDaySchedule = (System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>)cache.Get(localCacheKey2);
                             // An empty cached list counts as a miss, so an empty result is fetched
                             // again instead of being served from the cache.
-                            if (linebylinewords2 == null || linebylinewords2.Count == 0)
+                            if (endDaySchedule == null || endDaySchedule.Count == 0)
                             {
                                 try
                                 {
                                     string feedurl = website.schedule_rssfeed_url + DayOfWeek;
-                                    linebylinewords2 = jimmies.GetScheduleList(websiteID, feedurl, 1, 999, DayOfWeek);
+                                    endDaySchedule = scheduleController.GetScheduleList(websiteID, feedurl, 1, 999, DayOfWeek);
                                 }
                                 catch (Exception ex)
                                 {
                                     string exline = ex.StackTrace;
                                 }
-                                cache.Set(localCacheKey2, linebylinewords2, DateTime.UtcNow.AddSeconds(300));
+                                cache.Set(localCacheKey2, endDaySchedule, DateTime.UtcNow.AddSeconds(300));
                             }
 
                             // The end-day shows are appended to the start-day list, and the
                             // filters below separate them by DOW.
-                            if (linebylinewords2 != null && linebylinewords2.Count > 0)
-                                linebylinewords.AddRange(linebylinewords2);
+                            if (endDaySchedule != null && endDaySchedule.Count > 0)
+                                startDaySchedule.AddRange(endDaySchedule);
                         }
 
                         System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays> shows = new System.Collections.Generic.List<Elsavel.Data.ScheduleWeekdays>();
 
                         // DOW must equal the full start-day string, ignoring case.
-                        shows = linebylinewords.Where(d => d.DOW.ToLowerInvariant() == programBlock.StartDayOfWeek.ToLowerInvariant()).ToList();
+                        shows = startDaySchedule.Where(d => d.DOW.ToLowerInvariant() == programBlock.StartDayOfWeek.ToLowerInvariant()).ToList();
 
 
                         string theshows = "";
@@ -282,23 +282,23 @@ namespace SyroVia
                         // block's end is excluded; for example, an end of 21:00 becomes 20:59:59.
                         DateTime endhours = end.AddSeconds(-1);
 
-                        List<ScheduleWeekdays> toList2 = new List<ScheduleWeekdays>();
+                        List<ScheduleWeekdays> airingsFromStart = new List<ScheduleWeekdays>();
                         // This compares full date and time, so only airings from today's block
                         // start onward pass.
-                        toList2 = shows.Where(d => d.airdatestarttime >= starttime).ToList();
+                        airingsFromStart = shows.Where(d => d.airdatestarttime >= starttime).ToList();
 
 
-                        shows = toList2.Where(t => t.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && t.airdatestarttime.ToString("ddd").ToUpper() == weekDay.ToUpper()).ToList();
+                        shows = airingsFromStart.Where(t => t.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && t.airdatestarttime.ToString("ddd").ToUpper() == weekDay.ToUpper()).ToList();
 
                         // TEST BLOCK:
                         string scheduleformat = "\r\n<!-- PROGRAM BLOCK SCHEDULE FORMAT\r\n<section aria-label=\"Schedule\">\r\n<div id=\"monday\" class=\"wrapper has-show-times\">\r\n";
 
                         int counter = 0;
 
-                        foreach (Elsavel.Data.ScheduleWeekdays ttoday in toList2)
+                        foreach (Elsavel.Data.ScheduleWeekdays airing in airingsFromStart)
                         {
 
-                            string whytho = ttoday.airdatestarttime.TimeOfDay.ToString();
+                            string airTime = airing.airdatestarttime.TimeOfDay.ToString();
                             // For a block that crosses midnight, the first day's window runs from
                             // the start time to 23:59:59.
                             if (weekDay != weekDayEnd)
@@ -306,16 +306,16 @@ namespace SyroVia
                                 endhours = new DateTime(starttime.Year, starttime.Month, starttime.Day, 23, 59, 59);
                                 // The upper bound is strict, so a show starting at 23:59:59 is
                                 // left out.
-                                if (ttoday.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && ttoday.airdatestarttime.TimeOfDay < endhours.TimeOfDay)
+                                if (airing.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && airing.airdatestarttime.TimeOfDay < endhours.TimeOfDay)
                                 {
-                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", ttoday.airdatestarttime), System.Web.HttpUtility.HtmlEncode(ttoday.SeriesTitle));
+                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", airing.airdatestarttime), System.Web.HttpUtility.HtmlEncode(airing.SeriesTitle));
                                 }
                             }
                             else
                             {
-                                if (ttoday.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && ttoday.airdatestarttime.TimeOfDay < endhours.TimeOfDay)
+                                if (airing.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && airing.airdatestarttime.TimeOfDay < endhours.TimeOfDay)
                                 {
-                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", ttoday.airdatestarttime), System.Web.HttpUtility.HtmlEncode(ttoday.SeriesTitle));
+                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", airing.airdatestarttime), System.Web.HttpUtility.HtmlEncode(airing.SeriesTitle));
 
                                     // TEST BLOCK:
                                                                                                                                 scheduleformat += @"
@@ -340,13 +340,13 @@ namespace SyroVia
         <a href=""#"" class=""show-toggle""><span class=""sr-only"">Hide and Show Description</span><span class=""icon-close"" aria-hidden=""true""></span></a>
     </div>
 </div>".Plug(
-                                                        ttoday.airdatestarttime.ToString("hh:mm").TrimStart(new Char[] { '0' }),//{0}
-                                                        ttoday.airdatestarttime.ToString("tt").ToUpper(),//{1}
-                                                        System.Web.HttpUtility.HtmlEncode(ttoday.ListingHeroImageUrl),//{2}
-                                                        System.Web.HttpUtility.HtmlEncode(ttoday.SeriesTitle),//{3}
-                                                        System.Web.HttpUtility.HtmlEncode(ttoday.EpisodeTitle),//{4}
-                                                        System.Web.HttpUtility.HtmlEncode(ttoday.EpisodeDescription),//{5}
-                                                        System.Web.HttpUtility.HtmlEncode("/show/" + ttoday.FriendlyUrl + "/" + ttoday.showID)//{6}
+                                                        airing.airdatestarttime.ToString("hh:mm").TrimStart(new Char[] { '0' }),//{0}
+                                                        airing.airdatestarttime.ToString("tt").ToUpper(),//{1}
+                                                        System.Web.HttpUtility.HtmlEncode(airing.ListingHeroImageUrl),//{2}
+                                                        System.Web.HttpUtility.HtmlEncode(airing.SeriesTitle),//{3}
+                                                        System.Web.HttpUtility.HtmlEncode(airing.EpisodeTitle),//{4}
+                                                        System.Web.HttpUtility.HtmlEncode(airing.EpisodeDescription),//{5}
+                                                        System.Web.HttpUtility.HtmlEncode("/show/" + airing.FriendlyUrl + "/" + airing.showID)//{6}
                                                     );
 
 
@@ -382,16 +382,16 @@ namespace SyroVia
                             starttime = new DateTime(starttime.Year, starttime.Month, starttime.AddDays(1).Day, 0, 0, 0);
                             endhours = new DateTime(starttime.Year, starttime.Month, starttime.Day, endtime.Hour, endtime.Minute, endtime.Second);
 
-                            shows = linebylinewords.Where(d => d.DOW.ToLowerInvariant() == programBlock.EndDayOfWeek.ToLowerInvariant()).ToList();
+                            shows = startDaySchedule.Where(d => d.DOW.ToLowerInvariant() == programBlock.EndDayOfWeek.ToLowerInvariant()).ToList();
 
 
-                            foreach (Elsavel.Data.ScheduleWeekdays ttoday in shows)
+                            foreach (Elsavel.Data.ScheduleWeekdays airing in shows)
                             {
 
                                 // Here the end is cut one more minute, so with an end of 02:00
                                 // only shows starting before 01:59 are listed.
-                                if (ttoday.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && ttoday.airdatestarttime.TimeOfDay < endhours.AddMinutes(-1).TimeOfDay)
-                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", ttoday.airdatestarttime), System.Web.HttpUtility.HtmlEncode(ttoday.SeriesTitle));
+                                if (airing.airdatestarttime.TimeOfDay >= starttime.TimeOfDay && airing.airdatestarttime.TimeOfDay < endhours.AddMinutes(-1).TimeOfDay)
+                                    theshows += "<strong>{0}</strong>{1}<br />".Plug(String.Format("{0:t}   ", airing.airdatestarttime), System.Web.HttpUtility.HtmlEncode(airing.SeriesTitle));
 
                             }
                         }
@@ -399,20 +399,20 @@ namespace SyroVia
                         // Get the related AdPositions for the What's On tuner ads.
                         if (programBlock.videoList != null)
                         {
-                            Helper baddies = new Helper();
+                            Helper adHelper = new Helper();
                             // Ad tag lookup falls back in order: first video, then this block,
                             // then the network homepage, then the website; the first non-empty
                             // result is used.
-                            string videoAds1 = programBlock.videoList.Count > 0 ? baddies.getAdTagUrl(108, programBlock.videoList[0].id, DateTime.Now.AddSeconds(cacheSeconds)) : "";
+                            string videoAds1 = programBlock.videoList.Count > 0 ? adHelper.getAdTagUrl(AdTagsVideo.Category, programBlock.videoList[0].id, DateTime.Now.AddSeconds(cacheSeconds)) : "";
 
                             // if some rule was not found then we want to check against the network homepage and website ad tags
                             // if still not found then just move on
                             if (!videoAds1.IsSet())
-                                videoAds1 = baddies.getAdTagUrl(108, programBlock.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoAds1 = adHelper.getAdTagUrl(AdTagsVideo.Category, programBlock.ID, DateTime.Now.AddSeconds(cacheSeconds));
                             if (!videoAds1.IsSet())
-                                videoAds1 = baddies.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoAds1 = adHelper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             if (!videoAds1.IsSet())
-                                videoAds1 = baddies.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoAds1 = adHelper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                             // The player reports the page's app-relative path as its page view.
                             string videoPageTitle = this.Page.AppRelativeVirtualPath;

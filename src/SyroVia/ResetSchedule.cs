@@ -151,7 +151,7 @@ namespace SyroVia
 							string datetoday = DateTime.Now.ToString("ddd");
 							string NVListingId;
 							string ScheduleHTML = "";
-							ResetScheduleController Rpc = new ResetScheduleController();
+							ResetScheduleController scheduleController = new ResetScheduleController();
 							List<ScheduleWeekdays> dataScheduledEpisodes = new List<ScheduleWeekdays>();
 							List<ScheduleWeekdays> __ScheduledEpisodes = new List<ScheduleWeekdays>();
 							Helper h = new Helper();
@@ -165,7 +165,7 @@ namespace SyroVia
                             foreach (string _day in weekDaysList)
 							{
 								//feed has only one day per scheduled array, so the api call also only retruns one day per request
-								dataScheduledEpisodes = Rpc.GetScheduleList(websiteID, strURL, page, 9999,  _day);
+								dataScheduledEpisodes = scheduleController.GetScheduleList(websiteID, strURL, page, 9999,  _day);
 
                                 if (dataScheduledEpisodes != null)
 								{

@@ -315,10 +315,10 @@ namespace SyroVia
                                             // The ad tag URL is tried in this order: first video,
                                             // program block, network homepage, then the site
                                             // itself. The first non-empty result wins.
-                                            string videoAds4 = helper.getAdTagUrl(108, ads.videoList[0].id, DateTime.Now.AddSeconds(cacheSeconds));
-                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(108, ads.ID, DateTime.Now.AddSeconds(cacheSeconds));
-                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            string videoAds4 = helper.getAdTagUrl(AdTagsVideo.Category, ads.videoList[0].id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(AdTagsVideo.Category, ads.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            if (!videoAds4.IsSet()) videoAds4 = helper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                                             string pageView = Page.AppRelativeVirtualPath;
                                             // Each block with videos reassigns the player, so the

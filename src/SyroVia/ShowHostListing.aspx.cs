@@ -345,9 +345,9 @@ namespace SyroVia
                     var parts = feed_url.Split(";");
                     if (parts != null && parts.Length > 0)
                     {
-                    string feedTown = parts[0];
+                    string feedName = parts[0];
 
-                    List<MagazineFeed> pubFeeds = base.GetPortalMagazinesListingFeed(feedTown);
+                    List<MagazineFeed> pubFeeds = base.GetPortalMagazinesListingFeed(feedName);
 
                     // The subscription section is hidden when the feed yields no magazines, so the
                     // page never shows an empty offer carousel.

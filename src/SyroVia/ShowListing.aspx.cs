@@ -177,7 +177,7 @@ namespace SyroVia
 				var cachedListing = (List<Show>)this.cache.Get(cacheshowtag);
 				var cacheShowCount = "totalshowscount/" + this.websiteID + "/" + listingID + "/" + this.page + "/" + take + "/" + filterSubGenre + "/" + filterLetter;
 				// A missing count entry reads as 0 through ToInt(0).
-				var cachedTotalShowCount = ((object)this.cache.Get(cacheShowCount)).ToInt(0);
+				var cachedTotalShowCount = this.cache.Get(cacheShowCount).ToInt(0);
 				
 
 				// An empty cached list counts as a miss, so listings with no shows are queried

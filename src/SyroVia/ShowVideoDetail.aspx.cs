@@ -441,7 +441,7 @@ namespace SyroVia
 								TimeSpan minimum = TimeSpan.FromSeconds(1);
 								// The duration is taken to be in seconds; for example, 3725
 								// becomes PT1H2M5S.
-								TimeSpan time = TimeSpan.FromSeconds((double)videoItem.duration_.ToDouble());	
+								TimeSpan time = TimeSpan.FromSeconds(videoItem.duration_.ToDouble());	
 								// Durations under one second are left out of the structured data.
 								if(time >= minimum )
 								{
@@ -481,22 +481,22 @@ namespace SyroVia
                         }
                         // The ad tag URL falls back in order: video, show, network or magazine
                         // homepage, then website.
-                        string adtagvideodetail = helper.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //video detail
+                        string adtagvideodetail = helper.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //video detail
                         if (!adtagvideodetail.IsSet())
-                            adtagvideodetail = helper.getAdTagUrl(108, showItem.ID, DateTime.Now.AddSeconds(this.cacheSeconds)); //video detail
+                            adtagvideodetail = helper.getAdTagUrl(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(this.cacheSeconds)); //video detail
                         if (!adtagvideodetail.IsSet())
                         {
                             if (website.website_type == "Network")
                             {
-                                adtagvideodetail = helper.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //network home
+                                adtagvideodetail = helper.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //network home
                             }
                             else
                             {
-                                adtagvideodetail = helper.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //magazine home
+                                adtagvideodetail = helper.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(this.cacheSeconds)); //magazine home
                             }
                         }
                         if (!adtagvideodetail.IsSet())
-                            adtagvideodetail = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(this.cacheSeconds)); //Website
+                            adtagvideodetail = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(this.cacheSeconds)); //Website
 
                         string routeValue = this.Page.AppRelativeVirtualPath;
                         listingPageTake = 12;

@@ -520,7 +520,7 @@ namespace SyroVia
 
                 // Ad tag order: explicit ad-tag-video-id, then the video's own tag, the related
                 // show's tag, the site's landing page tag, and last the site id itself.
-                string adTagsUrl = h.getAdTagUrl(108, this.videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                string adTagsUrl = h.getAdTagUrl(AdTagsVideo.Category, this.videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                 if (this.VideoAdTagID != 0)
                 {
                     AdTagsVideo adTag = this.db.GetCached(VideoAdTagID, DateTime.Now.AddSeconds(cacheSeconds)).ToAdTagsVideo();
@@ -529,7 +529,7 @@ namespace SyroVia
                 else if(adTagsUrl.IsSet() == false)
                 {
                     if(showBasedOnGivenVideoId != null && showBasedOnGivenVideoId.ID > 0)
-                        adTagsUrl = h.getAdTagUrl(108, showBasedOnGivenVideoId.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                        adTagsUrl = h.getAdTagUrl(AdTagsVideo.Category, showBasedOnGivenVideoId.ID, DateTime.Now.AddSeconds(cacheSeconds));
 
 
                     if (adTagsUrl.IsSet() == false)
@@ -538,17 +538,17 @@ namespace SyroVia
                         if (webSite.website_type == "Network")
                         {
                             adTagFilterId = this.db.GetRelated(NetworkHomePage.Category, webSite.id, -1).ToNetworkHomePage().id;
-                            adTagsUrl = h.getAdTagUrl(108, adTagFilterId, DateTime.Now.AddSeconds(cacheSeconds));
+                            adTagsUrl = h.getAdTagUrl(AdTagsVideo.Category, adTagFilterId, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         else
                         {
                             adTagFilterId = this.db.GetRelated(MagazineHomePage.Category, webSite.id, -1).ToMagazineHomePage().id;
-                            adTagsUrl = h.getAdTagUrl(108, adTagFilterId, DateTime.Now.AddSeconds(cacheSeconds));
+                            adTagsUrl = h.getAdTagUrl(AdTagsVideo.Category, adTagFilterId, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                     }
 
                     if (adTagsUrl.IsSet() == false)
-                        adTagsUrl = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                        adTagsUrl = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
 

@@ -201,13 +201,13 @@ namespace SyroVia
                         Helper helper = new Helper();
                         // The VOD ad tag is tried in order: from the video, then the related show,
                         // then the site's network or magazine home page, then the website id. Each
-                        // step runs only when the one before gave nothing. Category 108 is used at
+                        // step runs only when the one before gave nothing. AdTagsVideo.Category is used at
                         // every level.
-                        string VodAdTag = helper.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                        string VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
 
                         if (!VodAdTag.IsSet() && (showItem != null && showItem.ID > 0))
-                            VodAdTag = helper.getAdTagUrl(108, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                            VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
 
                         if (!VodAdTag.IsSet())
                         {
@@ -217,20 +217,20 @@ namespace SyroVia
                             if (site.website_type == "Network")
                             {
                                 contentID = db.GetRelated(NetworkHomePage.Category, site.id, -1).ToNetworkHomePage().id;
-                                VodAdTag = helper.getAdTagUrl(108, contentID, DateTime.Now.AddSeconds(cacheSeconds));
+                                VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, contentID, DateTime.Now.AddSeconds(cacheSeconds));
 
                             }
                             else
                             {
                                 contentID = db.GetRelated(MagazineHomePage.Category, site.id, -1).ToMagazineHomePage().id;
-                                VodAdTag = helper.getAdTagUrl(108, contentID, DateTime.Now.AddSeconds(cacheSeconds));
+                                VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, contentID, DateTime.Now.AddSeconds(cacheSeconds));
 
                             }
                         }
 
 
                         if (!VodAdTag.IsSet())
-                            VodAdTag = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                            VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                         var currentPath = this.Page.AppRelativeVirtualPath;
 

@@ -137,8 +137,8 @@ namespace SyroVia
 
                 try
                 {
-                    var meganController = new VideoController();
-                    videoItem = meganController.Get(videoID);
+                    var videoController = new VideoController();
+                    videoItem = videoController.Get(videoID);
 
                     if (listingID > 0)
                     {
@@ -261,7 +261,7 @@ namespace SyroVia
                             headerscriptctr = "";
                         }
 
-                        var adTagsDisplayList = meganController.GetRelatedAdTagsDisplay(videoID);
+                        var adTagsDisplayList = videoController.GetRelatedAdTagsDisplay(videoID);
                         // Ad tags fall back in order: the video's own, then the listing's, then
                         // the site defaults. The first non-empty set wins.
                         if (!adTagsDisplayList.IsSet() || adTagsDisplayList.Count == 0) adTagsDisplayList = listingPage.ad_tag_list;
@@ -288,13 +288,13 @@ namespace SyroVia
                         var helper = new Helper();
                         // The player ad tag falls back the same way, from the video to the listing
                         // to the website. The expiry matches the page cache lifetime.
-                        var adstag = helper.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                        var adstag = helper.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                         if (!adstag.IsSet() && (listingPage != null && listingPage.id > 0))
-                            adstag = helper.getAdTagUrl(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            adstag = helper.getAdTagUrl(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                         if (!adstag.IsSet())
-                            adstag = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                            adstag = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                         var pageview = this.Page.AppRelativeVirtualPath;
 

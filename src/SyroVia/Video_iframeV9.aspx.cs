@@ -212,7 +212,7 @@ namespace SyroVia
 
                 // The ad tag lookup first uses the site's magazine home page id.
                 var magID = db.GetRelated(MagazineHomePage.Category, w2.id).ToMagazineHomePage().id;
-                var advTag = help.getAdTagUrl(108, magID, DateTime.Now.AddSeconds(cacheSeconds));
+                var advTag = help.getAdTagUrl(AdTagsVideo.Category, magID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 // An explicit "ad-tag-video-id" replaces any looked-up tag, even when its url is
                 // empty.
@@ -230,11 +230,11 @@ namespace SyroVia
                         if (w2.website_type == "Network")
                         {
                             magID = db.GetRelated(NetworkHomePage.Category, w2.id).ToNetworkHomePage().id;
-                            advTag = help.getAdTagUrl(108, magID, DateTime.Now.AddSeconds(cacheSeconds));
+                            advTag = help.getAdTagUrl(AdTagsVideo.Category, magID, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                     }
                     if (!advTag.IsSet())
-                        advTag = help.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                        advTag = help.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 }
 
 
@@ -330,7 +330,7 @@ namespace SyroVia
                     // Ad tag lookup order: the video's own id, then its show, then the network or
                     // magazine home page, then the website id; each later step runs only while no
                     // tag is set.
-                    var advTag = help.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    var advTag = help.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                     if (VideoAdTagID != 0)
                     {
                         var adTag = localDB.GetCached(VideoAdTagID, DateTime.Now.AddSeconds(cacheSeconds)).ToAdTagsVideo();
@@ -340,23 +340,23 @@ namespace SyroVia
                     {
                         if (!advTag.IsSet())
                             if (show != null && show.ID > 0)
-                                advTag = help.getAdTagUrl(108, show.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                                advTag = help.getAdTagUrl(AdTagsVideo.Category, show.ID, DateTime.Now.AddSeconds(cacheSeconds));
 
                         if (!advTag.IsSet())
                         {
                             if (w2.website_type == "Network")
                             {
                                 ctr = db.GetRelated(NetworkHomePage.Category, w2.id).ToNetworkHomePage().id;
-                                advTag = help.getAdTagUrl(108, ctr, DateTime.Now.AddSeconds(cacheSeconds));
+                                advTag = help.getAdTagUrl(AdTagsVideo.Category, ctr, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                             else
                             {
                                 ctr = db.GetRelated(MagazineHomePage.Category, w2.id).ToMagazineHomePage().id;
-                                advTag = help.getAdTagUrl(108, ctr, DateTime.Now.AddSeconds(cacheSeconds));
+                                advTag = help.getAdTagUrl(AdTagsVideo.Category, ctr, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                         }
                         if (!advTag.IsSet())
-                            advTag = help.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                            advTag = help.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                     }
                     
 

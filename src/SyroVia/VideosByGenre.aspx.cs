@@ -188,17 +188,17 @@ namespace SyroVia
                         // The VOD ad tag is tried in order: from the video, then the listing, then
                         // the network or portal home page, then the website id. The result is not
                         // passed to any control on this page.
-                        string VodAdTag =  helper.getAdTagUrl(108, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
+                        string VodAdTag =  helper.getAdTagUrl(AdTagsVideo.Category, videoItem.id, DateTime.Now.AddSeconds(cacheSeconds));
                         if (!VodAdTag.IsSet())
                         {
-                            VodAdTag = helper.getAdTagUrl(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         if (!VodAdTag.IsSet())
                         {
-                            VodAdTag = helper.getAdTagUrl(108, (website.website_type.ToLowerInvariant() == "network") ? website.network_homepage.id : website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category, (website.website_type.ToLowerInvariant() == "network") ? website.network_homepage.id : website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         if (!VodAdTag.IsSet())
-                            VodAdTag = helper.getAdTagUrl(108,websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                            VodAdTag = helper.getAdTagUrl(AdTagsVideo.Category,websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                         master.HasPlayer = true;
                         PanelVideoNotFound.Visible = false;
                     }

@@ -190,7 +190,7 @@ namespace SyroVia {
                             // On a cache miss, the list is rebuilt from the database or the
                             // controller and then cached for cacheSecondsQuery seconds.
                             if (videos == null) {
-                                VideoController vPusher = new VideoController();
+                                VideoController videoController = new VideoController();
 
 
                                 //magazine premium website
@@ -222,7 +222,7 @@ namespace SyroVia {
                                 } else {
                                     //Also exclude this video
                                     filterHomePageVideos = filterHomePageVideos + ",392217";
-                                    videos = vPusher.GetRecentVideos(website, take, 1, "", "", "", filterHomePageVideos);
+                                    videos = videoController.GetRecentVideos(website, take, 1, "", "", "", filterHomePageVideos);
                                 }
                                 // When neither source returns anything, the listing page's own
                                 // video list is used instead and cached.
@@ -243,8 +243,8 @@ namespace SyroVia {
                                 // first in the list. In both cases the first video is dropped from
                                 // the grid list, so a 19-video fetch leaves 18 grid cards.
                                 if (filterVideoID != 0) {
-                                    var vPusher = new VideoController();
-                                    cat = vPusher.Get(filterVideoID);
+                                    var videoController = new VideoController();
+                                    cat = videoController.Get(filterVideoID);
                                     filteredVideos = videos.Skip(1).ToList();
                                 } else {
                                     cat = videos[0];
@@ -315,34 +315,34 @@ namespace SyroVia {
                                     // The ad tag is looked up in order: the featured video, then
                                     // the listing page, then the magazine homepage (when no tag ID
                                     // was found), and finally the website itself.
-                                    string vURL = hp.getAdTagUrl(108, cat.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                    adtagvideoid = hp.getVideoAdTagID(108, cat.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                    string vURL = hp.getAdTagUrl(AdTagsVideo.Category, cat.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                    adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, cat.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     //If there is no tag for the video, use the video tags for the listing page
                                     if (!vURL.IsSet()) {
-                                        vURL = hp.getAdTagUrl(108, listingID, DateTime.Now.AddSeconds(cacheSeconds));
-                                        adtagvideoid = hp.getVideoAdTagID(108, listingID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        vURL = hp.getAdTagUrl(AdTagsVideo.Category, listingID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, listingID, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     if (website.website_type.ToLowerInvariant() == "magazine") {
                                         if (adtagvideoid == 0) {
-                                            vURL = hp.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                            adtagvideoid = hp.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            vURL = hp.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                         }
                                     }
 
                                     if (!vURL.IsSet() && website.website_type.ToLowerInvariant() == "magazinepremium") {
-                                        vURL = hp.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        adtagvideoid = hp.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        vURL = hp.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
                                     if (!vURL.IsSet() && website.website_type.ToLowerInvariant() == "network") {
-                                        vURL = hp.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        adtagvideoid = hp.getVideoAdTagID(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        vURL = hp.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
                                     if (!vURL.IsSet() && website.website_type.ToLowerInvariant() == "portal") {
-                                        vURL = hp.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        adtagvideoid = hp.getVideoAdTagID(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        vURL = hp.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        adtagvideoid = hp.getVideoAdTagID(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
-                                    if (!vURL.IsSet()) vURL = hp.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                    if (!vURL.IsSet()) vURL = hp.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                                     // Every video on this page reports the same page view path.
                                     var vVideoPageURL = this.Page.AppRelativeVirtualPath; //same for every video as same page    

@@ -154,18 +154,18 @@ namespace SyroVia
                         {
 
 
-                            AdTagsDisplay Ad1Divxxxx = new AdTagsDisplay();
-                            AdTagsDisplay Ad2Divxxxx = new AdTagsDisplay();
-                            AdTagsDisplay Ad3Divxxxx = new AdTagsDisplay();
-                            AdTagsDisplay Ad4Divxxx = new AdTagsDisplay();//
-                            string JavaScriptxxxx = "";
+                            AdTagsDisplay Ad1Div = new AdTagsDisplay();
+                            AdTagsDisplay Ad2Div = new AdTagsDisplay();
+                            AdTagsDisplay Ad3Div = new AdTagsDisplay();
+                            AdTagsDisplay Ad4Div = new AdTagsDisplay();//
+                            string JavaScript = "";
 
                             //javascript
                             if (listingPage.javascript != "")
                             {
-                                JavaScriptxxxx = listingPage.javascript;
+                                JavaScript = listingPage.javascript;
                             }
-                            else { JavaScriptxxxx = ""; }
+                            else { JavaScript = ""; }
 
                             // The listing's own ad tags are used whenever it has any. Otherwise
                             // the site defaults are used. The two lists are never merged.
@@ -182,9 +182,9 @@ namespace SyroVia
                                     // the earlier setup and AdId.
                                     if (atd.ad_type.ToLowerInvariant().Equals("headerscript"))
                                     {
-                                        Ad1Divxxxx = atd;
-                                        SetupHeaderAd(Ad1Divxxxx.adtagDFP, headerscript, Ad1Divxxxx.id, JavaScriptxxxx,
-                                            Ad1Divxxxx.ad_type);
+                                        Ad1Div = atd;
+                                        SetupHeaderAd(Ad1Div.adtagDFP, headerscript, Ad1Div.id, JavaScript,
+                                            Ad1Div.ad_type);
                                     }
                                     if (atd.ad_type.ToLowerInvariant().Equals("adpos_top"))
                                     {
@@ -361,13 +361,13 @@ namespace SyroVia
                                 {
                                     //CMS 218- Use Customized Ad Tag For Video Player On Landing Page
 
-                                    string ad_tag_url = helper.getAdTagUrl(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                    int ad_tag_video_id = helper.getVideoAdTagID(108, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                    string ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                    int ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, website.portal_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     var enablePageViewScript = this.Page.AppRelativeVirtualPath;
@@ -481,20 +481,20 @@ namespace SyroVia
                                     //CMS 116
                                     //CMS 218- Use Customized Ad Tag For Video Player On Landing Page
 
-                                    string ad_tag_url = helper.getAdTagUrl(108, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
-                                    int ad_tag_video_id = helper.getVideoAdTagID(108, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
+                                    string ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
+                                    int ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
               
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     var enablePageViewScript = this.Page.AppRelativeVirtualPath;
@@ -713,18 +713,18 @@ namespace SyroVia
                             getmagazineSection.Visible = true;
 
                             //adposition
-                            AdTagsDisplay Ad1Divx = new AdTagsDisplay();
-                            AdTagsDisplay Ad2Divx = new AdTagsDisplay();
-                            AdTagsDisplay Ad3Divx = new AdTagsDisplay();
+                            AdTagsDisplay Ad1Div = new AdTagsDisplay();
+                            AdTagsDisplay Ad2Div = new AdTagsDisplay();
+                            AdTagsDisplay Ad3Div = new AdTagsDisplay();
                             AdTagsDisplay Ad4Div = new AdTagsDisplay();//
-                            string JavaScriptx = "";
+                            string JavaScript = "";
 
                             //javascript
                             if (listingPage.javascript != "")
                             {
-                                JavaScriptx = listingPage.javascript;
+                                JavaScript = listingPage.javascript;
                             }
-                            else { JavaScriptx = ""; }
+                            else { JavaScript = ""; }
 
                             System.Collections.Generic.List<AdTagsDisplay> ads_to_use = listingPage.ad_tag_list.Count > 0
                                 ? listingPage.ad_tag_list
@@ -736,8 +736,8 @@ namespace SyroVia
                                 {
                                     if (atd.ad_type.ToLowerInvariant().Equals("headerscript"))
                                     {
-                                        Ad1Divx = atd;
-                                        SetupHeaderAd(Ad1Divx.adtagDFP, headerscript, Ad1Divx.id, JavaScriptx, Ad1Divx.ad_type);
+                                        Ad1Div = atd;
+                                        SetupHeaderAd(Ad1Div.adtagDFP, headerscript, Ad1Div.id, JavaScript, Ad1Div.ad_type);
                                     }
 
                                     if (atd.ad_type.ToLowerInvariant().Equals("adpos_top"))
@@ -910,25 +910,25 @@ namespace SyroVia
                                     FeaturedVideo.friendly_url = FeatureVideoFriedlyURL;
 
                                     //CMS 218 - Use Similar Ads As Landsing Pages
-                                    string ad_tag_url = helper.getAdTagUrl(108, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
-                                    int ad_tag_video_id = helper.getVideoAdTagID(108, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
+                                    string ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
+                                    int ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, FeaturedVid, DateTime.Now.AddSeconds(cacheSeconds));
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, portalHomePage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     if (!ad_tag_url.IsSet())
                                     {
-                                        ad_tag_url = helper.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                                        ad_tag_video_id = helper.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_url = helper.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                        ad_tag_video_id = helper.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                                     }
 
                                     var enablePageViewScript = this.Page.AppRelativeVirtualPath;

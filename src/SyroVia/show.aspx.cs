@@ -518,28 +518,28 @@ namespace SyroVia
                         }
                         //Setup Player and video ad each time
                         Elsavel.Helper hlp = new Elsavel.Helper();
-                        // 108 is the ad placement used for the video player on the show page. The
+                        // AdTagsVideo.Category is the ad placement used for the video player on the show page. The
                         // tag and its ID are fetched with the same expiry as the page cache.
-                        string videoPlayerVideoAdTag = hlp.getAdTagUrl(108, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds)); //video player //show page = 108
-                        int videoPlayerVideoAdTagID = hlp.getVideoAdTagID(108, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds)); //video player //show page = 108
+                        string videoPlayerVideoAdTag = hlp.getAdTagUrl(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds)); //video player //show page = 108
+                        int videoPlayerVideoAdTagID = hlp.getVideoAdTagID(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds)); //video player //show page = 108
                         //fall back to network homepage for ads
                         if (videoPlayerVideoAdTag == null || videoPlayerVideoAdTag == "")
                         {
                             if (website.website_type == "Network")
                             {
-                                videoPlayerVideoAdTag = hlp.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                videoPlayerVideoAdTagID = hlp.getVideoAdTagID(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoPlayerVideoAdTag = hlp.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoPlayerVideoAdTagID = hlp.getVideoAdTagID(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                             else
                             {//for magazines
-                                videoPlayerVideoAdTag = hlp.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                                videoPlayerVideoAdTagID = hlp.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoPlayerVideoAdTag = hlp.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                videoPlayerVideoAdTagID = hlp.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                             }
                         }
                         if (videoPlayerVideoAdTag == null || videoPlayerVideoAdTag == "")
                         {
-                            videoPlayerVideoAdTag = hlp.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
-                            videoPlayerVideoAdTagID = hlp.getVideoAdTagID(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            videoPlayerVideoAdTag = hlp.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            videoPlayerVideoAdTagID = hlp.getVideoAdTagID(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         // The ID is kept from whichever fallback level produced the tag, so the ID
                         // always matches the tag URL that was chosen.

@@ -182,14 +182,12 @@ namespace SyroVia
                     metaTags.StartPublishDate = showItem.StartPublishDate.ToString();
                     metaTags.ContentType = "Show";
 
-                    // INC 11567
                     // verify category is set, otherwise pass empty
                     var Category = ((showItem.genre_list == null) || (showItem.genre_list.Count <= 0)) ? "" : showItem.genre_list[0].display_name_headline;
                     if (Category.IsSet()) metaTags.Category = Category;
 
                     var SubCategory = ((showItem.subgenre_list == null) || (showItem.subgenre_list.Count <= 0)) ? "" : showItem.subgenre_list[0].display_name_headline;
                     if (SubCategory.IsSet()) metaTags.SubCategory = SubCategory;
-                    // INC 11567
 
                     ((dynamic)Master).SiteMetaTags = metaTags;
 
@@ -317,7 +315,7 @@ namespace SyroVia
                     }
 
                     // advertising
-                    Elsavel.Data.AdTagsDisplay headerAdTagDisplay = new Elsavel.Data.AdTagsDisplay(); // Add a variable to store the header ad tag display information (INC 10808)
+                    Elsavel.Data.AdTagsDisplay headerAdTagDisplay = new Elsavel.Data.AdTagsDisplay(); // Add a variable to store the header ad tag display information
                     string headerScript = ""; // Start off with an empty string in the Godaddy version of the ad script
                                               // in hopes that if there is an ad script it will have a change to "script" set to "true" 
                                               // in the headerscript object
@@ -342,17 +340,17 @@ namespace SyroVia
                         currAdTags = website.ad_tag_display_defaults;
 
 
-                    foreach (AdTagsDisplay theCtrl in currAdTags)
+                    foreach (AdTagsDisplay adTag in currAdTags)
                     {
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("headerscript"))
-                            headerAdTagDisplay = theCtrl;   // Take special note of the header ad tag display information (INC 10808)
+                        if (adTag.ad_type.ToLowerInvariant().Equals("headerscript"))
+                            headerAdTagDisplay = adTag;   // Take special note of the header ad tag display information
 
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("adpos_top"))
-                            SetupAd(theCtrl, leaderboard);
+                        if (adTag.ad_type.ToLowerInvariant().Equals("adpos_top"))
+                            SetupAd(adTag, leaderboard);
                         // The content page matches "adpos_bottoma", not "adpos_bottom", and places
                         // it in adpos_bottomA.
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("adpos_bottoma"))
-                            SetupAd(theCtrl, adpos_bottomA);
+                        if (adTag.ad_type.ToLowerInvariant().Equals("adpos_bottoma"))
+                            SetupAd(adTag, adpos_bottomA);
 
                     }
 

@@ -174,8 +174,8 @@ namespace SyroVia
                             var smain = db.Get(showsitem.main_menu_item.id).ToMenu();
                             // The tertiary breadcrumb menu is built from the main menu item's
                             // related menu. It gets children only when that related menu exists.
-                            var stiny = db.GetRelated(Elsavel.Data.Menu.Category, smain.id).ToMenu(); //grab from main bolt up new MODEL
-                            if (stiny != null) smain.child_menu_items = menu.GetMenuItemsListRelatedToContent(stiny.id);
+                            var relatedMenu = db.GetRelated(Elsavel.Data.Menu.Category, smain.id).ToMenu(); //grab from main bolt up new MODEL
+                            if (relatedMenu != null) smain.child_menu_items = menu.GetMenuItemsListRelatedToContent(relatedMenu.id);
                             SubMenuBreadcrumbControl.TertiaryMenu = smain;
 
                         }
@@ -414,7 +414,7 @@ namespace SyroVia
         protected void MagPremiumEpisodeCarouselRepeater_ItemDataBound(object sender, RepeaterItemEventArgs e)
         {
             string finalHTML = "";
-            PremiumEpisode PIAContext = (PremiumEpisode)e.Item.DataItem;
+            PremiumEpisode premiumEpisodeItem = (PremiumEpisode)e.Item.DataItem;
             int count = e.Item.ItemIndex + 1;
 
             // The show is loaded again for every item. Its FriendlyUrl builds the link and its
@@ -424,18 +424,18 @@ namespace SyroVia
             string activeclass = "";
             // This relies on premiumEpisode having been set during OnLoad. The repeater is only
             // bound there, after an episode has been chosen.
-            if (PIAContext.Id == premiumEpisode.Id) activeclass = "active";
+            if (premiumEpisodeItem.Id == premiumEpisode.Id) activeclass = "active";
 
 
-            string epUrl = helper.CleanUpFriendlyURL("", PIAContext.Title);
+            string epUrl = helper.CleanUpFriendlyURL("", premiumEpisodeItem.Title);
             // The link format is show slug, show id, episode slug and episode id. For example,
             // "/showepisode/my-show/videos/42/first-light/7".
             string url = "/showepisode/{0}/videos/{1}/{2}/{3}".Plug(show.FriendlyUrl
                 , showID
                 , epUrl
-                , PIAContext.Id);
+                , premiumEpisodeItem.Id);
 
-            if (PIAContext.IsFree)
+            if (premiumEpisodeItem.IsFree)
             {
                 // This template uses placeholders {0} to {5}. The id, guid and active class are
                 // passed but never appear in the output.
@@ -463,13 +463,13 @@ namespace SyroVia
                         </div>
                     </div>
                 </div><!-- .grid-item -->".Plug(url
-                                , PIAContext.ThumbnailUrl
-                                , System.Web.HttpUtility.HtmlEncode(PIAContext.Title)
-                                , PIAContext.EpisodeNumber
-                                , PIAContext.SeasonNumber
-                                , System.Web.HttpUtility.HtmlEncode(PIAContext.Description)
-                                , PIAContext.Id
-                                , PIAContext.ViewLiftGuid
+                                , premiumEpisodeItem.ThumbnailUrl
+                                , System.Web.HttpUtility.HtmlEncode(premiumEpisodeItem.Title)
+                                , premiumEpisodeItem.EpisodeNumber
+                                , premiumEpisodeItem.SeasonNumber
+                                , System.Web.HttpUtility.HtmlEncode(premiumEpisodeItem.Description)
+                                , premiumEpisodeItem.Id
+                                , premiumEpisodeItem.ViewLiftGuid
                                 , activeclass);
             }
             else
@@ -506,13 +506,13 @@ namespace SyroVia
                         </div>
                     </div>
                 </div><!-- .grid-item -->".Plug(url
-                                    , PIAContext.ThumbnailUrl
-                                    , System.Web.HttpUtility.HtmlEncode(PIAContext.Title)
-                                    , PIAContext.EpisodeNumber
-                                    , PIAContext.SeasonNumber
-                                    , System.Web.HttpUtility.HtmlEncode(PIAContext.Description)
-                                    , PIAContext.Id
-                                    , PIAContext.ViewLiftGuid
+                                    , premiumEpisodeItem.ThumbnailUrl
+                                    , System.Web.HttpUtility.HtmlEncode(premiumEpisodeItem.Title)
+                                    , premiumEpisodeItem.EpisodeNumber
+                                    , premiumEpisodeItem.SeasonNumber
+                                    , System.Web.HttpUtility.HtmlEncode(premiumEpisodeItem.Description)
+                                    , premiumEpisodeItem.Id
+                                    , premiumEpisodeItem.ViewLiftGuid
                                     , activeclass
                                     , show.Title);
             }

@@ -173,7 +173,6 @@ namespace SyroVia
                     metaTags.StartPublishDate = showItem.StartPublishDate.ToString();
                     metaTags.ContentType = "Photo";
 
-                    // INC 11567
                     // verify category is set, otherwise pass empty
                     var Category = ((showItem.genre_list == null) || (showItem.genre_list.Count <= 0)) ? "" : showItem.genre_list[0].display_name_headline;
                     if (Category.IsSet()) metaTags.Category = Category;
@@ -212,7 +211,7 @@ namespace SyroVia
                     }
                     
                     // advertising
-                    Elsavel.Data.AdTagsDisplay headerAdTagDisplay = new Elsavel.Data.AdTagsDisplay(); // Add a variable to store the header ad tag display information (INC 10808)
+                    Elsavel.Data.AdTagsDisplay headerAdTagDisplay = new Elsavel.Data.AdTagsDisplay(); // Add a variable to store the header ad tag display information
                     string headerScript = ""; // Start off with an empty string in the Godaddy version of the ad script
                                               // in hopes that if there is an ad script it will have a change to "script" set to "true" 
                                               // in the headerscript object
@@ -243,15 +242,15 @@ namespace SyroVia
 
                     // A later "headerscript" entry replaces an earlier one; if none is found, the
                     // empty AdTagsDisplay is passed on.
-                    foreach (AdTagsDisplay theCtrl in currAdTags)
+                    foreach (AdTagsDisplay adTag in currAdTags)
                     {
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("headerscript"))
-                            headerAdTagDisplay = theCtrl;   // Take special note of the header ad tag display information (INC 10808)
+                        if (adTag.ad_type.ToLowerInvariant().Equals("headerscript"))
+                            headerAdTagDisplay = adTag;   // Take special note of the header ad tag display information
                                       
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("adpos_top"))
-                            SetupAd(theCtrl, leaderboard);
-                        if (theCtrl.ad_type.ToLowerInvariant().Equals("adpos_bottom"))
-                            SetupAd(theCtrl, leaderboard2);
+                        if (adTag.ad_type.ToLowerInvariant().Equals("adpos_top"))
+                            SetupAd(adTag, leaderboard);
+                        if (adTag.ad_type.ToLowerInvariant().Equals("adpos_bottom"))
+                            SetupAd(adTag, leaderboard2);
                     }
                     // Runs after the loop so it sees the last headerscript entry found.
                     SetupHeaderAd(headerAdTagDisplay.adtagDFP, headerscript, headerAdTagDisplay.id, 

@@ -370,8 +370,8 @@ namespace SyroVia
                     // The video ad tag falls back in three steps: the show's own tag, then the
                     // network or magazine homepage's tag, then the site-wide tag. vatid is fetched
                     // alongside each URL so the ID always matches the tag that was chosen.
-                    var videoAdTag = h.getAdTagUrl(108, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
-                    int vatid = h.getVideoAdTagID(108, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                    var videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
+                    int vatid = h.getVideoAdTagID(AdTagsVideo.Category, showItem.ID, DateTime.Now.AddSeconds(cacheSeconds));
 
                     //no show ads, load homepage ads
                     if (!videoAdTag.IsSet())
@@ -379,21 +379,21 @@ namespace SyroVia
                         if (website.website_type == "Network")
                         {
                             //load network homepage ads
-                            videoAdTag = h.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                            vatid = h.getVideoAdTagID(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            vatid = h.getVideoAdTagID(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                         else
                         {
                             //load mag homepage ads
-                            videoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
-                            vatid = h.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                            vatid = h.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                         }
                     }
                     //no homepage ads, load site global ads
                     if (!videoAdTag.IsSet())
                     {
-                        videoAdTag = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
-                        vatid = h.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                        videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                        vatid = h.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                     }
 
                     var firstVid = showItem.video_list.FirstOrDefault();

@@ -319,20 +319,20 @@ namespace SyroVia
                         if (urlString.Contains("show"))
                         {
                             int intID = 0;
-                            string trailer = "";
+                            string idSegment = "";
                             string[] arr1 = urlString.Split("/");
                             // If part 5 is not a positive number, part 6 is tried. When neither is
                             // numeric, intID stays 0 and nothing more is added.
                             if (arr1.Length > 5)
                             {
-                                trailer = arr1[5];
-                                if (trailer.ToInt(0) > 0) intID = trailer.ToInt(0);
+                                idSegment = arr1[5];
+                                if (idSegment.ToInt(0) > 0) intID = idSegment.ToInt(0);
                                 else
                                 {
                                     if (arr1.Length > 6)
                                     {
-                                        trailer = arr1[6];
-                                        if (trailer.ToInt(0) > 0) intID = trailer.ToInt(0);
+                                        idSegment = arr1[6];
+                                        if (idSegment.ToInt(0) > 0) intID = idSegment.ToInt(0);
                                     }
                                 }
                             }

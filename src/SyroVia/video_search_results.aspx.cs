@@ -141,7 +141,7 @@ namespace SyroVia {
 
 				if (website.website_type.ToLowerInvariant() == "magazine") {
 					// show sister magazine promos and mag issue promo on the footer
-					var footer = (Controls.FooterMagazineGlobal)(object)Extensions.FindControlInControl("FooterMagazineGlobal", Page);
+					var footer = (Controls.FooterMagazineGlobal)Extensions.FindControlInControl("FooterMagazineGlobal", Page);
 					// The footer lookup can find nothing; promos are then skipped.
 					if (footer != null) {
 						footer.ShowOtherMagazines = true;

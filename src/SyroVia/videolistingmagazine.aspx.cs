@@ -384,17 +384,17 @@ namespace SyroVia
 
                                         // The video ad tag id is looked up first for the listing,
                                         // then for the magazine homepage, then for the website.
-                                        // Each lookup uses 108 and a cache expiry of cacheSeconds.
-                                        int videoAdTagID = h.getVideoAdTagID(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                        // Each lookup uses AdTagsVideo.Category and a cache expiry of cacheSeconds.
+                                        int videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                                         if (!videoAdTagID.IsSet())
                                         {
-                                            videoAdTagID = h.getVideoAdTagID(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                                            videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                                         }
 
                                         if (!videoAdTagID.IsSet())
                                         {
-                                            videoAdTagID = h.getVideoAdTagID(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                                            videoAdTagID = h.getVideoAdTagID(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                                         }
 
                                         List<Video> videoListing = listingPage.video_list;
@@ -521,19 +521,19 @@ namespace SyroVia
 					// The player ad URL falls back in this order: the video, the listing, the
 					// magazine or network homepage, then the website. The first non-empty result
 					// is used.
-					var strVideoAdTag = h.getAdTagUrl(108, final_trending_videos[0].id, DateTime.Now.AddSeconds(cacheSeconds));
+					var strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, final_trending_videos[0].id, DateTime.Now.AddSeconds(cacheSeconds));
 
-					if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(108, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
+					if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
 					if (!strVideoAdTag.IsSet() && website.website_type.ToLowerInvariant() == "magazine")
 					{
-						strVideoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+						strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 					}
 					else if (!strVideoAdTag.IsSet() && website.website_type.ToLowerInvariant() == "network")
 					{
-						strVideoAdTag = h.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+						strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 					}
 					//Last resort, use network settings. Account for potential cache issue here with seconds
-					if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+					if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
 					// The sect custom parameter is appended only when the tag does not already
 					// carry it, so it is never duplicated. The value is the listing's friendly
 					// URL.
@@ -656,19 +656,19 @@ namespace SyroVia
 
 					Helper h = new Helper();
 
-					string strVideoAdTag = h.getAdTagUrl(108, final_trending_videos[0].id, DateTime.Now.AddSeconds(cacheSeconds));
+					string strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, final_trending_videos[0].id, DateTime.Now.AddSeconds(cacheSeconds));
 
-					if (strVideoAdTag == null || strVideoAdTag == "") strVideoAdTag = h.getAdTagUrl(108, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
+					if (strVideoAdTag == null || strVideoAdTag == "") strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
 					if ((strVideoAdTag == null || strVideoAdTag == "") && website.website_type.ToLowerInvariant() == "magazine")
 					{
-						strVideoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+						strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 					}
 					else if ((strVideoAdTag == null || strVideoAdTag == "") && website.website_type.ToLowerInvariant() == "network")
 					{
-						strVideoAdTag = h.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+						strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
 					}
 					//Last resort, use network settings. Account for potential cache issue here with seconds
-					if (strVideoAdTag == null || strVideoAdTag == "") strVideoAdTag = h.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+					if (strVideoAdTag == null || strVideoAdTag == "") strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
 					if (strVideoAdTag.Contains("&cust_params=sect%3D"))
 					{
 						this.VideoPlayerJSControl.videoAds = strVideoAdTag;
@@ -784,14 +784,14 @@ namespace SyroVia
 
                 // The ad tag falls back from the listing to the magazine homepage, then to the
                 // website.
-                var strVideoAdTag = h.getAdTagUrl(108, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
+                var strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!strVideoAdTag.IsSet())
                 {
-                    strVideoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 //Last resort, use network settings. Account for potential cache issue here with seconds
-                if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (lp.listing_layout == "VideoAll")
                 {
@@ -914,14 +914,14 @@ namespace SyroVia
                 string pageView = Page.AppRelativeVirtualPath;
                 Elsavel.Helper h = new Elsavel.Helper();
 
-                var strVideoAdTag = h.getAdTagUrl(108, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
+                var strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, lp.id, DateTime.Now.AddSeconds(cacheSeconds));
 
                 if (!strVideoAdTag.IsSet())
                 {
-                    strVideoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 //Last resort, use network settings. Account for potential cache issue here with seconds
-                if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(108, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
+                if (!strVideoAdTag.IsSet()) strVideoAdTag = h.getAdTagUrl(AdTagsVideo.Category, websiteID, DateTime.Now.AddSeconds(cacheSeconds));
                 string gVideoStr = "";
                 string SubGenreStr = "";
 
@@ -1103,19 +1103,19 @@ namespace SyroVia
 
 				Helper h = new Helper();
 
-                var videoAdTag = h.getAdTagUrl(108, v1[0].id, DateTime.Now.AddSeconds(cacheSeconds));
+                var videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, v1[0].id, DateTime.Now.AddSeconds(cacheSeconds));
 
-                if (videoAdTag == null || videoAdTag == "") videoAdTag = h.getAdTagUrl(108, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (videoAdTag == null || videoAdTag == "") videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, listingPage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 if ((videoAdTag == null || videoAdTag == "") && website.website_type.ToLowerInvariant() == "magazine")
                 {
-                    videoAdTag = h.getAdTagUrl(108, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.magazine_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 else if ((videoAdTag == null || videoAdTag == "") && website.website_type.ToLowerInvariant() == "network")
                 {
-                    videoAdTag = h.getAdTagUrl(108, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
+                    videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.network_homepage.id, DateTime.Now.AddSeconds(cacheSeconds));
                 }
                 //Last resort, use network settings. Account for potential cache issue here with seconds
-                if (videoAdTag == null || videoAdTag == "") videoAdTag = h.getAdTagUrl(108, website.id, DateTime.Now.AddSeconds(cacheSeconds));
+                if (videoAdTag == null || videoAdTag == "") videoAdTag = h.getAdTagUrl(AdTagsVideo.Category, website.id, DateTime.Now.AddSeconds(cacheSeconds));
                 if (videoAdTag.Contains("&cust_params=sect%3D"))
                 {
                     this.VideoPlayerJSControl.videoAds = videoAdTag;
