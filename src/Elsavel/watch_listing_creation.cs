@@ -30,11 +30,11 @@ namespace Elsavel
         public Website _website { get; set; }
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             // Only the first request fills the dropdown. Postbacks rely on view state to keep the
             // items and the user's choice.
             if (!IsPostBack)
             {
-                base.OnLoad(e);
                 CompassMenuItemRepository cmr = new CompassMenuItemRepository();
                 DataTable dt = cmr.GetWebsites();
                 ListItem li;

@@ -86,6 +86,8 @@ namespace SyroVia
                     if (theEvent == null)
                         Response.Redirect("/default.aspx");
 
+                    articleItem = new ArticleController().GetById(eventId);
+
                     var tmp = theEvent.large_thumbnail_image_url;
                     // The hero URL keeps its earlier value when the event has no large thumbnail.
                     if (tmp != null)

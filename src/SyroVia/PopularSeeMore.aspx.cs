@@ -82,8 +82,7 @@ namespace SyroVia
                     MagazineHomePage = (Elsavel.Data.MagazineHomePage)cache.Get(cacheKeyMagazineHomePage);
                     if (MagazineHomePage == null)
                     {
-                        // The homepage is loaded only here, to get the length of its trending list
-                        // for the end marker.
+                        // The homepage gives the trending list and its length for the end marker.
                         MagazineHomePage = md.GetFull(w.magazine_homepage.id, websiteID, 1, 1);
                         cache.Set(cacheKeyMagazineHomePage, MagazineHomePage, DateTime.UtcNow.AddSeconds(14000));
                     }
@@ -94,10 +93,10 @@ namespace SyroVia
           
                     string keypopulararticle = string.Format("api/populararticles/full/{0}", websiteID);
 
-                    // This list is only read from the cache and is never filled on this page. On a
-                    // miss it is null, Skip throws, and the empty catch returns a page with no
-                    // cards.
+                    // On a miss the list is the homepage's trending articles, whose length the end
+                    // marker counts.
                     List<Elsavel.Data.ArticleListing> popular = (List<Elsavel.Data.ArticleListing>)cache.Get(keypopulararticle);
+                    if (popular == null) popular = MagazineHomePage.Trending_Articles;
 
                     // Skip and Take never throw for ranges past the end. A page beyond the list
                     // gives an empty batch, PopularArticleListing stays null, and the literal gets

@@ -62,6 +62,11 @@ namespace SyroVia
         /// <param name="e"></param>
         protected override void OnLoad(EventArgs e)
         {
+            if (Session["SearchAllLogin"] == null)
+            {
+                Response.Redirect("/SearchAllLogin.aspx");
+            }
+
             if (!IsPostBack)
             {
                 base.OnLoad(e);

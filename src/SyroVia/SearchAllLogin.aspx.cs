@@ -23,6 +23,7 @@ namespace SyroVia
 
             if (osgusername.Text == _username && osgpassword.Text == _password)
 			{
+				Session["SearchAllLogin"] = "1";
 				Response.Redirect("/Admin/SearchAll.aspx");
 			}
 			else

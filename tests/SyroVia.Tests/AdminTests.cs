@@ -265,12 +265,15 @@ namespace SyroVia.Tests
             Assert.Equal("1|Copied Headline", Value("SELECT COUNT(*) || '|' || MIN(Headline) FROM stories WHERE ID = @i", "@i", id));
         }
 
+        /// <summary>Calls a method of Admin/ScheduleImportWebService with JSON, as its page's script does; answers its result ("d").</summary>
+        JToken ScheduleImport(string method, string json) => JObject.Parse(Body(site.Http.PostAsync("/Admin/ScheduleImportWebService.asmx/" + method,
+            new StringContent(json, Encoding.UTF8, "application/json")).Result))["d"];
+
         [Fact]
         public void ScheduleImportWebService_edits_an_imported_schedule_row()
         {
             int n = U(), website = Website("Magazine", out _);
-            string Call(string method, string json) => (string)JObject.Parse(Body(site.Http.PostAsync("/Admin/ScheduleImportWebService.asmx/" + method,
-                new StringContent(json, Encoding.UTF8, "application/json")).Result))["d"];
+            string Call(string method, string json) => (string)ScheduleImport(method, json);
             site.Sql("INSERT INTO Schedule_temp (sch_ID, websiteID, sch_ShowTitle) VALUES (@i, @w, 'Old Title')", "@i", n.ToString(), "@w", website);
             int show = Add(306, "LinkLine, Title, intData2", "show-" + n, "Bass Masters " + n, website);
             Assert.Equal("<div class='selector' showID='" + show + "'>Bass Masters " + n + "</div>", Call("searchShows", "{\"myData\":{\"input\":\"Masters\",\"websiteID\":\"" + website + "\"}}"));
@@ -278,6 +281,30 @@ namespace SyroVia.Tests
             Assert.Equal("1", Call("setType", "{\"myData\":{\"id\":" + n + ",\"typeCD\":3}}"));
             Assert.Equal("Bass Masters " + n + "|3", Value("SELECT t.sch_ShowTitle || '|' || y.sch_TypeCD FROM Schedule_temp t JOIN Schedule_temp_type y ON y.sch_ID = t.sch_ID WHERE t.sch_ID = @i", "@i", n.ToString()));
             Assert.Equal("0", Call("Save", "{\"myData\":{\"sID\":\"999999999\",\"col\":7,\"value\":\"x\"}}"));
+        }
+
+        /// <summary>searchShows lists a title as the text an editor typed: an ampersand or a tag in it comes back encoded.</summary>
+        [Fact]
+        public void ScheduleImportWebService_lists_show_titles_as_text()
+        {
+            int n = U(), website = Website("Magazine", out _), show = Add(306, "LinkLine, Title, intData2", "show-" + n, "Hook & <b>Line</b> " + n, website);
+            Assert.Equal("<div class='selector' showID='" + show + "'>Hook &amp; &lt;b&gt;Line&lt;/b&gt; " + n + "</div>",
+                (string)ScheduleImport("searchShows", "{\"myData\":{\"input\":\"Line\",\"websiteID\":\"" + website + "\"}}"));
+        }
+
+        /// <summary>DeleteEpisode, ClearTemp and EditEpisode act on the row and the website they are given.</summary>
+        [Fact]
+        public void ScheduleImportWebService_deletes_clears_and_opens_the_given_rows()
+        {
+            int n = U(), website = Website("Magazine", out _);
+            string Count(string where) => Value("SELECT COUNT(*) FROM Schedule_temp WHERE " + where, "@i", n.ToString(), "@w", website);
+            site.Sql("INSERT INTO Schedule_temp (sch_ID, websiteID) VALUES (@i, 1), (@j, @w); INSERT INTO Schedule (sch_ID, websiteID, sch_Date, sch_ShowTitle) "
+                + "VALUES (@i, 1, '2024-05-01', @t)", "@i", n.ToString(), "@j", n + "-b", "@w", website, "@t", "Edit Show " + n);
+            Assert.Equal("1", (string)ScheduleImport("DeleteEpisode", "{\"episodeID\":\"" + n + "\"}"));
+            Assert.Equal("0", Count("sch_ID = @i"));
+            Assert.Equal("1", (string)ScheduleImport("ClearTemp", "{\"websiteID\":\"" + website + "\"}"));
+            Assert.Equal("0", Count("websiteID = @w"));
+            Assert.Equal("Edit Show " + n, (string)ScheduleImport("EditEpisode", "{\"episodeID\":\"" + n + "\"}")["sch_showtitle"]);
         }
 
         // ---- Reports

@@ -360,6 +360,20 @@ namespace SyroVia.Tests
             Assert.Equal("1", Value("SELECT COUNT(*) FROM RelatedContent WHERE ContentID = @s AND RelatedID = @p AND ContentType = 300 AND SubContentType = 2", "@s", sub, "@p", page));
         }
 
+        [Fact]
+        public void WatchListingCreation_refuses_a_post_of_whoever_has_not_signed_in()
+        {
+            SignIn();
+            int website = Website();
+            var form = Regex.Matches(site.GetText("/Admin/watch_listing_creation.aspx"), "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            form["selectWebsite"] = website.ToString();
+            form["createBtn"] = "Create watch listing";
+            using (var client = Client())
+                Assert.Equal("/Admin/", client.PostAsync("/Admin/watch_listing_creation.aspx", new FormUrlEncodedContent(form)).Result.Headers.Location?.OriginalString);
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM stories WHERE Category = 300 AND intData2 = @w", "@w", website));
+        }
+
         /// <summary>A video of website with a headline and teaser; answers its id.</summary>
         int Video(int website, string headline, string keywords = null) =>
             Add(202, "video-" + Unique(), "Headline, LargeSubhead1, StringData2, Keywords, PhotoUrl1, intData2", headline, "Teaser of " + headline, "Meta", keywords, "/t.jpg", website);

@@ -609,8 +609,11 @@ namespace SyroVia.Tests
         [Fact]
         public void Event_shows_the_event()
         {
-            int n = Unique(), id = Add(400, "bass-classic", "Headline, Title", "Bass Classic " + n, "Bass Classic Event " + n);
-            Assert.Contains("<title>Bass Classic Event " + n + "</title>", site.GetText("/event/" + id));
+            int n = Unique(), id = Add(400, "bass-classic", "Headline, Title, Story", "Bass Classic " + n, "Bass Classic Event " + n, "<p>Weigh-in at the dock " + n + "</p>");
+            string body = site.GetText("/event/" + id);
+            Assert.Contains("<title>Bass Classic Event " + n + "</title>", body);
+            Assert.Contains("<h1>Bass Classic " + n + "</h1>", body);
+            Assert.Contains("<p>Weigh-in at the dock " + n + "</p>", body);
         }
 
         [Fact]

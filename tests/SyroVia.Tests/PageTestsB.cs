@@ -332,31 +332,31 @@ namespace SyroVia.Tests
             Assert.Matches("<showing><showTime>[^<]* 20:00:00</showTime>.*?<title>Sched Show " + n + "</title><new>True</new><episodeTitle>Spawning " + n + "</episodeTitle>", Text("/schedulepage.aspx?websiteid=1263&reset=1"));
         }
 
+        /// <summary>Signs in on SearchAllLogin's form through the site's client, which keeps the session cookie; answers the page.</summary>
+        string SearchLogin(string user, string pass, out HttpResponseMessage response)
+        {
+            string form = Get("/SearchAllLogin.aspx").Content.ReadAsStringAsync().Result;
+            var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
+                .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            fields["osgusername"] = user;
+            fields["osgpassword"] = pass;
+            fields["SubmitBtn"] = "Submit";
+            response = site.Http.PostAsync("/SearchAllLogin.aspx", new FormUrlEncodedContent(fields)).Result;
+            return response.Content.ReadAsStringAsync().Result;
+        }
+
         [Fact]
         public void SearchAllLogin_lets_in_only_the_search_account()
         {
-            string Post(string user, string pass, out HttpResponseMessage response)
-            {
-                string form = Get("/SearchAllLogin.aspx").Content.ReadAsStringAsync().Result;
-                var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
-                    .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
-                fields["osgusername"] = user;
-                fields["osgpassword"] = pass;
-                fields["SubmitBtn"] = "Submit";
-                using (var client = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri(Site.Address) })
-                {
-                    response = client.PostAsync("/SearchAllLogin.aspx", new FormUrlEncodedContent(fields)).Result;
-                    return response.Content.ReadAsStringAsync().Result;
-                }
-            }
-            Post("search", "search", out var ok);
+            Assert.Equal("/SearchAllLogin.aspx", Location(Get("/Admin/SearchAll.aspx")));
+            SearchLogin("search", "search", out var ok);
             Assert.Equal(HttpStatusCode.Found, ok.StatusCode);
             Assert.Equal("/Admin/SearchAll.aspx", Location(ok));
-            Assert.Contains("Invalid Username and/or Password", Post("search", "wrong", out var refused));
+            Assert.Contains("Invalid Username and/or Password", SearchLogin("search", "wrong", out var refused));
             Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
         }
 
-        /// <summary>Pages that show nothing of the database's (the sitemaps are static, nothing fills PopularSeeMore's list) answer on the
+        /// <summary>Pages that show nothing of the database's (the sitemaps are static, the network website has no trending articles for PopularSeeMore) answer on the
         /// network website; the ticker says it is no portal's.</summary>
         [Theory]
         [InlineData("/PopularSeeMore.aspx?websiteid=1&take=5&page=1", "")]
@@ -364,6 +364,15 @@ namespace SyroVia.Tests
         [InlineData("/sitemap_news.aspx", "")]
         [InlineData("/ticker-article-feed.aspx", "<!-- Website is not BelviTro Plus -->")]
         public void Pages_without_content_of_their_own_answer(string path, string text) => Assert.Contains(text, Text(path));
+
+        [Fact]
+        public void PopularSeeMore_lists_the_trending_articles_of_the_magazine_home_page()
+        {
+            int mag = Website("magazine", out int home), n = Unique();
+            foreach (var (title, i) in new[] { ("Popular One " + n, 1), ("Popular Two " + n, 2) })
+                Relate(home, Add(302, "popular", "Headline, LargeSubhead, Largesubhead1, Filename, intData2", title, title, "t", "popular", mag), 302, 17, i);
+            ContainsAll(Text("/PopularSeeMore.aspx?websiteid=" + mag + "&take=5&page=1"), "Popular One " + n, "Popular Two " + n);
+        }
 
         /// <summary>The search runs in the browser: Search-Results carries the title of the website's home page (Site.SeedWebsite).</summary>
         [Fact]
@@ -435,7 +444,8 @@ namespace SyroVia.Tests
         [Fact]
         public void SearchAll_shows_the_website()
         {
-            Assert.Contains("SyroVia", Text("/Admin/SearchAll.aspx"));
+            SearchLogin("search", "search", out _);
+            Assert.Contains("SyroVia", site.GetText("/Admin/SearchAll.aspx"));
         }
 
         [Fact]

@@ -15,18 +15,18 @@ namespace SyroVia.Admin
         public GroupSettings Settings;
 
         /// <summary>
-        /// The fields are set only after base.OnLoad returns, so they are null during base load
-        /// handlers and earlier page events.
+        /// The fields are set before base.OnLoad raises Load, so Page_Load handlers can use them;
+        /// they are null only during earlier page events.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
-            base.OnLoad(e);
-
             // Create object
             this.db = new Database(null, null);
             this.cache = new AspNetCache();
             this.log = LogFactory.Create();
             this.Settings = new GroupSettings();
+
+            base.OnLoad(e);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace SyroVia.Admin
             try
             {
                 string query = "SELECT DISTINCT sch_id, websiteID, sch_Channel, sch_Date, sch_DayOfWeek, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle," +
-                            "\r\n\t\t                    sch_Description, sch_IsFirstAiring, sch_SeasonNumber, sch_EpisodeNumber, sch_BroadcastYear, sch_Duration, sch_Timezone," +
+                            "\r\n\t\t                    sch_Description, sch_IsFirstAiring, sch_SeasonNumber, sch_EpisodeNumber, sch_BroadcastYear, sch_Duration, sch_Timezone, sch_EndTime, sch_ShowKey, sch_ImportDate" +
                             "\r\n\t\t            FROM Schedule_temp" +
                             "\r\n\t\t\t            LEFT JOIN (SELECT ID, LinkLine FROM Stories WHERE Category=306 and websiteID=" + _websiteID.ToInt() + ") shows ON sch_ShowKey=ID ORDER BY sch_Date, sch_StartTime";
 
@@ -255,7 +255,6 @@ namespace SyroVia.Admin
         [WebMethod]
         public string ClearTemp(string websiteID)
         {
-            websiteID = "1262";
             string retData = "0";
             SqlConnection con = new SqlConnection(connString);
             try
@@ -263,7 +262,7 @@ namespace SyroVia.Admin
                 SqlCommand dCom = new SqlCommand();
                 dCom.Connection = con;
                 dCom.CommandType = CommandType.Text;
-                dCom.CommandText = "DELETE FROM Schedule_Temp where websiteID=" + websiteID;
+                dCom.CommandText = "DELETE FROM Schedule_Temp where websiteID=" + websiteID.ToInt();
                 con.Open();
                 dCom.ExecuteNonQuery();
                 retData = "1";
@@ -344,7 +343,7 @@ namespace SyroVia.Admin
                 for (int i = 0; i < myTable.Rows.Count; i++)
                 {
                     sb.AppendFormat("<div class='selector' showID='{0}'>{1}</div>",
-                        myTable.Rows[i][0].ToString(), myTable.Rows[i][1].ToString());
+                        myTable.Rows[i][0].ToString(), HttpUtility.HtmlEncode(myTable.Rows[i][1].ToString()));
                 }
             }
 
@@ -354,7 +353,6 @@ namespace SyroVia.Admin
         [WebMethod]
         public string DeleteEpisode(string episodeID)
         {
-            episodeID = "1";
             string retData = "0";
             SqlConnection con = new SqlConnection(connString);
             try
@@ -383,7 +381,6 @@ namespace SyroVia.Admin
         [WebMethod]
         public Elsavel.EpisodeEditUpdateData EditEpisode(string episodeID)
         {
-            episodeID = "1";
             string retData = "0";
             string websiteID = "1262";
             SqlConnection con = new SqlConnection(connString);
