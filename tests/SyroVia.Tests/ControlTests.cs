@@ -92,6 +92,21 @@ namespace SyroVia.Tests
             }
         }
 
+        /// <summary>A content page's tertiary menu (slot 7) as the network's repeater and the portal's menu HTML write its item.</summary>
+        [Fact]
+        public void TertiaryMenu_encodes_its_items_headline_and_url()
+        {
+            int page = site.AddStory(304, "tertiary-page", "Headline", "Tertiary Page"), menu = site.AddStory(102, "tertiary-menu");
+            Relate(page, menu, 102, 7, 0);
+            Relate(menu, site.AddStory(104, "tertiary-item", "Headline, URL", "Bass & Walleye", "/tips?lake=erie&fish=bass"), 104, 0, 0);
+            foreach (var client in new[] { site.Http, site.Portal })
+            {
+                string body = client.GetStringAsync("/ContentPage.aspx?content-id=" + page).Result;
+                Assert.Contains("/tips?lake=erie&amp;fish=bass", body);
+                Assert.Contains(">Bass &amp; Walleye", body);
+            }
+        }
+
         /// <summary>video_iframe hands the video's HLS (StringData3) and MP4 (StringData5) addresses to the player of the website it is
         /// asked for (the magazine's, Site.SeedDeployments); a premium video (intData6 392217) gets no player.</summary>
         [Fact]

@@ -57,12 +57,11 @@ namespace SyroVia.Controls
         {
             try
             {
+                // base.OnLoad runs on every request. On postbacks the visibility switch does not
+                // run.
+                base.OnLoad(e);
                 if (!IsPostBack)
                 {
-                    // base.OnLoad runs only on the first request. On postbacks, neither it nor the
-                    // visibility switch runs.
-                    base.OnLoad(e);
-
                     var basePage = BasePage;
 
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(4800));

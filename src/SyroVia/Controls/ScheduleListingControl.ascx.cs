@@ -153,10 +153,10 @@ namespace SyroVia.Controls
                                 }
 
                                 // The placeholders are the lowercase day for the link, the
-                                // uppercase day for the label, and the active class. For item
-                                // "TUE" on a Tuesday this gives <li><a
-                                // href='schedule.aspx?listing-id=tue' class='active'>TUE</a></li>.
-                                TabHTML += "<li><a href='schedule.aspx?listing-id={0}' {2}>{1}</a></li>".Plug(item.ToLower(), item.ToUpper(), item.ToLower() == currentWeekDay.ToLower() ? "class='active'" : "");
+                                // uppercase day for the label, the active class and the listing.
+                                // For item "TUE" on a Tuesday and listing 7 this gives <li><a
+                                // href='schedule.aspx?listing-id=7&day=tue' class='active'>TUE</a></li>.
+                                TabHTML += "<li><a href='schedule.aspx?listing-id={3}&day={0}' {2}>{1}</a></li>".Plug(item.ToLower(), item.ToUpper(), item.ToLower() == currentWeekDay.ToLower() ? "class='active'" : "", listingID);
 
                                 // An episode is added to a day list only when its airdatestarttime
                                 // falls on the current item's day. Episodes returned for one day
@@ -183,7 +183,7 @@ namespace SyroVia.Controls
                                
                                 // Only the block matching the current item runs, so panels appear
                                 // in the order of the weekday list. Each panel's id is the
-                                // lowercase day, the same value the tab passes as listing-id.
+                                // lowercase day, the same value the tab passes as day.
                                 if (item.ToUpper() == "SUN" && SundayEpisodesList.Count > 0 && SundayEpisodesList.OrderBy(x => x.airdatestarttime).ToList().Count > 0)
                                 {
                                     // Episodes are ordered by airdatestarttime, but the time shown
@@ -197,7 +197,8 @@ namespace SyroVia.Controls
                                         // so 09:30 shows as "9:30". {1} is the AM/PM marker in
                                         // upper case. {3}, the series title, fills the alt text,
                                         // the title and the heading. {4}, the episode title, is
-                                        // placed directly between the tags.
+                                        // placed directly between the tags. Every feed-supplied
+                                        // field is HTML- or attribute-encoded.
                                         InnerHtml += ("<div class='row show-item'>\r\n" +
                                             "                                                    <div class='col-xs-12 col-sm-2 col-md-2 col-lg-2 show-time'>\r\n" +
                                             "                                                            <h2>{0} <span><strong>{1}</strong> E</span></h2>\r\n" +
@@ -218,7 +219,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
                                     // This closes the day panel that was opened before the loop.
                                     InnerHtml += "</div><!-- .tab -->";
@@ -249,7 +250,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
 
                                     InnerHtml += "</div><!-- .tab -->";
@@ -280,7 +281,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
                                     InnerHtml += "</div><!-- .tab -->";
                                 }
@@ -314,7 +315,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
                                     InnerHtml += "</div><!-- .tab -->";
                                 }
@@ -344,7 +345,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
                                     InnerHtml += "</div><!-- .tab -->";
                                 }
@@ -376,8 +377,8 @@ namespace SyroVia.Controls
                                             "                                                    </div>\r\n" +
                                             "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'),
                                                sw.rtime.ToDate().ToString("tt").ToUpper(),
-                                               sw.ListingHeroImageUrl,
-                                               sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                               HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl),
+                                               HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
 
                                     InnerHtml += "</div><!-- .tab -->";
@@ -408,7 +409,7 @@ namespace SyroVia.Controls
                                             "                                                        <a href='#' class='btn transparent blue'>View Show</a>\r\n" +
                                             "                                                        <a href='#' class='show-toggle'><span class='icon-close'></span></a>\r\n" +
                                             "                                                    </div>\r\n" +
-                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), sw.ListingHeroImageUrl, sw.SeriesTitle, sw.EpisodeTitle, sw.EpisodeDescription);
+                                            "                                             </div>").Plug(sw.rtime.ToDate().ToString("hh:mm").TrimStart('0'), sw.rtime.ToDate().ToString("tt").ToUpper(), HttpUtility.HtmlAttributeEncode(sw.ListingHeroImageUrl), HttpUtility.HtmlEncode(sw.SeriesTitle), HttpUtility.HtmlEncode(sw.EpisodeTitle), HttpUtility.HtmlEncode(sw.EpisodeDescription));
                                     }
                                     InnerHtml += "</div><!-- .tab -->";
                                 }

@@ -44,16 +44,16 @@ namespace SyroVia.Controls
         #endregion
 
         /// <summary>
-        /// On a postback nothing here runs, including base.OnLoad, the cache settings and the menu
-        /// binding.
+        /// On a postback only base.OnLoad runs here; the cache settings and the menu binding do
+        /// not.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             try
             {
+                base.OnLoad(e);
                 if (!IsPostBack)
                 {
-                    base.OnLoad(e);
                     var basePage = this.BasePage;
 
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(4800));

@@ -11,12 +11,12 @@
 </asp:Panel>
 <asp:Panel ID="NetworkPanel" runat="server">
   <asp:Repeater ID="NetworkRepeaterNav" runat="server"><ItemTemplate>
-    <a href="<%# Eval("url") %>"><%# Eval("display_name_headline") %></a>
+    <a href="<%# HttpUtility.HtmlAttributeEncode(Eval("url") + "") %>"><%# HttpUtility.HtmlEncode(Eval("display_name_headline") + "") %></a>
   </ItemTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="MicrositePanel" runat="server">
   <asp:Repeater ID="MicrositeRepeaterNav" runat="server"><ItemTemplate>
-    <a href="<%# Eval("url") %>"><%# Eval("display_name_headline") %></a>
+    <a href="<%# HttpUtility.HtmlAttributeEncode(Eval("url") + "") %>"><%# HttpUtility.HtmlEncode(Eval("display_name_headline") + "") %></a>
   </ItemTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PortalPanel" runat="server">

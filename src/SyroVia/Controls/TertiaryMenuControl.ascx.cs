@@ -94,12 +94,11 @@ namespace SyroVia.Controls
         {
             try
             {
+                // base.OnLoad runs on every request. On a postback the rest of this method does
+                // not run, and the menu keeps whatever state the page restores.
+                base.OnLoad(e);
                 if (!IsPostBack)
                 {
-                    // base.OnLoad runs only on the first request. On a postback neither the base
-                    // load nor the rest of this method runs, and the menu keeps whatever state the
-                    // page restores.
-                    base.OnLoad(e);
                     BasePage basepage = BasePage;
                     // The rendered output is cached publicly for 4800 seconds (80 minutes) from
                     // now. Anything that varies per visitor, such as the active highlight, is
@@ -232,16 +231,16 @@ namespace SyroVia.Controls
                                         menuitem.css_class = "";
                                     }
                                     // Plug fills placeholders {0} to {4} with the css class, url,
-                                    // target, headline and id. Values are inserted as given, with
-                                    // no HTML encoding. The closing </a> is added after the
+                                    // target, headline and id. The url and target are attribute-encoded
+                                    // and the headline HTML-encoded. The closing </a> is added after the
                                     // sub-list.
                                     tempString +=
                                         (@"    <!-- tertiary menu menuitem id :   {4}      -->    
                                         <li class='{0}' style='border: 0px;'>
                                             <a href='{1}' 
                                             target='{2}' class='{0}'>{3}" + sub_class + @"                
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     // A null child_menu_items is treated as an empty list on this
                                     // path and on the else path.
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
@@ -271,8 +270,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' class='{0}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url, menuitem2.url_target,
-                                                            menuitem2.display_name_headline, menuitem2.id);
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url), HttpUtility.HtmlAttributeEncode(menuitem2.url_target),
+                                                            HttpUtility.HtmlEncode(menuitem2.display_name_headline), menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
                                         loop = true;
@@ -291,8 +290,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}'  class='{0}'
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug("", menuitem2.url, menuitem2.url_target,
-                                                            menuitem2.display_name_headline, menuitem2.id);
+                                                    ").Plug("", HttpUtility.HtmlAttributeEncode(menuitem2.url), HttpUtility.HtmlAttributeEncode(menuitem2.url_target),
+                                                            HttpUtility.HtmlEncode(menuitem2.display_name_headline), menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
                                     }
@@ -336,8 +335,8 @@ namespace SyroVia.Controls
                                         <li class='{0}'  style='border: 0px;'>
                                             <a href='{1}'  class='{0}'
                                             target='{2}'>{3}"+sub_class+@"</a>                 
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     // This block never emits children, because it runs only when
                                     // jump_menu is null or empty.
                                     if (jump_menu != null && jump_menu.Count > 0)
@@ -354,8 +353,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}'  class='{0}'
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url, menuitem2.url_target,
-                                                            menuitem2.display_name_headline, menuitem2.id);
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url), HttpUtility.HtmlAttributeEncode(menuitem2.url_target),
+                                                            HttpUtility.HtmlEncode(menuitem2.display_name_headline), menuitem2.id);
                                             }
                                             tempString += tempstring2 + " </ul>";
                                         }
@@ -424,8 +423,8 @@ namespace SyroVia.Controls
                                         <li class='{0}'>
                                             <a href='{1}' 
                                             target='{2}'>{3}" + sub_class + @"                
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     // Exact, case-sensitive match; only the first matching entry
                                     // is expanded.
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
@@ -451,8 +450,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url, menuitem2.url_target,
-                                                            menuitem2.display_name_headline, menuitem2.id);
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url), HttpUtility.HtmlAttributeEncode(menuitem2.url_target),
+                                                            HttpUtility.HtmlEncode(menuitem2.display_name_headline), menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
                                         loop = true;
@@ -468,8 +467,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug("", menuitem2.url,
-                                                            menuitem2.url_target, menuitem2.display_name_headline,
+                                                    ").Plug("", HttpUtility.HtmlAttributeEncode(menuitem2.url),
+                                                            HttpUtility.HtmlAttributeEncode(menuitem2.url_target), HttpUtility.HtmlEncode(menuitem2.display_name_headline),
                                                             menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
@@ -509,8 +508,8 @@ namespace SyroVia.Controls
                                         <li class='{0}'>
                                             <a href='{1}' 
                                             target='{2}'>{3}" + sub_class + @"</a>                 
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     if (jump_menu != null && jump_menu.Count > 0)
                                     {
                                         if (jump_menu[0].child_menu_items != null &&
@@ -525,8 +524,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url,
-                                                            menuitem2.url_target, menuitem2.display_name_headline,
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url),
+                                                            HttpUtility.HtmlAttributeEncode(menuitem2.url_target), HttpUtility.HtmlEncode(menuitem2.display_name_headline),
                                                             menuitem2.id);
                                             }
                                             tempString += tempstring2 + " </ul>";
@@ -591,8 +590,8 @@ namespace SyroVia.Controls
                                         <li class='{0}'>
                                             <a href='{1}' 
                                             target='{2}'>{3}" + sub_class + @"                
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     if ((SubActive != null) && (SubActive == menuitem.display_name_headline) && !loop)
                                     {
                                         string tempstring2 = "<ul>";
@@ -616,8 +615,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url, menuitem2.url_target,
-                                                            menuitem2.display_name_headline, menuitem2.id);
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url), HttpUtility.HtmlAttributeEncode(menuitem2.url_target),
+                                                            HttpUtility.HtmlEncode(menuitem2.display_name_headline), menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
                                         loop = true;
@@ -633,8 +632,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug("", menuitem2.url,
-                                                            menuitem2.url_target, menuitem2.display_name_headline,
+                                                    ").Plug("", HttpUtility.HtmlAttributeEncode(menuitem2.url),
+                                                            HttpUtility.HtmlAttributeEncode(menuitem2.url_target), HttpUtility.HtmlEncode(menuitem2.display_name_headline),
                                                             menuitem2.id);
                                         }
                                         tempString += "</a>" + tempstring2 + " </ul>";
@@ -674,8 +673,8 @@ namespace SyroVia.Controls
                                         <li class='{0}'>
                                             <a href='{1}' 
                                             target='{2}'>{3}" + sub_class + @"</a>                 
-                                        ").Plug(menuitem.css_class, menuitem.url, menuitem.url_target,
-                                                menuitem.display_name_headline, menuitem.id);
+                                        ").Plug(menuitem.css_class, HttpUtility.HtmlAttributeEncode(menuitem.url), HttpUtility.HtmlAttributeEncode(menuitem.url_target),
+                                                HttpUtility.HtmlEncode(menuitem.display_name_headline), menuitem.id);
                                     if (jump_menu != null && jump_menu.Count > 0)
                                     {
                                         if (jump_menu[0].child_menu_items != null &&
@@ -690,8 +689,8 @@ namespace SyroVia.Controls
                                                      <a href='{1}' 
                                                         target='{2}'>{3}</a>                 
                                                     </li>  
-                                                    ").Plug(menuitem2.css_class, menuitem2.url,
-                                                            menuitem2.url_target, menuitem2.display_name_headline,
+                                                    ").Plug(menuitem2.css_class, HttpUtility.HtmlAttributeEncode(menuitem2.url),
+                                                            HttpUtility.HtmlAttributeEncode(menuitem2.url_target), HttpUtility.HtmlEncode(menuitem2.display_name_headline),
                                                             menuitem2.id);
                                             }
                                             tempString += tempstring2 + " </ul>";

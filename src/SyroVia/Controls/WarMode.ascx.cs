@@ -31,10 +31,9 @@ namespace SyroVia.Controls
         {
             try
             {
+                base.OnLoad(e);
                 if (!IsPostBack)
                 {
-                    base.OnLoad(e);
-
                     var page = BasePage;
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(4800));
                     Response.Cache.SetCacheability(System.Web.HttpCacheability.Public);
