@@ -161,10 +161,7 @@ namespace Elsavel
 			return returnValue;
 		}
 
-		/// <summary>
-		/// Parses as Int64 but returns a double, so values above 2^53 can lose precision.
-		/// </summary>
-		public static double ToLong(this object value, long @default = 0)
+		public static long ToLong(this object value, long @default = 0)
 		{
 			if (value == null || value == DBNull.Value)
 				return @default;

@@ -28,6 +28,16 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void The_schedule_builds_daily_program_blocks_of_that_day_only()
+        {
+            int website = Add(Website.Category, "blocks-site");
+            int monday = site.AddStory(ProgramBlock.Category, "monday-block", "intData2, StringData4", website, "Mondays");
+            site.AddStory(ProgramBlock.Category, "tuesday-block", "intData2, StringData4", website, "Tuesdays");
+            var blocks = new SyroVia.compass_database.database().get_daily_program_blocks("Mondays", website);
+            Assert.Equal(new[] { monday }, blocks.ConvertAll(b => b.ID).ToArray());
+        }
+
+        [Fact]
         public void A_wrong_procedure_or_bad_sql_comes_back_as_SqlException()
         {
             var db = new Database();
@@ -50,6 +60,12 @@ namespace SyroVia.Tests
             Assert.Null(new DataTable().ToWebsite());
             Assert.Empty(new DataTable().ToArticleListings());
             Assert.Throws<ArgumentException>(() => table.ToArticleListings());
+        }
+
+        [Fact]
+        public void ToLong_keeps_every_digit_of_a_stored_64_bit_value()
+        {
+            Assert.Equal("9007199254740993", Elsavel.ObjectExtensions.ToLong("9007199254740993").ToString());
         }
     }
 }

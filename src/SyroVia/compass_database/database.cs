@@ -46,7 +46,7 @@ namespace SyroVia.compass_database
             try
             {
                 ProgramBlockController pbc = new ProgramBlockController();
-                records = pbc.GetProgramBlocks(ProgramBlock.Category, websiteID);
+                records = pbc.GetProgramBlocks(ProgramBlock.Category, websiteID).FindAll(pb => string.Equals(pb.StartDayOfWeek, day, StringComparison.OrdinalIgnoreCase));
             }
             catch
             {
