@@ -292,6 +292,7 @@ namespace SyroVia.Tests
         [InlineData("ArticlesByRelatedGenre")]
         [InlineData("PersonAndContentTypeAndSubContentType")]
         [InlineData("RelatedStateAndContentTypeSub")]
+        [InlineData("VideosByRelatedGenre")]
         public void ListingPage_without_the_item_its_listing_type_names_answers_the_page_with_no_articles(string type)
         {
             int page = Add(ListingPage.Category, "bare-listing", "intData2, PhotoCaption, City", Add(Website.Category, "bare-site"), type, "articleall");
@@ -308,6 +309,22 @@ namespace SyroVia.Tests
             for (int i = 1; i <= 2; i++) Add(Video.Category, "listed-video-" + i, "LargeSubhead, intData2, StartPublishDate", "Listed Video " + i, website, "2024-04-0" + i);
             var json = Json("/api/listingpage/getvideosbylistingidstarttake?id=" + page + "&page=1&take=10");
             Assert.Equal(new[] { "Listed Video 2", "Listed Video 1" }, json["video_list"].Select(v => (string)v["link_headline"]));
+        }
+
+        [Theory]
+        [InlineData(1, "Bass Video, Carp Video")]
+        [InlineData(2, "Pike Video")]
+        public void ListingPage_videos_by_related_genre_answers_a_page_of_its_genres_videos(int number, string titles)
+        {
+            int website = Add(Website.Category, "genre-video-site");
+            int page = Add(ListingPage.Category, "genre-video-listing", "intData2, PhotoCaption, StringData10", website, "VideosByRelatedGenre", "Alpha");
+            int bass = Add(Genre.Category, "bass-genre"), carp = Add(Genre.Category, "carp-genre");
+            Relate(page, bass, Genre.Category);
+            Relate(page, carp, Genre.Category);
+            foreach (var video in new[] { Tuple.Create("Pike Video", bass), Tuple.Create("Bass Video", bass), Tuple.Create("Carp Video", carp) })
+                Relate(Add(Video.Category, "genre-video", "LargeSubhead, intData2, StartPublishDate, EndPublishDate", video.Item1, website, "2024-01-01", "2099-01-01"), video.Item2, Genre.Category);
+            var json = Json("/api/listingpage/getfull?id=" + page + "&page=" + number + "&take=2");
+            Assert.Equal(titles, string.Join(", ", json["video_list"].Select(v => (string)v["link_headline"])));
         }
 
         [Theory]
@@ -496,6 +513,15 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void Product_related_answers_the_page_of_related_products_asked_for()
+        {
+            int vendor = Add(Vendor.Category, "paged-vendor");
+            for (int i = 1; i <= 3; i++) Relate(vendor, Add(Product.Category, "paged-rod-" + i), Product.Category, 0, i);
+            var json = Json("/api/product/getrelated?category=" + Product.Category + "&id=" + vendor + "&start=1&take=1");
+            Assert.Equal(new[] { "paged-rod-2" }, json.Select(p => (string)p["cms_name"]));
+        }
+
+        [Fact]
         public void ProgramBlock_answers_a_websites_blocks_of_a_weekday_with_their_sponsors()
         {
             int website = Unique();
@@ -550,6 +576,25 @@ namespace SyroVia.Tests
             var json = Json("/api/schedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=" + feed + "none&page=1&take=10&day=MON").Single();
             Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
             Assert.Equal(7, (int)json["showID"]);
+        }
+
+        [Fact]
+        public void Schedule_of_a_website_whose_settings_lack_the_page_output_cache_answers_the_days_schedule()
+        {
+            string feed = Site.Feed("/schedule.json", ScheduleJson);
+            int website = ScheduleWebsite("schedule_file_path", System.IO.Path.GetTempPath(), "schedule_url", feed + "schedule.json");
+            site.Sql("DELETE FROM GroupSettings WHERE [Key] LIKE '%Page_Output_Cache_In_Seconds' AND [Group] = (SELECT Association FROM stories WHERE ID = @w)", "@w", website);
+            var json = Json("/api/schedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=" + feed + "none&page=1&take=10&day=MON").Single();
+            Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
+        }
+
+        [Fact]
+        public void Show_of_a_network_website_without_schedule_settings_answers_the_show()
+        {
+            int website = ScheduleWebsite();
+            int show = Add(Show.Category, "unscheduled-show", "Title, intData2", "Unscheduled Show", website);
+            var json = Json("/api/shows/getbyidandnetworkwebsite?showid=" + show + "&networkwebsiteid=" + website + "&website_schedule_rss=none&showwebsiteid=" + website);
+            Assert.Equal("Unscheduled Show", (string)json["Title"]);
         }
 
         [Fact]
@@ -609,6 +654,8 @@ namespace SyroVia.Tests
         [InlineData("/api/article/getbyid?article_id={0}", "cms_name", "An article was not returned.")]
         [InlineData("/api/gallery/getbyid?gallery_id={0}", "cms_name", "Object reference not set to an instance of an object")]
         [InlineData("/api/listingpage/getfull?page=1&take=1&id={0}", "cms_name", "Content was not returned for listingID={0}.")]
+        [InlineData("/api/magazinehomepage/getfull?website_id=1&page=1&take=1&id={0}", "cms_name", "Content was not returned.")]
+        [InlineData("/api/networkhomepage/getfull?website_id=1&page=1&take=1&id={0}", "cms_name", "Content was not returned.")]
         [InlineData("/api/premiumseries/get?id={0}", "Title", "A PremiumSeries was not returned.")]
         [InlineData("/api/programblock/get?id={0}", "LinkLine", "A program block was not returned.")]
         public void A_missing_id_answers_the_FAILED_placeholder_with_the_reason(string path, string field, string reason)

@@ -279,9 +279,8 @@ namespace SyroVia.Web
                 // An empty settings list is not cached, so it is queried again on every call.
                 if (groupSettings.Count > 0)
                 {
-                    // FirstOrDefault followed by .Value assumes the key exists; the 300 default
-                    // only covers a value that cannot be parsed.
-                    int cacheSeconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Query_Data_Cache_In_Seconds".ToUpper()).Value.ToInt(300);
+                    // The 300 default covers a missing key and a value that cannot be parsed.
+                    int cacheSeconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Query_Data_Cache_In_Seconds".ToUpper())?.Value.ToInt(300) ?? 300;
 
                     _cache.Set(grpCacheKey, groupSettings, DateTime.UtcNow.AddSeconds(cacheSeconds));
                 }
@@ -294,10 +293,10 @@ namespace SyroVia.Web
             if (groupSettings.Count > 0)
             {
                 standardPageOutputCache = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Page_Output_Cache_In_Seconds".ToUpper());
-                int standardPageOutputCacheSeconds = standardPageOutputCache.Value.ToInt(300);
+                int standardPageOutputCacheSeconds = standardPageOutputCache?.Value.ToInt(300) ?? 300;
                 longPageOutputCache = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Long_Page_Output_Cache_In_Seconds".ToUpper());
-                int standardQuerySeconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Query_Data_Cache_In_Seconds".ToUpper()).Value.ToInt(300);
-                int longPageOutputCacheSeconds = longPageOutputCache.Value.ToInt(300);
+                int standardQuerySeconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Query_Data_Cache_In_Seconds".ToUpper())?.Value.ToInt(300) ?? 300;
+                int longPageOutputCacheSeconds = longPageOutputCache?.Value.ToInt(300) ?? 300;
             }
 
             return groupSettings;

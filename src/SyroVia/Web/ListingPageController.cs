@@ -805,6 +805,7 @@ namespace SyroVia.Web
                         else
                             p.video_list = prOldVids;
                     }
+                }
                     else if (p.listing_type == "VideosByRelatedGenre")
                     {
                         // A merged genre list has no related sequence of its own, so
@@ -812,12 +813,13 @@ namespace SyroVia.Web
                         string new_listing_order = p.listing_order == "Related_Sequence" ? "Alpha" : p.listing_order;
 
                         List<Video> vs = new List<Video>();
+                        List<Video> all_vs = new List<Video>();
                         foreach (Genre g in tg)
                         {
                             List<Video> ruvs = new List<Video>();
-                            // The cache key is per page and per genre. vs is reassigned on every
-                            // pass of the loop, so after the loop it holds the list for the last
-                            // genre only.
+                            // The cache key is per page and per genre. vs holds one genre's list
+                            // on each pass and is added to all_vs; after the loop vs takes the
+                            // videos of every genre, each once.
                             string _cacheKey = "videosbygenre_" + p.id + "_" + g.id;
 
                             vs = (List<Video>)_cache.Get(_cacheKey);
@@ -899,6 +901,7 @@ namespace SyroVia.Web
                                         }
 
                                     }
+                                }
 
                                     // Ordering runs here, before caching, so the cached list is
                                     // already sorted. It is sorted again after the loop in case it
@@ -925,9 +928,10 @@ namespace SyroVia.Web
                                         cache_sec = cache_setting.Value.ToInt(300);
 
                                     _cache.Set(_cacheKey, vs, DateTime.UtcNow.AddSeconds(cache_sec));
-                                }
                             }
+                            all_vs.AddRange(vs);
                         }
+                        vs = all_vs.Distinct(v => v.id).ToList();
 
                         if (new_listing_order.ToLower() == "alpha")
                             vs = vs.OrderBy(a => a.link_headline.Trim()).ToList();
@@ -940,14 +944,14 @@ namespace SyroVia.Web
 
                         // The total count goes on the first item, matching where the other video
                         // branches put it.
-                        vs[0].total_row_count = vs.Count;
+                        if (vs.Count > 0)
+                            vs[0].total_row_count = vs.Count;
 
-                        int skip = (take * (page - 1)) - 1;
+                        int skip = take * (page - 1);
                         vs = vs.Skip(skip).ToList();
 
                         p.video_list = vs.Take(take).ToList();
                     }
-                }
                 else if (p.listing_type == "Videos")
                 {
                     p.video_list = GetWebsiteVideos(p, take, page);

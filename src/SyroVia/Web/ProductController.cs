@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web.Http;
 using Elsavel;
 using Elsavel.Data;
@@ -64,9 +65,11 @@ namespace SyroVia.Web
             {
                 System.Collections.Generic.List<Product> products = new System.Collections.Generic.List<Product>();
                 var productService = new ProductControllerService();
-                // The -1 goes into start, which the service ignores along with the category
-                // argument, so every id gets the same related set.
+                // The -1 is the sub-content type (every slot); the service reads the related items
+                // of Product.Category, so the category argument is not passed on.
                 products = productService.GetRelatedContent(id, -1);
+                if (start > 0) products = products.Skip(start).ToList();
+                if (take > 0) products = products.Take(take).ToList();
 
                 if (products == null || products.Count == 0)
                 {

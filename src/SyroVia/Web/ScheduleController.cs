@@ -341,6 +341,7 @@ namespace SyroVia.Web
                     // The day is appended to the URL and also sets the cache key and the file
                     // name.
                     var temp = scheduleController.GetScheduleList(websiteID,scheduleurl + e, page, take, e);
+                    if (temp == null) { return null; }
                     returnList.AddRange(temp);
 
                 }

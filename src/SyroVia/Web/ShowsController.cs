@@ -110,7 +110,7 @@ namespace SyroVia.Web
                 if (group_settings != null && group_settings.Count > 0)
                 {
                     var cached_seconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Page_Output_Cache_In_Seconds".ToUpper());
-                    cacheSeconds = cached_seconds.Value.ToInt(300);
+                    cacheSeconds = cached_seconds?.Value.ToInt(300) ?? 300;
                 }
                 cache.Set(key, shows, DateTime.UtcNow.AddSeconds(cacheSeconds));
             }
@@ -210,7 +210,7 @@ namespace SyroVia.Web
                 if (group_settings != null && group_settings.Count > 0)
                 {
                     var cached_seconds = groupSettings.FirstOrDefault(f => f.Key.ToUpper() == "Page_Output_Cache_In_Seconds".ToUpper());
-                    cacheSeconds = cached_seconds.Value.ToInt(300);
+                    cacheSeconds = cached_seconds?.Value.ToInt(300) ?? 300;
                 }
                 cache.Set(key, shows, DateTime.UtcNow.AddSeconds(cacheSeconds));
             }
