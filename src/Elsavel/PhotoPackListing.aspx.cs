@@ -229,11 +229,11 @@ namespace Elsavel
             return dt;
         }
 
-        public List<Gallery> GetPhotoPackListingByFilters(List<int> website_id_list, List<int> user_id_list, String keywords, int page = 0, int take = 0)
+        public List<Gallery> GetPhotoPackListingByFilters(List<int> website_id_list, List<int> user_id_list, String keywords, int page = 1, int take = 20)
         {
             SyroVia.Web.GalleryController.GalleryService gs = new SyroVia.Web.GalleryController.GalleryService();
             List<Gallery> results = gs.GetPhotoPackGalleriesByFilters(website_id_list, user_id_list, keywords, page, take);
-            totalRowCount = results.Count();
+            totalRowCount = gs.GetPhotoPackGalleriesByFilters(website_id_list, user_id_list, keywords, 1, int.MaxValue).Count;
             return results;
         }
 
@@ -253,7 +253,7 @@ namespace Elsavel
                 user_id_filter.Add(li.Value.ToInt(0));
             }
             string keywords = "";
-            List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(website_id_filter, user_id_filter, keywords, page, take);
+            List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(website_id_filter, user_id_filter, keywords, 1, take);
             RepeaterPhotoPackList.DataSource = this_photoPackGalleryListing;
             RepeaterPhotoPackList.DataBind();
             if (this_photoPackGalleryListing.Count == 0)
@@ -284,7 +284,7 @@ namespace Elsavel
 
             List<int> defaultValuesSelect = new List<int>();
             List<int> defaultValuesMultiSelect = new List<int>();
-            List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(defaultValuesSelect, defaultValuesMultiSelect, keywords, page, take);
+            List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(defaultValuesSelect, defaultValuesMultiSelect, keywords, 1, take);
             JavascriptLiteral.Visible = false;
             RepeaterPhotoPackList.DataSource = this_photoPackGalleryListing;
             RepeaterPhotoPackList.DataBind();
@@ -443,7 +443,7 @@ namespace Elsavel
                 List<int> user_id_filter = new List<int>();
                 user_id_filter.Add(user_id_selected);
 
-                List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(website_id_filter, user_id_filter, "", page, take);
+                List<Gallery> this_photoPackGalleryListing = GetPhotoPackListingByFilters(website_id_filter, user_id_filter, "", 1, take);
                 RepeaterPhotoPackList.DataSource = this_photoPackGalleryListing;
                 RepeaterPhotoPackList.DataBind();
                 if (this_photoPackGalleryListing.Count == 0)

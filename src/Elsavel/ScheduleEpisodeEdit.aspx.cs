@@ -340,9 +340,8 @@ namespace Elsavel
                         var durationMinute = schedData.sch_duration.Split(":")[1].ToString();
                         var endTime = startDT.AddHours(durationHour.ToDouble()).AddMinutes(durationMinute.ToDouble());
 
-                        // "hh" is a 12-hour clock with no AM/PM marker, so 22:15 is stored as
-                        // "10:15".
-                        schedData.sch_endtime = endTime.ToString("hh:mm");
+                        // Stored on the 24-hour clock, as the start time is, so 22:15 is "22:15".
+                        schedData.sch_endtime = endTime.ToString("HH:mm");
 
                         // The placeholder option "0" maps to show key 0; any other value must be
                         // numeric or Convert.ToInt32 throws.
@@ -367,7 +366,7 @@ namespace Elsavel
                         cmd1.CommandType = CommandType.Text;
                         cmd1.CommandText = sql;
                         cmd1.Parameters.AddWithValue("@channel", schedData.sch_channel);
-                        cmd1.Parameters.AddWithValue("@date", schedData.sch_date.ToDate());
+                        cmd1.Parameters.AddWithValue("@date", schedData.sch_date);
                         cmd1.Parameters.AddWithValue("@dow", schedData.sch_dow);
                         cmd1.Parameters.AddWithValue("@starttime", schedData.sch_starttime);
                         cmd1.Parameters.AddWithValue("@showtitle", schedData.sch_showtitle);

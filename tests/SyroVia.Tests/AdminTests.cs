@@ -203,12 +203,17 @@ namespace SyroVia.Tests
             int genre = Add(112, "LinkLine, Title", "genre-" + n, "Bass Genre " + n);
             int video = Add(202, "LinkLine, Headline, PhotoUrl1, intData2", "report-video-" + n, "Report Video " + n, "/img/v.jpg", website);
             Relate(video, genre, 112, 2);
+            Relate(video, Add(112, "LinkLine, Title", "genre2-" + n, "Trout Genre " + n), 112, 2);
+            Relate(video, Add(114, "LinkLine, Title", "category-" + n, "Lake Category " + n), 114, 3);
+            Relate(video, Add(114, "LinkLine, Title", "category2-" + n, "River Category " + n), 114, 3);
             string page = site.GetText(path);
             Assert.Equal(before + 1, Count(page));
             Assert.Matches("<td>site-\\d+</td>\\s*<td>" + video + "</td>\\s*<td>report-video-" + n + "</td>", Body(PostBack(path, page, "Run", "Run")));
             var csv = PostBack(path, page, "Export", "Export CSV");
             Assert.Equal("text/csv", csv.Content.Headers.ContentType.MediaType);
-            Assert.Contains("Bass Genre " + n, Body(csv).Split('\n').Single(l => l.Contains("report-video-" + n)));
+            string line = Body(csv).Split('\n').Single(l => l.Contains("report-video-" + n));
+            foreach (string name in new[] { "Bass Genre ", "Trout Genre ", "Lake Category ", "River Category " })
+                Assert.Single(Regex.Matches(line, name + n).Cast<Match>());
         }
 
         [Fact]
@@ -305,6 +310,22 @@ namespace SyroVia.Tests
             Assert.Equal("1", (string)ScheduleImport("ClearTemp", "{\"websiteID\":\"" + website + "\"}"));
             Assert.Equal("0", Count("websiteID = @w"));
             Assert.Equal("Edit Show " + n, (string)ScheduleImport("EditEpisode", "{\"episodeID\":\"" + n + "\"}")["sch_showtitle"]);
+        }
+
+        /// <summary>Commit writes the website's staged rows into its schedule: a row at a date and time already scheduled replaces that row
+        /// alone, a new row goes in once, and another website's staged rows stay staged.</summary>
+        [Fact]
+        public void ScheduleImportWebService_commits_the_websites_staged_rows()
+        {
+            int website = Website("Magazine", out _), other = Website("Magazine", out _);
+            site.Sql("INSERT INTO Schedule (sch_ID, websiteID, sch_Date, sch_StartTime, sch_ShowTitle) VALUES (@a, @w, '2024-06-01', '20:00', 'Old'), "
+                + "(@b, @w, '2024-06-01', '21:00', 'Kept'); INSERT INTO Schedule_temp (sch_ID, websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_ImportDate) "
+                + "VALUES (@c, @w, '2024-06-01', '20:00', 'New', '2024-05-01'), (@d, @w, '2024-06-02', '20:00', 'Added', '2024-05-01'), "
+                + "(@e, @o, '2024-06-03', '20:00', 'Other', '2024-05-01')", "@a", U(), "@b", U(), "@c", U(), "@d", U(), "@e", U(), "@w", website, "@o", other);
+            Assert.Equal("1", (string)ScheduleImport("Commit", "{\"_websiteID\":\"" + website + "\"}"));
+            Assert.Equal("2024-06-01 20:00 New|2024-06-01 21:00 Kept|2024-06-02 20:00 Added", Value("SELECT group_concat(sch_Date || ' ' || sch_StartTime || ' ' "
+                + "|| sch_ShowTitle, '|') FROM (SELECT * FROM Schedule WHERE websiteID = @w ORDER BY sch_Date, sch_StartTime)", "@w", website));
+            Assert.Equal("0|1", Value("SELECT SUM(websiteID = @w) || '|' || SUM(websiteID = @o) FROM Schedule_temp", "@w", website, "@o", other));
         }
 
         // ---- Reports

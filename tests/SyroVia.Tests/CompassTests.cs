@@ -298,6 +298,17 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void PhotoPackListing_pages_over_every_pack_and_searches_from_the_first_page()
+        {
+            SignIn();
+            int website = Website(), n = Unique();
+            foreach (string name in new[] { "Pack A" + n, "Pack B" + n })
+                Add(134, name, "Headline, Keywords, intData2, intData4", name, "kw" + n, website, 1);
+            Assert.Contains("take=1&amp;page=2\"", site.GetText("/Admin/PhotoPackListing.aspx?take=1"));
+            Assert.Contains("Pack A" + n + "</a>", Post("/Admin/PhotoPackListing.aspx?take=1&page=2", "search_keywords", "kw" + n, "search_submit", "Search"));
+        }
+
+        [Fact]
         public void PhotoPackDetail_shows_a_pack_and_saves_its_name_and_keywords()
         {
             int user = SignIn(), website = Website();
@@ -323,8 +334,8 @@ namespace SyroVia.Tests
             Assert.Contains("value=\"03/04/2024\"", site.GetText(path.Replace("&isTemp=0", "")));
             string body = Body(PostBack(path, page, "sch_episodetitle", "New Title", "sch_duration", "1:45", "sch_showselect", show, "sch_isnew", "on", "submitEditEpisode", "Save"));
             Assert.Contains("Episode Updated.", body);
-            Assert.Equal(new[] { "New Title", "MON", "Premiere", show.ToString(), "10:15", "EST" },
-                Row("SELECT sch_EpisodeTitle, sch_DayOfWeek, sch_IsFirstAiring, sch_ShowKey, sch_EndTime, sch_Timezone FROM Schedule WHERE sch_ID = @id", "@id", "ep" + n));
+            Assert.Equal(new[] { "New Title", "2024-03-04", "MON", "Premiere", show.ToString(), "22:15", "EST" },
+                Row("SELECT sch_EpisodeTitle, sch_Date, sch_DayOfWeek, sch_IsFirstAiring, sch_ShowKey, sch_EndTime, sch_Timezone FROM Schedule WHERE sch_ID = @id", "@id", "ep" + n));
             Assert.Equal(show.ToString(), Value("SELECT sch_ShowKey FROM Schedule WHERE sch_ID = @id", "@id", "ep" + n + "b"));
         }
 

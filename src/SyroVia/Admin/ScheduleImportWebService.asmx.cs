@@ -74,7 +74,7 @@ namespace SyroVia.Admin
                 string query = "SELECT DISTINCT sch_id, websiteID, sch_Channel, sch_Date, sch_DayOfWeek, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle," +
                             "\r\n\t\t                    sch_Description, sch_IsFirstAiring, sch_SeasonNumber, sch_EpisodeNumber, sch_BroadcastYear, sch_Duration, sch_Timezone, sch_EndTime, sch_ShowKey, sch_ImportDate" +
                             "\r\n\t\t            FROM Schedule_temp" +
-                            "\r\n\t\t\t            LEFT JOIN (SELECT ID, LinkLine FROM Stories WHERE Category=306 and websiteID=" + _websiteID.ToInt() + ") shows ON sch_ShowKey=ID ORDER BY sch_Date, sch_StartTime";
+                            "\r\n\t\t\t            LEFT JOIN (SELECT ID, LinkLine FROM Stories WHERE Category=306 and intData2=" + _websiteID.ToInt() + ") shows ON sch_ShowKey=ID WHERE websiteID=" + _websiteID.ToInt() + " ORDER BY sch_Date, sch_StartTime";
 
                 SqlCommand sCom = new SqlCommand();
                 sCom.Connection = con;
@@ -135,8 +135,8 @@ namespace SyroVia.Admin
                               "\r\n                              ,[sch_ShowKey] = @showKey" +
                               "\r\n                              ,[sch_Timezone] = @timezone" +
                               "\r\n                              ,[sch_EndTime] = @endTime" +
-                              "\r\n                              ,[sch_showkey] = @showKey" +
-                              "\r\n                              ,[sch_ImportDate] = @importDate";
+                              "\r\n                              ,[sch_ImportDate] = @importDate" +
+                              "\r\n                              where sch_date=@date and sch_starttime=@time and websiteID = @websiteID";
                             dateValue = sDate.ToDate().ToString("yyyy-MM-dd");
 
                         }
@@ -149,7 +149,7 @@ namespace SyroVia.Admin
                                     "\r\n                                    ,[sch_IsFirstAiring],[sch_SeasonNumber],[sch_EpisodeNumber],[sch_BroadcastYear],[sch_Duration],[sch_ShowKey],[sch_Timezone]" +
                                     "\r\n                                    ,[sch_EndTime],[sch_ImportDate])" +
                                     "\r\n\t                        SELECT @schID, @websiteID, @channel, @date, @dow, @time, @title, @episodeTitle, @description" +
-                                    ", @isFirstAiring, @seasonNumber, @episodeNumber, @broadcastYear, @duration, @showKey, @timezone, @endTime, @importDate FROM Schedule_temp";
+                                    ", @isFirstAiring, @seasonNumber, @episodeNumber, @broadcastYear, @duration, @showKey, @timezone, @endTime, @importDate";
                     }
 
                     SqlConnection newCon = new SqlConnection(connString);

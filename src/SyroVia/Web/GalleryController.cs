@@ -239,7 +239,7 @@ namespace SyroVia.Web
             /// <param name="compass_user_id_list">list of compass_user_id_list ids to match; could be empty or 1 or many... can be any rule like 1,2, 3+ etc</param>
             /// <param name="keywords">comma delimilited list of keywords to match; could be emp</param>
             /// <returns>List of Galleries with their photos. Some galleries may still have 0 photos</returns>
-            public List<Gallery> GetPhotoPackGalleriesByFilters(List<int> website_id_list, List<int> compass_user_id_list, string keywords, int start = 0, int take = 0)
+            public List<Gallery> GetPhotoPackGalleriesByFilters(List<int> website_id_list, List<int> compass_user_id_list, string keywords, int start = 1, int take = 20)
             {
 
 

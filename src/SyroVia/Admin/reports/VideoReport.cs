@@ -91,8 +91,9 @@ namespace SyroVia.Admin.reports {
         protected void RunQuery(string runtype)
         {
             // The inner select flattens each video with its site, type and show; genres,
-            // categories and sub-categories are then joined and merged into "; "-separated lists
-            // by STRING_AGG, so one row comes out per video.
+            // categories and sub-categories are each merged into a "; "-separated list by
+            // STRING_AGG in a subquery of their own, so one row comes out per video and no list
+            // repeats a name once for every row of another list.
             string basesql = @"select
                                           website
                                         , yy.[id]   video_id
@@ -120,9 +121,15 @@ namespace SyroVia.Admin.reports {
                                         ,yy.EndPublishDate
                                         ,yy.is_active
 ,yy.old_id
-                                        ,STRING_AGG(genrename.title, '; ') AS genres
-                                       , STRING_AGG (cat_name.title, '; ') AS categorys
-                                        , STRING_AGG (sub_cat_name.title, '; ') AS sub_categorys
+                                        ,(select STRING_AGG(genrename.title, '; ') from RelatedContent genre
+                                          join stories genrename on genre.relatedid = genrename.id and genrename.category = genre.contenttype
+                                          where yy.id = genre.contentid and genre.contenttype = 112 and genre.subcontenttype = 2) AS genres
+                                       , (select STRING_AGG (cat_name.title, '; ') from RelatedContent cat
+                                          join stories cat_name on cat.relatedid = cat_name.id and cat_name.category = cat.contenttype
+                                          where yy.id = cat.contentid and cat.contenttype = 114 and cat.subcontenttype = 3) AS categorys
+                                        , (select STRING_AGG (sub_cat_name.title, '; ') from RelatedContent sub_cat
+                                          join stories sub_cat_name on sub_cat.relatedid = sub_cat_name.id and sub_cat_name.category = sub_cat.contenttype
+                                          where yy.id = sub_cat.contentid and sub_cat.contenttype = 116 and sub_cat.subcontenttype = 4) AS sub_categorys
 
                                         from(
                                             select
@@ -171,15 +178,6 @@ namespace SyroVia.Admin.reports {
                                             v.category = 202
                                         ) as YY
 
-                                         --genre
-                                          left join RelatedContent genre on yy.id = genre.contentid and genre.contenttype = 112 and genre.subcontenttype = 2
-                                          left join stories genrename on genre.relatedid = genrename.id and genrename.category = genre.contenttype
-                                           -- sub category
-                                          left join RelatedContent sub_cat on yy.id = sub_cat.contentid and sub_cat.contenttype = 116 and sub_cat.subcontenttype = 4
-                                          left join stories sub_cat_name on sub_cat.relatedid = sub_cat_name.id and sub_cat_name.category = sub_cat.contenttype
-                                             -- category
-                                            left join RelatedContent cat on yy.id = cat.contentid and cat.contenttype = 114 and cat.subcontenttype = 3
-                                          left join stories cat_name on cat.relatedid = cat_name.id and cat_name.category = cat.contenttype
                                         where--websiteid = @websiteid
                                        --and isnull(yy.video_url, '') != ''
                                         --and
@@ -225,13 +223,13 @@ namespace SyroVia.Admin.reports {
             _VideoReportView = db.Query(basesql).GetTable().ToVideoReportViews();
         }
         /// <summary>
-        /// Counts the videos the report would list: the inner query yields one count per group and
-        /// the outer sum adds them up, so the result equals the report's row count as long as both
-        /// queries keep the same filter and grouping.
+        /// Counts the videos the report would list: the inner query yields one row per group, that
+        /// is per video, and the outer count counts those rows, so the result equals the report's
+        /// row count as long as both queries keep the same filter and grouping.
         /// </summary>
         protected int GetRecordCnt()
         {
-            string cntsql = @"select sum(x.cnt) from (
+            string cntsql = @"select count(*) from (
 select count(*) as cnt
                                         from(
                                             select
@@ -330,8 +328,6 @@ select count(*) as cnt
                                         
                                          ) x";
             Database db = new Database(null, null);
-            // The sum is NULL when no group matches; the conversion of that value decides what is
-            // returned in that case.
             return db.Query(cntsql).GetTable().Rows[0][0].ToInt();
         }
         /// <summary>
