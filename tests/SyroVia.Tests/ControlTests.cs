@@ -107,6 +107,30 @@ namespace SyroVia.Tests
             }
         }
 
+        /// <summary>A show's video listing (showvideolisting's VideoListingControl) keeps every video in its grid that it does not render as the
+        /// featured video: a network show's 13 videos, twelve cards a page, and a magazine show's ten, too few to split off the featured video
+        /// that a magazine shows after its first nine cards.</summary>
+        [Fact]
+        public void VideoListing_of_a_show_keeps_the_first_of_its_videos()
+        {
+            string[] Videos(int website, int count, out int show)
+            {
+                int id = show = Id("INSERT INTO stories (Category, Title, intData2) VALUES (306, 'Long Show', @w)", "@w", website);
+                string[] titles = Enumerable.Range(1, count).Select(i => "Long Clip " + id + "-" + i.ToString("00")).ToArray();
+                for (int i = 0; i < count; i++)
+                    Relate(show, site.AddStory(202, "long-clip", "Headline, LargeSubhead, Filename, intData1, intData2, intData3, intData4, Archived, StartPublishDate, EndPublishDate",
+                        titles[i], titles[i], "clip", show, website, 1, i + 1, 1, "2020-01-01", "2099-01-01"), 202, 6, i + 1);
+                return titles;
+            }
+            string[] network = Videos(1, 13, out int networkShow), magazine = Videos(50, 10, out int magazineShow);
+            var pages = new[] { "", "?page=2" }.Select(q => Regex.Matches(site.GetText("/show/long-show/videos/" + networkShow + q), "<h5>([^<]*)</h5>")
+                .Cast<Match>().Select(m => m.Groups[1].Value).ToArray()).ToArray();
+            Assert.Equal(12, pages[0].Length);
+            Assert.Equal(network, pages.SelectMany(p => p).OrderBy(t => t));
+            string body = site.Magazine.GetStringAsync("/show/long-show/videos/" + magazineShow).Result;
+            Assert.Equal(magazine, Regex.Matches(body, "class=\"article-link video [^\"]*\"\\s*><img[^>]*alt=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(t => t));
+        }
+
         /// <summary>video_iframe hands the video's HLS (StringData3) and MP4 (StringData5) addresses to the player of the website it is
         /// asked for (the magazine's, Site.SeedDeployments); a premium video (intData6 392217) gets no player.</summary>
         [Fact]

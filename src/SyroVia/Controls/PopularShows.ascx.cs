@@ -16,17 +16,16 @@ namespace SyroVia.Controls
     {
         /// <summary>
         /// Binds the popular show promos on the first load only. A postback leaves the repeater as
-        /// the markup or view state left it.
+        /// the markup or view state left it; base.OnLoad runs on every request.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             try
             {
+                base.OnLoad(e);
                 // Only do load event once to improve performance
                 if (!IsPostBack)
                 {
-                    base.OnLoad(e);
-
                     thisPage = BasePage;
 
                     // The response is marked publicly cacheable for 4800 seconds (80 minutes).

@@ -94,14 +94,18 @@ namespace SyroVia.Controls
                         string InnerHtml = "";
                         string TabHTML = "";
 
-                        string cacheKeyShowDayHtml = "cacheKeyShowDayHtml" + WebSiteHighlightDaySchedule;
-                        // This is null when nothing is cached under the key.
-                        InnerHtml = (string)cache.Get(cacheKeyShowDayHtml);
+                        // The tabs link to the listing, so both keys hold the site and the listing.
+                        string cacheKeyShowDayHtml = "cacheKeyShowDayHtml" + WebSiteHighlightDaySchedule + "_" + listingID;
+                        string cacheKeyShowDayTabs = "cacheKeyShowDayTabs" + WebSiteHighlightDaySchedule + "_" + listingID;
+                        // This is empty when nothing is cached under the key.
+                        InnerHtml = (string)cache.Get(cacheKeyShowDayHtml) ?? "";
 
-                        // When finished HTML is already cached for this site, the method returns
-                        // here and skips the whole rebuild.
+                        // When finished HTML is already cached for this site, it and its tabs are
+                        // written and the method returns here and skips the whole rebuild.
                         if (InnerHtml.IsSet())
                         {
+                            scheduletabs.Text = (string)cache.Get(cacheKeyShowDayTabs);
+                            scheduleHTML.Text = InnerHtml;
                             return;
                         }
 
@@ -416,6 +420,10 @@ namespace SyroVia.Controls
 
                             }
                         }
+                        scheduletabs.Text = TabHTML;
+                        scheduleHTML.Text = InnerHtml;
+                        cache.Set(cacheKeyShowDayTabs, TabHTML, DateTime.UtcNow.AddSeconds(basePage.cacheSeconds));
+                        cache.Set(cacheKeyShowDayHtml, InnerHtml, DateTime.UtcNow.AddSeconds(basePage.cacheSeconds));
                     }
                     catch (Exception ex)
                     {

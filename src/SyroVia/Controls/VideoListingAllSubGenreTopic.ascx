@@ -1,3 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SyroVia.Controls.VideoListingAllSubGenreTopic" %>
 <asp:Literal ID="SubGenreListHtml" runat="server" />
-<%= subgenretopic_video_html %>

@@ -243,10 +243,9 @@ namespace SyroVia.Controls
                             {
                                 // alphaIndex counts only rendered sections and picks the ad slot
                                 // suffix (adpos_rightA, adpos_rightB, ...). The alpha array holds
-                                // eight letters, so a ninth section with videos would index past
-                                // its end and throw.
+                                // eight letters; a ninth section on takes its number (adpos_right9).
                                 alphaIndex += 1;
-                                string ali = alpha[alphaIndex];
+                                string ali = alphaIndex < alpha.Length ? alpha[alphaIndex] : (alphaIndex + 1).ToString();
                                 // Only the first section keeps its bottom padding; later ones get
                                 // no-padding-bottom.
                                 string pb = "no-padding-bottom";

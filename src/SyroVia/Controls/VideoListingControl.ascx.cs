@@ -68,11 +68,11 @@ namespace SyroVia.Controls
 
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             if (!IsPostBack)
             {
                 try
                 {
-                    base.OnLoad(e);
                     var activePage = this.BasePage;
                     // The response is marked cacheable for 4800 seconds, and SetValidUntilExpires
                     // keeps the output cache from being cut short by client cache-control headers.
@@ -249,7 +249,10 @@ namespace SyroVia.Controls
                             //if so then use that landing page to build our top video link
                             //otherwise if related subgenre group exists
                             //use that listing page as it contains all the required information to build the landing page link
-                            if (videoListing.Count > 9)
+                            // Only magazine sites render the top video as the featured video, after
+                            // the first nine grid items, so only they take it out of the grid, and
+                            // only when a tenth grid item follows it.
+                            if (videoListing.Count > 10 && activePage.website.website_type.ToLowerInvariant() == "magazine")
                             {
                                 //we do not have a list of subgenres in our main return group, so take the top video
                                 //we will pull the related subgenre group and grab the first sub genre and listing page link
@@ -383,7 +386,7 @@ namespace SyroVia.Controls
                             }
                             else
                             {
-                                //less than 10 this must be a magazine with only 9 console and env videos
+                                //a magazine with 10 or fewer videos (no tenth grid item to follow a featured video), or a network or portal listing
                                _videos = videoListing.ToList();
                             }
                         }
@@ -393,10 +396,10 @@ namespace SyroVia.Controls
                             // this page's items, so it is used as it stands with no offset.
                             if (!pagingOffsetCompleted)
                             {
-                                // Pages after the first skip one extra item because page 1 shows
-                                // the first video as the featured video, not in the grid. With
-                                // take 18 and page 3, this skips (2 * 18) + 1 = 37 items.
-                                int itemToSkipOver = ((page-1) * take) +1;
+                                // On magazine sites pages after the first skip one extra item
+                                // because page 1 shows the first video as the featured video, not
+                                // in the grid. With take 18 and page 3, this skips (2 * 18) + 1 = 37 items.
+                                int itemToSkipOver = ((page-1) * take) + (activePage.website.website_type.ToLowerInvariant() == "magazine" ? 1 : 0);
                                 _videos = videoListing.Skip(itemToSkipOver).ToList();
                                
                             }
@@ -495,7 +498,7 @@ namespace SyroVia.Controls
                                 // then a new grid is opened before the tenth item is written. This
                                 // only happens when the list was large enough to split off a top
                                 // video.
-                                if (page == 1 && videoCount == 10)
+                                if (page == 1 && videoCount == 10 && _topVideo.id > 0)
                                 {
                                     html += @"</div> <!-- .row video-grid -->
                                                     </div><!-- END col-xs-12 col-sm-8 col-md-9 top 9 -->";
