@@ -1251,7 +1251,12 @@ WHERE
                                             // skipped, and ReplaceFirst changes only the first
                                             // match in the story.
                                             AutoTextLink matchingLinkInspected = autoLinksInspected.Find(r => r.keyword_or_phrase == alt.keyword_or_phrase);
-                                            if (matchingLinkInspected == null)
+                                            // A keyword that is already the text of a link, or
+                                            // whose first occurrence is inside a tag (an
+                                            // attribute), is left unlinked.
+                                            int at = newStoryExisting.IndexOf(alt.keyword_or_phrase);
+                                            bool inTag = at > 0 && newStoryExisting.LastIndexOf('<', at) > newStoryExisting.LastIndexOf('>', at);
+                                            if (matchingLinkInspected == null && !inTag && !hyperLinks.Any(l => l.Contains(alt.keyword_or_phrase)))
                                             {
                                                 var finalLink = alt.url + "?utm_source=" + website.url.Replace("www.","").Replace(".com","")
                                                                                                      + "&utm_medium=in-page-link&utm_term=" + alt.keyword_or_phrase + "&utm_content=" + articleItem.id;

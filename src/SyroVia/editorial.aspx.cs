@@ -1034,7 +1034,12 @@ namespace SyroVia
                                             // same keyword are skipped, and ReplaceFirst touches
                                             // only the first occurrence in the story.
                                             AutoTextLink dest = destlist.Find(r => r.keyword_or_phrase == alt.keyword_or_phrase);
-                                            if (dest == null)
+                                            // A keyword that is already the text of a link, or
+                                            // whose first occurrence is inside a tag (an
+                                            // attribute), is left unlinked.
+                                            int at = story_with_auto_link.IndexOf(alt.keyword_or_phrase);
+                                            bool inTag = at > 0 && story_with_auto_link.LastIndexOf('<', at) > story_with_auto_link.LastIndexOf('>', at);
+                                            if (dest == null && !inTag && !hyperlinks.Any(l => l.Contains(alt.keyword_or_phrase)))
                                             {
                                                 string u = (alt.url) + "?utm_source=" + website.url.Replace("www.", "").Replace(".com", "") + "&utm_medium=in-page-link&utm_term=" + alt.keyword_or_phrase + "&utm_content=" + articleItem.id;
                                                 string linkHtml = "<a href='{0}' alt='{1}' title='{1}' target='{2}'>{1}</a>".Plug(u, alt.keyword_or_phrase, alt.url_target);
@@ -1141,7 +1146,7 @@ namespace SyroVia
                                             videowrapper.Visible = true;
                                             videowrapper.EnableViewState = false;
                                         }
-                                        else if (articleItem.sponsor.ID > 0 && articleItem.sponsor.IS_Active == 1)
+                                        else if (articleItem.sponsor != null && articleItem.sponsor.ID > 0 && articleItem.sponsor.IS_Active == 1)
                                         {
                                             VideoPlayerJSControl1.BypassReccomended = true;
                                         }

@@ -25,8 +25,8 @@ namespace SyroVia
             return merge_with_compass(schedule_db.get_block_episodes(websiteID, start, end));
         }
         /// <summary>
-        /// Left join of episodes to shows by schedule title, ignoring case; an episode with no
-        /// matching show is kept.
+        /// Left join of episodes to shows by schedule title, ignoring case; an episode takes the id
+        /// and title of its first matching show, and an episode with no matching show is kept.
         /// </summary>
         private List<Schedule> merge_with_compass(List<Schedule> incomplete_episodes)
         {
@@ -35,20 +35,18 @@ namespace SyroVia
             string[] titles = incomplete_episodes.Select(episode => episode.ScheduleTitle.ToUpper()).ToArray();
             List<Show> compass_shows = database.get_shows_with_matching_titles(titles);
 
-            // The matched show is never read in the projection, so each output row copies episode
-            // fields only; an episode matching two shows appears twice.
             var joined_rows = 
                from ep in incomplete_episodes
                     join sh in compass_shows
                       on ep.ScheduleTitle.ToLowerInvariant() equals sh.ScheduleTitle.ToLowerInvariant()
                       into gj
-                 from sub_sh in gj.DefaultIfEmpty()
+                 from sub_sh in gj.Take(1).DefaultIfEmpty()
                            select new {ep, sub_sh}
                                      into a
                                 select new Schedule()
                                 {
-                                    SeriesID = a.ep.SeriesID,
-                                    SeriesTitle = a.ep.SeriesTitle,
+                                    SeriesID = a.sub_sh != null ? a.sub_sh.ID.ToString() : a.ep.SeriesID,
+                                    SeriesTitle = a.sub_sh != null ? a.sub_sh.Title : a.ep.SeriesTitle,
                                     EpisodeTitle = a.ep.EpisodeTitle,
                                     EpisodeDescription = a.ep.EpisodeDescription,
                                     airdatestarttime = a.ep.airdatestarttime,

@@ -100,7 +100,7 @@ namespace SyroVia
                     if (SiteIsPremium) premium = "?premium&";
                     else premium = "?";
 
-                    Show showsitem = new Show();
+                    Show showsitem = null;
                     var myTVShowsCon = new Web.ShowsController();
 
                     // This check compares website_type case-sensitively, so only the exact value

@@ -789,16 +789,14 @@ public class VideoDetailMagazine : BasePage
                     if (wc.website_type.ToLowerInvariant() == "portal")
                     {
                         // The cache key includes page, the fixed take of 30 and the related
-                        // listing id. A video without a related listing shares the "0" key with
-                        // others.
+                        // listing id, or, for a first genre without a related listing, that
+                        // genre's id (0 for a video without genres).
                         string cacheKeyVideos = "";
                         int numVideoRelatedWP = 0;
-                        // genre_list[0] is read here without a Count check, so portal videos must
-                        // have at least one genre.
-                        if (videoItem.genre_list[0].relatedListingPage != null)
+                        if (videoItem.genre_list != null && videoItem.genre_list.Count > 0 && videoItem.genre_list[0].relatedListingPage != null)
                             cacheKeyVideos = "videos/{0}/{1}/{2}/{3}/{4}".Plug(websiteID, videoItem.genre_list[0].relatedListingPage, page, 30, videoItem.genre_list[0].relatedListingPage.id);
                         else
-                            cacheKeyVideos = "videos/{0}/{1}/{2}/{3}/{4}".Plug(websiteID, 0, page, 30, 0);
+                            cacheKeyVideos = "videos/{0}/{1}/{2}/{3}/{4}".Plug(websiteID, 0, page, 30, (videoItem.genre_list != null && videoItem.genre_list.Count > 0) ? videoItem.genre_list[0].id : 0);
                         List<Video> relateditems = (List<Video>)cache.Get(cacheKeyVideos);
 
                         if (relateditems == null)

@@ -67,5 +67,19 @@ namespace SyroVia.Tests
         {
             Assert.Equal("9007199254740993", Elsavel.ObjectExtensions.ToLong("9007199254740993").ToString());
         }
+
+        [Fact]
+        public void Block_episodes_take_the_series_of_the_show_their_schedule_title_names_once()
+        {
+            int website = Add(Website.Category, "block-site");
+            string airing = "Block Airing " + website, series = "Block Series " + website;
+            site.AddStory(Show.Category, "block-airing", "Title, intData2", airing, website);
+            foreach (int w in new[] { website, 1 }) site.AddStory(Show.Category, "block-series", "Title, StringData14, intData2", series, airing, w);
+            DateTime at = DateTime.Today.AddDays(1).AddHours(20);
+            site.Sql("INSERT INTO Schedule (sch_ID, websiteID, sch_Date, sch_StartTime, sch_ShowTitle, sch_EpisodeTitle) VALUES (@i, @w, @d, '20:00:00', @s, 'Dawn')",
+                "@i", "block-" + website, "@w", website, "@d", at.ToString("yyyy-MM-dd"), "@s", airing);
+            var episodes = new SyroVia.episodes_service().get_block_episodes(website, at, at.AddHours(1)).FindAll(e => e.ScheduleTitle == airing);
+            Assert.Equal(new[] { series }, episodes.ConvertAll(e => e.SeriesTitle).ToArray());
+        }
     }
 }

@@ -538,6 +538,18 @@ namespace SyroVia.Tests
             Assert.Equal("/content/moved/" + n, Location(response));
         }
 
+        /// <summary>On a magazine a show's episode page follows the redirect that its network website (network_website_id) has for the address.</summary>
+        [Fact]
+        public void ShowEpisodeDetail_on_a_magazine_redirects_an_old_address()
+        {
+            int n = Unique(), show = Add(306, "old-camp", "Title, URL, intData2", "Old Camp " + n, "old-camp", Deployment);
+            string path = "/showepisode/old-camp/videos/" + show + "/1/" + n;
+            site.Sql("INSERT INTO redirects_new (active, oldurl, newurl, websiteid) VALUES (1, @o, @n, 1)", "@o", path, "@n", "/show/moved/" + show);
+            var response = site.Magazine.GetAsync(path).Result;
+            Assert.Equal(HttpStatusCode.MovedPermanently, response.StatusCode);
+            Assert.Equal("/show/moved/" + show, Location(response));
+        }
+
         [Fact]
         public void ArticleSearch_answers_its_token_the_articles_of_a_product()
         {

@@ -548,6 +548,17 @@ namespace SyroVia.Tests
             Assert.Contains("Mag Detail Clip " + n, Text("/videodetailmagazine.aspx?video-id=" + Videos(genre)[0] + "&listing-id=" + listing, site.Magazine));
             // The listing is optional: without one the video is shown as well.
             Assert.Contains("Mag Detail Clip " + n, Text("/videodetailmagazine.aspx?video-id=" + Videos(genre)[0], site.Magazine));
+            // On the portal a video without a genre is shown without related videos, also after a video of a genre without a listing
+            // has had its genre's videos looked up.
+            int portalGenre = Add(112, "genre", "Headline, intData2", "Portal Genre " + n, PortalSite);
+            int[] clips = new[] { "Portal Clip " + n, "Portal Other " + n, "Portal Lone " + n }
+                .Select(t => Add(202, "clip", "Headline, LargeSubhead, Filename, intData2, PhotoUrl1", t, t, "clip", PortalSite, "/img/t.jpg")).ToArray();
+            Relate(clips[0], portalGenre, 112, 2);
+            Relate(clips[1], portalGenre, 112, 2);
+            Get("/videodetailmagazine.aspx?video-id=" + clips[0], site.Portal);
+            string lone = Text("/videodetailmagazine.aspx?video-id=" + clips[2], site.Portal);
+            Assert.Contains("Portal Lone " + n, lone);
+            Assert.DoesNotContain("Portal Other " + n, lone);
         }
 
         [Fact]
@@ -726,6 +737,17 @@ namespace SyroVia.Tests
             var response = Get(path);
             Assert.Equal(HttpStatusCode.Found, response.StatusCode);
             Assert.EndsWith("default.aspx", Location(response));
+        }
+
+        /// <summary>A failure in ImportWordpressXML_TORRIRIA's video, image and photo passes is written on the page (here: an imported article
+        /// whose body ends in a cut-off image tag).</summary>
+        [Fact]
+        public void ImportWordpressXML_TORRIRIA_writes_the_failure_of_its_later_passes()
+        {
+            int n = Unique(), site1 = Add(100, "cut-site-" + n);
+            int article = Add(302, "cut-" + n, "Owner, Story, intData2, intData8, intData9", "imported - jsmith - 12/4/2018 - torriria", "<p>Deer</p><img src=", site1, site1, site1);
+            try { Assert.Contains("ArgumentOutOfRangeException", site.GetText("/_Generator/ImportWordpressXML_TORRIRIA.aspx")); }
+            finally { site.Sql("DELETE FROM stories WHERE ID = @a", "@a", article); }
         }
     }
 }

@@ -412,7 +412,7 @@ WHEN[Byline] = 'admin' then ''
             }
             catch (Exception ex)
             {
-                var msg = ex.StackTrace;
+                Response.Write(Server.HtmlEncode(ex.ToString()));
             }
             Response.Write("Reading with XmlReader");
         }
