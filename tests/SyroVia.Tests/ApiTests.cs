@@ -440,11 +440,20 @@ namespace SyroVia.Tests
             Relate(host, Add(Photo.Category, "jane-photo"), Photo.Category, 3);
             Relate(Add(Show.Category, "jane-show", "Title", "Jane's Show"), host, Personality_Host.Category, 3);
             Relate(host, Add(Video.Category, "jane-video"), Video.Category);
+            int blog = Add(ListingPage.Category, "jane-blog", "PhotoCaption", "RelatedItems"), blogTwo = Add(ListingPage.Category, "jane-blog-two", "PhotoCaption", "RelatedItems");
+            Relate(host, blog, ListingPage.Category, 12);
+            Relate(host, blogTwo, ListingPage.Category, 13);
+            Relate(blog, Add(Articles.Category, "jane-post", "LargeSubhead", "Jane Post"), Articles.Category);
+            Relate(blogTwo, Add(Articles.Category, "jane-post-two", "LargeSubhead", "Jane Post Two"), Articles.Category);
             var json = Json("/api/personality/getbyid?personality_id=" + host + "&website_id=" + website);
             Assert.Equal("host-jane", (string)json["cms_name"]);
             Assert.Equal("jane-photo", (string)json["photos"].Single()["cms_name"]);
             Assert.Equal("Jane's Show", (string)json["show_list"].Single()["Title"]);
             Assert.Equal("jane-video", (string)json["video_list"].Single()["cms_name"]);
+            Assert.Equal("jane-blog", (string)json["blog_listing_page"]["cms_name"]);
+            Assert.Equal("Jane Post", (string)json["blog_listing"].Single()["link_headline"]);
+            Assert.Equal("jane-blog-two", (string)json["listings"].Single()["cms_name"]);
+            Assert.Equal("Jane Post Two", (string)json["listings"].Single()["listing_set"]["article_listing"].Single()["link_headline"]);
             Assert.Equal("FAILED", (string)Json("/api/personality/getbyid?personality_id=" + host + "&website_id=" + (website + 1))["cms_name"]);
         }
 
@@ -586,6 +595,23 @@ namespace SyroVia.Tests
             site.Sql("DELETE FROM GroupSettings WHERE [Key] LIKE '%Page_Output_Cache_In_Seconds' AND [Group] = (SELECT Association FROM stories WHERE ID = @w)", "@w", website);
             var json = Json("/api/schedule/getschedulelist?websiteID=" + website + "&scheduleFeedURL=" + feed + "none&page=1&take=10&day=MON").Single();
             Assert.Equal("Lake Day", (string)json["EpisodeTitle"]);
+        }
+
+        [Fact]
+        public void Schedule_whose_fetched_text_is_no_json_fetches_it_again_on_the_next_call()
+        {
+            int website = ScheduleWebsite("schedule_file_path", System.IO.Path.GetTempPath(), "schedule_url", Site.Feed("/schedule.json", "") + "none");
+            string path = "/api/schedule/getschedulelist?websiteID=" + website + "&page=1&take=10&day=MON&scheduleFeedURL=";
+            Assert.Empty(Json(path + Site.Feed("/error", "<html>Service unavailable</html>") + "error"));
+            Assert.Equal("Lake Day", (string)Json(path + Site.Feed("/schedule.json", ScheduleJson) + "schedule.json").Single()["EpisodeTitle"]);
+        }
+
+        [Fact]
+        public void Shows_count_related_to_a_listing_counts_the_shows_of_every_page()
+        {
+            int website = Unique(), listing = Add(ListingPage.Category, "counted-listing");
+            for (int i = 1; i <= 3; i++) Relate(listing, Add(Show.Category, "counted-show-" + i, "intData2", website), Show.Category, 0, i);
+            Assert.Equal(3, (int)Json("/api/shows/getshowcountrelatedtolisting?website=" + website + "&listingID=" + listing + "&page=1&take=2"));
         }
 
         [Fact]

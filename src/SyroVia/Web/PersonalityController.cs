@@ -226,7 +226,7 @@ namespace SyroVia.Web
                 ListingPage related_listing_page_blogs_two = related_listing_pages.FirstOrDefault();
                 if (related_listing_page_blogs_two != null)
                 {
-                    temp.blog_listing_page = related_listing_page_blogs_two;
+                    if (temp.blog_listing_page == null) temp.blog_listing_page = related_listing_page_blogs_two;
 
                     List<ArticleListing> blogList = new List<ArticleListing>();
                     ArticleListingService sn = new ArticleListingService();
@@ -241,7 +241,17 @@ namespace SyroVia.Web
 
                     }
 
-                    temp.blog_listing = blogList;
+                    // With a first blog page (slot 12) already set, the second joins the listings with its articles.
+                    if (temp.blog_listing_page == related_listing_page_blogs_two)
+                    {
+                        temp.blog_listing = blogList;
+                    }
+                    else
+                    {
+                        related_listing_page_blogs_two.listing_set = new ListingSet();
+                        related_listing_page_blogs_two.listing_set.article_listing = blogList;
+                        temp.listings.Add(related_listing_page_blogs_two);
+                    }
                 }
 
                 List<Show> shows = db.GetReverseRelated(306, 312, temp.id, 3).ToShows();

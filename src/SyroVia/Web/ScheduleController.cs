@@ -101,11 +101,11 @@ namespace SyroVia.Web
                 };
 
                
-                    // The JSON is re-cached for two hours on every call, even when it came from
-                    // the cache, so the expiry keeps sliding forward while requests continue.
-                    cache.Set(cacheKeyShowDayJson, json, DateTime.UtcNow.AddSeconds(7200));
-
                     scheduleForWeekday = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScheduleWeekdays>>(json, serializerSettings2);
+
+                    // The JSON is re-cached for two hours on every call once it parses, even when it
+                    // came from the cache, so the expiry keeps sliding forward while requests continue.
+                    cache.Set(cacheKeyShowDayJson, json, DateTime.UtcNow.AddSeconds(7200));
                
 
 

@@ -262,7 +262,7 @@ namespace SyroVia.Web
         {
             int showCount = 0;
             var shows = new List<Show>();
-            shows = db.Sproc("get_related_shows_with_website_v2").Parameter("@website", website).Parameter("@listingid", listingID).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@orderby", orderby).Parameter("@page", page).Parameter("@take", take).GetTable().ToShows();
+            shows = db.Sproc("get_related_shows_with_website_v2").Parameter("@website", website).Parameter("@listingid", listingID).Parameter("@filterSubGenre", filterSubGenre).Parameter("@filterLetter", filterLetter).Parameter("@orderby", orderby).Parameter("@page", 1).Parameter("@take", 9999).GetTable().ToShows();
             showCount = shows.Count;
             return showCount;
         }
