@@ -226,8 +226,6 @@ namespace SyroVia.Web
                 ListingPage related_listing_page_blogs_two = related_listing_pages.FirstOrDefault();
                 if (related_listing_page_blogs_two != null)
                 {
-                    if (temp.blog_listing_page == null) temp.blog_listing_page = related_listing_page_blogs_two;
-
                     List<ArticleListing> blogList = new List<ArticleListing>();
                     ArticleListingService sn = new ArticleListingService();
                     if (related_listing_page_blogs_two.listing_type == "RelatedItems")
@@ -242,8 +240,9 @@ namespace SyroVia.Web
                     }
 
                     // With a first blog page (slot 12) already set, the second joins the listings with its articles.
-                    if (temp.blog_listing_page == related_listing_page_blogs_two)
+                    if (temp.blog_listing_page == null)
                     {
+                        temp.blog_listing_page = related_listing_page_blogs_two;
                         temp.blog_listing = blogList;
                     }
                     else
