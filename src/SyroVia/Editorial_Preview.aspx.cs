@@ -598,15 +598,18 @@ namespace SyroVia
                                     articleItem.parent_website_url = postedwebsite.url;
                                     if (asct_list.Safe().Any())
                                     {
-                                        // Find can return null, and the next line reads its
-                                        // headline without checking.
+                                        // Find returns null when this site's list lacks the sub
+                                        // content type; the content type below is then used.
                                         actst = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        articleSubContentType = actst.display_name_headline;
-                                        listingPageID = actst.listing_page.id;
-                                        articleSubContentTypeListingID = actst.listing_page.id;
-                                        var cacheKeyListing = cacheKey + "/listing/" + listingPageID.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
-                                        dt = GetListingPageFromCache(cacheKeyListing, listingPageID, page, listingPageTake, "", 0);
-                                        act_listingPage_url = "/listing/{0}/{1}".Plug(helper.CleanUpFriendlyURL(dt.friendly_url, dt.link_headline), dt.id);
+                                        if (actst != null && actst.listing_page != null)
+                                        {
+                                            articleSubContentType = actst.display_name_headline;
+                                            listingPageID = actst.listing_page.id;
+                                            articleSubContentTypeListingID = actst.listing_page.id;
+                                            var cacheKeyListing = cacheKey + "/listing/" + listingPageID.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
+                                            dt = GetListingPageFromCache(cacheKeyListing, listingPageID, page, listingPageTake, "", 0);
+                                            act_listingPage_url = "/listing/{0}/{1}".Plug(helper.CleanUpFriendlyURL(dt.friendly_url, dt.link_headline), dt.id);
+                                        }
                                     }
                                     // The content type is used only when no sub content type
                                     // matched.
@@ -731,17 +734,20 @@ namespace SyroVia
                                     var asct_list = db.GetRelatedItemsWithWebsiteCache(ArticleSubContentType.Category, articleItem.id, website.id, DateTime.UtcNow.AddSeconds(cacheSecondsQuery), -1).ToArticleSubContentTypes();
                                     if (asct_list.Safe().Any())
                                     {
-                                        // Find can return null, and the next line would then throw
-                                        // on the null.
+                                        // Find returns null when this site's list lacks the sub
+                                        // content type; the content type below is then used.
                                         actst = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        listingPageID = actst.listing_page.id;
-                                        articleSubContentTypeListingID = actst.listing_page.id;
-                                        var cacheKeyListing = cacheKey + "/listing/" + listingPageID.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
-                                        dt = GetListingPageFromCache(cacheKeyListing, listingPageID, page, listingPageTake, "", 0);
-                                        act_listingPage_url = "/listing/{0}/{1}".Plug(helper.CleanUpFriendlyURL(dt.friendly_url, dt.link_headline), dt.id);
-                                        articleSubContentType = actst.display_name_headline;
-                                        var first = act_list.Find(x => x.id != articleItem.article_content_type && x.id != 394222 && x.id != 394223);
-                                        SetLatestFromItems(first);
+                                        if (actst != null && actst.listing_page != null)
+                                        {
+                                            listingPageID = actst.listing_page.id;
+                                            articleSubContentTypeListingID = actst.listing_page.id;
+                                            var cacheKeyListing = cacheKey + "/listing/" + listingPageID.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
+                                            dt = GetListingPageFromCache(cacheKeyListing, listingPageID, page, listingPageTake, "", 0);
+                                            act_listingPage_url = "/listing/{0}/{1}".Plug(helper.CleanUpFriendlyURL(dt.friendly_url, dt.link_headline), dt.id);
+                                            articleSubContentType = actst.display_name_headline;
+                                            var first = act_list.Find(x => x.id != articleItem.article_content_type && x.id != 394222 && x.id != 394223);
+                                            SetLatestFromItems(first);
+                                        }
                                     }
                                     if (actst == null)
                                     {
@@ -1333,7 +1339,7 @@ WHERE
                         {
                             // The playlist is shuffled, and articles[0] becomes the fallback video
                             // further down, read only when the playlist has items.
-                            articles = magazineHomePage.Article_Video_Playlist;
+                            articles = magazineHomePage.Article_Video_Playlist?.ToList();
                             articles.Shuffle();
                             var with_these_ContenIDs = "361646,392217";
                             if (website.website_type.ToLowerInvariant() == "magazinepremium") with_these_ContenIDs = with_these_ContenIDs + ",392217";
@@ -1344,7 +1350,7 @@ WHERE
                             {
                                 videoplaylist = recent_videos;
                             }
-                            articles = magazineHomePage.Article_Video_Playlist;
+                            articles = magazineHomePage.Article_Video_Playlist?.ToList();
                             articles.Shuffle();
                         }
                         if (videoplaylist == null || videoplaylist.Count == 0)
@@ -1442,7 +1448,7 @@ WHERE
 
                         var recommend_article_group_setting = _gsList.FirstOrDefault(f => f.Key.ToUpper() == "recommend_article_in_story".ToUpper());
                         if (recommend_article_group_setting != null) recommendInStory = recommend_article_group_setting.Value.ToString();
-                        var _r_articles = magazineHomePage.Recommended_Articles;
+                        var _r_articles = magazineHomePage.Recommended_Articles?.ToList();
                         // Up to 11 shuffled recommended articles; an empty list hides the section.
                         if (_r_articles == null || _r_articles.Count == 0) recommendedArticlesSection.Visible = false;
                         else
@@ -1647,7 +1653,7 @@ WHERE
                             getmagazineSection.Visible = false;
                             SubscribeMagazineControl.Visible = false;
                         }
-                        var recommeded_articles = portalHomePage.Recommended_Articles;
+                        var recommeded_articles = portalHomePage.Recommended_Articles?.ToList();
                         if (recommeded_articles == null || recommeded_articles.Count == 0)
                         {
                             RecommendedArticlesPortal.Visible = false;

@@ -813,15 +813,19 @@ namespace SyroVia
 
                                     if (asct_list.Safe().Any())
                                     {
-                                        // Only the first linked sub content type is used. Find can
-                                        // return null, and that case is not guarded here.
+                                        // Only the first linked sub content type is used. Find
+                                        // returns null when this site's list lacks it; the content
+                                        // type below is then used.
                                         reasubcontenttype = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        articleSubContentType = reasubcontenttype.display_name_headline;
-                                        mainMenuId = reasubcontenttype.listing_page.id;
-                                        articleSubContentTypeListingID = reasubcontenttype.listing_page.id;
-                                        string ckactlis = cacheKey + "/listing/" + mainMenuId.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
-                                        lp = GetListingPageFromCache(ckactlis, mainMenuId, page, listingPageTake);
-                                        act_listingPage_url = StringExtensions.Plug("/listing/{0}/{1}", helper.CleanUpFriendlyURL(lp.friendly_url, lp.link_headline), lp.id);
+                                        if (reasubcontenttype != null && reasubcontenttype.listing_page != null)
+                                        {
+                                            articleSubContentType = reasubcontenttype.display_name_headline;
+                                            mainMenuId = reasubcontenttype.listing_page.id;
+                                            articleSubContentTypeListingID = reasubcontenttype.listing_page.id;
+                                            string ckactlis = cacheKey + "/listing/" + mainMenuId.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
+                                            lp = GetListingPageFromCache(ckactlis, mainMenuId, page, listingPageTake);
+                                            act_listingPage_url = StringExtensions.Plug("/listing/{0}/{1}", helper.CleanUpFriendlyURL(lp.friendly_url, lp.link_headline), lp.id);
+                                        }
                                     }
                                     if (reasubcontenttype == null)
                                     {
@@ -958,20 +962,23 @@ namespace SyroVia
 
                                     if (asct_list.Safe().Any())
                                     {
-                                        // As above, Find can return null here. The next line would
-                                        // then throw into the outer catch.
+                                        // As above, Find returns null when this site's list lacks
+                                        // the sub content type; the content type below is then used.
                                         reasubcontenttype = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        mainMenuId = reasubcontenttype.listing_page.id;
-                                        articleSubContentTypeListingID = reasubcontenttype.listing_page.id;
-                                        string ckactlis = cacheKey + "/listing/" + mainMenuId.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
-                                        lp = GetListingPageFromCache(ckactlis, mainMenuId, page, listingPageTake);
-                                        act_listingPage_url = StringExtensions.Plug("/listing/{0}/{1}", helper.CleanUpFriendlyURL(lp.friendly_url, lp.link_headline), lp.id);
-                                        articleSubContentType = reasubcontenttype.display_name_headline;
-                                        // Also sets the "latest" list from the first eligible
-                                        // content type of this site, skipping the article's own
-                                        // and the two excluded ids.
-                                        ArticleContentType _act3 = act_list.Find(x => x.id != articleItem.article_content_type && x.id != 394222 && x.id != 394223);
-                                        SetLatestFromItems(_act3);
+                                        if (reasubcontenttype != null && reasubcontenttype.listing_page != null)
+                                        {
+                                            mainMenuId = reasubcontenttype.listing_page.id;
+                                            articleSubContentTypeListingID = reasubcontenttype.listing_page.id;
+                                            string ckactlis = cacheKey + "/listing/" + mainMenuId.ToString() + "/" + page.ToString() + "/" + listingPageTake.ToString();
+                                            lp = GetListingPageFromCache(ckactlis, mainMenuId, page, listingPageTake);
+                                            act_listingPage_url = StringExtensions.Plug("/listing/{0}/{1}", helper.CleanUpFriendlyURL(lp.friendly_url, lp.link_headline), lp.id);
+                                            articleSubContentType = reasubcontenttype.display_name_headline;
+                                            // Also sets the "latest" list from the first eligible
+                                            // content type of this site, skipping the article's own
+                                            // and the two excluded ids.
+                                            ArticleContentType _act3 = act_list.Find(x => x.id != articleItem.article_content_type && x.id != 394222 && x.id != 394223);
+                                            SetLatestFromItems(_act3);
+                                        }
                                     }
                                     if (reasubcontenttype == null)
                                     {
@@ -1603,10 +1610,10 @@ namespace SyroVia
                                 videoplaylist = videoPopUpTopTenHuntingShootingVideosList;
                             }
 
-                            // The magazine home page's playlist is shuffled in place, so sc[0]
+                            // A copy of the magazine home page's playlist is shuffled, so sc[0]
                             // varies from render to render. The default pop-out player and the
                             // in-article iframe player below read sc[0] only when sc has items.
-                            sc = magazineHomePage.Article_Video_Playlist;
+                            sc = magazineHomePage.Article_Video_Playlist?.ToList();
                             sc.Shuffle();
                         }
 
@@ -1684,14 +1691,14 @@ namespace SyroVia
                         // leaves the right-rail promo hidden.
                         if (rias != null ) recommendInStory = rias.Value.ToString();
                         
-                        List<ArticleListing> recapts = magazineHomePage.Recommended_Articles;
+                        List<ArticleListing> recapts = magazineHomePage.Recommended_Articles?.ToList();
 
                         if (recapts == null || recapts.Count() == 0)
                             recommendedArticlesSection.Visible = false;
                         else
                         {
-                            // Up to 11 shuffled recommendations are shown. Shuffle changes the
-                            // home page's list in place.
+                            // Up to 11 shuffled recommendations are shown. A copy of the home
+                            // page's list is shuffled, so the cached list keeps its order.
                             recapts.Shuffle();
                             List<ArticleListing> articles = recapts.ToList().Take(11).ToList();
                             ArticleListingControlRecommended.ArticleListingData = articles;
@@ -1837,7 +1844,7 @@ namespace SyroVia
                         //</SubscribeMagazines>
 
                         //<RecommendedArticles List>
-                        List<ArticleListing> recapts = portalHomePage.Recommended_Articles;
+                        List<ArticleListing> recapts = portalHomePage.Recommended_Articles?.ToList();
                         if (recapts == null || recapts.Count() == 0)
                             RecommendedArticlesPortal.Visible = false;
                         else

@@ -654,12 +654,12 @@ namespace SyroVia
             {
                 int letterone = story.IndexOf("[caption ");
                 int lettertwo = story.IndexOf("[/caption]");
-                if (letterone >= 0 && lettertwo >= 0)
+                if (letterone >= 0 && lettertwo > letterone)
                 {
-                    // The second argument to Remove is a count, not an end index. The amount
-                    // removed is the end index plus 7, less letterone: with letterone 10
-                    // and lettertwo 100, it removes 97 characters starting at 10.
-                    newstory = story.Remove(letterone, lettertwo + 7 - letterone);
+                    // The second argument to Remove is a count, not an end index: with letterone
+                    // 10 and lettertwo 100, it removes 100 characters starting at 10, the block
+                    // and its 10-character "[/caption]".
+                    newstory = story.Remove(letterone, lettertwo - letterone + "[/caption]".Length);
                 }
             }
             return newstory;

@@ -596,14 +596,17 @@ namespace SyroVia
 
                                     if (asct_list.Safe().Any())
                                     {
-                                        // Find can return null here, and asct.listing_page is
-                                        // dereferenced on the next line without a check.
+                                        // Find returns null when this site's list lacks the sub
+                                        // content type; the content type below is then used.
                                         asct = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        listingPageId = asct.listing_page.id;
-                                        articleSubContentTypeListingID = asct.listing_page.id;
+                                        if (asct != null && asct.listing_page != null)
+                                        {
+                                            listingPageId = asct.listing_page.id;
+                                            articleSubContentTypeListingID = asct.listing_page.id;
 
-                                        string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
-                                        page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                            string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
+                                            page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                        }
                                     }
 
                                     if (asct == null)  // no sub content type set in or confisured for magazine
@@ -613,13 +616,16 @@ namespace SyroVia
                                         if (act_list.Safe().Any())
                                         {
                                             act = articleContentTypes.Find(x => x.id == act_list[0].id);
-                                            ListingPage l = db.GetRelated(ListingPage.Category, act.id).ToListingPage();
+                                            ListingPage l = act == null ? null : db.GetRelated(ListingPage.Category, act.id).ToListingPage();
                                             if (l != null) act.listing_page = l;
-                                            listingPageId = act.listing_page.id;
-                                            articleContentTypeListingID = act.listing_page.id;
+                                            if (act != null && act.listing_page != null)
+                                            {
+                                                listingPageId = act.listing_page.id;
+                                                articleContentTypeListingID = act.listing_page.id;
 
-                                            string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
-                                            page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                                string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
+                                                page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                            }
                                         }
 
                                     }
@@ -713,11 +719,14 @@ namespace SyroVia
                                     if (asct_list.Safe().Any())
                                     {
                                         asct = articleSubContentTypes.Find(x => x.id == asct_list[0].id);
-                                        listingPageId = asct.listing_page.id;
-                                        articleSubContentTypeListingID = asct.listing_page.id;
+                                        if (asct != null && asct.listing_page != null)
+                                        {
+                                            listingPageId = asct.listing_page.id;
+                                            articleSubContentTypeListingID = asct.listing_page.id;
 
-                                        string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
-                                        page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                            string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
+                                            page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                        }
                                     }
 
                                     if (asct == null)  // no sub content type set in or confisured for magazine
@@ -727,13 +736,16 @@ namespace SyroVia
                                         if (act_list.Safe().Any())
                                         {
                                             act = articleContentTypes.Find(x => x.id == act_list[0].id);
-                                            ListingPage l = db.GetRelated(ListingPage.Category, act.id).ToListingPage();
+                                            ListingPage l = act == null ? null : db.GetRelated(ListingPage.Category, act.id).ToListingPage();
                                             if (l != null) act.listing_page = l;
-                                            listingPageId = act.listing_page.id;
-                                            articleContentTypeListingID = act.listing_page.id;
+                                            if (act != null && act.listing_page != null)
+                                            {
+                                                listingPageId = act.listing_page.id;
+                                                articleContentTypeListingID = act.listing_page.id;
 
-                                            string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
-                                            page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                                string listingHashKey = cacheKey + "/listing/" + listingPageId.ToString() + "/" + this.page.ToString() + "/" + listingPageTake.ToString();
+                                                page = GetListingPageFromCache(listingHashKey, listingPageId, this.page, listingPageTake);
+                                            }
                                         }
 
                                     }
@@ -1104,10 +1116,10 @@ namespace SyroVia
                     // editorial render
                     string vidmodeltype = "Article";
                     List<Video> movies = null;
-                    // Related videos come from the cached homepage object. Shuffle reorders that
-                    // shared list in place.
-                    if (website.website_type.ToLowerInvariant() == "magazine") movies = magazineHomePage.Article_Video_Playlist;
-                    if (website.website_type.ToLowerInvariant() == "portal") movies = portalHomePage.Trending_Videos;
+                    // Related videos come from the cached homepage object. A copy is shuffled, so
+                    // the shared list keeps its order.
+                    if (website.website_type.ToLowerInvariant() == "magazine") movies = magazineHomePage.Article_Video_Playlist?.ToList();
+                    if (website.website_type.ToLowerInvariant() == "portal") movies = portalHomePage.Trending_Videos?.ToList();
 
                     if (movies == null || movies.Count == 0)
                         relatedVideos.Visible = false;
@@ -1183,14 +1195,13 @@ namespace SyroVia
 
                     if (website.website_type.ToLowerInvariant() == "magazine")
                     {
-                        List<ArticleListing> recact = magazineHomePage.Recommended_Articles;
+                        List<ArticleListing> recact = magazineHomePage.Recommended_Articles?.ToList();
                         if (recact == null || recact.Count == 0)
                             recommendedArticlesSection.Visible = false;
                         else
                         {
-                            // Shuffle reorders the cached homepage list in place, so the order
-                            // seen by other requests changes too. Take(3) then picks three at
-                            // random.
+                            // A copy of the cached homepage list is shuffled, so other requests
+                            // keep its order. Take(3) then picks three at random.
                             recact.Shuffle();
                             List<ArticleListing> rarticles = recact.Take(3).ToList();
                             ArticleListingControlRecommended.ArticleListingData = rarticles;
@@ -1198,7 +1209,7 @@ namespace SyroVia
                             recommendedArticlesSection.Visible = true;
                         }
 
-                        List<ArticleListing> tract = magazineHomePage.Trending_Articles;
+                        List<ArticleListing> tract = magazineHomePage.Trending_Articles?.ToList();
                         if (tract == null || tract.Count == 0)
                             trendingArticlesSection.Visible = false;
                         else
@@ -1219,7 +1230,7 @@ namespace SyroVia
                             {
                                 SectionTitle.Text = "<h2><span>More {0}</span></h2>".Plug(page.display_name_headline);
                                 ListingpageTitle = page.display_name_headline;
-                                alarticles = page.listing_set.article_listing;
+                                alarticles = page.listing_set.article_listing.ToList();
                                 alarticles.Shuffle();
                                 var collection = alarticles.Take(3);
                                 List<ArticleListing> s = collection.Cast<ArticleListing>().ToList();
@@ -1256,14 +1267,15 @@ namespace SyroVia
 
                         if (portalHomePage.Trending_Videos.Safe().Any())
                         {
-                            portalHomePage.Trending_Videos.Shuffle();
+                            List<Video> trendingVideos = portalHomePage.Trending_Videos.ToList();
+                            trendingVideos.Shuffle();
                             int videoCount = 0;
                             // With x = 12 the loop stops after the 13th video, so up to 13 videos
                             // are loaded, each with its own lookup.
                             int x = 12;
                             Web.VideoController symc = new Web.VideoController();
                             List<Video> altSymvideos = new List<Video>();
-                            foreach (Video vp in portalHomePage.Trending_Videos)
+                            foreach (Video vp in trendingVideos)
                             {
                                 videoCount++;
                                 Video videoto_match_list_up_with_schedule = symc.Get(vp.id);
@@ -1378,7 +1390,7 @@ namespace SyroVia
 
 
 
-                        List<ArticleListing> ptract = portalHomePage.Recommended_Articles;
+                        List<ArticleListing> ptract = portalHomePage.Recommended_Articles?.ToList();
                         if (ptract == null || ptract.Count == 0)
                             RecommendedArticlesPortal.Visible = false;
                         else
@@ -1685,8 +1697,9 @@ namespace SyroVia
                                 // The article's own hero photo is copied into GalleryStoryPhoto
                                 // before the hero is overwritten with the current gallery photo.
                                 // This lets the page show the original lead image alongside the
-                                // first slide. The code reads articleItem.hero_photo without a
-                                // null check.
+                                // first slide. An article without a hero photo gets an empty one
+                                // that then takes the current gallery photo.
+                                if (articleItem.hero_photo == null) articleItem.hero_photo = new Photo();
                                 string old_photo_hero_image_url = articleItem.hero_photo.hero_image_url;
                                 string old_photo_story_text = articleItem.hero_photo.story.ToNonSpecialCharacters();
                                 string old_photo_title_text = articleItem.hero_photo.link_headline.ToNonSpecialCharacters();
@@ -3275,8 +3288,9 @@ namespace SyroVia
         }
 
         /// <summary>
-        /// Intended to drop a caption shortcode in the first 500 characters. IndexOf returns -1
-        /// when the story has no "[caption", which also passes the "&lt; 500" test.
+        /// Drops a caption shortcode in the first 500 characters, up to and including its
+        /// "[/caption]". IndexOf returns -1 when the story has no "[caption", which also passes
+        /// the "&lt; 500" test; the check on both indexes then keeps the story unchanged.
         /// </summary>
         public static string RemoveCaptionedImageEmbeddedAtTop(string story)
         {
@@ -3285,7 +3299,8 @@ namespace SyroVia
             {
                 int s1_index_caption_start = story.IndexOf("[caption ");
                 int s1_index_caption_end = story.IndexOf("[/caption]");
-                fixedstory = story.Remove(s1_index_caption_start, s1_index_caption_end + 7);
+                if (s1_index_caption_start >= 0 && s1_index_caption_end > s1_index_caption_start)
+                    fixedstory = story.Remove(s1_index_caption_start, s1_index_caption_end - s1_index_caption_start + "[/caption]".Length);
             }
 
             return fixedstory;

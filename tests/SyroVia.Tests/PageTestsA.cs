@@ -87,6 +87,15 @@ namespace SyroVia.Tests
             Assert.Contains(string.Format(expected, n, video), body);
         }
 
+        /// <summary>An article of another website, mapped to a sub content type that this site does not list, still gets its cross-post link.</summary>
+        [Fact]
+        public void Editorial_shows_an_article_of_another_website_whose_sub_content_type_this_site_lacks()
+        {
+            int n = Unique(), mag = Magazine(out _), id = Article("Perch Trip " + n, "<p>Jig slow " + n + ".</p>", mag);
+            Relate(id, Add(140, "sub-type", "Headline, intData2", "Sub Type " + n, 1), 140);
+            Assert.Contains("READ THE FULL STORY ON " + Column(mag, "Headline").ToUpperInvariant() + "</a>", site.GetText("/editorial/perch-trip/" + id));
+        }
+
         [Theory]
         [InlineData("/editorial_single.aspx?article-id=")]
         [InlineData("/ampeditorial/muskie-tips/")]
