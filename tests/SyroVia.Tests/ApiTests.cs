@@ -664,6 +664,20 @@ namespace SyroVia.Tests
         }
 
         [Theory]
+        [InlineData("network")]
+        [InlineData("portal")]
+        public void RecentVideos_answers_a_page_with_the_count_over_all_pages(string type)
+        {
+            int website = Unique();
+            for (int i = 1; i <= 3; i++) Add(Video.Category, "recent-video-" + i, "intData2, StartPublishDate", website, "2024-05-0" + i);
+            var request = new HttpRequestMessage(HttpMethod.Get, "/api/video/getrecentvideos?take=2&page=1")
+                { Content = new StringContent("{\"id\":" + website + ",\"website_type\":\"" + type + "\"}", Encoding.UTF8, "application/json") };
+            var json = JArray.Parse(site.Http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+            Assert.Equal(new[] { "recent-video-3", "recent-video-2" }, json.Select(v => (string)v["cms_name"]));
+            Assert.Equal(3, (int)json[0]["total_row_count"]);
+        }
+
+        [Theory]
         [InlineData("/api/nosuch/get?id=1", 404)]                          // no such controller
         [InlineData("/api/article/nosuch?article_id=1", 404)]              // no such action
         [InlineData("/api/article/getbyid", 404)]                          // the id left out

@@ -234,7 +234,7 @@ namespace SyroVia.Web
                     {
                         DataTable dt = new DataTable();
                         // The same procedure runs twice, once mapped to videos and once as the raw
-                        // table whose row count is stored.
+                        // table whose TotalRowCount is stored.
                         videos = db.Sproc("get_video_orderby").Parameter("@take", take).Parameter("@page", page).Parameter("@websiteid", website.id).Parameter("@orderby", "Publish_Date_Desc").Parameter("@filterOutVideo", filteroutVideos).GetTable().ToVideos();
                         dt = db.Sproc("get_video_orderby").Parameter("@take", take).Parameter("@page", page).Parameter("@websiteid", website.id).Parameter("@orderby", "Publish_Date_Desc").Parameter("@filterOutVideo", filteroutVideos).GetTable();
                         // Non-portal sites fall back to the general listing when the ordered query
@@ -244,17 +244,17 @@ namespace SyroVia.Web
                             videos = db.Sproc("get_VideoListing").Parameter("@take", take).Parameter("@page", page).Parameter("@mode", "All").Parameter("@website_id", website.id).GetTable().ToVideos();
                             dt = db.Sproc("get_VideoListing").Parameter("@take", take).Parameter("@page", page).Parameter("@mode", "All").Parameter("@website_id", website.id).GetTable();
                         }
-                        // total_row_count is set only on the first item and equals the rows of
-                        // this page, not the full result count.
+                        // total_row_count is set only on the first item and equals the count
+                        // over all pages (the TotalRowCount column).
                         if (videos.Count > 0)
-                            videos[0].total_row_count = dt.Rows.Count;
+                            videos[0].total_row_count = dt.Rows[0]["TotalRowCount"].ToInt();
                     }
                     else
                     {
                         videos = db.Sproc("get_VideoListing").Parameter("@take", take).Parameter("@page", page).Parameter("@mode", "All").Parameter("@website_id", website.id).GetTable().ToVideos();
                         DataTable dt = db.Sproc("get_VideoListing").Parameter("@take", take).Parameter("@page", page).Parameter("@mode", "All").Parameter("@website_id", website.id).GetTable();
                         if (videos.Count > 0)
-                            videos[0].total_row_count = dt.Rows.Count;
+                            videos[0].total_row_count = dt.Rows[0]["TotalRowCount"].ToInt();
                     }
                     cache.Set(cacheKey, videos, DateTime.UtcNow.AddSeconds(cacheSecondsQuery));
                 }
