@@ -11,6 +11,6 @@
 <uc:SubMenuBreadcrumb ID="SubMenuBreadcrumbControl" runat="server" />
 <uc:TertiaryMenuControl ID="TertiaryMenuControl" runat="server" />
 <asp:Literal ID="BylineandPostedDate" runat="server" />
-<div id="readfullbutton" runat="server"></div>
+<div id="readfullbutton" runat="server"><a href="<%= relatedArticleUrl %>">Read full article</a></div>
 <h1><%= PageTitle %></h1>
 </asp:Content>

@@ -202,7 +202,7 @@ namespace SyroVia
 
           
                 // Without a related article the read-full button is hidden; otherwise the link
-                // points to this issue's canonical URL.
+                // points to the related article's editorial URL.
                 if (issueItem.related_article == null)
                 {
                     relatedArticleUrl = "#";
@@ -210,7 +210,7 @@ namespace SyroVia
                 }
                 else
                 {
-                    relatedArticleUrl = metaTags.CanonicalURL;
+                    relatedArticleUrl = "/editorial/{0}/{1}".Plug(objHelperMgz.CleanUpFriendlyURL(issueItem.related_article.friendly_url, issueItem.related_article.link_headline), issueItem.related_article.id);
                 }
 
                 //Setups the Main and Footer menus

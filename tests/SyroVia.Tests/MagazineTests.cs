@@ -66,6 +66,16 @@ namespace SyroVia.Tests
         }
 
         [Fact]
+        public void MagazineIssueDetail_links_the_read_full_button_to_the_related_article()
+        {
+            int n = Unique(), issue = Add(412, "summer-issue", "Headline, LargeSubhead, Title, intData2", "Summer " + n, "Summer " + n, "Summer Issue " + n, MagazineSite);
+            int article = Article("Carp Tactics " + n, MagazineSite);
+            Relate(issue, article, 302, 5);
+            string body = Text(site.Magazine, "/magazine-issue/summer/" + issue);
+            Assert.Contains("<a href=\"/editorial/carp-tactics-" + n + "/" + article + "\">Read full article</a>", body);
+        }
+
+        [Fact]
         public void Listen_shows_the_audio_articles_of_the_listing_and_the_portals_podcast_promos()
         {
             int n = Unique(), listing = Listing("Listen " + n, PortalSite), article = Article("Pike Talk " + n, PortalSite);
