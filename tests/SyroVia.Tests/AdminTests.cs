@@ -297,7 +297,7 @@ namespace SyroVia.Tests
                 (string)ScheduleImport("searchShows", "{\"myData\":{\"input\":\"Line\",\"websiteID\":\"" + website + "\"}}"));
         }
 
-        /// <summary>DeleteEpisode, ClearTemp and EditEpisode act on the row and the website they are given.</summary>
+        /// <summary>DeleteEpisode, ClearTemp and EditEpisode act on the row and the website they are given; EditEpisode opens a row of any website, its text as stored.</summary>
         [Fact]
         public void ScheduleImportWebService_deletes_clears_and_opens_the_given_rows()
         {
@@ -310,6 +310,8 @@ namespace SyroVia.Tests
             Assert.Equal("1", (string)ScheduleImport("ClearTemp", "{\"websiteID\":\"" + website + "\"}"));
             Assert.Equal("0", Count("websiteID = @w"));
             Assert.Equal("Edit Show " + n, (string)ScheduleImport("EditEpisode", "{\"episodeID\":\"" + n + "\"}")["sch_showtitle"]);
+            site.Sql("INSERT INTO Schedule (sch_ID, websiteID, sch_Date, sch_ShowTitle) VALUES (@k, @w, '2024-05-02', @t)", "@k", n + "-c", "@w", website, "@t", "Bill's Show " + n);
+            Assert.Equal("Bill's Show " + n, (string)ScheduleImport("EditEpisode", "{\"episodeID\":\"" + n + "-c\"}")["sch_showtitle"]);
         }
 
         /// <summary>Commit writes the website's staged rows into its schedule: a row at a date and time already scheduled replaces that row

@@ -402,9 +402,9 @@ namespace SyroVia.Admin
                     myData.sch_date = dr["sch_Date"].ToDate().ToString("MM/dd/yyyy");
                     myData.sch_dow = dr["sch_DayOfWeek"].ToString();
                     myData.sch_starttime = dr["sch_StartTime"].ToString();
-                    myData.sch_showtitle = dr["sch_ShowTitle"].ToString().Replace("'", "''");
-                    myData.sch_episodetitle = dr["sch_EpisodeTitle"].ToString().Replace("'", "''");
-                    myData.sch_description = dr["sch_Description"].ToString().Replace("'", "''");
+                    myData.sch_showtitle = dr["sch_ShowTitle"].ToString();
+                    myData.sch_episodetitle = dr["sch_EpisodeTitle"].ToString();
+                    myData.sch_description = dr["sch_Description"].ToString();
                     myData.sch_isfirstairing = dr["sch_IsFirstAiring"].ToString();
                     myData.sch_seasonnumber = dr["sch_SeasonNumber"].ToString();
                     myData.sch_episodenumber = dr["sch_EpisodeNumber"].ToString();
