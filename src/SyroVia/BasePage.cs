@@ -849,8 +849,8 @@ namespace SyroVia
 		public List<MagazineFeed> GetPortalMagazinesListingFeed(string feedurl)
 		{
 
-			// -1 means no sipfeed_timeout was configured. The request then uses 1999999999 ms,
-			// about 23 days. HttpWebRequest.Timeout is in milliseconds.
+			// -1 means no sipfeed_timeout was configured. The request then uses 100000 ms,
+			// the WebRequest default. HttpWebRequest.Timeout is in milliseconds.
 			var timeoutTime = -1;
 			string feedoutputstring = "";
 			var req = WebRequest.Create(feedurl);
@@ -883,7 +883,7 @@ namespace SyroVia
 						if (timeoutTime > -1)
 							req.Timeout = timeoutTime;
 						else
-							req.Timeout = 1999999999;
+							req.Timeout = 100000;
 
 						var response = (HttpWebResponse)req.GetResponse();
 
@@ -953,7 +953,7 @@ namespace SyroVia
 						if (timeoutTime > -1)
 							req.Timeout = timeoutTime;
 						else
-							req.Timeout = 1999999999;
+							req.Timeout = 100000;
 
 						var response = (HttpWebResponse)req.GetResponse();
 

@@ -185,8 +185,9 @@ namespace SyroVia
 								var request = System.Net.WebRequest.Create(Uri);
 								request.Method = "GET";
 								request.ContentType = "application/json";
-								// The parsed value is about 23 days in milliseconds.
-								request.Timeout = Int32.Parse("1999999999");
+								// 100000 ms (100 seconds), the WebRequest default, so a feed host that
+								// stops answering fails this day's request instead of holding the page.
+								request.Timeout = 100000;
 
 								var response = (HttpWebResponse)request.GetResponse();
 

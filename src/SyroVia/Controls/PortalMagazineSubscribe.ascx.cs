@@ -12,15 +12,15 @@ namespace SyroVia.Controls
     {
         /// <summary>
         /// Binds the magazine feed on the first load only. When FeedMagazines is null, neither
-        /// repeater is bound.
+        /// repeater is bound. base.OnLoad runs on every request.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             if (!IsPostBack)
             {
                 try
                 {
-                    base.OnLoad(e);
                     var page = BasePage;
 
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(4800));

@@ -58,7 +58,7 @@ namespace SyroVia.Web
 
 			request.Method = "GET";
 			request.ContentType = "application/rss+xml";
-			request.Timeout = 1999999999;
+			request.Timeout = 100000;
 
 			HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 			if (!IsPublicHttpUrl(response.ResponseUri))

@@ -163,9 +163,9 @@ namespace SyroVia.Web
 
                 request.Method = "GET";
                 request.ContentType = "application/json";
-                // The timeout is in milliseconds, roughly 23 days, so a stalled feed effectively
-                // blocks the request thread.
-                request.Timeout = 1999999999;
+                // The timeout is in milliseconds: 100 seconds, the WebRequest default, so a stalled feed
+                // fails the request instead of blocking its thread.
+                request.Timeout = 100000;
 
 
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -194,7 +194,7 @@ namespace SyroVia.Web
 
                     request.Method = "GET";
                     request.ContentType = "application/json";
-                    request.Timeout = 1999999999;
+                    request.Timeout = 100000;
 
 
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();

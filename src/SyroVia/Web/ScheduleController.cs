@@ -162,7 +162,7 @@ namespace SyroVia.Web
                     //Static Folder Schedule
                     request.Method = "GET";
                     request.ContentType = "application/json";
-                    request.Timeout = 1999999999;
+                    request.Timeout = 100000;
 
 
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -184,7 +184,7 @@ namespace SyroVia.Web
 
                     request.Method = "GET";
                     request.ContentType = "application/json";
-                    request.Timeout = 1999999999;
+                    request.Timeout = 100000;
 
 
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -203,7 +203,7 @@ namespace SyroVia.Web
 
                             request.Method = "GET";
                             request.ContentType = "application/json";
-                            request.Timeout = 1999999999;
+                            request.Timeout = 100000;
 
 
                             HttpWebResponse response1 = (HttpWebResponse)request.GetResponse();
@@ -249,7 +249,7 @@ namespace SyroVia.Web
 
                     request.Method = "GET";
                     request.ContentType = "application/json";
-                    request.Timeout = 1999999999;
+                    request.Timeout = 100000;
 
 
                     HttpWebResponse response2 = (HttpWebResponse)request.GetResponse();
